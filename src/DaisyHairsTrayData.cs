@@ -1,0 +1,10 @@
+/// <summary>
+/// Same as the Barbie hair tray, but reports the Daisy tray type.
+/// </summary>
+public class DaisyHairsTrayData : BarbieHairsTrayData
+{
+    public override GameEnums.eTrayType GetTrayType()
+    {
+        return GameEnums.eTrayType.HAIR_STYLING_DAISY_HAIR_TRAY;
+    }
+}

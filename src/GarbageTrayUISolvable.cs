@@ -1,0 +1,281 @@
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Trash tray: shakes acceptable items while hovered and animates them away when dropped.
+/// </summary>
+public class GarbageTrayUISolvable : BaseUISolvable
+{
+	private const float DESTROY_ANIMATION_DURATION = 0.5f;
+
+	private const float SCALE_DURATION = 0.3f;
+
+	private const float SCALE_DOWN_VALUE = 0.6f;
+
+	private const float SCALE_UP_VALUE = 1f;
+
+	private const float OBJECT_TO_UI_Z_OFFSET = -200f;
+
+	[SerializeField]
+	private Transform m_FirstAnimationAnchor;
+
+	[SerializeField]
+	private Transform m_SecondAnimationAnchor;
+
+	[SerializeField]
+	protected float m_ObjectToUIScale = 100f;
+
+	[SerializeField]
+	protected Vector3 m_ObjectToUIRotation = new Vector3(-30f, 0f, 0f);
+
+	private MaterialShaderSwapHelper m_ShaderSwaper = new MaterialShaderSwapHelper();
+
+	private List<Tweener> m_ShakeTweens = new List<Tweener>();
+
+	private List<Sequence> m_DestroySequences = new List<Sequence>();
+
+	private Tweener m_ScaleTweener;
+
+	/// <summary>
+	/// An item can be trashed only when it is destructible, no character is on its own anchor, and
+	/// no held item has a seated character. Null entries in the held list are skipped.
+	/// </summary>
+	public static bool CanTrash(InteractiveObject toTrash)
+	{
+		if (toTrash.Attributes.Contains(GameEnums.eAttributes.DESTRUCTIBLE))
+		{
+			CharacterAnimationAnchorComponent interactiveComponent = toTrash.GetInteractiveComponent<CharacterAnimationAnchorComponent>();
+			if (interactiveComponent == null || interactiveComponent.Character == null)
+			{
+				InteractiveObjectHolderComponent interactiveComponent2 = toTrash.GetInteractiveComponent<InteractiveObjectHolderComponent>();
+				if (interactiveComponent2 != null && interactiveComponent2.InteractiveObjectsHeld.Count > 0)
+				{
+					for (int i = 0; i < interactiveComponent2.InteractiveObjectsHeld.Count; i++)
+					{
+						if (!(interactiveComponent2.InteractiveObjectsHeld[i] != null))
+						{
+							continue;
+						}
+						CharacterAnimationAnchorComponent interactiveComponent3 = interactiveComponent2.InteractiveObjectsHeld[i].GetInteractiveComponent<CharacterAnimationAnchorComponent>();
+						if (interactiveComponent3 != null && interactiveComponent3.Character != null)
+						{
+							return false;
+						}
+					}
+				}
+				return true;
+			}
+		}
+		return false;
+	}
+
+	protected void OnDestroy()
+	{
+		// Shake tweens are killed before the list is dropped; killing a shake zeroes its container
+		// rotation.
+		StopInteractiveObjectShake();
+		m_ShakeTweens = null;
+		m_ScaleTweener.Kill();
+		m_ScaleTweener = null;
+		for (int i = 0; i < m_DestroySequences.Count; i++)
+		{
+			if (m_DestroySequences[i] != null)
+			{
+				m_DestroySequences[i].Kill();
+			}
+		}
+		m_DestroySequences.Clear();
+		if (m_ShaderSwaper != null)
+		{
+			m_ShaderSwaper.Cleanup();
+		}
+	}
+
+	public override bool IsInteractiveObjectAcceptable(InteractiveObject interactiveObject)
+	{
+		if (!base.IsInteractiveObjectAcceptable(interactiveObject))
+		{
+			return false;
+		}
+		return CanTrash(interactiveObject);
+	}
+
+	public override void OnObjectDragOver(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
+	{
+		base.OnObjectDragOver(interactiveObject, uiSolvableComponent);
+		// The tray's own visual grows to full size while an item hovers.
+		SetGarbageCanOnDragOverVisuals(uiSolvableComponent.InteractiveObject.GetInteractiveComponent<VisualBehaviourComponent>());
+		// A stack is handled as all of its items, so every piece changes shader and shakes.
+		List<VisualBehaviourComponent> allVisualComponents = GetAllVisualComponents(GetAllInteractiveObject(interactiveObject));
+		for (int i = 0; i < allVisualComponents.Count; i++)
+		{
+			WallMountedVisualBehaviourComponent wallMountedVisualBehaviourComponent = allVisualComponents[i] as WallMountedVisualBehaviourComponent;
+			if (wallMountedVisualBehaviourComponent != null)
+			{
+				m_ShaderSwaper.SwapRendererMaterials(wallMountedVisualBehaviourComponent.Renderers, "Ralvovik/InGame/ArrayLightTransparent", "Ralvovik/UI/ArrayLightShaderShadowsNoVertexUI");
+				m_ShaderSwaper.SwapRendererMaterials(wallMountedVisualBehaviourComponent.Renderers, "Ralvovik/InGame/ArrayLight3Lights", "Ralvovik/UI/ArrayLightShaderShadowsNoVertexUI");
+				wallMountedVisualBehaviourComponent.SetOnGarbageUIVisuals();
+			}
+			else
+			{
+				m_ShaderSwaper.SwapRendererMaterials(allVisualComponents[i].Renderers, "Ralvovik/InGame/ArrayLight3Lights", "Ralvovik/UI/CharacterSingleUVUI");
+				List<Renderer> list = allVisualComponents[i].Renderers;
+				LiquidContainerTransformationComponent interactiveComponent = allVisualComponents[i].InteractiveObject.GetInteractiveComponent<LiquidContainerTransformationComponent>();
+				if (interactiveComponent != null)
+				{
+					// This list is the component's own Renderers list, so liquid renderers are
+					// appended to it and stay there on later calls.
+					list.AddRange(interactiveComponent.LiquidRenderers);
+				}
+				m_ShaderSwaper.SwapRendererMaterials(list, "Ralvovik/InGame/ArrayLightTransparent", "Ralvovik/UI/ArrayLightShaderTransparentUI");
+			}
+			// Visuals sit 200 units in front of the tray on the UI layer.
+			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, -200f);
+			StartInteractiveObjectShake(allVisualComponents[i]);
+		}
+	}
+
+	public override SolverOutput OnObjectDragMoved(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
+	{
+		List<VisualBehaviourComponent> allVisualComponents = GetAllVisualComponents(GetAllInteractiveObject(interactiveObject));
+		for (int i = 0; i < allVisualComponents.Count; i++)
+		{
+			InteractiveObjectHelper.SetVisualToUIPosition(allVisualComponents[i], base.transform, -200f);
+		}
+		// FIXED_Z keeps the dragged item at its UI depth while it is over the tray.
+		return new SolverOutput(true, null, GameEnums.eSolverOutputMovementType.FIXED_Z);
+	}
+
+	public override SolverOutput OnObjectDropped(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
+	{
+		// Stopping the shake first leaves each container with zero rotation before the move
+		// begins.
+		StopInteractiveObjectShake();
+		StartObjectDestructionAnimation(interactiveObject, uiSolvableComponent);
+		return new SolverOutput(true, null, GameEnums.eSolverOutputMovementType.SOLVER_MOVE);
+	}
+
+	public override void OnObjectDragOut(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
+	{
+		base.OnObjectDragOut(interactiveObject, uiSolvableComponent);
+		StopInteractiveObjectShake();
+		List<VisualBehaviourComponent> allVisualComponents = GetAllVisualComponents(GetAllInteractiveObject(interactiveObject));
+		for (int i = 0; i < allVisualComponents.Count; i++)
+		{
+			InteractiveObjectHelper.RevertVisualsToWorldSpace(allVisualComponents[i]);
+			m_ShaderSwaper.RevertMaterialChange(allVisualComponents[i].Renderers);
+		}
+		// The tray shrinks back only when no destruction animation is still running; otherwise the
+		// last one to finish shrinks it.
+		if (m_DestroySequences.Count == 0)
+		{
+			ResetGarbageCanVisuals(uiSolvableComponent.InteractiveObject.GetInteractiveComponent<VisualBehaviourComponent>());
+		}
+	}
+
+	private void SetGarbageCanOnDragOverVisuals(VisualBehaviourComponent visualComponent)
+	{
+		m_ScaleTweener = visualComponent.VisualContainer.DOScale(1f, 0.3f);
+	}
+
+	private void ResetGarbageCanVisuals(VisualBehaviourComponent visualComponent)
+	{
+		m_ScaleTweener = visualComponent.VisualContainer.DOScale(0.6f, 0.3f);
+	}
+
+	private void StartInteractiveObjectShake(VisualBehaviourComponent visualComponent)
+	{
+		// Loops forever with no fade; killing it restores zero local rotation.
+		Tweener item = visualComponent.VisualContainer.DOShakeRotation(1f, 5f, 15, 0f, false).SetLoops(-1).OnKill(delegate
+		{
+			visualComponent.VisualContainer.localEulerAngles = Vector3.zero;
+		});
+		m_ShakeTweens.Add(item);
+	}
+
+	private void StopInteractiveObjectShake()
+	{
+		for (int i = 0; i < m_ShakeTweens.Count; i++)
+		{
+			m_ShakeTweens[i].Kill();
+			m_ShakeTweens[i] = null;
+		}
+		m_ShakeTweens.Clear();
+	}
+
+	private void StartObjectDestructionAnimation(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
+	{
+		// A null item would still fail further down, because it is dereferenced in the sequence
+		// and in GetAllInteractiveObject.
+		if (interactiveObject != null)
+		{
+			interactiveObject.SetCollidersEnabled(false);
+		}
+		List<VisualBehaviourComponent> allVisualComponents = GetAllVisualComponents(GetAllInteractiveObject(interactiveObject));
+		for (int i = 0; i < allVisualComponents.Count; i++)
+		{
+			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, -200f);
+			if (i > 0)
+			{
+				// Stacked visuals are parented to the first one so they move along with it.
+				allVisualComponents[i].VisualContainer.SetParent(allVisualComponents[0].VisualContainer);
+			}
+		}
+		// Stays set until the last destruction finishes and the tray has scaled down.
+		GameServices.Instance.UIService.TrayHandler.GarbageTrayInUse = true;
+		Sequence destroySequence = DOTween.Sequence();
+		// Moves to the first anchor, then to the second while scaling to zero: 0.5 s plus 0.5 s, 1
+		// s in all.
+		destroySequence.Append(allVisualComponents[0].VisualContainer.DOMove(m_FirstAnimationAnchor.position, 0.5f).SetEase(Ease.OutQuad)).Append(allVisualComponents[0].VisualContainer.DOMove(m_SecondAnimationAnchor.position, 0.5f).SetEase(Ease.OutQuad)).Join(interactiveObject.transform.DOScale(0f, 0.5f)).OnComplete(delegate
+		{
+			OnDestroyAnimationComplete(interactiveObject, uiSolvableComponent, destroySequence);
+		});
+		m_DestroySequences.Add(destroySequence);
+	}
+
+	private void OnDestroyAnimationComplete(InteractiveObject interativeObject, BaseUISolvableComponent uiSolvableComponent, Sequence sequence)
+	{
+		m_DestroySequences.Remove(sequence);
+		if (m_DestroySequences.Count == 0)
+		{
+			ResetGarbageCanVisuals(uiSolvableComponent.InteractiveObject.GetInteractiveComponent<VisualBehaviourComponent>());
+			// The flag is cleared only after the shrink tween ends, so the tray counts as busy
+			// during the 0.3 s shrink too.
+			m_ScaleTweener.OnComplete(delegate
+			{
+				GameServices.Instance.UIService.TrayHandler.GarbageTrayInUse = false;
+			});
+		}
+		// The static flag is set only for this one StartDestruction call, then cleared.
+		ContainerDataComponent.SHOULD_RETURN_LIMITED_OBJECT_ITEM = true;
+		interativeObject.StartDestruction(true);
+		ContainerDataComponent.SHOULD_RETURN_LIMITED_OBJECT_ITEM = false;
+	}
+
+	private List<InteractiveObject> GetAllInteractiveObject(InteractiveObject interactiveObject)
+	{
+		List<InteractiveObject> list = new List<InteractiveObject>();
+		StackableComponent interactiveComponent = interactiveObject.GetInteractiveComponent<StackableComponent>();
+		if (interactiveComponent != null)
+		{
+			list.AddRange(from stack in interactiveComponent.GetAllItemsInStack(false)
+				select stack.InteractiveObject into io
+				select io).ToList();
+		}
+		else
+		{
+			list.Add(interactiveObject);
+		}
+		return list;
+	}
+
+	private List<VisualBehaviourComponent> GetAllVisualComponents(List<InteractiveObject> interactiveObjects)
+	{
+		// Items without a VisualBehaviourComponent give null entries here.
+		return (from interactiveObject in interactiveObjects
+			select interactiveObject.GetInteractiveComponent<VisualBehaviourComponent>() into io
+			select io).ToList();
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker component with no behaviour of its own.
+/// </summary>
+public class GardenToolComponent : BaseInteractiveComponent
+{
+}

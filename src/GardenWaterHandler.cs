@@ -1,0 +1,9 @@
+using FPWater;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to WaterHandler.
+/// </summary>
+public class GardenWaterHandler : WaterHandler
+{
+}

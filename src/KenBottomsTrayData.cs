@@ -1,0 +1,10 @@
+/// <summary>
+/// Same as the Barbie bottoms tray, but reports the Ken tray type.
+/// </summary>
+public class KenBottomsTrayData : BarbieBottomsTrayData
+{
+    public override GameEnums.eTrayType GetTrayType()
+    {
+        return GameEnums.eTrayType.VIRTUAL_MIRROR_KEN_BOTTOMS_TRAY;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Subclass with no behaviour of its own.
+/// </summary>
+public class PlantVisualBehaviorComponent : VisualBehaviourComponent
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+
+/// Defines the BEGIN state independent from the Context
+
+/// </summary>
+
+public class ProcessorBeginState : ProcessorBaseState
+
+{
+
+}

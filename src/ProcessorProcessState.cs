@@ -1,0 +1,11 @@
+/// <summary>
+
+/// Defines the PROCESS state independent from the Context
+
+/// </summary>
+
+public class ProcessorProcessState : ProcessorBaseState
+
+{
+
+}

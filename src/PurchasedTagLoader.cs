@@ -1,0 +1,10 @@
+using TelraTia.Collections;
+using TelraTia.Util;
+using UnityEngine;
+
+/// <summary>
+/// Has no members and does nothing at runtime.
+/// </summary>
+public class PurchasedTagLoader : MonoBehaviour
+{
+}

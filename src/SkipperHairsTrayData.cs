@@ -1,0 +1,10 @@
+/// <summary>
+/// Same as the Barbie hair tray, but reports the Skipper tray type.
+/// </summary>
+public class SkipperHairsTrayData : BarbieHairsTrayData
+{
+    public override GameEnums.eTrayType GetTrayType()
+    {
+        return GameEnums.eTrayType.HAIR_STYLING_SKIPPER_HAIR_TRAY;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using GardeTro;
+using UnityEngine.Assertions;
+using BDHNetworkShared;
+using BDHMenu.BarbieStore;
+
+public class SubscriptionBarbieStoreScrollDataItem : BarbieStoreScrollDataItem
+{
+	/// <summary>
+	/// Binds this store item to the subscription pack id.
+	/// </summary>
+	protected void Awake()
+	{
+		ItemId = BDHSubscriptionHelper.GetSubscriptionPackId();
+	}
+}

@@ -1,0 +1,23 @@
+using TelraTia.PackDefinitionModule;
+
+public class SubscriptionStoreSection : CollectionStoreSection
+{
+    public override void Initialize(string entryPackId)
+    {
+        base.Initialize(entryPackId);
+
+        string subscriptionPackId = TORROFENSubscriptionHelper.GetSubscriptionPackId();
+
+        // The section stays uninitialized while subscription is disabled.
+        if (TORROFENPackAvailability.SubscriptionEnabled)
+        {
+            m_IsInitialized = true;
+
+            ChangePackName(subscriptionPackId);
+
+            // True when the store was opened on the subscription pack, or when the flag keeps the
+            // single pack section from initializing.
+            SetBackButtonFunctionality(entryPackId == subscriptionPackId || TORROFENPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+/// <summary>
+/// Returns null when subscriptions are disabled; callers must handle a missing pack id.
+/// </summary>
+public static class TORROFENSubscriptionHelper
+{
+	public static string GetSubscriptionPackId()
+	{
+		string idKey = null;
+
+		// Subscription is enabled.
+		if(TORROFENPackAvailability.SubscriptionEnabled)
+		{
+			idKey = GetPlatformSpecificPackName(TORROFENPackAvailability.SubscriptionFreeTrialEnabled);
+		}
+
+		return idKey;
+	}
+
+	private static string GetPlatformSpecificPackName(bool isFreeTrialEnabled)
+	{
+		if(isFreeTrialEnabled)
+		{
+			return "1MonthTrial7";
+		}
+		
+		return "1Month";
+	}
+}

@@ -1,0 +1,16 @@
+using Com.Fenroren.App.Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class TouchableComponentExtensions
+{
+	public static void CleanUp(this TouchableComponent touchableComponent)
+	{
+		// Skip unregistering once the touch manager is gone, as during scene teardown.
+		if (touchableComponent != null && !SingletonComponent<TouchManager>.IsInstanceNull)
+		{
+			touchableComponent.UnregisterTouchComponent();
+			touchableComponent = null;
+		}
+	}
+}

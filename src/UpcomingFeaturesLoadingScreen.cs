@@ -1,0 +1,4 @@
+/// <summary>
+/// This can have additional visuals under m_ExtraVisualGO, mainly LoadingScreenExtra
+/// </summary>
+public class UpcomingFeaturesLoadingScreen : StaticImageLoadingScreen {}
