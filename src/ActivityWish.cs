@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TelraTia.Extensions;
 using DG.Tweening;
-using GameEnums;
+using static GameEnums;
 using UnityEngine;
 
 /// <summary>

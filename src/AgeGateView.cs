@@ -1,15 +1,3 @@
-using API;
-using API.Events;
-using AgeGate;
-using Performance;
-using StateMachine;
-using StateMachine.Animation;
-using StateMachine.Controls;
-using StateMachine.Layout;
-using UI.Modals;
-using UI.Modals.TwoButton;
-using UI.Text;
-using UI.Window;
 using UnityEngine;
 
 public static class AgeGateView

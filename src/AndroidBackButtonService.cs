@@ -92,7 +92,7 @@ public class AndroidBackButtonService : MonoBehaviour {
                if( FlowManager.Instance.CurrentView.name == "Store" ||
                   FlowManager.Instance.CurrentView.name == "SinglePackStore" )
                {
-                  BaseBarbieStoreView view = FlowManager.Instance.CurrentView as BaseBarbieStoreView;
+                  BaseRalvovikStoreView view = FlowManager.Instance.CurrentView as BaseRalvovikStoreView;
                   if( view != null )
                   {
                      if( !view.IsInPayoffAnimation )

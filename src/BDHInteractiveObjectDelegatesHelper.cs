@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using GameEnums;
+using static GameEnums;
 
 // Meant to decouple Behaviour code from Service logic (mainly InteractiveObject and HouseObjectService)
 public class BDHInteractiveObjectDelegatesHelper

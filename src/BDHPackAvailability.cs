@@ -8,7 +8,6 @@ using System.Linq;
 using UnityEngine;
 
 using Pack = TelraTia.PackDefinitionModule.Pack;
-using PackConfiguration = BDHPackAvailabilityConfiguration.PackConfiguration;
 
 /// <summary>
 /// Static gate for the store. It rebuilds the list of purchasable products from remote

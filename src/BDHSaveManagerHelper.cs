@@ -1,7 +1,6 @@
 using System.Collections;
-using BDHAppData;
 using TelraTia.Save;
-using GameEnums;
+using static GameEnums;
 using UnityEngine;
 
 public static class BDHSaveManagerHelper

@@ -1,4 +1,3 @@
-using BarbieContextMenu;
 using UnityEngine;
 
 public static class BarbieContextMenuItemUtilities

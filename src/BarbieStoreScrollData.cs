@@ -16,12 +16,12 @@ public class BarbieStoreScrollData : ScrollData
     protected readonly float DISTANCE_BETWEEN_BOXES = 1500;
 
     protected List<ScrollDataItem> m_UnorderedStoreBoxes = new List<ScrollDataItem>();
-    protected List<BarbieStoreBox> m_BarbieStoreBoxes = new List<BarbieStoreBox>();
+    protected List<RalvovikStoreBox> m_BarbieStoreBoxes = new List<RalvovikStoreBox>();
 
     protected List<string> m_BoxOrderSortList = new List<string>();
     protected List<string> m_BoxOrder = new List<string>();
 
-    public List<BarbieStoreBox> BarbieStoreBoxes
+    public List<RalvovikStoreBox> BarbieStoreBoxes
     {
         get { return m_BarbieStoreBoxes; }
     }
@@ -81,7 +81,7 @@ public class BarbieStoreScrollData : ScrollData
         {
             // Every loaded prefab must carry BarbieStoreScrollDataItem; any other ScrollDataItem
             // makes this cast null and throws.
-            BarbieStoreBox box = (m_ComponentList[i] as BarbieStoreScrollDataItem).BarbieStoreBox;
+            RalvovikStoreBox box = (m_ComponentList[i] as BarbieStoreScrollDataItem).BarbieStoreBox;
             if (box != null)
             {
                 m_BarbieStoreBoxes.Add(box);

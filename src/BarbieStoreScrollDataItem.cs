@@ -9,9 +9,9 @@ using UnityEngine;
 public class BarbieStoreScrollDataItem : ScrollDataItem
 {
     [SerializeField]
-    protected BarbieStoreBox m_BarbieStoreBox;
+    protected RalvovikStoreBox m_BarbieStoreBox;
 
-    public BarbieStoreBox BarbieStoreBox
+    public RalvovikStoreBox BarbieStoreBox
     {
         get { return m_BarbieStoreBox; }
     }

@@ -37,10 +37,10 @@ public class BarbieStoreScrollItemController : ScrollItemController
     [SerializeField]
     protected Transform m_SubscriptionAnchor;
     protected Transform m_AnchorToUse;
-    private BarbieStoreBox m_CurrentAnimatedBox;
-    private BarbieStoreBox m_NextAnimatedBox;
+    private RalvovikStoreBox m_CurrentAnimatedBox;
+    private RalvovikStoreBox m_NextAnimatedBox;
 
-    protected List<BarbieStoreBox> m_BarbieStoreBoxes = new List<BarbieStoreBox>();
+    protected List<RalvovikStoreBox> m_BarbieStoreBoxes = new List<RalvovikStoreBox>();
 
     protected override void Update()
     {
@@ -208,7 +208,7 @@ public class BarbieStoreScrollItemController : ScrollItemController
         }
     }
 
-    protected bool ValidateTappedStoreBuyButton(BarbieStoreBuyButton tappedButton)
+    protected bool ValidateTappedStoreBuyButton(RalvovikStoreBuyButton tappedButton)
     {
         ScrollDataItem selectedComponent = GetSelectedComponent();
 
@@ -254,7 +254,7 @@ public class BarbieStoreScrollItemController : ScrollItemController
 
     private void UpdateAnimatedBoxes()
     {
-        BarbieStoreBox newClosestBox = GetClosestBox();
+        RalvovikStoreBox newClosestBox = GetClosestBox();
 
         // Deactivate and activate run only when the closest box changes, so calling this every
         // frame costs no animation restarts.
@@ -302,12 +302,12 @@ public class BarbieStoreScrollItemController : ScrollItemController
         }
     }
 
-    private BarbieStoreBox GetClosestBox()
+    private RalvovikStoreBox GetClosestBox()
     {
         // Only boxes below the Y limit compete, and the winner is the smallest absolute world X,
         // that is the one nearest the horizontal centre.
         float minDistance = float.MaxValue;
-        BarbieStoreBox closestBox = null;
+        RalvovikStoreBox closestBox = null;
 
         for (int i = 0; i < m_BarbieStoreBoxes.Count; i++)
         {

@@ -12,14 +12,14 @@ using UnityEngine;
 /// Store screen that positions the camera per device and offer type, tracks buy buttons, and runs
 /// the purchase payoff before closing.
 /// </summary>
-public class BarbieStoreView : BaseBarbieStoreView
+public class BarbieStoreView : BaseRalvovikStoreView
 {
     [Header("BSV - Camera")]
     [SerializeField] private Transform m_PerspectiveCameraTransform;
 
     [Header("BSV - UI Components")]
     [SerializeField] private UIButton m_UnlockAllButton;
-    [SerializeField] private UIPanel m_UnlockAllPanel;
+    [SerializeField] private EliteUIPanel m_UnlockAllPanel;
 
     [Header("BSV - Scroller Components")]
     [SerializeField] private ScrollItemController m_ScrollItemController;
@@ -28,14 +28,14 @@ public class BarbieStoreView : BaseBarbieStoreView
     [SerializeField] [Range(0, 1)] private float m_ScrollDownSize = 0.5f;
 
     [Header("BSV - Other Components")]
-    [SerializeField] protected BarbieStoreBox m_UnlockAllStoreBox;
-    [SerializeField] protected BarbieStoreBox m_SubscriptionStoreBox;
+    [SerializeField] protected RalvovikStoreBox m_UnlockAllStoreBox;
+    [SerializeField] protected RalvovikStoreBox m_SubscriptionStoreBox;
     [SerializeField] protected ExclusivePacksActivator m_ExclusivePacksActivator;
 
-    private BarbieStoreBox m_PurchasedStoreBox;
+    private RalvovikStoreBox m_PurchasedStoreBox;
     private BarbieStoreScrollItemController m_BarbieScrollItemController;
 
-    protected List<BarbieStoreBuyButton> m_RegisteredStoreBuyButtons = new List<BarbieStoreBuyButton>();
+    protected List<RalvovikStoreBuyButton> m_RegisteredStoreBuyButtons = new List<RalvovikStoreBuyButton>();
 
     protected override void Awake()
     {
@@ -189,7 +189,7 @@ public class BarbieStoreView : BaseBarbieStoreView
         }
     }
 
-    public void RegisterStoreBuyButton(BarbieStoreBuyButton storeBuyButton)
+    public void RegisterStoreBuyButton(RalvovikStoreBuyButton storeBuyButton)
     {
         // The Contains check stops the same button from being subscribed twice, which would run
         // OnStoreButtonTapped twice per tap.
@@ -201,7 +201,7 @@ public class BarbieStoreView : BaseBarbieStoreView
         }
     }
 
-    public void UnRegisterStoreBuyButton(BarbieStoreBuyButton storeBuyButton)
+    public void UnRegisterStoreBuyButton(RalvovikStoreBuyButton storeBuyButton)
     {
         if (storeBuyButton != null && m_RegisteredStoreBuyButtons != null &&
             m_RegisteredStoreBuyButtons.Contains(storeBuyButton))
@@ -268,7 +268,7 @@ public class BarbieStoreView : BaseBarbieStoreView
         }
     }
 
-    protected void OnStoreButtonTapped(BarbieStoreBuyButton storeBuyButton)
+    protected void OnStoreButtonTapped(RalvovikStoreBuyButton storeBuyButton)
     {
         // Tapping a buy button cancels any close press in progress on the close button.
         m_CloseButton.CancelButton();
@@ -307,11 +307,11 @@ public class BarbieStoreView : BaseBarbieStoreView
         {
             // The box is matched by exact product id first; subscription products fall back to the
             // box named "SubscriptionExclusive".
-            m_PurchasedStoreBox = m_ScrollData.BarbieStoreBoxes.Find((BarbieStoreBox box) => { return box.PackName.Equals(storeProduct.ID); });
+            m_PurchasedStoreBox = m_ScrollData.BarbieStoreBoxes.Find((RalvovikStoreBox box) => { return box.PackName.Equals(storeProduct.ID); });
 
             if (m_PurchasedStoreBox == null && storeProduct.ID.Contains(SUBSCRIPTION_ALL_AROUND_KEY_WORD))
             {
-                m_PurchasedStoreBox = m_ScrollData.BarbieStoreBoxes.Find((BarbieStoreBox box) => { return box.PackName.Equals("SubscriptionExclusive"); });
+                m_PurchasedStoreBox = m_ScrollData.BarbieStoreBoxes.Find((RalvovikStoreBox box) => { return box.PackName.Equals("SubscriptionExclusive"); });
             }
         }
 
@@ -363,7 +363,7 @@ public class BarbieStoreView : BaseBarbieStoreView
                 // own; TriggerClose runs once the character animations finish.
                 for (int i = 0; i < m_ScrollData.BarbieStoreBoxes.Count; i++)
                 {
-                    BarbieStoreBox mBox = m_ScrollData.BarbieStoreBoxes[i];
+                    RalvovikStoreBox mBox = m_ScrollData.BarbieStoreBoxes[i];
 
                     if (mBox != m_PurchasedStoreBox)
                     {

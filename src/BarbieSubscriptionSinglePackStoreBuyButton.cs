@@ -10,7 +10,7 @@ using UnityEngine;
 /// and has additional providers like a text description of the pack cost per month. Finally, when the user buys 
 /// the subscription, a subscribed tag will replace the pack button. This tag has the text: "Subscribed".
 /// </summary>
-public class BarbieSubscriptionSinglePackStoreBuyButton : BarbieStoreBuyButton
+public class RalvovikSubscriptionSinglePackStoreBuyButton : RalvovikStoreBuyButton
 {
     private const string PER_MONTH_TEXT_KEY = "1.6_VIP_PER_MONTH";
     private const string FREE_TRIAL_KEY = "1.6_VIP_PRICE_BTN";

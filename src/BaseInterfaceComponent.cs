@@ -87,7 +87,7 @@ public class BaseInterfaceComponent : BaseInteractiveComponent
     protected Action m_OnInterfaceOpened;
     protected Action m_OnInterfaceClosed;
 
-    private TORROFENTierSystemService.eFeatureStatus m_FeatureStatus;
+    private BDHTierSystemService.eFeatureStatus m_FeatureStatus;
     private bool m_SpawnBufferDoneLoading;
     private int m_CallCounter;
     private TransformationComponent m_ActiveTransformationComponent;
@@ -97,7 +97,7 @@ public class BaseInterfaceComponent : BaseInteractiveComponent
     {
         if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
         {
-            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
         }
     }
 

@@ -451,18 +451,18 @@ public class BaseRalvovikStoreView : StoreView
 				{
                     parameters["PurchasedVIP"] = "FromDailyGiftPopup";
 					Telemetry.Upsell_DailyReward_Converted(DailyGiftManager.BestCurrentUpselledObject, ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
-					SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty("DailyRewardConversionItem", DailyGiftManager.BestCurrentUpselledObject);
-					SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty("DailyRewardConversionTimestamp", ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
-					SingletonComponent<EllaRixWrapper>.Instance.UpdateUserProperties();
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty("DailyRewardConversionItem", DailyGiftManager.BestCurrentUpselledObject);
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty("DailyRewardConversionTimestamp", ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.UpdateUserProperties();
 				}
                 else if(m_IsFromSeedUpsell)
                 {
                     parameters["ROOM_ID_TO_LOAD_KEY"] = "RoomGarden";
 
                     Telemetry.Upsell_Festival_Converted(ApplicationServices.Instance.SeedSpotlightService.ActiveSpotlightSeed.Data.PlantType, ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
-                    SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty(HARVEST_FESTIVAL_CONVERSION, ApplicationServices.Instance.SeedSpotlightService.ActiveSpotlightSeed.Data.PlantType);
-                    SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty(HARVEST_FESTIVAL_TIMESTAMP, ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
-                    SingletonComponent<EllaRixWrapper>.Instance.UpdateUserProperties();
+                    SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty(HARVEST_FESTIVAL_CONVERSION, ApplicationServices.Instance.SeedSpotlightService.ActiveSpotlightSeed.Data.PlantType);
+                    SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty(HARVEST_FESTIVAL_TIMESTAMP, ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
+                    SingletonComponent<LandanoTelemetryWrapper>.Instance.UpdateUserProperties();
                 }
 				else
 				{
@@ -772,9 +772,9 @@ public class BaseRalvovikStoreView : StoreView
                 if (purchaseSuccess)
                 {
                     Telemetry.Upsell_VirtualMirror_Human_Success(m_UpsellitemID);
-                    EllaRix.SetUserProperty(VIRTUAL_MIRROR_HUMAN_TIMESTAMP, today);
-                    EllaRix.SetUserProperty(VIRTUAL_MIRROR_HUMAN_CONVERSION, m_UpsellitemID);
-                    EllaRix.UpdateUserProperties();
+                    LandanoTelemetry.SetUserProperty(VIRTUAL_MIRROR_HUMAN_TIMESTAMP, today);
+                    LandanoTelemetry.SetUserProperty(VIRTUAL_MIRROR_HUMAN_CONVERSION, m_UpsellitemID);
+                    LandanoTelemetry.UpdateUserProperties();
                 }
                 else
                 {
@@ -786,8 +786,8 @@ public class BaseRalvovikStoreView : StoreView
                 if (purchaseSuccess)
                 {
                     Telemetry.Upsell_VirtualMirror_Pet_Success();
-                    EllaRix.SetUserProperty(VIRTUAL_MIRROR_PET_TIMESTAMP, today);
-                    EllaRix.UpdateUserProperties();
+                    LandanoTelemetry.SetUserProperty(VIRTUAL_MIRROR_PET_TIMESTAMP, today);
+                    LandanoTelemetry.UpdateUserProperties();
                 }
                 else
                 {
@@ -799,9 +799,9 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_Character_Success(m_UpsellitemID);
-					EllaRix.SetUserProperty(TRAY_CHARACTER_CONVERSION_TIMESTAMP_TELEMETRY_KEY, today);
-					EllaRix.SetUserProperty(TRAY_CHARACTER_CONVERSION_TELEMETRY_KEY, m_UpsellitemID);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(TRAY_CHARACTER_CONVERSION_TIMESTAMP_TELEMETRY_KEY, today);
+					LandanoTelemetry.SetUserProperty(TRAY_CHARACTER_CONVERSION_TELEMETRY_KEY, m_UpsellitemID);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -813,8 +813,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_Seed_Success();
-					EllaRix.SetUserProperty(SEED_TRAY_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(SEED_TRAY_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -826,8 +826,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_Ingredient_Converted();
-					EllaRix.SetUserProperty(INGREDIENT_TRAY_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(INGREDIENT_TRAY_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -839,8 +839,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_Decoration_Success();
-					EllaRix.SetUserProperty(DECORATION_TRAY_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(DECORATION_TRAY_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -852,8 +852,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_GardenTools_Converted();
-					EllaRix.SetUserProperty(GARDEN_TOOLS_TRAY_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(GARDEN_TOOLS_TRAY_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -865,8 +865,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_PoolDeck_Success();
-					EllaRix.SetUserProperty(POOL_DECK_TRAY_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(POOL_DECK_TRAY_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -878,8 +878,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_Customization_Success();
-					EllaRix.SetUserProperty(CUSTOMIZATION_TRAY_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties();
+					LandanoTelemetry.SetUserProperty(CUSTOMIZATION_TRAY_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties();
 				}
 				else
 				{
@@ -891,8 +891,8 @@ public class BaseRalvovikStoreView : StoreView
 				{
 					Telemetry.Upsell_MainMenu_Success(today);
 
-					EllaRix.SetUserProperty (MAIN_MENU_CONVERSION_TIMESTAMP, today);				
-					EllaRix.UpdateUserProperties ();
+					LandanoTelemetry.SetUserProperty (MAIN_MENU_CONVERSION_TIMESTAMP, today);				
+					LandanoTelemetry.UpdateUserProperties ();
 				}
 				else
 				{
@@ -904,8 +904,8 @@ public class BaseRalvovikStoreView : StoreView
 				{
 					Telemetry.Upsell_Gift_Success(today);
 
-					EllaRix.SetUserProperty (GIFT_POPUP_CONVERSION_TIMESTAMP, today);				
-					EllaRix.UpdateUserProperties ();
+					LandanoTelemetry.SetUserProperty (GIFT_POPUP_CONVERSION_TIMESTAMP, today);				
+					LandanoTelemetry.UpdateUserProperties ();
 				}
 				else
 				{
@@ -916,9 +916,9 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_Video_Success(m_UpsellitemID);
-					SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty(VIDEO_UPSELL_PURCHASE_KEY, m_UpsellitemID);
-					SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty(VIDEO_UPSELL_TIMESTAMP_KEY, today);
-					SingletonComponent<EllaRixWrapper>.Instance.UpdateUserProperties();
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty(VIDEO_UPSELL_PURCHASE_KEY, m_UpsellitemID);
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty(VIDEO_UPSELL_TIMESTAMP_KEY, today);
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.UpdateUserProperties();
 				}
 				else
 				{
@@ -929,8 +929,8 @@ public class BaseRalvovikStoreView : StoreView
 				if (purchaseSuccess)
 				{
 					Telemetry.Upsell_EasterEvent_Converted(today);
-					EllaRix.SetUserProperty(EASTER_POPUP_CONVERSION_TIMESTAMP, today);
-					EllaRix.UpdateUserProperties ();
+					LandanoTelemetry.SetUserProperty(EASTER_POPUP_CONVERSION_TIMESTAMP, today);
+					LandanoTelemetry.UpdateUserProperties ();
 				}
 				else
 				{

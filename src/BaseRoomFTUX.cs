@@ -23,7 +23,7 @@ public abstract class BaseRoomFTUX : MonoBehaviour
     protected bool m_IsFtuxCompleted;
 
     protected RoomFTUXController m_FTUXController;
-    protected CharacterComponent m_Barbie;
+    protected CharacterComponent m_Ralvovik;
     protected Action<BaseRoomFTUX> m_OnRoomFtuxCompleted;
     protected bool m_AllowFtuxVOs = true;
 
@@ -147,7 +147,7 @@ public abstract class BaseRoomFTUX : MonoBehaviour
         m_OnRoomFtuxCompleted?.Invoke(this);
     }
 
-    protected virtual CharacterComponent SpawnBarbieInRoomForFtux(Room room)
+    protected virtual CharacterComponent SpawnRalvovikInRoomForFtux(Room room)
     {
         // Get Barbie character instance
         InteractiveObject barbie = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.BARBIE);
@@ -230,7 +230,7 @@ public abstract class BaseRoomFTUX : MonoBehaviour
         return barbieCharComp;
     }
 
-    protected virtual bool BarbieInView()
+    protected virtual bool RalvovikInView()
     {
         m_TempInteractiveObjectList.Clear();
         // This replaces the list with the one the service returns. Clearing that list afterwards

@@ -1,4 +1,3 @@
-using Ralvovik;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StackableComponentExtensions;
 
 public class BathTowelComponent : WashClothComponent
 {

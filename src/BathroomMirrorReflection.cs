@@ -33,10 +33,10 @@ public class BathroomMirrorReflection : MonoBehaviour
     {
         if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
         {
-            TORROFENTierSystemService.eFeatureStatus status = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            BDHTierSystemService.eFeatureStatus status = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
             // Only MID or HIGH turns the reflection on. LOW, any other status, or a missing tier
             // service leaves it off.
-            m_IsFeatureEnabled = status == TORROFENTierSystemService.eFeatureStatus.MID || status == TORROFENTierSystemService.eFeatureStatus.HIGH;
+            m_IsFeatureEnabled = status == BDHTierSystemService.eFeatureStatus.MID || status == BDHTierSystemService.eFeatureStatus.HIGH;
         }
 
         if (m_IsFeatureEnabled)
@@ -101,15 +101,15 @@ public class BathroomMirrorReflection : MonoBehaviour
     {
         // Any status not listed below keeps the 128 texture.
         short resolution = LOW_QUALITY_TEXTURE_SIZE;
-        switch (ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.MIRROR_QUALITY))
+        switch (ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.MIRROR_QUALITY))
         {
-            case TORROFENTierSystemService.eFeatureStatus.LOW:
+            case BDHTierSystemService.eFeatureStatus.LOW:
                 resolution = LOW_QUALITY_TEXTURE_SIZE;
                 break;
-            case TORROFENTierSystemService.eFeatureStatus.MID:
+            case BDHTierSystemService.eFeatureStatus.MID:
                 resolution = MID_QUALITY_TEXTURE_SIZE;
                 break;
-            case TORROFENTierSystemService.eFeatureStatus.HIGH:
+            case BDHTierSystemService.eFeatureStatus.HIGH:
                 resolution = HIGH_QUALITY_TEXTURE_SIZE;
                 break;
         }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Drives a bathtub through EMPTY, FILLING, FILLED and DRAINING, reacting to the faucet, to

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using GameConstants;
+using static GameConstants;
 using UnityEngine;
 
 /// <summary>

@@ -184,8 +184,8 @@ public class CanvasComponent : BaseInteractiveComponent
         }
         else if(ApplicationServices.IsInstanceNull == false && ApplicationServices.Instance.TORROFENTierSystem != null)
         {
-            TORROFENTierSystemService.eFeatureStatus status = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
-            m_IsFeatureEnabled = (status == TORROFENTierSystemService.eFeatureStatus.MID || status == TORROFENTierSystemService.eFeatureStatus.HIGH);
+            BDHTierSystemService.eFeatureStatus status = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_IsFeatureEnabled = (status == BDHTierSystemService.eFeatureStatus.MID || status == BDHTierSystemService.eFeatureStatus.HIGH);
         }
     }
 }

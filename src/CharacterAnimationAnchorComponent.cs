@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using GameEnums;
+using static GameEnums;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AssetManagement;
 using Landano;
 using DG.Tweening;
 using UnityEngine;

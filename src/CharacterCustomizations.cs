@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using DG.Tweening;
-using BarbieHouse;
-using GameFramework;
 
 public class CharacterCustomizations : MonoBehaviour
 {
@@ -111,7 +109,7 @@ public class CharacterCustomizations : MonoBehaviour
     [SerializeField]
     protected bool m_IsMannequin;
 
-    protected BarbieStoreBox m_CurrentBarbieStoreBox;
+    protected RalvovikStoreBox m_CurrentBarbieStoreBox;
     protected Transform m_ParentForReturnCustomizationsTo;
     protected Renderer m_MaskRenderer;
     protected Tweener m_MaskFadeTweener;
@@ -159,7 +157,7 @@ public class CharacterCustomizations : MonoBehaviour
 
     #region Getters/Setters
 
-    public BarbieStoreBox CurrentBarbieStoreBox
+    public RalvovikStoreBox CurrentBarbieStoreBox
     {
         get { return m_CurrentBarbieStoreBox; }
         set { m_CurrentBarbieStoreBox = value; }
@@ -1860,7 +1858,7 @@ public class CharacterCustomizations : MonoBehaviour
 
         UpdateMaterialsRenderQueueValue(m_CurrentMaterialsRenderQueueValue);
 
-        AdExtensions.SafeInvoke(m_OnCustomizationAdded, characterCustomizationComponent);
+        DelegateActionExtension.SafeInvoke(m_OnCustomizationAdded, characterCustomizationComponent);
     }
 
     protected virtual void RemoveCustomization(GameEnums.eCharacterCustomizationBodyParts bodyPart, bool isAddingActivityCustomization, bool isRemovingActivityCustomization, bool isActivityCustomizationReplaceForever, bool disposeOnRemove = true)
@@ -1909,7 +1907,7 @@ public class CharacterCustomizations : MonoBehaviour
                 if (bodyPart == GameEnums.eCharacterCustomizationBodyParts.HAT)
                     SetEarVisiblity(true, true);
 
-                AdExtensions.SafeInvoke(m_OnCustomizationRemoved, characterCustomizationComponent);
+                DelegateActionExtension.SafeInvoke(m_OnCustomizationRemoved, characterCustomizationComponent);
             }
         }
 

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Ralvonex.Building.Furniture.FurnitureEventInteractions;
-using Ralvonex.External.ScriptableVariables;
-using Ralvonex.SceneManagement.ScriptableScenes;
-using Ralvonex.ApolloGame;
-using Ralvonex.Utilities;
 
 /// <summary>
 /// Starts conversations between a character and each other visible character whose social radius

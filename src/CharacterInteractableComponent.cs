@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TelraTia.Services;
-using GameEnums;
+using static GameEnums;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GameEnums;
+using static GameEnums;
 using UnityEngine;
 
 /// <summary>

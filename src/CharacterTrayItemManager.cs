@@ -868,7 +868,7 @@ public class CharacterTrayItemManager : ItemManager
 			    bool show_character = true;
 			    // On LOW rendering tier, a tap spawn is refused until the one-second timer has run
 			    // since the last spawn. Other tiers ignore the timer.
-			    if (ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING) == TORROFENTierSystemService.eFeatureStatus.LOW)
+			    if (ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING) == BDHTierSystemService.eFeatureStatus.LOW)
 			    {
 			        if (!m_CanSpawnCharacter)
 			        {

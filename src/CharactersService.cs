@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using TelraTia.DataStructures;
 using TelraTia.Audio;
 using TelraTia.Extensions;
-using Boomlagoon.JSON;
 
 /// <summary>
 /// Manages creating/loading characters into the scene and saving character data out to the save file

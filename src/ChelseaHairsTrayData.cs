@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Chelsea tray type.
 /// </summary>
-public class ChelseaHairsTrayData : BarbieHairsTrayData
+public class ChelseaHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using BDHAudioRoomSwitcher;
 
 /// <summary>
 /// Confirmation popup for a room cleanup; the caller passes the confirm and close callbacks as view

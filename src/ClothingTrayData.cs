@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PaperPlaneTools.AR;
 using UnityEngine;
 
 /// <summary>

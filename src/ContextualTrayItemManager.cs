@@ -25,7 +25,7 @@ public class ContextualTrayItemManager : ItemManager
         // Tap hints play only for unlocked items that exist, and not while hints are turned off.
         if (m_TriggerHints && winnableObject != null && !winnableObject.IsLocked)
         {
-            TORROFENScrollDataItem scrollDataItem = containerItem.ScrollDataItem as TORROFENScrollDataItem;
+            BDHScrollDataItem scrollDataItem = containerItem.ScrollDataItem as BDHScrollDataItem;
             ItemDataHolder itemDataHolder = scrollDataItem.GetItemDataHolder(containerItem.m_ItemId);
             if (itemDataHolder != null)
             {

@@ -66,7 +66,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     protected CookingVFXComponent m_CookingVFXComponent = null;
     protected CookingAnchorGroupStackableComponent m_CookingInterfaceAnchorGroupStackableComponent = null;
 
-    private TORROFENTierSystemService.eFeatureStatus m_FeatureStatus = TORROFENTierSystemService.eFeatureStatus.NONE;
+    private BDHTierSystemService.eFeatureStatus m_FeatureStatus = BDHTierSystemService.eFeatureStatus.NONE;
     private int m_CallCounter = 0;
     private bool m_SpawnBufferDoneLoading = false;
     private Action m_OnInterfaceOpened = null;
@@ -201,7 +201,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
         // Initialize.
         if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
         {
-            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
         }
     }
 
@@ -805,7 +805,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     {
         // Sprites are shown only on MID and HIGH tiers. Otherwise, and for tools with no sprite
         // entry, the prefab's defaults are left untouched.
-        bool displaySprites = m_FeatureStatus == TORROFENTierSystemService.eFeatureStatus.MID || m_FeatureStatus == TORROFENTierSystemService.eFeatureStatus.HIGH;
+        bool displaySprites = m_FeatureStatus == BDHTierSystemService.eFeatureStatus.MID || m_FeatureStatus == BDHTierSystemService.eFeatureStatus.HIGH;
 
         if (m_ToolSprites != null && displaySprites && GameConstants.CookingInterface.COOKING_INTERFACE_SPRITES.ContainsKey(m_ReferenceCookingTool.CachedFormattedName))
         {

@@ -11,7 +11,7 @@ public class CookingInterfaceLoaderComponent : BaseInteractiveComponent
     private const string COOKING_INTERFACE_LOW_PATH = "Prefabs/Gameplay/Kitchen/CookingSpecifics/CookingInterface/CookingInterface_LowEnd";
     private const string COOKING_INTERFACE_NO_UI = "Prefabs/Gameplay/Kitchen/CookingSpecifics/CookingInterface/CookingInterface_NoUI";
 
-    private TORROFENTierSystemService.eFeatureStatus m_FeatureStatus = TORROFENTierSystemService.eFeatureStatus.NONE;
+    private BDHTierSystemService.eFeatureStatus m_FeatureStatus = BDHTierSystemService.eFeatureStatus.NONE;
     private InteractiveObject m_CachedCookingInterface = null;
     private CookingInterfaceComponent m_LoadedCookingInterfaceComponent = null;
 
@@ -27,7 +27,7 @@ public class CookingInterfaceLoaderComponent : BaseInteractiveComponent
     {
         if(!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
         {
-            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
         }
     }
 
@@ -41,11 +41,11 @@ public class CookingInterfaceLoaderComponent : BaseInteractiveComponent
             // wired up for this tool.
             switch (m_FeatureStatus)
             {
-                case TORROFENTierSystemService.eFeatureStatus.LOW:
+                case BDHTierSystemService.eFeatureStatus.LOW:
                     m_CachedCookingInterface = Instantiate(Resources.Load<InteractiveObject>(COOKING_INTERFACE_LOW_PATH));
                     break;
-                case TORROFENTierSystemService.eFeatureStatus.MID:
-                case TORROFENTierSystemService.eFeatureStatus.HIGH:
+                case BDHTierSystemService.eFeatureStatus.MID:
+                case BDHTierSystemService.eFeatureStatus.HIGH:
                     m_CachedCookingInterface = Instantiate(Resources.Load<InteractiveObject>(COOKING_INTERFACE_HIGH_PATH));
                     break;
             }

@@ -5,8 +5,6 @@ using DG.Tweening;
 using System;
 using TelraTia.Timing;
 using TelraTia.DesignPatterns;
-using FenvoVan.Config.BDH;
-using BDStarForce;
 
 /// <summary>
 /// Section of the payoff screen that flies earned items onto typed anchors, then shows a claim

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using TelraTia.Timing;
 using TelraTia.DesignPatterns;
-using FenvoVan.Config.BDH;
-using BDStarForce;
 using TelraTia.Extensions;
 
 /// <summary>

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 
-using RDG;
 
 using TelraTia.Telemetry;
 
-using GameEnums = Velvanor.Common.GameEnums;
 
 /// <summary>
 /// Holds the nine calendar slots, the saved started flag and the current day index.

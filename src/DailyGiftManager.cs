@@ -6,8 +6,6 @@ using TelraTia;
 using TelraTia.Utilities;
 using TelraTia.Telemetry;
 
-using Velvanor.Overview;
-using static Velvanor.Profile.ProfilePanelRouter;
 
 /// <summary>
 /// Static entry point for daily gift timing: decides when a gift may be shown, stamps the time it

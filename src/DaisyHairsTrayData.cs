@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Daisy tray type.
 /// </summary>
-public class DaisyHairsTrayData : BarbieHairsTrayData
+public class DaisyHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

@@ -51,8 +51,8 @@ public class EasterEggTapComponent : BaseTapComponent
 		base.OnTapped();
 
 		// The stored count goes up before it is reported, so the first egg sends "1".
-		EllaRix.SetUserProperty(EGG_TELEMETRY_EVENT, (++SavedNumberOfEggsCollected).ToString());
-		EllaRix.UpdateUserProperties();
+		LandanoTelemetry.SetUserProperty(EGG_TELEMETRY_EVENT, (++SavedNumberOfEggsCollected).ToString());
+		LandanoTelemetry.UpdateUserProperties();
 
 		AudioManager.Instance.PlaySFX("BDH_Garden_EggFound");
 		ParticleSystem easterEggCaptureVFX = GameServices.Instance.GameVFXService.GetVFX("GenericTransformation", false);

@@ -255,10 +255,10 @@ public class ElevatorService : MonoBehaviour
 
                     // The base of the stack is skipped here so it is saved only once, by the check
                     // below.
-                    if (interactiveObject != attachedObject && TORROFENSaveManagerHelper.IsObjectDynamicAndSavable(interactiveObject))
+                    if (interactiveObject != attachedObject && BDHSaveManagerHelper.IsObjectDynamicAndSavable(interactiveObject))
                     {
-                        string formattedName = TORROFENSaveManagerHelper.FormatObjectName(interactiveObject.CachedName);
-                        string uniqueId = TORROFENSaveManagerHelper.GenerateUniqueId(formattedName, m_SaveHashTable);
+                        string formattedName = BDHSaveManagerHelper.FormatObjectName(interactiveObject.CachedName);
+                        string uniqueId = BDHSaveManagerHelper.GenerateUniqueId(formattedName, m_SaveHashTable);
 
                         // Hashtable.Add throws on a duplicate key, so each entry relies on
                         // GenerateUniqueId checking the table first.
@@ -267,10 +267,10 @@ public class ElevatorService : MonoBehaviour
                 }
             }
 
-            if (TORROFENSaveManagerHelper.IsObjectDynamicAndSavable(attachedObject))
+            if (BDHSaveManagerHelper.IsObjectDynamicAndSavable(attachedObject))
             {
-                string formattedName = TORROFENSaveManagerHelper.FormatObjectName(attachedObject.CachedName);
-                string uniqueId = TORROFENSaveManagerHelper.GenerateUniqueId(formattedName, m_SaveHashTable);
+                string formattedName = BDHSaveManagerHelper.FormatObjectName(attachedObject.CachedName);
+                string uniqueId = BDHSaveManagerHelper.GenerateUniqueId(formattedName, m_SaveHashTable);
 
                 m_SaveHashTable.Add(uniqueId, attachedObject.Save(m_ElevatorInteractiveObject.transform));
             }
@@ -304,7 +304,7 @@ public class ElevatorService : MonoBehaviour
                 TelraTia.PackDefinitionModule.Pack item = TelraTia.PackDefinitionModule.PackDefinition.Instance.GetPackForItem(pursedObject.CachedFormattedName);
                 if (item != null)
                 {
-                    shouldAddObjToElevator = TORROFENHelper.IsPackUnlocked(item.Name);
+                    shouldAddObjToElevator = BDHHelper.IsPackUnlocked(item.Name);
                 }
 
                 if (shouldAddObjToElevator)

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Slides a panel between its default local position and that position plus m_HiddenPositionDiff,

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using GameEnums;
-using Modules.Tray;
-using UI;
+using static GameEnums;
 using UnityEngine;
 using System.Linq;
-using Tweaker.Core;
 
 public class FTUXService : MonoBehaviour
 {
@@ -19,27 +16,27 @@ public class FTUXService : MonoBehaviour
 	private static readonly Dictionary<eTrayType, List<string>> s_TrayToFirstTimeVO = new Dictionary<eTrayType, List<string>>
 	{
 		{
-			eTrayType.WALLPAPER,
+			eTrayType.TEXTURE_TRAY,
 			new List<string> { "HOUSE_DESIGN_WALLPAPER_OPEN_1", "FTUX_TRAY_WALLPAPER_3", "HOUSE_DESIGN_WALLPAPER_OPEN_2" }
 		},
 		{
-			eTrayType.PAINT,
+			eTrayType.COLOR_TRAY,
 			new List<string> { "HOUSE_DESIGN_PAINT_OPEN_1", "HOUSE_DESIGN_PAINT_OPEN_2" }
 		},
 		{
-			eTrayType.DECO,
+			eTrayType.DECORATIONS,
 			new List<string> { "HOUSE_DESIGN_WALL_DECO_OPEN" }
 		},
 		{
-			eTrayType.VASES,
+			eTrayType.FLOWERS_AND_VASES,
 			new List<string> { "HOUSE_DESIGN_VASES_OPEN" }
 		},
 		{
-			eTrayType.FLOWERS,
+			eTrayType.FLOWER_SEEDS,
 			new List<string> { "TRAY_GARDEN_FLOWERS_1", "TRAY_GARDEN_FLOWERS_2", "TRAY_GARDEN_FLOWERS_3" }
 		},
 		{
-			eTrayType.TREES,
+			eTrayType.TREE_SEEDS,
 			new List<string> { "TRAY_GARDEN_TREES_1", "TRAY_GARDEN_TREES_2" }
 		}
 	};
@@ -52,15 +49,15 @@ public class FTUXService : MonoBehaviour
 	private static readonly Dictionary<eContextualTray, List<string>> s_ContextualTrayToFirstTimeVO = new Dictionary<eContextualTray, List<string>>
 	{
 		{
-			eContextualTray.Shed,
+			eContextualTray.GARDEN_SHED,
 			new List<string> { "TRAY_GARDEN_SHED_1", "TRAY_GARDEN_SHED_2" }
 		},
 		{
-			eContextualTray.Cabinet,
+			eContextualTray.KITCHEN_CABINET,
 			new List<string> { "TRAY_KITCHEN_CABINET_1" }
 		},
 		{
-			eContextualTray.Storage,
+			eContextualTray.POOL_STORAGE,
 			new List<string> { "TRAY_POOL_STORAGE_1", "TRAY_POOL_STORAGE_2" }
 		}
 	};

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TelraTia.Extensions;
-using Pelsavia.InteractiveObj;
 
 /// <summary>
 /// A component that handles pouring a liquid from a faucet onto a LiquidContainer(Cup/Glass)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using BG;
 using DG.Tweening;
 
 [System.Serializable]

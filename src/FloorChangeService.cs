@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 #endregion
-using GameConstants;
-using GameEnums;
+using static GameConstants;
+using static GameEnums;
 
 /// <summary>
 /// Runs a floor change: it shows the loading intro, saves and unloads the old floor, loads the new

@@ -5,9 +5,9 @@ using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 #endregion
-using GameConstants;
+using static GameConstants;
 using TelraTia.Layer.InGame.InteractiveComponent;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Holds one floor's rooms and position. Room indexes must run without gaps outward from a room

@@ -1,6 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
+using TelraTia.Telemetry;
 
 /**
  * @brief A component that moves the Player Actor between floors of the House.
@@ -132,8 +133,8 @@ public class FloorTransitionTapComponent : BaseTapComponent
 					int wasGardenEnteredVIPCount = 1 + SaveManager.Instance.Load("SAVED_GARDEN_ENTERED_VIP_COUNT", 0);
 
 					SaveManager.Instance.Save("SAVED_GARDEN_ENTERED_VIP_COUNT", wasGardenEnteredVIPCount);
-					SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty("GardenVIPVisited", wasGardenEnteredVIPCount.ToString());
-					SingletonComponent<EllaRixWrapper>.Instance.UpdateUserProperties();
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty("GardenVIPVisited", wasGardenEnteredVIPCount.ToString());
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.UpdateUserProperties();
 				}
 				else
 				{
@@ -144,8 +145,8 @@ public class FloorTransitionTapComponent : BaseTapComponent
 					int wasGardenEnteredNonVIPCount = 1 + SaveManager.Instance.Load("SAVED_GARDEN_ENTERED_NON_VIP_COUNT", 0);
 
 					SaveManager.Instance.Save("SAVED_GARDEN_ENTERED_NON_VIP_COUNT", wasGardenEnteredNonVIPCount);
-					SingletonComponent<EllaRixWrapper>.Instance.SetUserProperty("GardenNonVIPVisited", wasGardenEnteredNonVIPCount.ToString());
-					SingletonComponent<EllaRixWrapper>.Instance.UpdateUserProperties();
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.SetUserProperty("GardenNonVIPVisited", wasGardenEnteredNonVIPCount.ToString());
+					SingletonComponent<LandanoTelemetryWrapper>.Instance.UpdateUserProperties();
 				}
 			}
 		}

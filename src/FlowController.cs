@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 
 public class FlowController : MonoBehaviour {
 	protected const float GUI_CAMERA_FAR_CLIP_PLANE = 1000;

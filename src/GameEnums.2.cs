@@ -3,7 +3,7 @@
 /// not the name, is what other code compares, stores or maps; renumbering an existing member
 /// changes its meaning wherever that number is used.
 /// </summary>
-public static class GameEnums
+public static partial class GameEnums
 {
     /// <summary>
     /// Action kinds carry explicit values, and 3 is skipped, so COOKING is 4 rather than 3. NONE is

@@ -3,7 +3,7 @@ using TelraTia.Social;
 using UnityEngine;
 using UnityEngine.UI;
 using TelraTia.Extensions;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Static access point; InitialAmountData throws until Init has run.

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TelraTia;
 using TelraTia.Extensions;
-using GameEnums;
+using static GameEnums;
 
 
 /// <summary>

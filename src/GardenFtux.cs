@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TelraTia.Voiceovers.VoiceoverResources;
 using DG.Tweening;
-using StateMachine;
 using UnityEngine;
 
 /// <summary>

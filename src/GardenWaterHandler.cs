@@ -1,4 +1,3 @@
-using FPWater;
 using UnityEngine;
 
 /// <summary>

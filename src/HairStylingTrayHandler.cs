@@ -1,4 +1,3 @@
-using BDH.Customizations;
 using GardeTro;
 using TelraTia.UnityIAP.Products;
 using DG.Tweening;
@@ -27,19 +26,19 @@ public class HairStylingTrayHandler : BaseVirtualTrayHandler
 	protected const float RANDOM_GLASSES_THRESHOLD = .8f;
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> AccessoriesTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new BarbieAccessoriesTrayData() },
+		{ GameEnums.eCharacters.BARBIE, new RalvovikAccessoriesTrayData() },
 		{ GameEnums.eCharacters.KEN, new KenAccessoriesTrayData() },
-		{ GameEnums.eCharacters.NIKKI, new BarbieAccessoriesTrayData() },
-		{ GameEnums.eCharacters.TERESA, new BarbieAccessoriesTrayData() },
-		{ GameEnums.eCharacters.SKIPPER, new BarbieAccessoriesTrayData() },
-		{ GameEnums.eCharacters.RENEE, new BarbieAccessoriesTrayData() },
-		{ GameEnums.eCharacters.DAISY, new BarbieAccessoriesTrayData() },
-		{ GameEnums.eCharacters.CHELSEA, new BarbieAccessoriesTrayData() },
-		{ GameEnums.eCharacters.STACIE, new BarbieAccessoriesTrayData() }
+		{ GameEnums.eCharacters.NIKKI, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.TERESA, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.SKIPPER, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.RENEE, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.DAISY, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.CHELSEA, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.STACIE, new RalvovikAccessoriesTrayData() }
 	};
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> HairsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new BarbieHairsTrayData() },
+		{ GameEnums.eCharacters.BARBIE, new RalvovikHairsTrayData() },
 		{ GameEnums.eCharacters.KEN, new KenHairsTrayData() },
 		{ GameEnums.eCharacters.NIKKI, new NikkiHairsTrayData() },
 		{ GameEnums.eCharacters.TERESA, new TeresaHairsTrayData() },
@@ -51,27 +50,27 @@ public class HairStylingTrayHandler : BaseVirtualTrayHandler
 	};
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> PrimaryColorsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.KEN, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.NIKKI, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.TERESA, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.SKIPPER, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.RENEE, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.DAISY, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.CHELSEA, new BarbiePrimaryColorsTrayData() },
-		{ GameEnums.eCharacters.STACIE, new BarbiePrimaryColorsTrayData() }
+		{ GameEnums.eCharacters.BARBIE, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.KEN, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.NIKKI, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.TERESA, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.SKIPPER, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.RENEE, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.DAISY, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.CHELSEA, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.STACIE, new RalvovikPrimaryColorsTrayData() }
 	};
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> SecondaryColorsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.KEN, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.NIKKI, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.TERESA, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.SKIPPER, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.RENEE, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.DAISY, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.CHELSEA, new BarbieSecondaryColorsTrayData() },
-		{ GameEnums.eCharacters.STACIE, new BarbieSecondaryColorsTrayData() }
+		{ GameEnums.eCharacters.BARBIE, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.KEN, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.NIKKI, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.TERESA, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.SKIPPER, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.RENEE, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.DAISY, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.CHELSEA, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.STACIE, new RalvovikSecondaryColorsTrayData() }
 	};
 
 	public override void Initialize(BaseVirtualRoomCharacterController characterController)

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 
 public class HallSlideFurnitureEventController : BaseFurnitureEventController
 {

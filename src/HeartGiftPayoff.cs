@@ -1,8 +1,5 @@
 using System;
-using com.BelneNix.Utilities;
 using DG.Tweening;
-using eliteSdk;
-using Gameplay.WinnableObjects;
 using UnityEngine;
 
 public class HeartGiftPayoff : GiftPayoff
@@ -204,7 +201,7 @@ public class HeartGiftPayoff : GiftPayoff
                                                                 .SetEase(Ease.Linear));
         }
 
-        EliteSprite visualSprite = m_ItemDataHolderToReveal.VisualSprite;
+        AlriLix visualSprite = m_ItemDataHolderToReveal.VisualSprite;
         if (visualSprite != null)
         {
             if (m_ItemDataHolderToReveal.Renderers.Count > 0)
@@ -247,7 +244,7 @@ public class HeartGiftPayoff : GiftPayoff
     private void SetupItemDataHolderInTrayVisual(bool itemWasLocked)
     {
         // The cast assumes the current tray always uses HouseScrollData.
-        HouseScrollData scrollData = (HouseScrollData)GameServices.Instance.UIService.TrayHandler.CurrentTray.TORROFENScrollItemController.ScrollData;
+        HouseScrollData scrollData = (HouseScrollData)GameServices.Instance.UIService.TrayHandler.CurrentTray.BDHScrollItemController.ScrollData;
         m_ItemDataHolderInTray = scrollData.GetItemDataHolder(m_NextWinnableObject.WinnableObjectName);
 
         if (itemWasLocked && m_ItemDataHolderInTray.VisualContainer != null)
@@ -283,13 +280,13 @@ public class HeartGiftPayoff : GiftPayoff
 
         //force row collider to move to the correct position
         if (GameServices.Instance.UIService.TrayHandler.CurrentTray != null &&
-            GameServices.Instance.UIService.TrayHandler.CurrentTray.TORROFENScrollItemController.IsScrollable)
+            GameServices.Instance.UIService.TrayHandler.CurrentTray.BDHScrollItemController.IsScrollable)
         {
             // FirstItemAtBegin is cleared only for the snap and then restored, so the list can
             // scroll to the won item without changing the tray's usual starting position.
-            GameServices.Instance.UIService.TrayHandler.CurrentTray.TORROFENScrollItemController.FirstItemAtBegin = false;
-            GameServices.Instance.UIService.TrayHandler.CurrentTray.TORROFENScrollItemController.SnapToItem(m_NextWinnableObject.WinnableObjectName);
-            GameServices.Instance.UIService.TrayHandler.CurrentTray.TORROFENScrollItemController.FirstItemAtBegin = true;
+            GameServices.Instance.UIService.TrayHandler.CurrentTray.BDHScrollItemController.FirstItemAtBegin = false;
+            GameServices.Instance.UIService.TrayHandler.CurrentTray.BDHScrollItemController.SnapToItem(m_NextWinnableObject.WinnableObjectName);
+            GameServices.Instance.UIService.TrayHandler.CurrentTray.BDHScrollItemController.FirstItemAtBegin = true;
         }
     }
     #endregion

@@ -7,8 +7,6 @@ using TelraTia.Logging;
 using TelraTia.Voiceovers;
 using TelraTia.Voiceovers.VoiceoverResources;
 using DG.Tweening;
-using MercuryUI.AppManagement;
-using Service;
 using UnityEngine;
 
 #endregion

@@ -11,11 +11,11 @@ public class HouseScrollData : ScrollData
 		{
 			// Every component is assumed to be a TORROFENScrollDataItem; another type throws on the
 			// cast.
-			TORROFENScrollDataItem item = (TORROFENScrollDataItem)m_ComponentList[i];
+			BDHScrollDataItem item = (BDHScrollDataItem)m_ComponentList[i];
 
 			for(int j = 0; j < item.RowItemInfoList.Count; j ++)
 			{
-				TORROFENScrollDataItem.RowItemInfo rowItemInfo = item.RowItemInfoList[j];
+				BDHScrollDataItem.RowItemInfo rowItemInfo = item.RowItemInfoList[j];
 
 				if(rowItemInfo != null && rowItemInfo.ItemID == itemId)
 				{
@@ -33,7 +33,7 @@ public class HouseScrollData : ScrollData
 		{
 			if(m_ComponentList[i] != null)
 			{
-				TORROFENScrollDataItem item = (TORROFENScrollDataItem)m_ComponentList[i];
+				BDHScrollDataItem item = (BDHScrollDataItem)m_ComponentList[i];
 				
 				if(item != null)
 				{

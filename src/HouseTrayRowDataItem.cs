@@ -1,4 +1,3 @@
-using PaperPlaneTools.AR;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PaperPlaneTools.AR;
 
 /// <summary>
 /// Scroll entry that holds one tray icon and its row info. Its style stays DOUBLE_ROW_STYLE until

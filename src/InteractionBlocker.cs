@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TelraTia.Extensions;
-using GameEnums;
+using static GameEnums;
 
 [RequireComponent(typeof(Collider))]
 public class InteractionBlocker : MonoBehaviour

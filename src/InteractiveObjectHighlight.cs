@@ -1,5 +1,5 @@
 using DG.Tweening;
-using GameConstants;
+using static GameConstants;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Ralvonex.Building.Furniture.FurnitureEventInteractions;
-using Ralvonex.External.ScriptableVariables;
-using Ralvonex.SceneManagement.ScriptableScenes;
-using Ralvonex.ApolloGame;
-using Ralvonex.Utilities;
 
 public class ItemsEventSolver : MonoBehaviour
 {

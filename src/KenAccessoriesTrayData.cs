@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie accessories tray, but reports the Ken tray type.
 /// </summary>
-public class KenAccessoriesTrayData : BarbieAccessoriesTrayData
+public class KenAccessoriesTrayData : RalvovikAccessoriesTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

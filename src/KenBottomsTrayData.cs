@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie bottoms tray, but reports the Ken tray type.
 /// </summary>
-public class KenBottomsTrayData : BarbieBottomsTrayData
+public class KenBottomsTrayData : RalvovikBottomsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

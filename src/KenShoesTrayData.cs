@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie shoes tray, but reports the Ken tray type.
 /// </summary>
-public class KenShoesTrayData : BarbieShoesTrayData
+public class KenShoesTrayData : RalvovikShoesTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

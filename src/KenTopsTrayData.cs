@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie tops tray, but reports the Ken tray type.
 /// </summary>
-public class KenTopsTrayData : BarbieTopsTrayData
+public class KenTopsTrayData : RalvovikTopsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

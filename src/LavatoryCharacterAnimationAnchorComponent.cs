@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Custom character animation anchor component 

@@ -6,7 +6,7 @@ public class ManageSubscriptionSection : SettingsSection
 	{
 		// The section is shown only when subscriptions are enabled and the subscription is active,
 		// so there is nothing to manage otherwise.
-		if (base.IsSectionEnabled() && TORROFENPackAvailability.SubscriptionEnabled)
+		if (base.IsSectionEnabled() && BDHPackAvailability.SubscriptionEnabled)
 		{
 			return SingletonComponent<GardeTro.SubscriptionManager>.Instance.IsSubscriptionActive;
 		}

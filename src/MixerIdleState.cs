@@ -1,4 +1,4 @@
-using GameEnums;
+using static GameEnums;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using GameEnums;
+using static GameEnums;
 using System.Collections.Generic;
 using UnityEngine;
 

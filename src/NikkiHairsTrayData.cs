@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Nikki tray type.
 /// </summary>
-public class NikkiHairsTrayData : BarbieHairsTrayData
+public class NikkiHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

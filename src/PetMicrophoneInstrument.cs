@@ -1,4 +1,3 @@
-using Common.Scripts;
 using System.Collections.Generic;
 using UnityEngine;
 

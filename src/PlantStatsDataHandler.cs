@@ -1,4 +1,3 @@
-using Syriren.Config;
 using TelraTia.Configurations;
 using System;
 using System.Collections.Generic;

@@ -12,10 +12,10 @@ public class PlantStatusDisplayManager : MonoBehaviour {
     /// <summary>
     /// Tiers missing from this map, or no application services, use 5 displays.
     /// </summary>
-    private static readonly Dictionary<TORROFENTierSystemService.eFeatureStatus, int> MAX_POOL_COUNT_DEVICE_TIER_MAP = new Dictionary<TORROFENTierSystemService.eFeatureStatus, int>() {
-        { TORROFENTierSystemService.eFeatureStatus.LOW, 8 },
-        { TORROFENTierSystemService.eFeatureStatus.MID, 24 },
-        { TORROFENTierSystemService.eFeatureStatus.HIGH, 24}
+    private static readonly Dictionary<BDHTierSystemService.eFeatureStatus, int> MAX_POOL_COUNT_DEVICE_TIER_MAP = new Dictionary<BDHTierSystemService.eFeatureStatus, int>() {
+        { BDHTierSystemService.eFeatureStatus.LOW, 8 },
+        { BDHTierSystemService.eFeatureStatus.MID, 24 },
+        { BDHTierSystemService.eFeatureStatus.HIGH, 24}
     };
 
     [SerializeField]
@@ -32,8 +32,8 @@ public class PlantStatusDisplayManager : MonoBehaviour {
     private int CurrentMaxPoolCount {
         get {
             if (!ApplicationServices.IsInstanceNull) {
-                TORROFENTierSystemService.eFeatureStatus featureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(
-                    TORROFENTierSystemService.eFeatureID.PLANT_STATUS_DISPLAY);
+                BDHTierSystemService.eFeatureStatus featureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(
+                    BDHTierSystemService.eFeatureID.PLANT_STATUS_DISPLAY);
 
                 if (MAX_POOL_COUNT_DEVICE_TIER_MAP.ContainsKey(featureStatus)) {
                     return MAX_POOL_COUNT_DEVICE_TIER_MAP[featureStatus];

@@ -19,7 +19,7 @@ public class PlantStatusInGameDisplay : MonoBehaviour {
     private Action<PlantStatusInGameDisplay> m_OnForceDetached;
 
     private string m_AttachedSoilId;
-    private TORROFENTierSystemService.eFeatureStatus m_CurrentFeatureStatus;
+    private BDHTierSystemService.eFeatureStatus m_CurrentFeatureStatus;
 
     private Action m_OnPlantStatusDisplayElementButtonFired;
 
@@ -89,7 +89,7 @@ public class PlantStatusInGameDisplay : MonoBehaviour {
     /// </summary>
     public void Initialize() {
         // Grab current device status flag
-        m_CurrentFeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+        m_CurrentFeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
 
         for (int i = 0; i < m_PlantStatusDisplayElements.Count; ++i) {
             PlantStatusDisplayElement plantStatusDisplayElement = m_PlantStatusDisplayElements[i];
@@ -127,7 +127,7 @@ public class PlantStatusInGameDisplay : MonoBehaviour {
     /// </summary>
     public void Show(GameEnums.ePlantStatusInGameDisplayType displayType) {
         // optimize refresh for low end device, play immediately
-        bool isShowImmediate = m_CurrentFeatureStatus == TORROFENTierSystemService.eFeatureStatus.LOW;
+        bool isShowImmediate = m_CurrentFeatureStatus == BDHTierSystemService.eFeatureStatus.LOW;
 
         // Already in a matched state
         if (m_CurrentDisplayElement != null && m_CurrentDisplayElement.IsShowing && m_CurrentDisplayElement.DisplayType == displayType) {
@@ -164,7 +164,7 @@ public class PlantStatusInGameDisplay : MonoBehaviour {
     public void Hide(bool snap = false) {
         if (m_CurrentDisplayElement != null) {
             // LOW tier always snaps, overriding the caller's value.
-            if (m_CurrentFeatureStatus == TORROFENTierSystemService.eFeatureStatus.LOW) {
+            if (m_CurrentFeatureStatus == BDHTierSystemService.eFeatureStatus.LOW) {
                 snap = true;
             }
 

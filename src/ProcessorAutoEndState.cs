@@ -1,4 +1,4 @@
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Auto end state.

@@ -1,4 +1,3 @@
-using PetTemple;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -419,8 +419,8 @@ public class RalvovikStoreBox : MonoBehaviour
 
             if (m_IsInStore)
             {
-                var tierStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING);
-                if (tierStatus == TORROFENTierSystemService.eFeatureStatus.HIGH || tierStatus == TORROFENTierSystemService.eFeatureStatus.MID)
+                var tierStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING);
+                if (tierStatus == BDHTierSystemService.eFeatureStatus.HIGH || tierStatus == BDHTierSystemService.eFeatureStatus.MID)
                 {
                     InitializeCharacters();
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-
+using DG.Tweening;
 using Object = UnityEngine.Object;
 
 public class RecipeService : MonoBehaviour

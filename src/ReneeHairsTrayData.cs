@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Renee tray type.
 /// </summary>
-public class ReneeHairsTrayData : BarbieHairsTrayData
+public class ReneeHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

@@ -1,4 +1,4 @@
-using GameEnums;
+using static GameEnums;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using PetTemple;
 
 /// <summary>
 /// Rocks for four seconds after a tap on an empty horse, and keeps rocking for as long as a

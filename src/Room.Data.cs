@@ -141,7 +141,7 @@ public partial class Room : MonoBehaviour
         for (int i = 0; i < m_NonThemedRoomItemLoaders.Count; ++i)
         {
             RoomItemLoader itemLoader = m_NonThemedRoomItemLoaders[i];
-            string itemLoaderName = TORROFENSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
+            string itemLoaderName = BDHSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
             Hashtable loaderSaveHashTable = itemLoader.Save();
             // Loaders with nothing to save write no entry and load with null next time.
             if (loaderSaveHashTable != null && loaderSaveHashTable.Count > 0)
@@ -153,7 +153,7 @@ public partial class Room : MonoBehaviour
         for (int i = 0; i < m_ThemedRoomItemLoaders.Count; ++i)
         {
             RoomItemLoader itemLoader = m_ThemedRoomItemLoaders[i];
-            string itemLoaderName = TORROFENSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
+            string itemLoaderName = BDHSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
             Hashtable loaderSaveHashTable = itemLoader.Save();
             if (loaderSaveHashTable != null && loaderSaveHashTable.Count > 0)
             {
@@ -167,12 +167,12 @@ public partial class Room : MonoBehaviour
         for (int i = 0; i < m_InteractiveObjects.Count; ++i)
         {
             InteractiveObject dynamicObject = m_InteractiveObjects[i];
-            if (TORROFENSaveManagerHelper.IsObjectDynamicAndSavable(dynamicObject))
+            if (BDHSaveManagerHelper.IsObjectDynamicAndSavable(dynamicObject))
             {
-                string objectName = TORROFENSaveManagerHelper.FormatObjectName(dynamicObject.CachedName);
+                string objectName = BDHSaveManagerHelper.FormatObjectName(dynamicObject.CachedName);
                 // GenerateUniqueId receives the table so two objects with the same name get
                 // different keys.
-                string objectId = TORROFENSaveManagerHelper.GenerateUniqueId(objectName, m_SaveDraggableObjectHashTable);
+                string objectId = BDHSaveManagerHelper.GenerateUniqueId(objectName, m_SaveDraggableObjectHashTable);
                 if (!m_SaveDraggableObjectHashTable.ContainsKey(objectId))
                 {
                     m_SaveDraggableObjectHashTable.Add(objectId, dynamicObject.Save());
@@ -357,10 +357,10 @@ public partial class Room : MonoBehaviour
 
     protected void InitExterior()
     {
-        TORROFENTierSystemService.eMemoryTier memoryTier = ApplicationServices.Instance.TORROFENTierSystem.CurrentMemoryTier;
+        BDHTierSystemService.eMemoryTier memoryTier = ApplicationServices.Instance.TORROFENTierSystem.CurrentMemoryTier;
         // Exteriors are skipped on low-memory devices; a missing prefab for the room id is
         // ignored.
-        if (memoryTier != TORROFENTierSystemService.eMemoryTier.LOW)
+        if (memoryTier != BDHTierSystemService.eMemoryTier.LOW)
         {
             RoomExterior roomExterior = Resources.Load<RoomExterior>(string.Format("{0}{1}{2}", ROOM_EXTERIOR_PREFABS_PATH, m_RoomData.RoomId, EXTERIOR_STRING));
             if (roomExterior != null)

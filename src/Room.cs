@@ -437,7 +437,7 @@ public partial class Room : MonoBehaviour
 
             // Save entries are keyed by the formatted GameObject name; a loader renamed in the
             // prefab loses its saved data and loads with null.
-            string itemLoaderName = TORROFENSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
+            string itemLoaderName = BDHSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
             Hashtable loadedDataForLoader = null;
             if (loadedHashTable.ContainsKey(itemLoaderName))
             {
@@ -456,7 +456,7 @@ public partial class Room : MonoBehaviour
         for (int i = 0; i < m_ThemedRoomItemLoaders.Count; ++i)
         {
             RoomItemLoader itemLoader = m_ThemedRoomItemLoaders[i];
-            string itemLoaderName = TORROFENSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
+            string itemLoaderName = BDHSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
             Hashtable loadedDataForLoader = null;
             if (loadedHashTable.ContainsKey(itemLoaderName))
             {
@@ -511,7 +511,7 @@ public partial class Room : MonoBehaviour
             Hashtable loadedHashTable = GetLoadedRoomContent();
             RoomItemLoader itemLoader = m_HiddenObjectToLoadAfterFTUX[itemName];
 
-            string itemLoaderName = TORROFENSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
+            string itemLoaderName = BDHSaveManagerHelper.FormatObjectName(itemLoader.gameObject.name);
             Hashtable loadedDataForLoader = null;
             if (loadedHashTable.ContainsKey(itemLoaderName))
             {
@@ -894,7 +894,7 @@ public partial class Room : MonoBehaviour
             WinnableObject winObject = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject(currentInteractiveObject.CachedFormattedName);
             // Non-winnables are removed only if they are dynamic-savable and non-winnable
             // restocking is enabled; winnables only if their tray type is being cleaned.
-            if (winObject == null && (!TORROFENSaveManagerHelper.IsObjectDynamicAndSavable(currentInteractiveObject) || !m_CleanUpRestockingData.RestockNonWinnableObjects))
+            if (winObject == null && (!BDHSaveManagerHelper.IsObjectDynamicAndSavable(currentInteractiveObject) || !m_CleanUpRestockingData.RestockNonWinnableObjects))
             {
                 continue;
             }

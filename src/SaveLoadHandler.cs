@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Owns a room's interactive objects and themed item loaders: assigns itself to them, loads and

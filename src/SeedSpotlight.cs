@@ -1,4 +1,4 @@
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// The main data object for our Harvest Festival popup.

@@ -1,6 +1,6 @@
 using TelraTia.Extensions;
 using DG.Tweening;
-using GameEnums;
+using static GameEnums;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -200,7 +200,7 @@ public class SeedSpotlightPopup : MonoBehaviour
         // callback and telemetry.
         ApplicationServices.Instance.AndroidBackButtonService.SetBackButtonType(AndroidBackButtonService.eBackButtonType.GENERIC_OBJECT_POPUP, OnCloseButtonFired);
 
-        if(!TORROFENHelper.IsUserVIP())
+        if(!BDHHelper.IsUserVIP())
         {
             Telemetry.Upsell_Festival_PopupOpened(ApplicationServices.Instance.SeedSpotlightService.ActiveSpotlightSeed.Data.PlantType, ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
         }
@@ -354,7 +354,7 @@ public class SeedSpotlightPopup : MonoBehaviour
     /// </summary>
     private void SetVIPButtonType()
     {
-        if (TORROFENHelper.IsUserVIP())
+        if (BDHHelper.IsUserVIP())
         {
             m_VIPJoinButton.gameObject.SetActive(false);
             m_VIPCollectButton.gameObject.SetActive(true);
@@ -407,12 +407,12 @@ public class SeedSpotlightPopup : MonoBehaviour
     /// </summary>
     private void OnCloseButtonFired()
     {
-        TORROFENAdvertisementHelper.UpdateAdsOverrideTimeStamp();
+        BDHAdvertisementHelper.UpdateAdsOverrideTimeStamp();
         if (m_OnCloseFired != null)
         {
             m_OnCloseFired();
         }
-        if(!TORROFENHelper.IsUserVIP())
+        if(!BDHHelper.IsUserVIP())
         {
             Telemetry.Upsell_Festival_PopupClosed(ApplicationServices.Instance.SeedSpotlightService.ActiveSpotlightSeed.Data.PlantType, ValidatedTimeHelper.CurrentTime.Date.ToString("d"));
         }
@@ -436,7 +436,7 @@ public class SeedSpotlightPopup : MonoBehaviour
         var seedCount = ApplicationServices.Instance.WinnableObjectManagerService.GetTotalSeedCount();
 
         // This is normally reached only by subscribers, because only they see the collect button.
-        if (TORROFENHelper.IsUserVIP())
+        if (BDHHelper.IsUserVIP())
         {
             TelraTia.Telemetry.LandanoTelemetry.SetUserProperty("SeedsInventoryVIP", seedCount.ToString());
         }
@@ -555,7 +555,7 @@ public class SeedSpotlightPopup : MonoBehaviour
         {
             if (ApplicationServices.Instance.SeedSpotlightService.IsLastDayForSpotlight)
             {
-                if (TORROFENHelper.IsUserVIP())
+                if (BDHHelper.IsUserVIP())
                 {
                     VOController.PlayVoiceOver("SEED_RELEASE_SUBSCRIBER_LAST_DAY_RANDOM");
                 }
@@ -566,7 +566,7 @@ public class SeedSpotlightPopup : MonoBehaviour
             }
             else
             {
-                if (TORROFENHelper.IsUserVIP())
+                if (BDHHelper.IsUserVIP())
                 {
                     VOController.PlayVoiceOver("SEED_RELEASE_HINT");
                 }

@@ -21,7 +21,7 @@ public class SettingsStoreTextUpdater : MonoBehaviour
 	private void OnEnable()
 	{
 		string value = m_UnsubscribedKey;
-		if (TORROFENPackAvailability.SubscriptionEnabled && SingletonComponent<SubscriptionManager>.Instance.IsSubscriptionActive)
+		if (BDHPackAvailability.SubscriptionEnabled && SingletonComponent<SubscriptionManager>.Instance.IsSubscriptionActive)
 		{
 			value = m_SubscribedKey;
 		}

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using FingerGestures;
 using System.Collections;
-using GameEnums;
+using static GameEnums;
 using TelraTia.TimerTools;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using TelraTia.Tweening;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 

@@ -79,7 +79,7 @@ public class SinglePackStoreSection : StoreSection
         string packToEnable = string.Empty;
         // While this flag is set, the section never initializes: no box is built and the button
         // panel is deactivated.
-        if (!TORROFENPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore &&
+        if (!BDHPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore &&
             TryGetValidPackNameFromEntryPackName(entryPackId, out packToEnable))
         {
             ChangePackName(packToEnable);
@@ -190,11 +190,11 @@ public class SinglePackStoreSection : StoreSection
 
     private GameEnums.eStoreSectionType GetValidCollectionStoreSectionId()
     {
-        if (TORROFENPackAvailability.SubscriptionEnabled)
+        if (BDHPackAvailability.SubscriptionEnabled)
         {
             return GameEnums.eStoreSectionType.SUBSCRIPTION;
         }
-        else if (TORROFENPackAvailability.UnlockAllEnabled)
+        else if (BDHPackAvailability.UnlockAllEnabled)
         {
             return GameEnums.eStoreSectionType.UNLOCK_ALL;
         }
@@ -224,9 +224,9 @@ public class SinglePackStoreSection : StoreSection
     /// </summary>
     private string GetCollectionStorebuttonLocalizationKey()
     {
-        if (TORROFENPackAvailability.SubscriptionEnabled)
+        if (BDHPackAvailability.SubscriptionEnabled)
         {
-            if (TORROFENPackAvailability.SubscriptionFreeTrialEnabled)
+            if (BDHPackAvailability.SubscriptionFreeTrialEnabled)
             {
                 return GO_TO_SUBSCRIPTION_FREE_TRIAL_LOCALIZATION_KEY;    
             }
@@ -235,7 +235,7 @@ public class SinglePackStoreSection : StoreSection
                 return GO_TO_SUBSCRIPTION_LOCALIZATION_KEY;
             }
         }
-        else if (TORROFENPackAvailability.UnlockAllEnabled)
+        else if (BDHPackAvailability.UnlockAllEnabled)
         {
             return GO_TO_UNLOCK_ALL_LOCALIZATION_KEY;
         }
@@ -245,12 +245,12 @@ public class SinglePackStoreSection : StoreSection
     private void SetVIPIcon()
     {
         // Each icon is hidden on its own, so with neither offer enabled both disappear.
-        if (!TORROFENPackAvailability.SubscriptionEnabled)
+        if (!BDHPackAvailability.SubscriptionEnabled)
         {
             m_VIPIconSprite.gameObject.SetActive(false);
         }
         
-        if (!TORROFENPackAvailability.UnlockAllEnabled)
+        if (!BDHPackAvailability.UnlockAllEnabled)
         {
             m_KeyIconSprite.gameObject.SetActive(false);
         }
@@ -262,7 +262,7 @@ public class SinglePackStoreSection : StoreSection
 
         // In non-bundled mode the entry pack is shown as is, unless it is "UnlockAll", contains
         // "Month", or is a VIP box pack.
-        if (TORROFENPackAvailability.ShowNonBundledPacksInSinglePackStore || TORROFENPackAvailability.ShouldShowNonBundledPackException(entryPackName)) 
+        if (BDHPackAvailability.ShowNonBundledPacksInSinglePackStore || BDHPackAvailability.ShouldShowNonBundledPackException(entryPackName)) 
         {
             if (entryPackName != "UnlockAll" && 
                 !entryPackName.Contains("Month") && !GameConstants.Store.VIP_STORE_BOX_PACK_IDS.Contains(entryPackName))

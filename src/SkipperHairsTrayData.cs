@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Skipper tray type.
 /// </summary>
-public class SkipperHairsTrayData : BarbieHairsTrayData
+public class SkipperHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

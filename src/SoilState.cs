@@ -223,7 +223,7 @@ public class SoilState : GardeningState
             if (BDHHelper.IsUserVIP())
             {
                 Telemetry.Garden_Plots_VIP_Planted(seedComponent.PlantType.ToString());
-                TelraTia.Telemetry.EllaRix.SetUserProperty(
+                TelraTia.Telemetry.LandanoTelemetry.SetUserProperty(
                     "SeedsInventoryVIP",
                     seedCount.ToString()
                     );
@@ -231,12 +231,12 @@ public class SoilState : GardeningState
             else
             {
                 Telemetry.Garden_Plots_NonVIP_Planted(seedComponent.PlantType.ToString());
-                TelraTia.Telemetry.EllaRix.SetUserProperty(
+                TelraTia.Telemetry.LandanoTelemetry.SetUserProperty(
                     "SeedsInventoryNonVIP",
                     seedCount.ToString()
                     );
             }
-            TelraTia.Telemetry.EllaRix.UpdateUserProperties();
+            TelraTia.Telemetry.LandanoTelemetry.UpdateUserProperties();
 
             (m_GardeningContext as SoilContext).SoilComponent.InstantiateNewPlant(seedComponent.PlantType);
         }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Stacie tray type.
 /// </summary>
-public class StacieHairsTrayData : BarbieHairsTrayData
+public class StacieHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

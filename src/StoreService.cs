@@ -714,8 +714,8 @@ public class StoreService : MonoBehaviour
         int numPurchases = SaveManager.Instance.Load("SAVED_TOTAL_PURCHASES", 0);
 
         numPurchases++;
-        EllaRix.SetUserProperty("count.iap", numPurchases.ToString());
-        EllaRix.UpdateUserProperties();
+        LandanoTelemetry.SetUserProperty("count.iap", numPurchases.ToString());
+        LandanoTelemetry.UpdateUserProperties();
 
         SaveManager.Instance.Save("SAVED_TOTAL_PURCHASES", numPurchases);
     }
@@ -734,8 +734,8 @@ public class StoreService : MonoBehaviour
             int seconds = SaveManager.Instance.Load("SAVED_GAME_TIME_SECONDS", 0) + (int)Time.time;
             System.TimeSpan timer = System.TimeSpan.FromSeconds(seconds);
             string timerString = string.Format("{0:D2}:{1:D2}:{2:D2}", timer.Hours, timer.Minutes, timer.Seconds);
-            EllaRix.SetUserProperty("timer.firstpurchase", timerString);
-            EllaRix.UpdateUserProperties();
+            LandanoTelemetry.SetUserProperty("timer.firstpurchase", timerString);
+            LandanoTelemetry.UpdateUserProperties();
             SaveManager.Instance.Save("SAVED_FIRST_TIME_PURCHASE", false);
         }
     }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using TelraTia;
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 using DG.Tweening;
 using TelraTia.Extensions;
 using System.Linq;

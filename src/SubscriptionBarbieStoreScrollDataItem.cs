@@ -1,8 +1,6 @@
 using UnityEngine;
 using GardeTro;
 using UnityEngine.Assertions;
-using BDHNetworkShared;
-using BDHMenu.BarbieStore;
 
 public class SubscriptionBarbieStoreScrollDataItem : BarbieStoreScrollDataItem
 {

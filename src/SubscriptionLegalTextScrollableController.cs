@@ -61,7 +61,7 @@ public class SubscriptionLegalTextScrollableController : MonoBehaviour, ITouchab
     protected Transform m_ScrollingAnchor;                  // - The bottom right corner disclaimer text
 
     [SerializeField]
-    protected BarbieSubscriptionStoreBuyButton              m_BarbieSubButton;
+    protected RalvovikSubscriptionStoreBuyButton              m_BarbieSubButton;
 
     [SerializeField]
     protected Transform                                     m_TopFadeAnchor;

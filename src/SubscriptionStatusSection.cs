@@ -54,7 +54,7 @@ public class SubscriptionStatusSection : SettingsSection
 	{
 		// Unlike the manage section, this one also shows for a user without a subscription, where
 		// it displays the red status.
-		if (base.IsSectionEnabled() && TORROFENPackAvailability.SubscriptionEnabled)
+		if (base.IsSectionEnabled() && BDHPackAvailability.SubscriptionEnabled)
 		{
 			return true;
 		}

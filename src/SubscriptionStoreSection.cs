@@ -6,10 +6,10 @@ public class SubscriptionStoreSection : CollectionStoreSection
     {
         base.Initialize(entryPackId);
 
-        string subscriptionPackId = TORROFENSubscriptionHelper.GetSubscriptionPackId();
+        string subscriptionPackId = BDHSubscriptionHelper.GetSubscriptionPackId();
 
         // The section stays uninitialized while subscription is disabled.
-        if (TORROFENPackAvailability.SubscriptionEnabled)
+        if (BDHPackAvailability.SubscriptionEnabled)
         {
             m_IsInitialized = true;
 
@@ -17,7 +17,7 @@ public class SubscriptionStoreSection : CollectionStoreSection
 
             // True when the store was opened on the subscription pack, or when the flag keeps the
             // single pack section from initializing.
-            SetBackButtonFunctionality(entryPackId == subscriptionPackId || TORROFENPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore);
+            SetBackButtonFunctionality(entryPackId == subscriptionPackId || BDHPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore);
         }
     }
 }

@@ -7,7 +7,7 @@ using Pelsavia;
 /// Maps device tier feature statuses onto Unity quality settings; InitializeGraphics applies them
 /// all at once.
 /// </summary>
-public class TORROFENGraphicHandler
+public class BDHGraphicHandler
 {
 	/// <summary>
 	/// Shader levels below this (SystemInfo reports e.g. 30 for shader model 3.0) are treated as
@@ -21,36 +21,36 @@ public class TORROFENGraphicHandler
 	/// UNDEFINED and DISABLED fall back to the low LOD; every status must have an entry or the
 	/// indexer throws.
 	/// </summary>
-	protected static readonly Dictionary<TORROFENTierSystemService.eFeatureStatus, int> SHADER_LODS = new Dictionary<TORROFENTierSystemService.eFeatureStatus, int>()
+	protected static readonly Dictionary<BDHTierSystemService.eFeatureStatus, int> SHADER_LODS = new Dictionary<BDHTierSystemService.eFeatureStatus, int>()
 	{
-											   { TORROFENTierSystemService.eFeatureStatus.UNDEFINED, LOW_END_SHADER_LOD },
-											   { TORROFENTierSystemService.eFeatureStatus.DISABLED, LOW_END_SHADER_LOD },
-											   { TORROFENTierSystemService.eFeatureStatus.LOW, LOW_END_SHADER_LOD },
-											   { TORROFENTierSystemService.eFeatureStatus.MID, HIGH_END_SHADER_LOD },
-											   { TORROFENTierSystemService.eFeatureStatus.HIGH, HIGH_END_SHADER_LOD }
+											   { BDHTierSystemService.eFeatureStatus.UNDEFINED, LOW_END_SHADER_LOD },
+											   { BDHTierSystemService.eFeatureStatus.DISABLED, LOW_END_SHADER_LOD },
+											   { BDHTierSystemService.eFeatureStatus.LOW, LOW_END_SHADER_LOD },
+											   { BDHTierSystemService.eFeatureStatus.MID, HIGH_END_SHADER_LOD },
+											   { BDHTierSystemService.eFeatureStatus.HIGH, HIGH_END_SHADER_LOD }
 											};
 
 	// not in use now : anti-aliasing is always set to the disabled level
-	protected static readonly Dictionary<TORROFENTierSystemService.eFeatureStatus, int> ANTI_ALIASING_LODS = new Dictionary<TORROFENTierSystemService.eFeatureStatus, int>()
+	protected static readonly Dictionary<BDHTierSystemService.eFeatureStatus, int> ANTI_ALIASING_LODS = new Dictionary<BDHTierSystemService.eFeatureStatus, int>()
 	{
-											   { TORROFENTierSystemService.eFeatureStatus.UNDEFINED, 0 },
-											   { TORROFENTierSystemService.eFeatureStatus.DISABLED, 0 },
-											   { TORROFENTierSystemService.eFeatureStatus.LOW, 0 },
-											   { TORROFENTierSystemService.eFeatureStatus.MID, 0 },
-											   { TORROFENTierSystemService.eFeatureStatus.HIGH, 2 }
+											   { BDHTierSystemService.eFeatureStatus.UNDEFINED, 0 },
+											   { BDHTierSystemService.eFeatureStatus.DISABLED, 0 },
+											   { BDHTierSystemService.eFeatureStatus.LOW, 0 },
+											   { BDHTierSystemService.eFeatureStatus.MID, 0 },
+											   { BDHTierSystemService.eFeatureStatus.HIGH, 2 }
 											};
 	
 	/// <summary>
 	/// Values are masterTextureLimit steps: 0 is full resolution, 1 half, 2 quarter, 3 eighth, so
 	/// LOW gets the smallest textures.
 	/// </summary>
-	private static readonly Dictionary<TORROFENTierSystemService.eFeatureStatus, int> QUALITY_MAP = new Dictionary<TORROFENTierSystemService.eFeatureStatus, int>()
+	private static readonly Dictionary<BDHTierSystemService.eFeatureStatus, int> QUALITY_MAP = new Dictionary<BDHTierSystemService.eFeatureStatus, int>()
 		{
-			{ TORROFENTierSystemService.eFeatureStatus.UNDEFINED, 2 },
-			{ TORROFENTierSystemService.eFeatureStatus.DISABLED, 2 },
-			{ TORROFENTierSystemService.eFeatureStatus.LOW, 3 },
-			{ TORROFENTierSystemService.eFeatureStatus.MID, 1 },
-			{ TORROFENTierSystemService.eFeatureStatus.HIGH, 0 }
+			{ BDHTierSystemService.eFeatureStatus.UNDEFINED, 2 },
+			{ BDHTierSystemService.eFeatureStatus.DISABLED, 2 },
+			{ BDHTierSystemService.eFeatureStatus.LOW, 3 },
+			{ BDHTierSystemService.eFeatureStatus.MID, 1 },
+			{ BDHTierSystemService.eFeatureStatus.HIGH, 0 }
 		};
 
 	public static bool IsOpenGLES2
@@ -70,13 +70,13 @@ public class TORROFENGraphicHandler
 
 	protected static void InitializeTargetFrameRate()
 	{
-		switch(ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.TARGET_FRAME_RATE))
+		switch(ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.TARGET_FRAME_RATE))
 		{
-			case TORROFENTierSystemService.eFeatureStatus.UNDEFINED:
-			case TORROFENTierSystemService.eFeatureStatus.DISABLED:
-			case TORROFENTierSystemService.eFeatureStatus.LOW:
-			case TORROFENTierSystemService.eFeatureStatus.MID:
-			case TORROFENTierSystemService.eFeatureStatus.HIGH:
+			case BDHTierSystemService.eFeatureStatus.UNDEFINED:
+			case BDHTierSystemService.eFeatureStatus.DISABLED:
+			case BDHTierSystemService.eFeatureStatus.LOW:
+			case BDHTierSystemService.eFeatureStatus.MID:
+			case BDHTierSystemService.eFeatureStatus.HIGH:
 			default:
 			{
 				Application.targetFrameRate = 30;
@@ -87,7 +87,7 @@ public class TORROFENGraphicHandler
 
 	protected static void InitializeShaders()
 	{
-		TORROFENTierSystemService.eFeatureStatus dynamicLightingStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.DYNAMIC_LIGHTING);
+		BDHTierSystemService.eFeatureStatus dynamicLightingStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.DYNAMIC_LIGHTING);
 
 		int maximumShaderLOD = SHADER_LODS[dynamicLightingStatus];
 		
@@ -100,34 +100,34 @@ public class TORROFENGraphicHandler
 
 	protected static void InitializeAntiAliasing()
 	{
-		TORROFENTierSystemService.eFeatureStatus antiAliasingStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.ANTI_ALIASING);
+		BDHTierSystemService.eFeatureStatus antiAliasingStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.ANTI_ALIASING);
 
 		int antiAliasing = ANTI_ALIASING_LODS[antiAliasingStatus];
 
 		// The tier value read above is not applied; the DISABLED entry (0) is always used.
-		QualitySettings.antiAliasing = ANTI_ALIASING_LODS[TORROFENTierSystemService.eFeatureStatus.DISABLED];
+		QualitySettings.antiAliasing = ANTI_ALIASING_LODS[BDHTierSystemService.eFeatureStatus.DISABLED];
 	}
 	
 	protected static void InitializeShadows()
 	{
 		// Any status outside the listed cases leaves the current shadow settings untouched.
-		switch(ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.SHADOW_QUALITY))
+		switch(ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.SHADOW_QUALITY))
 		{
-			case TORROFENTierSystemService.eFeatureStatus.UNDEFINED:
-			case TORROFENTierSystemService.eFeatureStatus.DISABLED:
-			case TORROFENTierSystemService.eFeatureStatus.LOW:
+			case BDHTierSystemService.eFeatureStatus.UNDEFINED:
+			case BDHTierSystemService.eFeatureStatus.DISABLED:
+			case BDHTierSystemService.eFeatureStatus.LOW:
 			{
 				SetLowQualityShadows();
 				break;
 			}
 
-			case TORROFENTierSystemService.eFeatureStatus.MID:
+			case BDHTierSystemService.eFeatureStatus.MID:
 			{
 				SetMidQualityShadows();
 				break;
 			}
 
-			case TORROFENTierSystemService.eFeatureStatus.HIGH:
+			case BDHTierSystemService.eFeatureStatus.HIGH:
 			{
 				SetHighQualityShadows();
 				break;
@@ -135,7 +135,7 @@ public class TORROFENGraphicHandler
 		}
 
 		// Video Mode is on, ensure high-quality shadow
-		if(!SingletonComponent<TORROFENVideoMode>.IsInstanceNull)
+		if(!SingletonComponent<BDHVideoMode>.IsInstanceNull)
 		{
 			// This runs after the tier switch so it overrides whatever tier shadows were just set.
 			QualitySettings.shadows = ShadowQuality.All;
@@ -162,7 +162,7 @@ public class TORROFENGraphicHandler
 
 	protected static void InitializeTextureQuality()
 	{
-		TORROFENTierSystemService.eFeatureStatus textureQualityStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.TEXTURE_QUALITY);
+		BDHTierSystemService.eFeatureStatus textureQualityStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.TEXTURE_QUALITY);
 
 		// Unknown statuses keep the existing texture limit instead of throwing.
 		if (QUALITY_MAP.ContainsKey(textureQualityStatus))

@@ -1,7 +1,7 @@
 using Pelsavia;
 using TelraTia.MoreApps;
 
-public static class TORROFENMoreAppsHelper
+public static class BDHMoreAppsHelper
 {
 	public static void ShowMoreAppsButton(string location, string prefabPath = null, UnityEngine.Transform parentObject = null)
 	{
@@ -35,9 +35,9 @@ public static class TORROFENMoreAppsHelper
 		// cleanup issues. It causes more instability in terms of buying loot boxes.
 		if(ApplicationServices.IsInstanceNull == false && ApplicationServices.Instance.TORROFENTierSystem != null)
 		{
-			TORROFENTierSystemService.eFeatureStatus tierSystemStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(TORROFENTierSystemService.eFeatureID.MORE_APPS);
+			BDHTierSystemService.eFeatureStatus tierSystemStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.MORE_APPS);
 			// MID and HIGH tiers may show it anywhere.
-			if(tierSystemStatus == TORROFENTierSystemService.eFeatureStatus.MID || tierSystemStatus == TORROFENTierSystemService.eFeatureStatus.HIGH)
+			if(tierSystemStatus == BDHTierSystemService.eFeatureStatus.MID || tierSystemStatus == BDHTierSystemService.eFeatureStatus.HIGH)
 			{
 				allowMoreApps = true;
 			}
@@ -50,7 +50,7 @@ public static class TORROFENMoreAppsHelper
 		}
 
 		// Disabled in video mode unless Chartboost should be shown.
-		if(SingletonComponent<TORROFENVideoMode>.IsInstanceNull == false && GenericFunctions.ShouldShowChartboost() == false)
+		if(SingletonComponent<BDHVideoMode>.IsInstanceNull == false && GenericFunctions.ShouldShowChartboost() == false)
 		{
 			allowMoreApps = false;
 		}

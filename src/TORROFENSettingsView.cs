@@ -14,7 +14,7 @@ public class TORROFENSettingsView : SettingsView
 
 	protected void UpdateStoreSectionVisibility()
 	{
-		if (TORROFENHelper.IsUserVIP())
+		if (BDHHelper.IsUserVIP())
 		{
 			if (!SettingsConfiguration.CustomDisabledSectionIds.Contains("STORE"))
 			{

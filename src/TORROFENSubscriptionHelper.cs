@@ -1,16 +1,16 @@
 /// <summary>
 /// Returns null when subscriptions are disabled; callers must handle a missing pack id.
 /// </summary>
-public static class TORROFENSubscriptionHelper
+public static class BDHSubscriptionHelper
 {
 	public static string GetSubscriptionPackId()
 	{
 		string idKey = null;
 
 		// Subscription is enabled.
-		if(TORROFENPackAvailability.SubscriptionEnabled)
+		if(BDHPackAvailability.SubscriptionEnabled)
 		{
-			idKey = GetPlatformSpecificPackName(TORROFENPackAvailability.SubscriptionFreeTrialEnabled);
+			idKey = GetPlatformSpecificPackName(BDHPackAvailability.SubscriptionFreeTrialEnabled);
 		}
 
 		return idKey;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 
-public class TORROFENTierSystemService : MonoBehaviour
+public class BDHTierSystemService : MonoBehaviour
 {
     /// <summary>
     /// The three scale buckets reported by the hardware manager.
@@ -1010,7 +1010,7 @@ public class TORROFENTierSystemService : MonoBehaviour
             case DeviceType.iPodTouchUnknown:
             case DeviceType.iPadUnknown:
             case DeviceType.iPhoneUnknown:
-                memoryDeviceAmount = TORROFENHardwareInfo.GetCurrentDeviceMemory();
+                memoryDeviceAmount = BDHHardwareInfo.GetCurrentDeviceMemory();
                 break;
         }
 

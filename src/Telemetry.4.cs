@@ -22,7 +22,7 @@ public static partial class Telemetry
 		blob ["custom"] = "True";
 		// The general event is logged before the account kind is looked up. If GetUserType throws,
 		// this event has already gone out and the suffixed one never does.
-		TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Started", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Started", blob);
 		// This TRIAL value is overwritten on the next line before it is read. The actual fallback
 		// to the Trial suffix comes from the final else branch.
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
@@ -35,16 +35,16 @@ public static partial class Telemetry
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
 			// The same blob object is passed to both LogEvent calls, so the suffixed event carries
 			// the same keys and values as the general one.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Started.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Started.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Started.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Started.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Started.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Started.Paid", blob);
 		} else {
 			// Any value that is not one of the three named kinds lands here, including TRIAL and
 			// any enum member added later. For example, a new kind would be counted under
 			// "Renee.Activity.Started.Trial" until a branch is added for it.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Started.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Started.Trial", blob);
 		}
 	}
 
@@ -57,18 +57,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.HeartBalloonEarned", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.HeartBalloonEarned", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.HeartBalloonEarned.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.HeartBalloonEarned.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.HeartBalloonEarned.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.HeartBalloonEarned.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.HeartBalloonEarned.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.HeartBalloonEarned.Paid", blob);
 		} else {
 			// Any kind not matched above, including TRIAL, is logged under .Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.HeartBalloonEarned.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.HeartBalloonEarned.Trial", blob);
 		}
 	}
 
@@ -81,17 +81,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Finished", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Finished", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Finished.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Finished.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Finished.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Finished.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Finished.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Finished.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Activity.Finished.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Activity.Finished.Trial", blob);
 		}
 	}
 
@@ -105,18 +105,18 @@ public static partial class Telemetry
 		// A null or empty type is logged as given, the same as for activity names.
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Triggered", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Triggered", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Triggered.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Triggered.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Triggered.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Triggered.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Triggered.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Triggered.Paid", blob);
 		} else {
 			// Unmatched kinds fall through to .Trial here as well.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Triggered.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Triggered.Trial", blob);
 		}
 	}
 
@@ -129,17 +129,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Fulfilled", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Fulfilled", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Fulfilled.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Fulfilled.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Fulfilled.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Fulfilled.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Fulfilled.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Fulfilled.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Renee.Wish.Fulfilled.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Renee.Wish.Fulfilled.Trial", blob);
 		}
 	}
 
@@ -152,18 +152,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Started", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Started", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Started.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Started.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Started.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Started.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Started.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Started.Paid", blob);
 		} else {
 			// Any kind not matched above goes to .Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Started.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Started.Trial", blob);
 		}
 	}
 
@@ -172,17 +172,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.HeartBalloonEarned", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.HeartBalloonEarned", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.HeartBalloonEarned.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.HeartBalloonEarned.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.HeartBalloonEarned.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.HeartBalloonEarned.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.HeartBalloonEarned.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.HeartBalloonEarned.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.HeartBalloonEarned.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.HeartBalloonEarned.Trial", blob);
 		}
 	}
 
@@ -191,17 +191,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Finished", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Finished", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Finished.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Finished.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Finished.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Finished.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Finished.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Finished.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Activity.Finished.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Activity.Finished.Trial", blob);
 		}
 	}
 
@@ -213,18 +213,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Triggered", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Triggered", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Triggered.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Triggered.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Triggered.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Triggered.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Triggered.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Triggered.Paid", blob);
 		} else {
 			// Unmatched kinds are counted as Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Triggered.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Triggered.Trial", blob);
 		}
 	}
 
@@ -233,17 +233,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Fulfilled", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Fulfilled", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Fulfilled.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Fulfilled.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Fulfilled.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Fulfilled.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Fulfilled.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Fulfilled.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Daisy.Wish.Fulfilled.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Daisy.Wish.Fulfilled.Trial", blob);
 		}
 	}
 
@@ -256,18 +256,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Started", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Started", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Started.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Started.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Started.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Started.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Started.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Started.Paid", blob);
 		} else {
 			// Any kind not matched above goes to .Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Started.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Started.Trial", blob);
 		}
 	}
 
@@ -276,17 +276,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.HeartBalloonEarned", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.HeartBalloonEarned", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.HeartBalloonEarned.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.HeartBalloonEarned.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.HeartBalloonEarned.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.HeartBalloonEarned.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.HeartBalloonEarned.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.HeartBalloonEarned.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.HeartBalloonEarned.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.HeartBalloonEarned.Trial", blob);
 		}
 	}
 
@@ -295,17 +295,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Finished", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Finished", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Finished.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Finished.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Finished.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Finished.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Finished.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Finished.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Activity.Finished.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Activity.Finished.Trial", blob);
 		}
 	}
 
@@ -317,18 +317,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Triggered", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Triggered", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Triggered.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Triggered.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Triggered.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Triggered.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Triggered.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Triggered.Paid", blob);
 		} else {
 			// Unmatched kinds are counted as Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Triggered.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Triggered.Trial", blob);
 		}
 	}
 
@@ -337,17 +337,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Fulfilled", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Fulfilled", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Fulfilled.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Fulfilled.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Fulfilled.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Fulfilled.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Fulfilled.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Fulfilled.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Blissa.Wish.Fulfilled.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Blissa.Wish.Fulfilled.Trial", blob);
 		}
 	}
 
@@ -359,18 +359,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Started", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Started", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Started.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Started.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Started.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Started.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Started.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Started.Paid", blob);
 		} else {
 			// Any kind not matched above goes to .Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Started.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Started.Trial", blob);
 		}
 	}
 
@@ -379,17 +379,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.HeartBalloonEarned", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.HeartBalloonEarned", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.HeartBalloonEarned.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.HeartBalloonEarned.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.HeartBalloonEarned.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.HeartBalloonEarned.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.HeartBalloonEarned.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.HeartBalloonEarned.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.HeartBalloonEarned.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.HeartBalloonEarned.Trial", blob);
 		}
 	}
 
@@ -398,17 +398,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Finished", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Finished", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Finished.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Finished.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Finished.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Finished.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Finished.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Finished.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Activity.Finished.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Activity.Finished.Trial", blob);
 		}
 	}
 
@@ -420,18 +420,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Triggered", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Triggered", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Triggered.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Triggered.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Triggered.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Triggered.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Triggered.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Triggered.Paid", blob);
 		} else {
 			// Unmatched kinds are counted as Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Triggered.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Triggered.Trial", blob);
 		}
 	}
 
@@ -440,17 +440,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["type"] = type;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Fulfilled", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Fulfilled", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Fulfilled.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Fulfilled.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Fulfilled.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Fulfilled.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Fulfilled.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Fulfilled.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("Taffy.Wish.Fulfilled.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("Taffy.Wish.Fulfilled.Trial", blob);
 		}
 	}
 
@@ -462,18 +462,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Started", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Started", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Started.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Started.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Started.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Started.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Started.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Started.Paid", blob);
 		} else {
 			// Any kind not matched above goes to .Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Started.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Started.Trial", blob);
 		}
 	}
 
@@ -482,17 +482,17 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.HeartBalloonEarned", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.HeartBalloonEarned", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.HeartBalloonEarned.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.HeartBalloonEarned.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.HeartBalloonEarned.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.HeartBalloonEarned.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.HeartBalloonEarned.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.HeartBalloonEarned.Paid", blob);
 		} else {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.HeartBalloonEarned.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.HeartBalloonEarned.Trial", blob);
 		}
 	}
 
@@ -505,18 +505,18 @@ public static partial class Telemetry
 		Dictionary<string,string> blob = new Dictionary<string,string> ();
 		blob ["name"] = name;
 		blob ["custom"] = "True";
-		TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Finished", blob);
+		TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Finished", blob);
 		BDHTelemetryHelper.eUserType user_type = BDHTelemetryHelper.eUserType.TRIAL;
 		user_type = BDHTelemetryHelper.GetUserType ();
 		if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Finished.Subscription_Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Finished.Subscription_Paid", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Finished.Subscription_Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Finished.Subscription_Trial", blob);
 		} else if (user_type == BDHTelemetryHelper.eUserType.PAID) {
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Finished.Paid", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Finished.Paid", blob);
 		} else {
 			// Any kind not matched above goes to .Trial.
-			TelraTia.Telemetry.EllaRix.LogEvent ("DJ.Activity.Finished.Trial", blob);
+			TelraTia.Telemetry.LandanoTelemetry.LogEvent ("DJ.Activity.Finished.Trial", blob);
 		}
 	}
 

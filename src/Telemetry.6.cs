@@ -16,7 +16,7 @@ public static partial class Telemetry
         // therefore produces exactly two events: "Store.Tapped" plus one of the four tagged
         // variants. Totals taken from the untagged name and totals summed across the tagged names
         // should match.
-        EllaRix.LogEvent("Store.Tapped", eventData, false);
+        LandanoTelemetry.LogEvent("Store.Tapped", eventData, false);
 
         // This default never reaches the branches below, because the next line always overwrites
         // it with the value from GetUserType. The else branch, not this default, is what sends
@@ -33,22 +33,22 @@ public static partial class Telemetry
             // The tagged event reuses the same eventData instance as the untagged one, so both
             // carry identical parameters. Adding a key between the two calls would make them
             // differ.
-            EllaRix.LogEvent("Store.Tapped.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Store.Tapped.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Paid", eventData, false);
         }
         else
         {
             // Catch-all branch. TRIAL and any other eUserType value not tested above are both
             // logged as ".Trial". A new access type added to the enum would silently be counted
             // here unless a branch is added to every method that splits by user type.
-            EllaRix.LogEvent("Store.Tapped.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Trial", eventData, false);
         }
     }
 
@@ -62,7 +62,7 @@ public static partial class Telemetry
         eventData["name"] = name;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("VirtualCloset.Selected", eventData, false);
+        LandanoTelemetry.LogEvent("VirtualCloset.Selected", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -70,19 +70,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Selected.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Selected.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("VirtualCloset.Selected.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Selected.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Selected.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Selected.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("VirtualCloset.Selected.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Selected.Trial", eventData, false);
         }
     }
 
@@ -93,7 +93,7 @@ public static partial class Telemetry
         eventData["item"] = item;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("VirtualCloset.Accessory_Selected", eventData, false);
+        LandanoTelemetry.LogEvent("VirtualCloset.Accessory_Selected", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -101,19 +101,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Accessory_Selected.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Accessory_Selected.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("VirtualCloset.Accessory_Selected.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Accessory_Selected.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Accessory_Selected.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Accessory_Selected.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("VirtualCloset.Accessory_Selected.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Accessory_Selected.Trial", eventData, false);
         }
     }
 
@@ -127,7 +127,7 @@ public static partial class Telemetry
         // Top, Bottom, Shoe and Accessory picks are separate event names that share the "item"
         // key. Comparing wardrobe categories means querying each name; the parameter alone does
         // not say which slot was picked.
-        EllaRix.LogEvent("VirtualCloset.Top_Selected", eventData, false);
+        LandanoTelemetry.LogEvent("VirtualCloset.Top_Selected", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -135,19 +135,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Top_Selected.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Top_Selected.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("VirtualCloset.Top_Selected.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Top_Selected.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Top_Selected.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Top_Selected.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("VirtualCloset.Top_Selected.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Top_Selected.Trial", eventData, false);
         }
     }
 
@@ -158,7 +158,7 @@ public static partial class Telemetry
         eventData["item"] = item;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("VirtualCloset.Bottom_Selected", eventData, false);
+        LandanoTelemetry.LogEvent("VirtualCloset.Bottom_Selected", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -166,19 +166,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Bottom_Selected.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Bottom_Selected.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("VirtualCloset.Bottom_Selected.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Bottom_Selected.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Bottom_Selected.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Bottom_Selected.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("VirtualCloset.Bottom_Selected.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Bottom_Selected.Trial", eventData, false);
         }
     }
 
@@ -189,7 +189,7 @@ public static partial class Telemetry
         eventData["item"] = item;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("VirtualCloset.Shoe_Selected", eventData, false);
+        LandanoTelemetry.LogEvent("VirtualCloset.Shoe_Selected", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -197,19 +197,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Shoe_Selected.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Shoe_Selected.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("VirtualCloset.Shoe_Selected.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Shoe_Selected.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("VirtualCloset.Shoe_Selected.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Shoe_Selected.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("VirtualCloset.Shoe_Selected.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("VirtualCloset.Shoe_Selected.Trial", eventData, false);
         }
     }
 
@@ -221,7 +221,7 @@ public static partial class Telemetry
         eventData["custom"] = "True";
 
         // Both the untagged and the tagged restock events carry "location" as given by the caller.
-        EllaRix.LogEvent("HouseRestock.Tapped", eventData, false);
+        LandanoTelemetry.LogEvent("HouseRestock.Tapped", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -229,19 +229,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("HouseRestock.Tapped.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("HouseRestock.Tapped.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("HouseRestock.Tapped.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("HouseRestock.Tapped.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("HouseRestock.Tapped.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("HouseRestock.Tapped.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("HouseRestock.Tapped.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("HouseRestock.Tapped.Trial", eventData, false);
         }
     }
 
@@ -261,7 +261,7 @@ public static partial class Telemetry
         // "Store.Tapped" also matches "Store.Tapped.Box", "Store.Tapped.Box.Paid" and so on, so
         // counting by prefix mixes general store taps with box taps. The same applies to the
         // GiftUpsell, Character and Clothing variants below.
-        EllaRix.LogEvent("Store.Tapped.Box", eventData, false);
+        LandanoTelemetry.LogEvent("Store.Tapped.Box", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -269,19 +269,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Box.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Box.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Store.Tapped.Box.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Box.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Box.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Box.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("Store.Tapped.Box.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Box.Trial", eventData, false);
         }
     }
 
@@ -291,7 +291,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Store.Tapped.GiftUpsell", eventData, false);
+        LandanoTelemetry.LogEvent("Store.Tapped.GiftUpsell", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -299,19 +299,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.GiftUpsell.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.GiftUpsell.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Store.Tapped.GiftUpsell.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.GiftUpsell.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.GiftUpsell.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.GiftUpsell.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("Store.Tapped.GiftUpsell.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.GiftUpsell.Trial", eventData, false);
         }
     }
 
@@ -326,7 +326,7 @@ public static partial class Telemetry
         eventData["name"] = name;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Store.Tapped.Character", eventData, false);
+        LandanoTelemetry.LogEvent("Store.Tapped.Character", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -334,19 +334,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Character.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Character.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Store.Tapped.Character.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Character.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Character.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Character.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("Store.Tapped.Character.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Character.Trial", eventData, false);
         }
     }
 
@@ -361,7 +361,7 @@ public static partial class Telemetry
         eventData["packid"] = packid;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Store.Tapped.Clothing", eventData, false);
+        LandanoTelemetry.LogEvent("Store.Tapped.Clothing", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -369,19 +369,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Clothing.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Clothing.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Store.Tapped.Clothing.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Clothing.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Store.Tapped.Clothing.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Clothing.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("Store.Tapped.Clothing.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Tapped.Clothing.Trial", eventData, false);
         }
     }
 
@@ -398,7 +398,7 @@ public static partial class Telemetry
         eventData["upsellEntry"] = upsellEntry;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Store.Opened", eventData, false);
+        LandanoTelemetry.LogEvent("Store.Opened", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -406,19 +406,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("Store.Opened.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Opened.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Store.Opened.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Opened.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Store.Opened.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Opened.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("Store.Opened.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Store.Opened.Trial", eventData, false);
         }
     }
 
@@ -431,7 +431,7 @@ public static partial class Telemetry
         eventData["custom"] = "True";
 
         // Logged once only, with no user-type variant, unlike the store events above.
-        EllaRix.LogEvent("Upsell.Seen", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Seen", eventData, false);
     }
 
     public static void Purchase_GiftUpsellReached(string packid, string atGiftUpsell)
@@ -447,7 +447,7 @@ public static partial class Telemetry
 
         // Shares its parameters with the tagged copy below. Only the event name differs between
         // the two, for example "Purchase.GiftUpsellReached" and "Purchase.GiftUpsellReached.Paid".
-        EllaRix.LogEvent("Purchase.GiftUpsellReached", eventData, false);
+        LandanoTelemetry.LogEvent("Purchase.GiftUpsellReached", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -455,19 +455,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("Purchase.GiftUpsellReached.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Purchase.GiftUpsellReached.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("Purchase.GiftUpsellReached.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Purchase.GiftUpsellReached.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("Purchase.GiftUpsellReached.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("Purchase.GiftUpsellReached.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("Purchase.GiftUpsellReached.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("Purchase.GiftUpsellReached.Trial", eventData, false);
         }
     }
 
@@ -481,7 +481,7 @@ public static partial class Telemetry
         eventData["item"] = item;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("DailyGift.Received", eventData, false);
+        LandanoTelemetry.LogEvent("DailyGift.Received", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -489,19 +489,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("DailyGift.Received.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("DailyGift.Received.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("DailyGift.Received.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("DailyGift.Received.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Trial", eventData, false);
         }
     }
 
@@ -514,7 +514,7 @@ public static partial class Telemetry
 
         // This name extends "DailyGift.Received". A prefix match on "DailyGift.Received" therefore
         // also counts the Completed events and their four tagged variants.
-        EllaRix.LogEvent("DailyGift.Received.Completed", eventData, false);
+        LandanoTelemetry.LogEvent("DailyGift.Received.Completed", eventData, false);
 
         TORROFENTelemetryHelper.eUserType userType = TORROFENTelemetryHelper.eUserType.TRIAL;
 
@@ -522,19 +522,19 @@ public static partial class Telemetry
 
         if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_PAID)
         {
-            EllaRix.LogEvent("DailyGift.Received.Completed.Subscription_Paid", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Completed.Subscription_Paid", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.SUBSCRIPTION_TRIAL)
         {
-            EllaRix.LogEvent("DailyGift.Received.Completed.Subscription_Trial", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Completed.Subscription_Trial", eventData, false);
         }
         else if (userType == TORROFENTelemetryHelper.eUserType.PAID)
         {
-            EllaRix.LogEvent("DailyGift.Received.Completed.Paid", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Completed.Paid", eventData, false);
         }
         else
         {
-            EllaRix.LogEvent("DailyGift.Received.Completed.Trial", eventData, false);
+            LandanoTelemetry.LogEvent("DailyGift.Received.Completed.Trial", eventData, false);
         }
     }
 
@@ -552,7 +552,7 @@ public static partial class Telemetry
         // The Festival popup events (PopupOpened, PopupClosed, StoreOpened, Converted, Failed)
         // each log one event with the same item/date pair. Keeping item and date identical across
         // one popup's lifetime lets them be joined into a funnel.
-        EllaRix.LogEvent("Upsell.Festival.PopupOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Festival.PopupOpened", eventData, false);
     }
 
     public static void Upsell_Festival_PopupClosed(string item, string date)
@@ -563,7 +563,7 @@ public static partial class Telemetry
         eventData["date"] = date;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Festival.PopupClosed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Festival.PopupClosed", eventData, false);
     }
 
     public static void Upsell_Festival_StoreOpened(string item, string date)
@@ -574,7 +574,7 @@ public static partial class Telemetry
         eventData["date"] = date;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Festival.StoreOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Festival.StoreOpened", eventData, false);
     }
 
     public static void Upsell_Festival_Converted(string item, string date)
@@ -585,7 +585,7 @@ public static partial class Telemetry
         eventData["date"] = date;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Festival.Converted", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Festival.Converted", eventData, false);
     }
 
     public static void Upsell_Festival_Failed(string item, string date)
@@ -596,7 +596,7 @@ public static partial class Telemetry
         eventData["date"] = date;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Festival.Failed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Festival.Failed", eventData, false);
     }
 
     public static void Upsell_VirtualMirror_Human_PopupOpened(string name)
@@ -607,7 +607,7 @@ public static partial class Telemetry
         eventData["name"] = name;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.VirtualMirror.Human.PopupOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.VirtualMirror.Human.PopupOpened", eventData, false);
     }
 
     /// <summary>
@@ -620,7 +620,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.VirtualMirror.Human.StoreOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.VirtualMirror.Human.StoreOpened", eventData, false);
     }
 
     /// <summary>
@@ -633,7 +633,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.VirtualMirror.Human.PopupClosed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.VirtualMirror.Human.PopupClosed", eventData, false);
     }
 
     public static void Upsell_VirtualMirror_Human_Success(string name)
@@ -643,7 +643,7 @@ public static partial class Telemetry
         eventData["name"] = name;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.VirtualMirror.Human.Success", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.VirtualMirror.Human.Success", eventData, false);
     }
 
     public static void Upsell_VirtualMirror_Human_Failed(string name)
@@ -653,7 +653,7 @@ public static partial class Telemetry
         eventData["name"] = name;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.VirtualMirror.Human.Failed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.VirtualMirror.Human.Failed", eventData, false);
     }
 
     /// <summary>
@@ -665,7 +665,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Ingredient.Viewed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Ingredient.Viewed", eventData, false);
     }
 
     public static void Upsell_Ingredient_PopupOpened()
@@ -674,7 +674,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Ingredient.PopupOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Ingredient.PopupOpened", eventData, false);
     }
 
     public static void Upsell_Ingredient_StoreOpened()
@@ -683,7 +683,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Ingredient.StoreOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Ingredient.StoreOpened", eventData, false);
     }
 
     public static void Upsell_Ingredient_PopupClosed()
@@ -692,7 +692,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Ingredient.PopupClosed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Ingredient.PopupClosed", eventData, false);
     }
 
     public static void Upsell_Ingredient_Converted()
@@ -701,7 +701,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Ingredient.Converted", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Ingredient.Converted", eventData, false);
     }
 
     public static void Upsell_Ingredient_Failed()
@@ -710,7 +710,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Ingredient.Failed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Ingredient.Failed", eventData, false);
     }
 
     /// <summary>
@@ -723,7 +723,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Decoration.Viewed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Decoration.Viewed", eventData, false);
     }
 
     public static void Upsell_Decoration_PopupOpened()
@@ -732,7 +732,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Decoration.PopupOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Decoration.PopupOpened", eventData, false);
     }
 
     public static void Upsell_Decoration_StoreOpened()
@@ -741,7 +741,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Decoration.StoreOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Decoration.StoreOpened", eventData, false);
     }
 
     public static void Upsell_Decoration_PopupClosed()
@@ -750,7 +750,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Decoration.PopupClosed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Decoration.PopupClosed", eventData, false);
     }
 
     public static void Upsell_Decoration_Success()
@@ -759,7 +759,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Decoration.Success", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Decoration.Success", eventData, false);
     }
 
     public static void Upsell_Decoration_Failed()
@@ -768,7 +768,7 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.Decoration.Failed", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.Decoration.Failed", eventData, false);
     }
 
     public static void Garden_Plots_NonVIP_Planted(string seed)
@@ -780,7 +780,7 @@ public static partial class Telemetry
 
         // VIP and NonVIP are separate event names, not a parameter. The caller decides which
         // method to call; nothing here checks the player's access type.
-        EllaRix.LogEvent("Garden.Plots.NonVIP.Planted", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.Plots.NonVIP.Planted", eventData, false);
     }
 
     public static void Garden_Plots_NonVIP_Harvested(string seed)
@@ -790,7 +790,7 @@ public static partial class Telemetry
         eventData["seed"] = seed;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.Plots.NonVIP.Harvested", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.Plots.NonVIP.Harvested", eventData, false);
     }
 
     public static void Garden_Plots_NonVIP_Died(string seed)
@@ -800,7 +800,7 @@ public static partial class Telemetry
         eventData["seed"] = seed;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.Plots.NonVIP.Died", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.Plots.NonVIP.Died", eventData, false);
     }
 
     public static void Garden_Plots_VIP_Planted(string seed)
@@ -810,7 +810,7 @@ public static partial class Telemetry
         eventData["seed"] = seed;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.Plots.VIP.Planted", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.Plots.VIP.Planted", eventData, false);
     }
 
     public static void Garden_Plots_VIP_Harvested(string seed)
@@ -820,7 +820,7 @@ public static partial class Telemetry
         eventData["seed"] = seed;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.Plots.VIP.Harvested", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.Plots.VIP.Harvested", eventData, false);
     }
 
     public static void Garden_Plots_VIP_Died(string seed)
@@ -830,7 +830,7 @@ public static partial class Telemetry
         eventData["seed"] = seed;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.Plots.VIP.Died", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.Plots.VIP.Died", eventData, false);
     }
 
     public static void Garden_NonVIP_Visited(string source)
@@ -840,7 +840,7 @@ public static partial class Telemetry
         eventData["source"] = source;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.NonVIP.Visited", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.NonVIP.Visited", eventData, false);
     }
 
     /// <summary>
@@ -853,7 +853,7 @@ public static partial class Telemetry
         eventData["source"] = source;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.VIP.Visited", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.VIP.Visited", eventData, false);
     }
 
     /// <summary>
@@ -868,7 +868,7 @@ public static partial class Telemetry
         eventData["seconds"] = seconds;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.NonVIP.TimeSpent", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.NonVIP.TimeSpent", eventData, false);
     }
 
     /// <summary>
@@ -881,7 +881,7 @@ public static partial class Telemetry
         eventData["seconds"] = seconds;
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Garden.VIP.TimeSpent", eventData, false);
+        LandanoTelemetry.LogEvent("Garden.VIP.TimeSpent", eventData, false);
     }
 
     /// <summary>
@@ -894,6 +894,6 @@ public static partial class Telemetry
 
         eventData["custom"] = "True";
 
-        EllaRix.LogEvent("Upsell.VirtualMirror.Pet.PopupOpened", eventData, false);
+        LandanoTelemetry.LogEvent("Upsell.VirtualMirror.Pet.PopupOpened", eventData, false);
     }
 }

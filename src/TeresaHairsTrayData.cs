@@ -1,7 +1,7 @@
 /// <summary>
 /// Same as the Barbie hair tray, but reports the Teresa tray type.
 /// </summary>
-public class TeresaHairsTrayData : BarbieHairsTrayData
+public class TeresaHairsTrayData : RalvovikHairsTrayData
 {
     public override GameEnums.eTrayType GetTrayType()
     {

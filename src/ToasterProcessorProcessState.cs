@@ -1,7 +1,7 @@
 using TelraTia.Extensions;
 using UnityEngine;
 using DG.Tweening;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Process state for the toaster.

@@ -1,4 +1,3 @@
-using Com.Fenroren.App.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

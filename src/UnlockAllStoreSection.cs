@@ -7,14 +7,14 @@ public class UnlockAllStoreSection : CollectionStoreSection
         base.Initialize(entryPackId);
 
         // Stays uninitialized while unlock-all is disabled.
-        if (TORROFENPackAvailability.UnlockAllEnabled)
+        if (BDHPackAvailability.UnlockAllEnabled)
         {
             m_IsInitialized = true;
 
             ChangePackName("UnlockAll");
 
             // True when opened on "UnlockAll" itself, or when the flag is set.
-            SetBackButtonFunctionality(entryPackId == "UnlockAll" || TORROFENPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore);
+            SetBackButtonFunctionality(entryPackId == "UnlockAll" || BDHPackAvailability.SubscriptionUnlockAllOnlyInSinglePackStore);
         }
     }
 }

@@ -16,7 +16,7 @@ public class VirtualMirrorMannequinController : BaseInteractiveComponent
 
     [SerializeField] protected bool m_IsPetMannequin;
     [SerializeField] protected Transform m_MannequinAnchor;
-    [SerializeField] protected BarbieStoreBox.CharacterOutfitList m_CharacterOutfitList;
+    [SerializeField] protected RalvovikStoreBox.CharacterOutfitList m_CharacterOutfitList;
 
     protected bool m_ShouldLoadMannequin;
     protected CharacterComponent m_MannequinCharacterComponent;
@@ -77,7 +77,7 @@ public class VirtualMirrorMannequinController : BaseInteractiveComponent
             }
 
             m_MannequinCharacterComponent.InteractiveObject.gameObject.SetActive(true);
-            CustomizeCharacterWithCustomizations(m_MannequinCharacterComponent, m_CharacterOutfitList.GetNextOutfit(BarbieStoreBox.eStoreSequenceType.ANY));
+            CustomizeCharacterWithCustomizations(m_MannequinCharacterComponent, m_CharacterOutfitList.GetNextOutfit(RalvovikStoreBox.eStoreSequenceType.ANY));
             PlayNextPose();
 
             m_ChangeOutfitTimer.IsHandlingPauseManager = true;
@@ -141,7 +141,7 @@ public class VirtualMirrorMannequinController : BaseInteractiveComponent
 
     protected void OnHalfSpinDone()
     {
-        CustomizeCharacterWithCustomizations(m_MannequinCharacterComponent, m_CharacterOutfitList.GetNextOutfit(BarbieStoreBox.eStoreSequenceType.ANY));
+        CustomizeCharacterWithCustomizations(m_MannequinCharacterComponent, m_CharacterOutfitList.GetNextOutfit(RalvovikStoreBox.eStoreSequenceType.ANY));
         PlayNextPose();
     }
 

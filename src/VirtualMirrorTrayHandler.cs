@@ -197,7 +197,7 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 		{
 			{
 				GameEnums.eCharacters.BARBIE,
-				new BarbieTopsTrayData()
+				new RalvovikTopsTrayData()
 			},
 			{
 				GameEnums.eCharacters.KEN,
@@ -205,23 +205,23 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 			},
 			{
 				GameEnums.eCharacters.NIKKI,
-				new BarbieTopsTrayData()
+				new RalvovikTopsTrayData()
 			},
 			{
 				GameEnums.eCharacters.TERESA,
-				new BarbieTopsTrayData()
+				new RalvovikTopsTrayData()
 			},
 			{
 				GameEnums.eCharacters.SKIPPER,
-				new BarbieTopsTrayData()
+				new RalvovikTopsTrayData()
 			},
 			{
 				GameEnums.eCharacters.RENEE,
-				new BarbieTopsTrayData()
+				new RalvovikTopsTrayData()
 			},
 			{
 				GameEnums.eCharacters.DAISY,
-				new BarbieTopsTrayData()
+				new RalvovikTopsTrayData()
 			},
 			{
 				GameEnums.eCharacters.CHELSEA,
@@ -236,7 +236,7 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 		{
 			{
 				GameEnums.eCharacters.BARBIE,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.KEN,
@@ -244,38 +244,38 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 			},
 			{
 				GameEnums.eCharacters.NIKKI,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.TERESA,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.SKIPPER,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.RENEE,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.DAISY,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.CHELSEA,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			},
 			{
 				GameEnums.eCharacters.STACIE,
-				new BarbieBottomsTrayData()
+				new RalvovikBottomsTrayData()
 			}
 		};
 		this.ShoesTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 		{
 			{
 				GameEnums.eCharacters.BARBIE,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.KEN,
@@ -283,31 +283,31 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 			},
 			{
 				GameEnums.eCharacters.NIKKI,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.TERESA,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.SKIPPER,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.RENEE,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.DAISY,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.CHELSEA,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			},
 			{
 				GameEnums.eCharacters.STACIE,
-				new BarbieShoesTrayData()
+				new RalvovikShoesTrayData()
 			}
 		};
 	}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 
 /// <summary>
 /// We big make bunch of fields that are needed to be accsessed throug multiple places(scripts

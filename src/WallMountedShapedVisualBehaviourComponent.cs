@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 
 public class WallMountedShapedVisualBehaviourComponent : ShapedVisualBehaviourComponent
 {

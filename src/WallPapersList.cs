@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameEnums;
+using static GameEnums;
 
 /// <summary>
 /// Holds the static wallpaper catalogue. The list lives in a static field, so every instance of

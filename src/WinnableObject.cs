@@ -4,7 +4,7 @@ using System.Linq;
 
 using UnityEngine;
 
-using GameEnums;
+using static GameEnums;
 using TelraTia.PackDefinitionModule;
 
 public class WinnableObject

@@ -1,9 +1,7 @@
 using UnityEngine;
-using GameEnums;
-using Readjust.SaveSystem;
+using static GameEnums;
 using System.Collections.Generic;
 using TelraTia.AssetManagement;
-using DisplayObjectHelpers;
 
 /// <summary>
 /// Component used to represent a character's wishes above their head.

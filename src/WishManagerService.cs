@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameEnums;
-using Telemetry;
+using static GameEnums;
+using static Telemetry;
 using Newtonsoft.Json;
 using System;
 using TelraTia.Extensions;

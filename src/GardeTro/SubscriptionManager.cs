@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TelraTia.Extensions;
-using TelraTia.Plugins;
 using TelraTia.UnityIAP;
 using TelraTia.UnityIAP.Products;
 using TelraTia.UnityIAP.Services.AppleAppStore;
@@ -663,7 +662,7 @@ namespace GardeTro
             // revalidated only when the subscription is active.
             if (ForceUpdateSubscriptionActiveStatus())
             {
-                TORROFENPackAvailability.ForceValidateCurrentConfiguration();
+                BDHPackAvailability.ForceValidateCurrentConfiguration();
             }
         }
 

@@ -1,0 +1,32 @@
+// Stands in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security). There is no
+// store here to have signed a receipt, so no receipt validates.
+using System;
+
+namespace UnityEngine.Purchasing.Security
+{
+    public class IAPSecurityException : Exception
+    {
+        public IAPSecurityException(string message) : base(message)
+        {
+        }
+    }
+
+    public interface IPurchaseReceipt
+    {
+        string productID { get; }
+        string transactionID { get; }
+        DateTime purchaseDate { get; }
+    }
+
+    public class CrossPlatformValidator
+    {
+        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
+        {
+        }
+
+        public IPurchaseReceipt[] Validate(string unityIAPReceipt)
+        {
+            throw new IAPSecurityException("The receipt was not signed by a store.");
+        }
+    }
+}

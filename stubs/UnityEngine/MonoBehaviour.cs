@@ -1,0 +1,167 @@
+// Stands in for UnityEngine.MonoBehaviour, coroutines and their yield instructions, and Invoke.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (go == null || !go.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine);
+            EngineLoop.coroutines.Add(co);
+            co.Advance();
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in EngineLoop.coroutines.ToArray()) if (co.owner == this && co.Root == routine) co.Stop();
+        }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var co in EngineLoop.coroutines.ToArray())
+                if (co.owner == this && co.Root != null && co.Root.GetType().Name.StartsWith("<" + methodName + ">")) co.Stop();
+        }
+        public void StopAllCoroutines() { foreach (var co in EngineLoop.coroutines.ToArray()) if (co.owner == this) co.Stop(); }
+
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, at = Time.time + Math.Max(0f, time), repeat = repeatRate });
+        }
+        public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.owner == this); }
+        public void CancelInvoke(string methodName) { EngineLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+        public bool IsInvoking() { return EngineLoop.invokes.Exists(i => i.owner == this); }
+        public bool IsInvoking(string methodName) { return EngineLoop.invokes.Exists(i => i.owner == this && i.method == methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator Root;
+        internal object wait;
+        internal int waitFrame;
+        internal float waitUntil;
+        internal bool done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
+
+        internal void Stop() { done = true; stack.Clear(); EngineLoop.coroutines.Remove(this); }
+
+        // Runs the routine until its next yield.
+        internal void Advance()
+        {
+            while (!done)
+            {
+                if (owner.destroyed || !owner.gameObject.activeInHierarchy) { Stop(); return; }
+                var top = stack.Peek();
+                bool moved;
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                if (!moved)
+                {
+                    stack.Pop();
+                    if (stack.Count == 0) { Stop(); return; }
+                    continue;
+                }
+                var y = top.Current;
+                if (y is IEnumerator nested) { stack.Push(nested); continue; }
+                wait = y;
+                waitFrame = Time.frameCount;
+                if (y is WaitForSeconds s) waitUntil = Time.time + s.seconds;
+                return;
+            }
+        }
+
+        internal bool Ready(EngineLoop.Phase phase)
+        {
+            if (wait is WaitForEndOfFrame) return phase == EngineLoop.Phase.EndOfFrame;
+            if (wait is WaitForFixedUpdate) return phase == EngineLoop.Phase.Fixed;
+            if (phase != EngineLoop.Phase.Update || Time.frameCount <= waitFrame) return false;
+            if (wait is WaitForSeconds) return Time.time >= waitUntil;
+            if (wait is Coroutine c) return c.done;
+            if (wait is AsyncOperation op) return op.isDone;
+            return true;
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public virtual void Reset() { }
+    }
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        float until = -1f;
+        public float waitTime { get; set; }
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (until < 0f) until = Time.realtimeSinceStartup + waitTime;
+                if (Time.realtimeSinceStartup < until) return true;
+                until = -1f;
+                return false;
+            }
+        }
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        bool finished;
+        public bool isDone { get { return finished; } }
+        public float progress { get { return finished ? 1f : allowSceneActivation ? 0f : 0.9f; } }
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+        public event Action<AsyncOperation> completed;
+        internal void Finish()
+        {
+            finished = true;
+            completed?.Invoke(this);
+        }
+    }
+}

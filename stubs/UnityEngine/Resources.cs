@@ -1,0 +1,91 @@
+// Stands in for UnityEngine.Resources and TextAsset: assets read from the Resources folder beside the program
+// (src/Resources copied to the output); text files load as TextAsset, a ScriptableObject from a JSON file of its
+// serialized fields. Prefabs and art are not written, so they load as null.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] bytes) { data = bytes; }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
+        public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
+    }
+
+    public static class Resources
+    {
+        // A loaded asset is one object, whoever loads it again.
+        static readonly System.Collections.Generic.Dictionary<string, Object> cache = new System.Collections.Generic.Dictionary<string, Object>();
+        public static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type type)
+        {
+            var dir = Path.GetDirectoryName(Path.Combine(Root, path));
+            if (!Directory.Exists(dir)) return null;
+            var name = Path.GetFileName(path);
+            var file = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
+            return file == null ? null : LoadFile(file, type);
+        }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        public static Object[] LoadAll(string path, Type type)
+        {
+            var dir = Path.Combine(Root, path);
+            if (!Directory.Exists(dir)) return new Object[0];
+            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f)
+                .Select(f => LoadFile(f, type)).Where(o => o != null).ToArray();
+        }
+        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+
+        static Object LoadFile(string file, Type type)
+        {
+            string key = file + "|" + type.FullName;
+            if (cache.TryGetValue(key, out var cached)) return cached;
+            Object asset = null;
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && file.EndsWith(".json"))
+            {
+                asset = ScriptableObject.Create(type, so =>
+                {
+                    JsonConvert.PopulateObject(File.ReadAllText(file), so, Settings);
+                    (so as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+                });
+            }
+            else if (type.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
+            if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
+            return cache[key] = asset;
+        }
+
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+
+        // The engine's serialized fields: public ones and those marked [SerializeField], not [NonSerialized].
+        static readonly JsonSerializerSettings Settings = new JsonSerializerSettings { ContractResolver = new FieldResolver() };
+        sealed class FieldResolver : DefaultContractResolver
+        {
+            protected override System.Collections.Generic.List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                var list = new System.Collections.Generic.List<MemberInfo>();
+                for (var t = objectType; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+                    list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))));
+                return list;
+            }
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var p = base.CreateProperty(member, memberSerialization);
+                p.Readable = p.Writable = true;
+                return p;
+            }
+        }
+    }
+}
