@@ -182,7 +182,7 @@ public class AppDeviceFTUX : MonoBehaviour
     /// The phone is used only in the sequence. It cannot be dragged or interacted with, and rooms
     /// do not save it.
     /// </summary>
-    public InteractiveObject InstantiateFTUXBarbiePhone()
+    public InteractiveObject InstantiateFTUXRalvovikPhone()
     {
         InteractiveObject barbiePhoneInstance = HouseItemLoader.LoadInteractiveObject(PHONE_FTUX_NAME, FTUX_ITEMS_FOLDER, false);
         barbiePhoneInstance.Initialize();
@@ -208,7 +208,7 @@ public class AppDeviceFTUX : MonoBehaviour
     protected void SpawnBarbieFtuxPhone()
     {
         m_BarbieCharacterComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.IDLE);
-        InteractiveObject phone = GameServices.Instance.FTUXService.AppDeviceFtux.InstantiateFTUXBarbiePhone();
+        InteractiveObject phone = GameServices.Instance.FTUXService.AppDeviceFtux.InstantiateFTUXRalvovikPhone();
         phone.transform.position = m_BarbieCharacterComponent.CharacterHandsManager.GetHandAnchor(GameEnums.eCharacterHand.RIGHT).position;
         m_BarbieCharacterComponent.CharacterHandsManager.ProcessInteraction(phone, GameEnums.eActionType.DROPPED_ON);
     }
@@ -220,7 +220,7 @@ public class AppDeviceFTUX : MonoBehaviour
     private CharacterComponent SpawnBarbieInCurrentRoom()
     {
         // Get character in the camera's frustrum
-        bool isCharacterInFrustrum = ApplicationServices.Instance.CharactersService.IsCharacterInFrustrum(GameEnums.eCharacters.BARBIE);
+        bool isCharacterInFrustrum = ApplicationServices.Instance.CharactersService.IsCharacterInFrustrum(GameEnums.eCharacters.RALVOVIK);
 
         // make room for the character
         if (!isCharacterInFrustrum && !GameServices.Instance.ItemPerformanceService.CanAddMoreCharacters)
@@ -235,7 +235,7 @@ public class AppDeviceFTUX : MonoBehaviour
         }
 
         // Get Barbie character instance
-        InteractiveObject barbie = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.BARBIE);
+        InteractiveObject barbie = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.RALVOVIK);
         CharacterComponent barbieCharComp = barbie.GetInteractiveComponent<CharacterComponent>();
 
         // Detaches her from any activity anchor and removes that activity's outfit, so she is idle

@@ -96,7 +96,7 @@ public class AppLauncher : MonoBehaviour
         {
             if (!ApplicationServices.IsInstanceNull)
             {
-                if (ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.NOT_LOADING)
+                if (ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.NONE)
                 {
                     Resources.UnloadUnusedAssets();
                     System.GC.Collect();

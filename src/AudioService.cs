@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TelraTia.EndlessGame;
 using DG.Tweening;
 using Pelsavia.LifeEvents;
 
@@ -175,7 +174,7 @@ public class AudioService : MonoBehaviour
         }
     }
 
-    public void TryPlayInGameMusic(bool forcePlay)
+    public void TryPlayInGameMusic(bool forcePlay = false)
     {
         if (!AudioManager.Instance.IsPlayingMusic || forcePlay)
         {

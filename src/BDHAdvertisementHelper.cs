@@ -5,7 +5,6 @@ using Landano.Advertisements.Utilities;
 using Landano.Analytics;
 using Landano.Chartboost;
 using Landano.MoPub;
-using Landano.Threading;
 using Landano.Vungle;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using TelraTia.UnityIAP;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using TelraTia.Save;
 using GardeTro;
 
 public static class BDHHelper

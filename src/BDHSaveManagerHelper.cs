@@ -1,5 +1,4 @@
 using System.Collections;
-using TelraTia.Save;
 using static GameEnums;
 using UnityEngine;
 
@@ -65,7 +64,7 @@ public static class BDHSaveManagerHelper
         return generatedId;
     }
 
-    public static InteractiveObject LoadInteractiveObjectFromData(Hashtable loadedData, bool initializeObject, bool placeInPosition)
+    public static InteractiveObject LoadInteractiveObjectFromData(Hashtable loadedData, bool initializeObject = true, bool placeInPosition = true)
     {
         // Needs the PrefabPath and ObjectPosition keys; a missing key throws before any object is
         // created.
@@ -107,7 +106,7 @@ public static class BDHSaveManagerHelper
     /// Saves dragged or force-saved interactable objects that are not characters, not worn, not
     /// held in a hand, and room-savable when saving from a room.
     /// </summary>
-    public static bool IsObjectDynamicAndSavable(InteractiveObject targetObject, bool savingFromRoom)
+    public static bool IsObjectDynamicAndSavable(InteractiveObject targetObject, bool savingFromRoom = false)
     {
         if (targetObject.IsDraggable || InteractiveObjectHelper.HasAttribute(targetObject, eAttributes.FORCE_SAVE))
         {

@@ -247,7 +247,7 @@ public class BDHSaveManagerService : MonoBehaviour {
 			if (FlowManager.Instance.CurrentView.Key == "MAIN_MENU" ||
 				FlowManager.Instance.CurrentView.Key == "GAME_SCENE") {
 				if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.LoadingScreenService != null
-					&& ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.LOADED) {
+					&& ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.NONE) {
 
 					m_MemoryWarning.TriggerMemoryPopup();
 				}
@@ -307,7 +307,7 @@ public class BDHSaveManagerService : MonoBehaviour {
 
 		string path = useLifeEvent ? TryGetLifeEventFolderPath(m_DeviceSaveFilesPath) : m_DeviceSaveFilesPath;
 
-		string filePath = PathHelper.Combine(path, SAVE_BACKUP_SUB_FOLDER_NAME, fileName);
+		string filePath = System.IO.Path.Combine(path, SAVE_BACKUP_SUB_FOLDER_NAME, fileName);
 		filePath = Path.ChangeExtension(filePath, JSON_FILE_SUFFIX);
 
 		if (m_MemoryWarning.HasSufficientDiskSpace()) {
@@ -324,7 +324,7 @@ public class BDHSaveManagerService : MonoBehaviour {
 			if (FlowManager.Instance.CurrentView.Key == "MAIN_MENU" ||
 				FlowManager.Instance.CurrentView.Key == "GAME_SCENE") {
 				if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.LoadingScreenService != null
-					&& ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.LOADED) {
+					&& ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.NONE) {
 
 					m_MemoryWarning.TriggerMemoryPopup();
 

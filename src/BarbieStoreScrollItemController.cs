@@ -104,12 +104,12 @@ public class BarbieStoreScrollItemController : ScrollItemController
         {
             if (m_BarbieStoreBoxes[i] != null)
             {
-                if (m_BarbieStoreBoxes[i].BarbieBuyButton != null)
+                if (m_BarbieStoreBoxes[i].RalvovikBuyButton != null)
                 {
                     // Mirrors the subscriptions made in InitContainers; boxes are kept, so
                     // leftover handlers would fire on a destroyed or re-created controller.
-                    m_BarbieStoreBoxes[i].BarbieBuyButton.RemoveOnSnapToSubscription(SnapToSubscription);
-                    m_BarbieStoreBoxes[i].BarbieBuyButton.OnTappedAcceptable -= ValidateTappedStoreBuyButton;
+                    m_BarbieStoreBoxes[i].RalvovikBuyButton.RemoveOnSnapToSubscription(SnapToSubscription);
+                    m_BarbieStoreBoxes[i].RalvovikBuyButton.OnTappedAcceptable -= ValidateTappedStoreBuyButton;
                 }
 
                 m_BarbieStoreBoxes[i].CleanUp(false);
@@ -142,10 +142,10 @@ public class BarbieStoreScrollItemController : ScrollItemController
         {
             m_BarbieStoreBoxes[index].InitializeBox();
 
-            if (m_BarbieStoreBoxes[index].BarbieBuyButton != null)
+            if (m_BarbieStoreBoxes[index].RalvovikBuyButton != null)
             {
-                m_BarbieStoreBoxes[index].BarbieBuyButton.AddOnSnapToSubscription(SnapToSubscription);
-                m_BarbieStoreBoxes[index].BarbieBuyButton.OnTappedAcceptable += ValidateTappedStoreBuyButton;
+                m_BarbieStoreBoxes[index].RalvovikBuyButton.AddOnSnapToSubscription(SnapToSubscription);
+                m_BarbieStoreBoxes[index].RalvovikBuyButton.OnTappedAcceptable += ValidateTappedStoreBuyButton;
             }
         }
 
@@ -223,12 +223,12 @@ public class BarbieStoreScrollItemController : ScrollItemController
 
             // This line reads item before the null check below, so every entry must be a
             // BarbieStoreScrollDataItem.
-            if (item.BarbieStoreBox.BarbieBuyButton == tappedButton)
+            if (item.BarbieStoreBox.RalvovikBuyButton == tappedButton)
             {
                 tappedComponent = item;
             }
 
-            if (item != null && item.BarbieStoreBox.BarbieBuyButton == tappedButton && m_ScrollData.ComponentList[i] == selectedComponent)
+            if (item != null && item.BarbieStoreBox.RalvovikBuyButton == tappedButton && m_ScrollData.ComponentList[i] == selectedComponent)
             {
                 return true;
             }

@@ -1,4 +1,3 @@
-using TelraTia.Diagnostics;
 using TelraTia.Extensions;
 using DG.Tweening;
 using UnityEngine;
@@ -112,7 +111,7 @@ public class BaseArrowHint : MonoBehaviour
         m_AnimationContainer.transform.localPosition = startingPosition;
 
         // On lower tiers the arrow is shown without the bobbing tween.
-        if (m_FeatureStatus >= BDHTierSystemService.eFeatureStatus.MEDIUM_PERFORMANCE)
+        if (m_FeatureStatus >= BDHTierSystemService.eFeatureStatus.MID)
         {
             m_HintAnimationSequence = DOTween.Sequence();
             // Each move covers half the loop duration, so one full down-and-up cycle equals the

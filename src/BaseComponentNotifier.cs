@@ -9,7 +9,7 @@ public class BaseComponentNotifierFactory
 {
     protected Action<BaseComponentNotifier, Dictionary<string, object>> m_NotifyCallback;
 
-    public virtual BaseComponentNotifier CreateNotifier(BaseInteractiveComponent interactiveComponent)
+    public virtual BaseComponentNotifier CreateNotifier(BaseInteractiveComponent interactiveComponent = null)
     {
         return new BaseComponentNotifier(interactiveComponent, m_NotifyCallback);
     }

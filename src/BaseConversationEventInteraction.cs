@@ -337,7 +337,7 @@ public class BaseConversationEventInteraction : BaseEventInteraction
             // Don't want to add unknown to the list of possible topics
             for (var i = 0; i < allConversationTopics.Length; i++)
             {
-                if (((GameEnums.eConversationTopicType)allConversationTopics.GetValue(i)) != GameEnums.eConversationTopicType.UNKNOWN)
+                if (((GameEnums.eConversationTopicType)allConversationTopics.GetValue(i)) != GameEnums.eConversationTopicType.NONE)
                 {
                     PossibleConversationTopics.Add((GameEnums.eConversationTopicType)allConversationTopics.GetValue(i));
                 }

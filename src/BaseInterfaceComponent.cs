@@ -95,9 +95,9 @@ public class BaseInterfaceComponent : BaseInteractiveComponent
     //--------------------------------------------------------------------------------------------------
     private void Awake()
     {
-        if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
+        if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.BDHTierSystem != null)
         {
-            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_FeatureStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
         }
     }
 

@@ -164,7 +164,7 @@ public class BaseNavigationButton : MonoBehaviour
             return;
         }
 
-        if (m_RequestData.m_CategorySearch != CookbookController.CookbookCategory.None)
+        if (m_RequestData.m_CategorySearch != Recipe.eCategory.None)
         {
             // Categories don't have VO for now
             return;

@@ -150,14 +150,14 @@ public abstract class BaseRoomFTUX : MonoBehaviour
     protected virtual CharacterComponent SpawnRalvovikInRoomForFtux(Room room)
     {
         // Get Barbie character instance
-        InteractiveObject barbie = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.BARBIE);
+        InteractiveObject barbie = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.RALVOVIK);
         CharacterComponent barbieCharComp = barbie.GetInteractiveComponent<CharacterComponent>();
 
         Vector3 spawnPosition = Vector3.zero;
         FTUXRoom ftuxRoom = room as FTUXRoom;
         if (ftuxRoom != null)
         {
-            spawnPosition = ftuxRoom.BarbieFTUXAnchor.position;
+            spawnPosition = ftuxRoom.RalvovikFTUXAnchor.position;
         }
         else
         {
@@ -239,7 +239,7 @@ public abstract class BaseRoomFTUX : MonoBehaviour
         for (int i = 0; i < m_TempInteractiveObjectList.Count; ++i)
         {
             CharacterComponent character = m_TempInteractiveObjectList[i].GetInteractiveComponent<CharacterComponent>();
-            if (character != null && character.CharacterName == GameEnums.eCharacters.BARBIE)
+            if (character != null && character.CharacterName == GameEnums.eCharacters.RALVOVIK)
             {
                 m_TempInteractiveObjectList.Clear();
                 return true;

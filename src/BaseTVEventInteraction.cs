@@ -282,7 +282,7 @@ public class BaseTVEventInteraction : BaseEventInteraction
     {
         // Runs only while someone watches from a couch facing the lit TV and the video type is not
         // DVD; the timer is rescheduled either way.
-        if (m_Listeners.Count > 0 && m_Controller.IsAnyCouchFacingTV(true) && TVController.IsOn && m_Controller.TVController.CurrentVideoType != GameEnums.eVideoType.DVD)
+        if (m_Listeners.Count > 0 && m_Controller.IsAnyCouchFacingTV(true) && TVController.IsOn && m_Controller.TVController.CurrentVideoType != GameEnums.eVideoType.NONE)
         {
             for (var i = 0; i < m_Listeners.Count; i++)
             {
@@ -331,7 +331,7 @@ public class BaseTVEventInteraction : BaseEventInteraction
 
     private void DoReaction()
     {
-        if (m_Listeners.Count > 0 && m_Controller.IsAnyCouchFacingTV(true) && TVController.IsOn && m_Controller.TVController.CurrentVideoType != GameEnums.eVideoType.DVD)
+        if (m_Listeners.Count > 0 && m_Controller.IsAnyCouchFacingTV(true) && TVController.IsOn && m_Controller.TVController.CurrentVideoType != GameEnums.eVideoType.NONE)
         {
             for (var i = 0; i < m_Listeners.Count; i++)
             {

@@ -145,7 +145,7 @@ public class BaseTapOpenComponent : BaseTapComponent
         }
     }
 
-    public void SetOpenState(bool setToOpen, bool snap)
+    public void SetOpenState(bool setToOpen, bool snap = false)
     {
         if (setToOpen)
         {

@@ -1108,7 +1108,7 @@ public class BaseVirtualTrayHandler : MonoBehaviour
 		GameEnums.eCharacters characterName = m_CharacterController.Character.GetInteractiveComponent<CharacterComponent>().CharacterName;
 		switch (characterName)
 		{
-			case GameEnums.eCharacters.BARBIE:
+			case GameEnums.eCharacters.RALVOVIK:
 			{
 				return BodyPartToTrayTypeDictionary;
 			}

@@ -269,7 +269,7 @@ public class BaseVirtualView : View
 
 		// These phone-like ratios get the phone layout; every other ratio uses the tablet one. If
 		// the path fails to load, the three references stay unset and Init throws.
-		if( GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.iPhone ||
+		if( GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.iPhone_16_9 ||
 			GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.iPhone_X ||
 			GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.ratio_18p5_9 ||
 			GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.ratio_18_9 ||

@@ -31,9 +31,9 @@ public class BathroomMirrorReflection : MonoBehaviour
 
     private void Awake()
     {
-        if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
+        if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.BDHTierSystem != null)
         {
-            BDHTierSystemService.eFeatureStatus status = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            BDHTierSystemService.eFeatureStatus status = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
             // Only MID or HIGH turns the reflection on. LOW, any other status, or a missing tier
             // service leaves it off.
             m_IsFeatureEnabled = status == BDHTierSystemService.eFeatureStatus.MID || status == BDHTierSystemService.eFeatureStatus.HIGH;
@@ -101,7 +101,7 @@ public class BathroomMirrorReflection : MonoBehaviour
     {
         // Any status not listed below keeps the 128 texture.
         short resolution = LOW_QUALITY_TEXTURE_SIZE;
-        switch (ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.MIRROR_QUALITY))
+        switch (ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.MIRROR_QUALITY))
         {
             case BDHTierSystemService.eFeatureStatus.LOW:
                 resolution = LOW_QUALITY_TEXTURE_SIZE;

@@ -58,7 +58,7 @@ public class BathroomSinkComponent : TransformationComponent
 	public override void ProcessTransformation (TransformationComponent otherTransformationComponent, GameEnums.eActionType actionType, Transform outputAnchor)
 	{
 		// Hover and other action types only show the hint; filling happens on drop alone.
-		if (actionType != GameEnums.eActionType.DROP)
+		if (actionType != GameEnums.eActionType.DROPPED_ON)
 		{
 			return;
 		}

@@ -30,7 +30,7 @@ public class BoundsData
     /// Only position is applied; updateScale and updateRotation are accepted but have no effect
     /// here.
     /// </summary>
-    public Bounds GetBounds(bool updatePosition, bool updateScale = false, bool updateRotation = false)
+    public Bounds GetBounds(bool updatePosition = false, bool updateScale = false, bool updateRotation = false)
     {
         Bounds boundsCopy = new Bounds(m_Bounds.center, m_Bounds.size);
 

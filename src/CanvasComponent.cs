@@ -182,9 +182,9 @@ public class CanvasComponent : BaseInteractiveComponent
         {
             m_IsFeatureEnabled = true;
         }
-        else if(ApplicationServices.IsInstanceNull == false && ApplicationServices.Instance.TORROFENTierSystem != null)
+        else if(ApplicationServices.IsInstanceNull == false && ApplicationServices.Instance.BDHTierSystem != null)
         {
-            BDHTierSystemService.eFeatureStatus status = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            BDHTierSystemService.eFeatureStatus status = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
             m_IsFeatureEnabled = (status == BDHTierSystemService.eFeatureStatus.MID || status == BDHTierSystemService.eFeatureStatus.HIGH);
         }
     }

@@ -157,7 +157,7 @@ public class Cell
         return Vector3.zero;
     }
 
-    public void SetAvailability(bool available, InteractiveObject filledInteractiveObject)
+    public void SetAvailability(bool available, InteractiveObject filledInteractiveObject = null)
     {
         m_IsAvailable = available;
         m_FilledInteractiveObject = filledInteractiveObject;

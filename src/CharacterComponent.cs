@@ -1227,7 +1227,7 @@ public class CharacterComponent : BaseInteractiveComponent
 		}
 	}
 
-	public void DropObjects(Transform dropAnchor, bool updateObjectRoom = false)
+	public void DropObjects(Transform dropAnchor = null, bool updateObjectRoom = false)
 	{
 		m_CharacterHandsManager.ClearHands(dropAnchor, updateObjectRoom);
 	}
@@ -1369,7 +1369,7 @@ public class CharacterComponent : BaseInteractiveComponent
 		m_CharacterAnimationController.LookAtWorldPosition(worldPosition, snap);
 	}
 
-	public void LookAtTransform(Transform objectToLookAt, Vector3 offset, bool clampZPosition, bool snap = false, float customLookAtSmoothDampSpeed = -1f)
+	public void LookAtTransform(Transform objectToLookAt, Vector3 offset = default(Vector3), bool clampZPosition = false, bool snap = false, float customLookAtSmoothDampSpeed = -1f)
 	{
 		if (objectToLookAt != m_InteractiveObject.transform)
 		{
@@ -1383,7 +1383,7 @@ public class CharacterComponent : BaseInteractiveComponent
 	}
 
 	public void RotateBodyTowards(Vector3 lookAtPosition
-		, bool snap
+		, bool snap = false
 		, eBodyRotationBehaviour rotationBehaviour = eBodyRotationBehaviour.LIMITED_FORWARD
 		, float customDuration = -1f
 		, TweenCallback onComplete = null)
@@ -1434,7 +1434,7 @@ public class CharacterComponent : BaseInteractiveComponent
 		}
 	}
 
-	public void ResetBodyRotation(bool snap, float customDuration = -1f)
+	public void ResetBodyRotation(bool snap = false, float customDuration = -1f)
 	{
 		if (snap)
 		{

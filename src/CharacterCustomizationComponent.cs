@@ -333,7 +333,7 @@ public class CharacterCustomizationComponent : BaseInteractiveComponent
             ApplicationServices.Instance.LoadingScreenService != null &&
             !AudioManager.IsInstanceNull &&
             AudioManager.Instance.CanPlayAudio() &&
-            m_AttachedCharacterComponent.CharacterName != GameEnums.eCharacterName.NONE &&
+            m_AttachedCharacterComponent.CharacterName != GameEnums.eCharacters.NONE &&
             !m_AttachedCharacterComponent.IsMannequin &&
             !FlowManager.IsInstanceNull &&
             FlowManager.Instance.CurrentView is GameSceneView)

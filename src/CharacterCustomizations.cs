@@ -157,7 +157,7 @@ public class CharacterCustomizations : MonoBehaviour
 
     #region Getters/Setters
 
-    public RalvovikStoreBox CurrentBarbieStoreBox
+    public RalvovikStoreBox CurrentRalvovikStoreBox
     {
         get { return m_CurrentBarbieStoreBox; }
         set { m_CurrentBarbieStoreBox = value; }
@@ -985,7 +985,7 @@ public class CharacterCustomizations : MonoBehaviour
         }
     }
 
-    public void UpdateShadowStatus(UnityEngine.Rendering.ShadowCastingMode shadowMode, bool isReceivingShadows)
+    public void UpdateShadowStatus(UnityEngine.Rendering.ShadowCastingMode shadowMode, bool isReceivingShadows = true)
     {
         for (int i = 0; i < m_CharacterFaceRenderers.Count; i++)
         {

@@ -1065,7 +1065,7 @@ public class CharacterHandsManager : MonoBehaviour
 
             interactiveObject.ProcessAttachedHand(m_CharacterComponent);
         }
-        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eInventoryObjectShape.NONE)
+        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eVisualComponentShape.NONE)
         {
             interactiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>().SetVisualShape(inHandSpecificationsComponent.InHandVisualComponentShape);
         }
@@ -1145,7 +1145,7 @@ public class CharacterHandsManager : MonoBehaviour
             interactiveObject.ProcessAttachedHand(m_CharacterComponent);
         }
 
-        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eInventoryObjectShape.NONE)
+        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eVisualComponentShape.NONE)
         {
             interactiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>().SetVisualShape(inHandSpecificationsComponent.InHandVisualComponentShape);
         }
@@ -1246,7 +1246,7 @@ public class CharacterHandsManager : MonoBehaviour
 
         interactiveObject.ProcessAttachedHand(m_CharacterComponent);
 
-        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eInventoryObjectShape.NONE)
+        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eVisualComponentShape.NONE)
         {
             interactiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>().SetVisualShape(inHandSpecificationsComponent.InHandVisualComponentShape);
         }
@@ -1279,7 +1279,7 @@ public class CharacterHandsManager : MonoBehaviour
         InHandSpecificationsComponent inHandSpecificationsComponent = interactiveObject.GetInteractiveComponent<InHandSpecificationsComponent>();
 
         // The check reads the outside shape but applies the in-hand shape.
-        if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eInventoryObjectShape.NONE)
+        if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eVisualComponentShape.NONE)
         {
             interactiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>().SetVisualShape(inHandSpecificationsComponent.InHandVisualComponentShape);
         }
@@ -1403,7 +1403,7 @@ public class CharacterHandsManager : MonoBehaviour
         {
             InHandSpecificationsComponent inHandSpecificationsComponent = m_InteractiveObjectInRightHand.GetInteractiveComponent<InHandSpecificationsComponent>();
 
-            if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eInventoryObjectShape.NONE)
+            if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eVisualComponentShape.NONE)
             {
                 ShapedVisualBehaviourComponent shapedVisualBehaviourComponent = m_InteractiveObjectInRightHand.GetInteractiveComponent<ShapedVisualBehaviourComponent>();
 
@@ -1463,7 +1463,7 @@ public class CharacterHandsManager : MonoBehaviour
         {
             InHandSpecificationsComponent inHandSpecificationsComponent = m_InteractiveObjectInLeftHand.GetInteractiveComponent<InHandSpecificationsComponent>();
 
-            if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eInventoryObjectShape.NONE)
+            if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eVisualComponentShape.NONE)
             {
                 m_InteractiveObjectInLeftHand.GetInteractiveComponent<ShapedVisualBehaviourComponent>().SetVisualShape(inHandSpecificationsComponent.OutsideHandVisualShape);
             }

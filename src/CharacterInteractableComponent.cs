@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TelraTia.Services;
 using static GameEnums;
 using UnityEngine;
 

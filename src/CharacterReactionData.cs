@@ -51,7 +51,7 @@ public struct CharacterReactionData
     public CharacterReactionData( GameEnums.eCharacterReactionDataType reactionDataType,
                                   InteractiveObject reactToObject,
                                   string itemId,
-                                  bool forceCharacterReaction )
+                                  bool forceCharacterReaction = false )
     {
         m_CharacterReactionDataType = reactionDataType;
         m_ReactToObject = reactToObject;

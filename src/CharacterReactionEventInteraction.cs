@@ -259,7 +259,7 @@ public class CharacterReactionEventInteraction : BaseEventInteraction
         CharacterComponent.eBodyRotationBehaviour bodyRotationBehaviour =
             lookAtBehaviour == GameEnums.eLookAtBehaviour.LIMITED_FORWARD ?
                 CharacterComponent.eBodyRotationBehaviour.LIMITED_FORWARD :
-                CharacterComponent.eBodyRotationBehaviour.UNLIMITED_TOWARDS_OBJECT;
+                CharacterComponent.eBodyRotationBehaviour.UNLIMITED;
 
         if (m_CharacterComponent != null)
         {

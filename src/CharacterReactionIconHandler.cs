@@ -68,7 +68,7 @@ public class CharacterReactionIconHandler : MonoBehaviour
     /// Starts the reaction sequence
     /// </summary>
     public void StartReactionSequence( GameEnums.eCharacterReactionType reactionType,
-                                       bool snap )
+                                       bool snap = false )
     {
         // Icons are suppressed while video mode hides the UI, so footage stays clean.
         if ( !SingletonComponent<BDHVideoMode>.IsInstanceNull &&
@@ -110,7 +110,7 @@ public class CharacterReactionIconHandler : MonoBehaviour
     /// <summary>
     /// Stops the reaction sequence
     /// </summary>
-    public void StopReactionSequence( bool snap )
+    public void StopReactionSequence( bool snap = false )
     {
         KillIconTweenSequence();
         m_IsReactionSequenceActive = false;

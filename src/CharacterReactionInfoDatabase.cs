@@ -83,7 +83,7 @@ public static class CharacterReactionInfoDatabase
     {
         //BARBIE
         {
-            eCharacters.BARBIE,
+            eCharacters.RALVOVIK,
             new List<string>(){
                         "Salad"
             }
@@ -156,7 +156,7 @@ public static class CharacterReactionInfoDatabase
     {
         //BARBIE
         {
-            eCharacters.BARBIE,
+            eCharacters.RALVOVIK,
             new List<string>(){
             }
 
@@ -180,44 +180,8 @@ public static class CharacterReactionInfoDatabase
     public static readonly Dictionary<eConversationTopicType,List<eCharacterReactionType>> DEFAULT_TOPIC_REACTIONS= new Dictionary<eConversationTopicType, List<eCharacterReactionType>>()
     {
         {
-            eConversationTopicType.COMPLIMENT,
-            new List<eCharacterReactionType>(){eCharacterReactionType.SURPRISE,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.CONFUSION}
-        },
-        {
-            eConversationTopicType.TEASE,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT}
-        },
-        {
-            eConversationTopicType.QUIRK,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.SURPRISE,eCharacterReactionType.LAUGHTER,eCharacterReactionType.EXCITEMENT}
-        },
-        {
-            eConversationTopicType.JOKE,
-            new List<eCharacterReactionType>(){eCharacterReactionType.EXCITEMENT,eCharacterReactionType.JOY,eCharacterReactionType.CONFUSION}
-        },
-        {
-            eConversationTopicType.EXCEPTGOOD,
-            new List<eCharacterReactionType>(){eCharacterReactionType.LAUGHTER,eCharacterReactionType.SURPRISE,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.JOY}
-        },
-        {
-            eConversationTopicType.EXCEPTBAD,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY}
-        },
-        {
-            eConversationTopicType.SURPRISE,
-            new List<eCharacterReactionType>(){eCharacterReactionType.LAUGHTER,eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT}
-        },
-        {
-            eConversationTopicType.CARING,
-            new List<eCharacterReactionType>(){eCharacterReactionType.EXCITEMENT,eCharacterReactionType.SURPRISE,eCharacterReactionType.JOY}
-        },
-        {
             eConversationTopicType.LOVE,
             new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT}
-        },
-        {
-            eConversationTopicType.TOUCH,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.SURPRISE}
         },
         {
             eConversationTopicType.CUPCAKE,
@@ -233,10 +197,6 @@ public static class CharacterReactionInfoDatabase
         },
         {
             eConversationTopicType.HANDS,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.CONFUSION}
-        },
-        {
-            eConversationTopicType.HEART,
             new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.CONFUSION}
         },
         {
@@ -331,22 +291,6 @@ public static class CharacterReactionInfoDatabase
             eConversationTopicType.MUSICSHEET,
             new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.LAUGHTER,eCharacterReactionType.SURPRISE}
         },
-        {
-            eConversationTopicType.CAMERA,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.LAUGHTER,eCharacterReactionType.SURPRISE}
-        },
-        {
-            eConversationTopicType.BOOK,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.SURPRISE}
-        },
-        {
-            eConversationTopicType.MICROPHONE,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.LAUGHTER,eCharacterReactionType.SURPRISE}
-        },
-        {
-            eConversationTopicType.PAINTBRUSH,
-            new List<eCharacterReactionType>(){eCharacterReactionType.JOY,eCharacterReactionType.EXCITEMENT,eCharacterReactionType.CONFUSION}
-        },
 
 
 
@@ -362,7 +306,7 @@ public static class CharacterReactionInfoDatabase
     {
         //BARBIE
         {
-            eCharacters.BARBIE,
+            eCharacters.RALVOVIK,
             new List<eConversationTopicType>(){
                         eConversationTopicType.LOVE,
                         eConversationTopicType.CUPCAKE,
@@ -381,46 +325,6 @@ public static class CharacterReactionInfoDatabase
                         eConversationTopicType.CAMPER,
                         eConversationTopicType.GIFT}
         },
-        {
-            eCharacters.APPLE,
-            new List<eConversationTopicType>(){
-                        eConversationTopicType.BOUQUET,
-                        eConversationTopicType.GLOBE,
-                        eConversationTopicType.SHARPIE,
-                        eConversationTopicType.MAP}
-        },
-        {
-            eCharacters.BAKER,
-            new List<eConversationTopicType>(){
-                        eConversationTopicType.CAMPER,
-                        eConversationTopicType.GLASSES,
-                        eConversationTopicType.PENCILS,
-                        eConversationTopicType.SHOES}
-        },
-        {
-            eCharacters.CAPTAIN,
-            new List<eConversationTopicType>(){
-                        eConversationTopicType.BIKE,
-                        eConversationTopicType.PLANE,
-                        eConversationTopicType.SKATEBOARD,
-                        eConversationTopicType.TROPHY}
-        },
-        {
-            eCharacters.SCORPION,
-            new List<eConversationTopicType>(){
-                        eConversationTopicType.DISKJOCKEY,
-                        eConversationTopicType.MUSICNOTE,
-                        eConversationTopicType.STARS,
-                        eConversationTopicType.SPEAKER}
-        },
-        {
-            eCharacters.CHARLI,
-            new List<eConversationTopicType>(){
-                        eConversationTopicType.BASSGUITAR,
-                        eConversationTopicType.ELECTRICGUITAR,
-                        eConversationTopicType.HEADPHONES,
-                        eConversationTopicType.MUSICSHEET}
-        }
 
 
     };
@@ -433,7 +337,7 @@ public static class CharacterReactionInfoDatabase
     {
         //BARBIE
         {
-            eCharacters.BARBIE,
+            eCharacters.RALVOVIK,
             new List<eConversationTopicType>(){
             }
 

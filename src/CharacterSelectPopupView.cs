@@ -1,5 +1,3 @@
-using TelraTia.Data;
-using TelraTia.Persistence;
 using TelraTia.Voiceovers;
 using DG.Tweening;
 using System.Collections.Generic;

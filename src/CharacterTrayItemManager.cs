@@ -868,7 +868,7 @@ public class CharacterTrayItemManager : ItemManager
 			    bool show_character = true;
 			    // On LOW rendering tier, a tap spawn is refused until the one-second timer has run
 			    // since the last spawn. Other tiers ignore the timer.
-			    if (ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING) == BDHTierSystemService.eFeatureStatus.LOW)
+			    if (ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING) == BDHTierSystemService.eFeatureStatus.LOW)
 			    {
 			        if (!m_CanSpawnCharacter)
 			        {
@@ -1263,7 +1263,7 @@ public class CharacterTrayItemManager : ItemManager
     bool DoesSpawnNeedOffset()
     {
         // These are the screen ratios that use the z offset in DoesSpawnNeedOffset.
-        return GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.iPad1 ||
+        return GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.iPad_4_3 ||
             GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.ratio_16_10 ||
             GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.ratio_16_9 ||
             GenericFunctions.ScreenRatio == GameEnums.eScreenRatio.iPhone_X;

@@ -136,7 +136,7 @@ public class CharacterTrayScrollDataItem : DraggableScrollDataItem
         ItemDataHolder itemDataHolder = null;
         // This check includes OpenGL ES 2, unlike the one in InitializeCharacterTrayItem, so the
         // two can disagree on such devices.
-        bool isLowEnd = renderingStatus == BDHTierSystemService.eFeatureStatus.LOWEST ||
+        bool isLowEnd = renderingStatus == BDHTierSystemService.eFeatureStatus.UNDEFINED ||
                         renderingStatus == BDHTierSystemService.eFeatureStatus.DISABLED ||
                         renderingStatus == BDHTierSystemService.eFeatureStatus.LOW ||
                         BDHGraphicHandler.IsOpenGLES2;
@@ -181,7 +181,7 @@ public class CharacterTrayScrollDataItem : DraggableScrollDataItem
     protected void InitializeCharacterTrayItem()
     {
         BDHTierSystemService.eFeatureStatus renderingStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING);
-        bool isLowEnd = renderingStatus == BDHTierSystemService.eFeatureStatus.LOWEST ||
+        bool isLowEnd = renderingStatus == BDHTierSystemService.eFeatureStatus.UNDEFINED ||
                         renderingStatus == BDHTierSystemService.eFeatureStatus.DISABLED ||
                         renderingStatus == BDHTierSystemService.eFeatureStatus.LOW;
         

@@ -173,12 +173,12 @@ public static class CharacterVOConstants
     /// <summary>
     /// A table to lookup VOs based on enum types for req activity type <param name="eActivityType"/> and character Type <param name="eCharacterBarbieOrGender"/>
     /// </summary>
-    public static readonly Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eActivityType, string>> ACTIVITY_WISH_TO_CHARACTER_VO =
-        new Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eActivityType, string>>()
+    public static readonly Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eActivityType, string>> ACTIVITY_WISH_TO_CHARACTER_VO =
+        new Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eActivityType, string>>()
     {
-        { WishBubbleBase.eCharacterBarbieOrGender.BARBIE,   BARBIE_ACTIVITY_TO_WISH_VO},
-        { WishBubbleBase.eCharacterBarbieOrGender.GIRL,FEMALE_ACTIVITY_TO_WISH_VO},
-        { WishBubbleBase.eCharacterBarbieOrGender.BOY,MALE_ACTIVITY_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.RALVOVIK,   BARBIE_ACTIVITY_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.GIRL,FEMALE_ACTIVITY_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.BOY,MALE_ACTIVITY_TO_WISH_VO},
     };
 
     /// <summary>
@@ -186,33 +186,33 @@ public static class CharacterVOConstants
     /// declared before the lookup tables that reference them. If a lookup table is moved above its
     /// inner tables, it captures null and fails at lookup time, not at compile time.
     /// </summary>
-    public static readonly Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eFetchWishObjectType, string>> FETCH_WISH_TO_CHARACTER_VO =
-        new Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eFetchWishObjectType, string>>()
+    public static readonly Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eFetchWishObjectType, string>> FETCH_WISH_TO_CHARACTER_VO =
+        new Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eFetchWishObjectType, string>>()
     {
-        { WishBubbleBase.eCharacterBarbieOrGender.BARBIE,  BARBIE_FETCH_TO_WISH_VO },
-        { WishBubbleBase.eCharacterBarbieOrGender.GIRL,FEMALE_FETCH_TO_WISH_VO},
-        { WishBubbleBase.eCharacterBarbieOrGender.BOY,MALE_FETCH_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.RALVOVIK,  BARBIE_FETCH_TO_WISH_VO },
+        { WishBubbleBase.eCharacterRalvovikOrGender.GIRL,FEMALE_FETCH_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.BOY,MALE_FETCH_TO_WISH_VO},
     };
     #endregion
 
     /// <summary>
     /// A table to lookup VOs based on enum types for req social type <param name="GameEnums.eSpeciesType"/> and character Type <param name="eCharacterBarbieOrGender"/>
     /// </summary>
-    public static readonly Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eSpeciesType, string>> SOCIAL_WISH_TO_GENDER_VO =
-        new Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eSpeciesType, string>>()
+    public static readonly Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eSpeciesType, string>> SOCIAL_WISH_TO_GENDER_VO =
+        new Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eSpeciesType, string>>()
     {
-        { WishBubbleBase.eCharacterBarbieOrGender.BARBIE,   BARBIE_SOCIAL_TO_WISH_VO},
-        { WishBubbleBase.eCharacterBarbieOrGender.GIRL,     FEMALE_SOCIAL_TO_WISH_VO},
-        { WishBubbleBase.eCharacterBarbieOrGender.BOY,      MALE_SOCIAL_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.RALVOVIK,   BARBIE_SOCIAL_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.GIRL,     FEMALE_SOCIAL_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.BOY,      MALE_SOCIAL_TO_WISH_VO},
     };
 
     /// <summary>
     /// A table to lookup VOs based on enum types for req animal social type <param name="GameEnums.eSpeciesType"/> and character Type <param name="eCharacterBarbieOrGender"/>
     /// </summary>
-    public static readonly Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eSpeciesType, string>> ANIMAL_SOCIAL_WISH_TO_GENDER_VO =
-        new Dictionary<WishBubbleBase.eCharacterBarbieOrGender, Dictionary<GameEnums.eSpeciesType, string>>()
+    public static readonly Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eSpeciesType, string>> ANIMAL_SOCIAL_WISH_TO_GENDER_VO =
+        new Dictionary<WishBubbleBase.eCharacterRalvovikOrGender, Dictionary<GameEnums.eSpeciesType, string>>()
     {
-        { WishBubbleBase.eCharacterBarbieOrGender.GIRL,     ANIMAL_FEMALE_SOCIAL_TO_WISH_VO},
-        { WishBubbleBase.eCharacterBarbieOrGender.BOY,      ANIMAL_MALE_SOCIAL_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.GIRL,     ANIMAL_FEMALE_SOCIAL_TO_WISH_VO},
+        { WishBubbleBase.eCharacterRalvovikOrGender.BOY,      ANIMAL_MALE_SOCIAL_TO_WISH_VO},
     };
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TelraTia.DataStructures;
-using TelraTia.Audio;
 using TelraTia.Extensions;
 
 /// <summary>
@@ -207,7 +205,7 @@ public class CharactersService : MonoBehaviour
         // borrower starts without one.
         mannequinCharacterComponent.InteractiveObject.transform.parent = this.transform;
         mannequinCharacterComponent.IsAvailable = true;
-        ((MannequinCharacterCustomizations)mannequinCharacterComponent.CharacterCustomizations).CurrentBarbieStoreBox = null;
+        ((MannequinCharacterCustomizations)mannequinCharacterComponent.CharacterCustomizations).CurrentRalvovikStoreBox = null;
     }
 
     /// <summary>
@@ -451,7 +449,7 @@ public class CharactersService : MonoBehaviour
     /// <summary>
     /// Gets the character interactive object. 
     /// </summary>
-    public InteractiveObject GetCharacter(GameEnums.eCharacters characterName, bool releaseFromReceivers, bool loadCharacterIfNull = true)
+    public InteractiveObject GetCharacter(GameEnums.eCharacters characterName, bool releaseFromReceivers = false, bool loadCharacterIfNull = true)
     {
         // The indexer throws for a character missing from the dictionary; every enum value is
         // added in Init, so this holds only after Init has run.

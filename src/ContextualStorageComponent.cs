@@ -161,7 +161,7 @@ public class ContextualStorageComponent : BaseTapOpenComponent
     //------------------------------------------------------------------
     protected override void Open(bool snap)
     {
-        GardenPanelController pc = GameServices.Instance.UIService.TrayHandler.PanelController;
+        ButtonToActionUIPanelController pc = GameServices.Instance.UIService.TrayHandler.PanelController;
         // Open and Close are both ignored while any cached panel is still moving, so the tray and
         // the doors never start out of step.
         if (!pc.IsAnyCachedPanelMoving())
@@ -175,7 +175,7 @@ public class ContextualStorageComponent : BaseTapOpenComponent
     //------------------------------------------------------------------
     protected override void Close(bool snap)
     {
-        GardenPanelController pc = GameServices.Instance.UIService.TrayHandler.PanelController;
+        ButtonToActionUIPanelController pc = GameServices.Instance.UIService.TrayHandler.PanelController;
         if (!pc.IsAnyCachedPanelMoving())
         {
             base.Close(snap);

@@ -545,7 +545,7 @@ public class ContextualTrayScrollItemController : BDHScrollItemController
             {
                 // Pieces with a NONE shape cannot be packed and are logged and skipped. Their
                 // holders have already been spawned at this point.
-                if (itemDataHolder.TetrisShape == TetrisShape.NONE)
+                if (itemDataHolder.TetrisShape == GameEnums.eTetrisStyleShape.NONE)
                 {
                     Debug.LogErrorFormat("[Tetris Style Tray Error] Tried to fit ItemDataHolder {0} inside Tetris Style Tray, but it has a NONE shape", itemDataHolder.name);
                 }

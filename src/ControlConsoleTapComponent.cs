@@ -124,7 +124,7 @@ public class ControlConsoleTapComponent : BaseTapComponent {
     private void DisablePlayerInput() {
         SingletonComponent<TouchManager>.Instance.CancelAllTouches();
         SingletonComponent<TouchManager>.Instance.IsHandlingTouches = false;
-        GameServices.Instance.InteractionManagerService.ClearBufferforFrame(eInteractionBufferType.TAP);
+        GameServices.Instance.InteractionManagerService.ClearBufferforFrame(GameEnums.eInteractionBufferType.TAP);
     }
 
     private void OpenDialogPrompt() {

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TelraTia.Events;
-using TelraTia.Information;
 using TelraTia.Extensions;
-using TelraTia.Helper;
-using TelraTia.Tutorial;
-using TelraTia.UI;
 
 /// <summary>
 /// Class to manage Cooking Interface
@@ -66,7 +61,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     protected CookingVFXComponent m_CookingVFXComponent = null;
     protected CookingAnchorGroupStackableComponent m_CookingInterfaceAnchorGroupStackableComponent = null;
 
-    private BDHTierSystemService.eFeatureStatus m_FeatureStatus = BDHTierSystemService.eFeatureStatus.NONE;
+    private BDHTierSystemService.eFeatureStatus m_FeatureStatus = BDHTierSystemService.eFeatureStatus.UNDEFINED;
     private int m_CallCounter = 0;
     private bool m_SpawnBufferDoneLoading = false;
     private Action m_OnInterfaceOpened = null;
@@ -199,9 +194,9 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     {
         // The tier is read here in Awake because InterfaceToolSpriteSetup reads it later, during
         // Initialize.
-        if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
+        if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.BDHTierSystem != null)
         {
-            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_FeatureStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
         }
     }
 

@@ -11,7 +11,7 @@ public class CookingInterfaceLoaderComponent : BaseInteractiveComponent
     private const string COOKING_INTERFACE_LOW_PATH = "Prefabs/Gameplay/Kitchen/CookingSpecifics/CookingInterface/CookingInterface_LowEnd";
     private const string COOKING_INTERFACE_NO_UI = "Prefabs/Gameplay/Kitchen/CookingSpecifics/CookingInterface/CookingInterface_NoUI";
 
-    private BDHTierSystemService.eFeatureStatus m_FeatureStatus = BDHTierSystemService.eFeatureStatus.NONE;
+    private BDHTierSystemService.eFeatureStatus m_FeatureStatus = BDHTierSystemService.eFeatureStatus.UNDEFINED;
     private InteractiveObject m_CachedCookingInterface = null;
     private CookingInterfaceComponent m_LoadedCookingInterfaceComponent = null;
 
@@ -25,9 +25,9 @@ public class CookingInterfaceLoaderComponent : BaseInteractiveComponent
 
     private void Awake()
     {
-        if(!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.TORROFENTierSystem != null)
+        if(!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.BDHTierSystem != null)
         {
-            m_FeatureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+            m_FeatureStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
         }
     }
 

@@ -390,7 +390,7 @@ public class DVDPlayerController : DiscRotater
 
     private void PlaySlideshow(GameEnums.eVideoType videoType)
     {
-        if (videoType != GameEnums.eVideoType.NULL)
+        if (videoType != GameEnums.eVideoType.NONE)
         {
             if (m_MovieScreen != null)
             {

@@ -3,8 +3,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using DG.Tweening;
 using System;
-using TelraTia.Timing;
-using TelraTia.DesignPatterns;
 
 /// <summary>
 /// Section of the payoff screen that flies earned items onto typed anchors, then shows a claim

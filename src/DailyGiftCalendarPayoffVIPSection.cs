@@ -3,8 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using DG.Tweening;
-using TelraTia.Timing;
-using TelraTia.DesignPatterns;
 using TelraTia.Extensions;
 
 /// <summary>

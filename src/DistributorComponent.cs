@@ -106,7 +106,7 @@ public class DistributorComponent : TransformationComponent {
 		}
 	}
 
-	public void DestroyAllAttachedObjects(bool saveToFile) {
+	public void DestroyAllAttachedObjects(bool saveToFile = false) {
 		for (int i = 0; i < m_AttachedObjects.Count; i++) {
 			if (m_AttachedObjects[i] != null) {
 				m_AttachedObjects[i].StartDestruction(false);
@@ -250,7 +250,7 @@ public class DistributorComponent : TransformationComponent {
 		Organize(false);
 	}
 
-	protected virtual void Organize(bool snap) {
+	protected virtual void Organize(bool snap = false) {
 		float distanceTraveled = 0.0f;
 
 		// Walks from the last attached item to the first, so the most recently attached item sits

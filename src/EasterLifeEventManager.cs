@@ -1,5 +1,4 @@
 using TelraTia.Extensions;
-using TelraTia.Persistence;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -172,7 +171,7 @@ public class EasterLifeEventManager : BaseLifeEventManager
     /// </summary>
     public override void TryInGameUpsellPopup()
     {
-        if (m_FeatureStatus >= BDHTierSystemService.eFeatureStatus.LOW_PERFORMANCE_WARNING)
+        if (m_FeatureStatus >= BDHTierSystemService.eFeatureStatus.LOW)
         {
             if (!m_HasEnteredTheHouse)
             {

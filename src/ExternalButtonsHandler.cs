@@ -2,6 +2,7 @@ using GardeTro;
 using TelraTia.AgeGates;
 using TelraTia.Settings.Configurations;
 using TelraTia.Settings.Initialization;
+using TelraTia.NativeUtilities.NativeWebView;
 using TelraTia.UnityIAP;
 using TelraTia.UnityIAP.UI;
 using System.Collections.Generic;

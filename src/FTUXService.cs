@@ -291,7 +291,7 @@ public class FTUXService : MonoBehaviour
     /// </summary>
     public static void ResetFTUX()
     {
-        SaveManager.Instance.Save("RoomFtuxCompleted_" + GameConstants.HouseInfo.BARBIE_BEDROOM_ROOM_ID, false);
+        SaveManager.Instance.Save("RoomFtuxCompleted_" + GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID, false);
         SaveManager.Instance.Save("RoomFtuxCompleted_RoomHallFloor0", false);
         SaveManager.Instance.Save("RoomFtuxCompleted_" + GameConstants.HouseInfo.KITCHEN_ROOM_ID, false);
         SaveManager.Instance.Save("RoomFtuxCompleted_RoomGarden", false);
@@ -323,7 +323,7 @@ public class FTUXService : MonoBehaviour
 	/// </summary>
 	public static void SaveFtuxSkipped()
 	{
-		SaveManager.Instance.Save("RoomFtuxCompleted_" + GameConstants.HouseInfo.BARBIE_BEDROOM_ROOM_ID, true);
+		SaveManager.Instance.Save("RoomFtuxCompleted_" + GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID, true);
 		SaveManager.Instance.Save("RoomFtuxCompleted_RoomHallFloor0", true);
 		SaveManager.Instance.Save("RoomFtuxCompleted_" + GameConstants.HouseInfo.KITCHEN_ROOM_ID, true);
 		SaveManager.Instance.Save("RoomFtuxCompleted_RoomGarden", true);

@@ -16,7 +16,7 @@ public static class FemaleVOConstants
     /// </summary>
     public static readonly Dictionary<eCharacters, string> FEMALE_TO_SFX = new Dictionary<eCharacters, string>()
     {
-        { eCharacters.BARBIE,     BARBIE },
+        { eCharacters.RALVOVIK,     BARBIE },
         { eCharacters.BLISSA,     BLISSA },
         { eCharacters.CHELSEA,    CHELSEA },
         { eCharacters.DAISY,      DAISY },
@@ -38,7 +38,7 @@ public static class FemaleVOConstants
     /// </summary>
     public static readonly Dictionary<eCharacters, Dictionary<eCharacterReactionType, string>> EMOTION_TO_CHARACTER_SFX = new Dictionary<eCharacters, Dictionary<eCharacterReactionType, string>>()
     {
-        { eCharacters.BARBIE,     BarbieVOConstants.BARBIE_TO_EMOTION_SFX },
+        { eCharacters.RALVOVIK,     BarbieVOConstants.BARBIE_TO_EMOTION_SFX },
         { eCharacters.BLISSA,     BlissaVOConstants.BLISSA_TO_EMOTION_SFX },
         { eCharacters.CHELSEA,    ChelseaVOConstants.CHELSEA_TO_EMOTION_SFX },
         { eCharacters.DAISY,      DaisyVOConstants.DAISY_TO_EMOTION_SFX },

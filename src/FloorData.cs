@@ -6,7 +6,6 @@ using UnityEngine;
 using System.Collections.Generic;
 #endregion
 using static GameConstants;
-using TelraTia.Layer.InGame.InteractiveComponent;
 using static GameEnums;
 
 /// <summary>

@@ -166,7 +166,7 @@ public class GameConstants
     /// </summary>
     public static readonly Dictionary<GameEnums.eCharacters, GameEnums.eGender> CHARACTER_TO_GENDER = new Dictionary<GameEnums.eCharacters, GameEnums.eGender>()
     {
-        {GameEnums.eCharacters.BARBIE, GameEnums.eGender.FEMALE},
+        {GameEnums.eCharacters.RALVOVIK, GameEnums.eGender.FEMALE},
         {GameEnums.eCharacters.BLISSA, GameEnums.eGender.FEMALE},
         {GameEnums.eCharacters.CHELSEA, GameEnums.eGender.FEMALE},
         {GameEnums.eCharacters.DAISY, GameEnums.eGender.FEMALE},
@@ -189,7 +189,7 @@ public class GameConstants
     /// </summary>
     public static readonly Dictionary<GameEnums.eCharacters, GameEnums.eSpeciesType> CHARACTER_TO_SPECIES = new Dictionary<GameEnums.eCharacters, GameEnums.eSpeciesType>()
     {
-        {GameEnums.eCharacters.BARBIE, GameEnums.eSpeciesType.HUMAN},
+        {GameEnums.eCharacters.RALVOVIK, GameEnums.eSpeciesType.HUMAN},
         {GameEnums.eCharacters.BLISSA, GameEnums.eSpeciesType.CAT},
         {GameEnums.eCharacters.CHELSEA, GameEnums.eSpeciesType.HUMAN},
         {GameEnums.eCharacters.DAISY, GameEnums.eSpeciesType.HUMAN},
@@ -214,7 +214,7 @@ public class GameConstants
     /// </summary>
     public static readonly Dictionary<string, GameEnums.eCharacters> ITEM_ID_TO_CHARACTER_TYPE_DICTIONARY = new Dictionary<string, GameEnums.eCharacters>
             {
-                { "BarbieInteractiveObject", GameEnums.eCharacters.BARBIE},
+                { "BarbieInteractiveObject", GameEnums.eCharacters.RALVOVIK},
                 { "KenInteractiveObject", GameEnums.eCharacters.KEN},
                 { "NikkiInteractiveObject", GameEnums.eCharacters.NIKKI},
                 { "TeresaInteractiveObject", GameEnums.eCharacters.TERESA},
@@ -364,7 +364,7 @@ public class GameConstants
         /// </summary>
         public static readonly Dictionary<GameEnums.eCharacters, GameEnums.eTrayType> CHARACTER_TO_HAIR_TRAY_TYPE = new Dictionary<GameEnums.eCharacters, GameEnums.eTrayType>()
         {
-            {GameEnums.eCharacters.BARBIE, GameEnums.eTrayType.HAIR_STYLING_HAIR_TRAY},
+            {GameEnums.eCharacters.RALVOVIK, GameEnums.eTrayType.HAIR_STYLING_HAIR_TRAY},
             {GameEnums.eCharacters.CHELSEA, GameEnums.eTrayType.HAIR_STYLING_CHELSEA_HAIR_TRAY},
             {GameEnums.eCharacters.DAISY , GameEnums.eTrayType.HAIR_STYLING_DAISY_HAIR_TRAY},
             {GameEnums.eCharacters.KEN , GameEnums.eTrayType.HAIR_STYLING_KEN_HAIR_TRAY},
@@ -383,7 +383,7 @@ public class GameConstants
         /// </summary>
         public static readonly Dictionary<GameEnums.eCharacters, Dictionary<GameEnums.eHairToolType, string>> CHARACTER_TO_HAIR_FROM_TOOL = new Dictionary<GameEnums.eCharacters, Dictionary<GameEnums.eHairToolType, string>>
         {
-            {GameEnums.eCharacters.BARBIE, new Dictionary<GameEnums.eHairToolType, string>
+            {GameEnums.eCharacters.RALVOVIK, new Dictionary<GameEnums.eHairToolType, string>
                 {
                     { GameEnums.eHairToolType.HAIR_BRUSH, "Hair33BarbieInteractiveObject" },
                     { GameEnums.eHairToolType.HAIR_SPRAY, "Hair29BarbieInteractiveObject" }, 
@@ -446,7 +446,7 @@ public class GameConstants
         /// </summary>
         public static readonly Dictionary<GameEnums.eCharacters, string> CHARACTER_TYPE_TO_FORMATTED_NAME_DICTIONARY = new Dictionary<GameEnums.eCharacters, string>()
         {
-            {GameEnums.eCharacters.BARBIE, "BarbieInteractiveObject"},
+            {GameEnums.eCharacters.RALVOVIK, "BarbieInteractiveObject"},
             {GameEnums.eCharacters.BLISSA, "BlissaInteractiveObject"},
             {GameEnums.eCharacters.CHELSEA, "ChelseaInteractiveObject"},
             {GameEnums.eCharacters.DAISY, "DaisyInteractiveObject"},
@@ -468,7 +468,7 @@ public class GameConstants
         /// </summary>
         public static readonly Dictionary<string, GameEnums.eCharacters> FORMATTED_NAME_TO_CHARACTER_TYPE_DICTIONARY = new Dictionary<string, GameEnums.eCharacters>()
         {
-            {"BarbieInteractiveObject",		GameEnums.eCharacters.BARBIE},
+            {"BarbieInteractiveObject",		GameEnums.eCharacters.RALVOVIK},
             {"BlissaInteractiveObject",		GameEnums.eCharacters.BLISSA},
             {"ChelseaInteractiveObject",	GameEnums.eCharacters.CHELSEA},
             {"DaisyInteractiveObject",		GameEnums.eCharacters.DAISY},
@@ -486,7 +486,7 @@ public class GameConstants
 
         public static readonly List<GameEnums.eCharacters> HUMAN_CHARACTERS = new List<GameEnums.eCharacters>()
         {
-            GameEnums.eCharacters.BARBIE,
+            GameEnums.eCharacters.RALVOVIK,
             GameEnums.eCharacters.KEN,
             GameEnums.eCharacters.NIKKI,
             GameEnums.eCharacters.TERESA,
@@ -691,7 +691,7 @@ public class GameConstants
         /// only these two can be reassigned at runtime.
         /// </summary>
         public static string KITCHEN_ROOM_ID = "RoomKitchen";
-        public static string BARBIE_BEDROOM_ROOM_ID = "RoomBarbieBedroom";
+        public static string RALVOVIK_BEDROOM_ROOM_ID = "RoomBarbieBedroom";
         public const string HALL_FLOOR_0_ROOM_ID = "RoomHallFloor0";
         public const string HALL_FLOOR_1_ROOM_ID = "RoomHallFloor1";
         public const string HALL_FLOOR_2_ROOM_ID = "RoomHallFloor2";
@@ -708,8 +708,8 @@ public class GameConstants
         /// </summary>
         public static readonly Dictionary<FeatureByPlatformService.eFeatureType, List<string>> ROOM_IDS_BY_FEATURE = new Dictionary<FeatureByPlatformService.eFeatureType, List<string>>
         {
-            {FeatureByPlatformService.eFeatureType.BATHROOM, new List<string> { BATHROOM_ROOM_ID } },
-            {FeatureByPlatformService.eFeatureType.GARDEN, new List<string> { GARDEN_ROOM_ID } },
+            {FeatureByPlatformService.eFeatureType.BATHROOM_CONTENT, new List<string> { BATHROOM_ROOM_ID } },
+            {FeatureByPlatformService.eFeatureType.GARDEN_CONTENT, new List<string> { GARDEN_ROOM_ID } },
         };
 
         /// <summary>

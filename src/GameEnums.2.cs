@@ -821,7 +821,7 @@ public static partial class GameEnums
     {
         NONE = 0,
 
-        BARBIE = 900,
+        RALVOVIK = 900,
         KEN = 901,
         SKIPPER = 902,
         STACIE = 903,

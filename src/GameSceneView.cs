@@ -273,12 +273,12 @@ public class GameSceneView : View
 						if ((!string.IsNullOrEmpty(fromView) && fromView.Contains("VIRTUAL_MIRROR")) || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "VIRTUAL_MIRROR"))
 						{
 								playJingle = false;
-								OnComingBackFromVirtualScene("VirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.BARBIE_BEDROOM_ROOM_ID);
+								OnComingBackFromVirtualScene("VirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID);
 						}
 						else if ((!string.IsNullOrEmpty(fromView) && fromView.Contains("PET_VIRTUAL_MIRROR")) || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "PET_VIRTUAL_MIRROR"))
 						{
 								playJingle = false;
-								OnComingBackFromVirtualScene("PetVirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.BARBIE_BEDROOM_ROOM_ID);
+								OnComingBackFromVirtualScene("PetVirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID);
 						}
 						else if ((!string.IsNullOrEmpty(fromView) && fromView.Contains("HAIR_STYLING")) || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "HAIR_STYLING"))
 						{

@@ -318,7 +318,7 @@ public class GameVFXService : MonoBehaviour
 
                     // Garden effects load only at HALF_POWER or above; below that the floor pool
                     // stays empty and GetVFX returns null for every garden key.
-                    if(gameplayFeatures >= BDHTierSystemService.eFeatureStatus.HALF_POWER)
+                    if(gameplayFeatures >= BDHTierSystemService.eFeatureStatus.MID)
                     {
                         m_CurrentFloorEffectsDictionary.Add(WATERED_PLANT_SPARKLE_VFX_KEY, Resources.Load<ParticleSystem>(WATERED_PLANT_SPARKLE_VFX_PATH));
                         m_CurrentFloorEffectsDictionary.Add(LEAVES_FALLEN_VFX_KEY, Resources.Load<ParticleSystem>(LEAVES_FALLEN_VFX_PATH));

@@ -262,7 +262,7 @@ public class GarbageTrayUISolvable : BaseUISolvable
 		{
 			list.AddRange(from stack in interactiveComponent.GetAllItemsInStack(false)
 				select stack.InteractiveObject into io
-				select io).ToList();
+				select io);
 		}
 		else
 		{

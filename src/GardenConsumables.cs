@@ -1,5 +1,3 @@
-using TelraTia.ApplicationBase.GameBundles;
-using TelraTia.Social;
 using UnityEngine;
 using UnityEngine.UI;
 using TelraTia.Extensions;

@@ -268,7 +268,7 @@ public class GardenFtux : BaseRoomFTUX
     {
         base.EnterRoom();
 
-		Quaremex.Log(ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus.ToString());
+		Debug.Log(ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus.ToString());
 
 		if (!m_IsFtuxCompleted)
         {

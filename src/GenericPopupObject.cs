@@ -83,7 +83,7 @@ public class GenericPopupObject : MonoBehaviour
 	{
 		Hide();
 		// The store's VIP popup is forced only when this popup itself was shown.
-		StoreService.eStoreForcedPopupType forcedPopupType = ((!m_ShowUpsellPopup) ? StoreService.eStoreForcedPopupType.NONE : StoreService.eStoreForcedPopupType.VIP_POPUP);
+		StoreService.eStoreForcedPopupType forcedPopupType = ((!m_ShowUpsellPopup) ? StoreService.eStoreForcedPopupType.NONE : StoreService.eStoreForcedPopupType.POPUP);
 		// With no item id, or no pack containing the item, the store opens with no target pack.
 		string text = ((!string.IsNullOrEmpty(m_UpsellItemId)) ? ApplicationServices.Instance.StoreService.GetBiggestPackIncludingItem(m_UpsellItemId) : string.Empty);
 		if (!string.IsNullOrEmpty(text))

@@ -581,7 +581,7 @@ public abstract class GiftPayoff : MonoBehaviour
 		m_NextWinnableObject = GetItemToReveal();
 
 		// Items with tray type NONE get no visual, so the reveal is skipped for them too.
-		if(m_NextWinnableObject != null && m_NextWinnableObject.TrayType != TrayType.NONE)
+		if(m_NextWinnableObject != null && m_NextWinnableObject.TrayType != GameEnums.eTrayType.NONE)
 		{
 			TrayData trayData = TrayData.GetTrayData(m_NextWinnableObject.TrayType);
 

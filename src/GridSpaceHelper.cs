@@ -281,7 +281,7 @@ public static class GridSpaceHelper
             var axisTypes = System.Enum.GetValues(typeof(GameEnums.eGridSpaceAxisType));
             foreach(var generatedAxisType in axisTypes)
             {
-                if((GameEnums.eGridSpaceAxisType)generatedAxisType == GameEnums.eGridSpaceAxisType.Undefined)
+                if((GameEnums.eGridSpaceAxisType)generatedAxisType == GameEnums.eGridSpaceAxisType.NONE)
                 {
                     continue;
                 }

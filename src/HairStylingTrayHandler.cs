@@ -26,7 +26,7 @@ public class HairStylingTrayHandler : BaseVirtualTrayHandler
 	protected const float RANDOM_GLASSES_THRESHOLD = .8f;
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> AccessoriesTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new RalvovikAccessoriesTrayData() },
+		{ GameEnums.eCharacters.RALVOVIK, new RalvovikAccessoriesTrayData() },
 		{ GameEnums.eCharacters.KEN, new KenAccessoriesTrayData() },
 		{ GameEnums.eCharacters.NIKKI, new RalvovikAccessoriesTrayData() },
 		{ GameEnums.eCharacters.TERESA, new RalvovikAccessoriesTrayData() },
@@ -38,7 +38,7 @@ public class HairStylingTrayHandler : BaseVirtualTrayHandler
 	};
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> HairsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new RalvovikHairsTrayData() },
+		{ GameEnums.eCharacters.RALVOVIK, new RalvovikHairsTrayData() },
 		{ GameEnums.eCharacters.KEN, new KenHairsTrayData() },
 		{ GameEnums.eCharacters.NIKKI, new NikkiHairsTrayData() },
 		{ GameEnums.eCharacters.TERESA, new TeresaHairsTrayData() },
@@ -50,7 +50,7 @@ public class HairStylingTrayHandler : BaseVirtualTrayHandler
 	};
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> PrimaryColorsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new RalvovikPrimaryColorsTrayData() },
+		{ GameEnums.eCharacters.RALVOVIK, new RalvovikPrimaryColorsTrayData() },
 		{ GameEnums.eCharacters.KEN, new RalvovikPrimaryColorsTrayData() },
 		{ GameEnums.eCharacters.NIKKI, new RalvovikPrimaryColorsTrayData() },
 		{ GameEnums.eCharacters.TERESA, new RalvovikPrimaryColorsTrayData() },
@@ -62,7 +62,7 @@ public class HairStylingTrayHandler : BaseVirtualTrayHandler
 	};
 	private readonly Dictionary<GameEnums.eCharacters, TrayData> SecondaryColorsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 	{
-		{ GameEnums.eCharacters.BARBIE, new RalvovikSecondaryColorsTrayData() },
+		{ GameEnums.eCharacters.RALVOVIK, new RalvovikSecondaryColorsTrayData() },
 		{ GameEnums.eCharacters.KEN, new RalvovikSecondaryColorsTrayData() },
 		{ GameEnums.eCharacters.NIKKI, new RalvovikSecondaryColorsTrayData() },
 		{ GameEnums.eCharacters.TERESA, new RalvovikSecondaryColorsTrayData() },

@@ -582,7 +582,7 @@ public class HeartBalloonSpawner : MonoBehaviour
 		List<CharacterComponent> charactersDoingActivity = GetCharactersInFrustrumDoingAnActivity();
 		// With more than one candidate, the character rewarded last time is skipped so the reward
 		// rotates.
-		if (m_CachedLastCharacterInActivityRewarded != GameEnums.eCharacters.None && charactersDoingActivity.Count > 1)
+		if (m_CachedLastCharacterInActivityRewarded != GameEnums.eCharacters.NONE && charactersDoingActivity.Count > 1)
 		{
 			for (int i = charactersDoingActivity.Count - 1; i >= 0; --i)
 			{

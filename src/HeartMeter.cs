@@ -3,7 +3,6 @@
 #region
 
 using System.Collections.Generic;
-using TelraTia.Logging;
 using TelraTia.Voiceovers;
 using TelraTia.Voiceovers.VoiceoverResources;
 using DG.Tweening;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using TelraTia.Framework.DialogBox;
 
 using DG.Tweening;
 

@@ -37,7 +37,7 @@ public class HomePageNavigationButton : BaseNavigationButton
         // The tag is hidden first and shown only when an unviewed discovered recipe is found.
         m_NewTag.gameObject.SetActive(false);
         // Buttons without a category search never show the new tag.
-        if (m_RequestData.m_CategorySearch != RecipeFilter_Category.eSearchTags.NONE)
+        if (m_RequestData.m_CategorySearch != Recipe.eCategory.None)
         {
             List<Recipe> RecipeList = ApplicationServices.Instance.RecipeService.GetAllRecipesOfCategory(m_RequestData.m_CategorySearch);
             for (int RecipeListIterator = 0; RecipeListIterator < RecipeList.Count; RecipeListIterator++)

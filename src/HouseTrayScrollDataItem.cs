@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class HouseTrayScrollDataItem : BDHScrollDataItem
 {
-    private GameEnums.eTrayStyle m_CurrentTrayStyle = GameEnums.eTrayStyle.DOUBLE_ROW_STYLE;
+    private GameEnums.eTrayStyle m_CurrentTrayStyle = GameEnums.eTrayStyle.NONE;
 
     private bool m_IsAvailableToClone = true;
 

@@ -373,7 +373,7 @@ public class InHandSpecificationsComponent : BaseInteractiveComponent
     /// triggers the index goes 0, 1, 2, 0. An empty list returns NONE and leaves the index
     /// unchanged. With increaseIndex set to false, the current trigger is returned again.
     /// </summary>
-    public virtual GameEnums.eCharacterAnimationTriggers GetNextCharacterAnimationTrigger(bool increaseIndex)
+    public virtual GameEnums.eCharacterAnimationTriggers GetNextCharacterAnimationTrigger(bool increaseIndex = false)
     {
         if (m_CharacterAnimationTrigger.Count == 0)
         {

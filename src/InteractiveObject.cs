@@ -1213,7 +1213,7 @@ public class InteractiveObject : MonoBehaviour
         m_DragStartCameraPosition = CameraManager.Instance["GameSceneCamera"].transform.position;
     }
 
-    public void SetParent(Transform parent, bool resetTransform, bool forceReset = false, bool lerpToReset = false)
+    public void SetParent(Transform parent, bool resetTransform = false, bool forceReset = false, bool lerpToReset = false)
     {
         if (transform.parent != null && transform.parent == parent && !forceReset)
         {

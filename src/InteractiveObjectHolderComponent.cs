@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TelraTia.Interaction;
 using UnityEngine;
 
 /// <summary>

@@ -62,7 +62,7 @@ public class IntroVideoController : MonoBehaviour
 		}
 	}
 
-	public void SetEnabled(bool isEnabled, bool setToFullScreenIfEnabled)
+	public void SetEnabled(bool isEnabled, bool setToFullScreenIfEnabled = false)
 	{
 		m_VideoTransform.gameObject.SetActive(isEnabled);
 
@@ -106,7 +106,7 @@ public class IntroVideoController : MonoBehaviour
 		TransitionToAnchor(m_MinimizedAnchor, LETTER_BOX_BORDER_TRANSITION_DURATION);
 	}
 
-	public void SetLetterBoxBordersActive(bool isActive, bool snap)
+	public void SetLetterBoxBordersActive(bool isActive, bool snap = false)
 	{
 		KillLetterBoxBordersTweener();
 

@@ -1,4 +1,4 @@
-using TelraTia.Voiceovers;
+using VoiceoverResources = TelraTia.Voiceovers.VoiceoverResources;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -199,8 +199,8 @@ public class KitchenFtux : BaseRoomFTUX
         base.EnterRoom();
 
         // Give some room to the player after finishing the HOME FTUX.
-        if (SaveManager.Instance.Load(GameConstants.Save.FTUX_MAIN_MENU_PLAYED, false) &&
-            SaveManager.Instance.Load(GameConstants.Save.FTUX_GAMESCENE_DONE, false))
+        if (SaveManager.Instance.Load(GameConstants.GameProgression.Ftux.FTUX_MAIN_MENU_DONE, false) &&
+            SaveManager.Instance.Load(GameConstants.GameProgression.Ftux.FTUX_GAMESCENE_DONE, false))
         {
             NotifyRoomFtuxCompleted();
             return;

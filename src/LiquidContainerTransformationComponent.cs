@@ -252,7 +252,7 @@ public class LiquidContainerTransformationComponent : TransformationComponent
 		base.ProcessTransformation(otherTransformationComponent, actionType, outputAnchor);
 
 		//Hint for drag and drop for the first interaction
-		if (actionType == GameEnums.eActionType.DRAG_N_DROP && !m_HintDone && m_HintDelayTime > 0)
+		if (actionType == GameEnums.eActionType.DROPPED_ON && !m_HintDone && m_HintDelayTime > 0)
 	{
 		return;
 	}

@@ -45,7 +45,7 @@ public class MannequinCharacterComponent : CharacterComponent
     /// A customDuration of -1 (the default) means BODY_ROTATION_DURATION is used; any other value,
     /// including zero, replaces it.
     /// </summary>
-    public void Disappear(bool snap, System.Action onDisappearanceDone, float customDuration = -1f)
+    public void Disappear(bool snap, System.Action onDisappearanceDone = null, float customDuration = -1f)
     {
         m_OnDisappearanceDone = onDisappearanceDone;
 

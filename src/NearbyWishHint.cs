@@ -15,7 +15,7 @@ public class NearbyWishHint : MonoBehaviour
     /// </summary>
     private static readonly Dictionary<eCharacters, int> COLOR_RAMP_MAP = new Dictionary<eCharacters, int>
     {
-        { eCharacters.BARBIE, 3 },
+        { eCharacters.RALVOVIK, 3 },
         { eCharacters.KEN, 1 },
         { eCharacters.NIKKI, 3 },
         { eCharacters.TERESA, 3 },
@@ -35,7 +35,7 @@ public class NearbyWishHint : MonoBehaviour
 
     public static readonly Dictionary<eCharacters, string> SPRITE_ID_MAP = new Dictionary<eCharacters, string>
     {
-        { eCharacters.BARBIE, "SoundWaveHint_BarbieFace" },
+        { eCharacters.RALVOVIK, "SoundWaveHint_BarbieFace" },
         { eCharacters.KEN, "SoundWaveHint_KenFace" },
         { eCharacters.NIKKI, "SoundWaveHint_NikkiFace" },
         { eCharacters.TERESA, "SoundWaveHint_TeresaFace" },

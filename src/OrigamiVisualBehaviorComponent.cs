@@ -42,7 +42,7 @@ public class OrigamiVisualBehaviorComponent : VisualBehaviourComponent
     /// <summary>
     /// Set the UV based on index
     /// </summary>
-    public void ChangeUV(int index)
+    public void ChangeUV(int index = -1)
     {
         //If index is inferior to 0, then randomly set it
         if (index < 0)

@@ -256,7 +256,7 @@ public class PaintableComponent : BaseInteractiveComponent
         {
             OnDroppedOn(painterGiver);
         }
-        else if (actionType == GameEnums.eActionType.HOVER)
+        else if (actionType == GameEnums.eActionType.DRAG_OVER)
         {
             OnDragOver(painterGiver);
         }

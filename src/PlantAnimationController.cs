@@ -85,7 +85,7 @@ public class PlantAnimationController : MonoBehaviour
     /// </summary>
     public virtual void AnimateState(GameEnums.eCropsState state, bool alwaysSnap = false)
     {
-        if (state == GameEnums.eCropsState.NOT_AVAILABLE)
+        if (state == GameEnums.eCropsState.NONE)
         {
             return;
         }

@@ -133,7 +133,7 @@ public class PlantStatusDisplayComponent : BaseInteractiveComponent {
     /// Hiding always falls back to the progress bar. When returnDisplay is true, the display then
     /// goes back to the pool, so the progress bar does not stay attached.
     /// </summary>
-    public void StopHintDisplay(bool returnDisplay) {
+    public void StopHintDisplay(bool returnDisplay = true) {
         if (m_PlantStatusDisplay != null && m_PlantStatusDisplay.IsShowing) {
             m_PlantStatusDisplay.Hide(returnDisplay);
         }

@@ -32,7 +32,7 @@ public class PlantStatusDisplayManager : MonoBehaviour {
     private int CurrentMaxPoolCount {
         get {
             if (!ApplicationServices.IsInstanceNull) {
-                BDHTierSystemService.eFeatureStatus featureStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(
+                BDHTierSystemService.eFeatureStatus featureStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(
                     BDHTierSystemService.eFeatureID.PLANT_STATUS_DISPLAY);
 
                 if (MAX_POOL_COUNT_DEVICE_TIER_MAP.ContainsKey(featureStatus)) {

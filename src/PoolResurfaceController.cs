@@ -1,4 +1,3 @@
-using TelraTia.DesignPatterns;
 using TelraTia.UnityIAP;
 using DG.Tweening;
 using System.Collections.Generic;

@@ -645,7 +645,7 @@ public static class ProgressionListHelper
 			}
 		},
 		{
-			GameConstants.HouseInfo.BARBIE_BEDROOM_ROOM_ID,
+			GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID,
 			new List<string>()
 		}
 	};

@@ -1,5 +1,3 @@
-using TelraTia.Collections;
-using TelraTia.Util;
 using UnityEngine;
 
 /// <summary>

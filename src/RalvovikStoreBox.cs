@@ -191,7 +191,7 @@ public class RalvovikStoreBox : MonoBehaviour
     [System.Serializable]
     public class CharacterAnchorData
     {
-        [SerializeField] protected GameEnums.eCharacters m_CharacterID = GameEnums.eCharacters.ANY;
+        [SerializeField] protected GameEnums.eCharacters m_CharacterID = GameEnums.eCharacters.NONE;
         [SerializeField] protected Transform m_CharacterAnchor;
         [SerializeField] protected GameEnums.eCharacterAnimation m_StoreIdleAnimation = GameEnums.eCharacterAnimation.IDLE;
         [SerializeField] protected float m_StoreIdleIndex = 0;
@@ -419,7 +419,7 @@ public class RalvovikStoreBox : MonoBehaviour
 
             if (m_IsInStore)
             {
-                var tierStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING);
+                var tierStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.CHARACTER_TRAY_RENDERING);
                 if (tierStatus == BDHTierSystemService.eFeatureStatus.HIGH || tierStatus == BDHTierSystemService.eFeatureStatus.MID)
                 {
                     InitializeCharacters();
@@ -529,7 +529,7 @@ public class RalvovikStoreBox : MonoBehaviour
         {
             CharacterAnchorData characterAnchor = m_CharacterAnchors[i];
 
-            if (characterAnchor.CharacterID != GameEnums.eCharacters.ANY)
+            if (characterAnchor.CharacterID != GameEnums.eCharacters.NONE)
             {
                 LoadCharacter(characterAnchor.CharacterID, characterAnchor.CharacterAnchor);
             }
@@ -850,7 +850,7 @@ public class RalvovikStoreBox : MonoBehaviour
             }
             else
             {
-                Logger.LogWarning("Invalid customization component");
+                Debug.LogWarning("Invalid customization component");
             }
         }
 

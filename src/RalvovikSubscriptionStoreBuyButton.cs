@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using TelraTia.AgeGates;
 using TelraTia.Extensions;
-using TelraTia.NativeUtilities;
 using TelraTia.Settings.Configurations;
 using TelraTia.Settings.Initialization;
 using TelraTia.UnityIAP.Products;

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class RalvovikUISlider : UISlider {
 	/// <summary>
 	/// Sets up touch handling for the slider; this runs in place of Awake, which is emptied below.

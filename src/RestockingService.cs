@@ -216,18 +216,18 @@ public class RestockingService : MonoBehaviour
         // once even if the player cancels.
         if (SaveManager.Instance.Load<bool>("IS_FIRST_TIME_SHOWING_CLEANUP", true))
         {
-            levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupOpenVOs, "CLEANUP_ACQUIRED_SEQUENCE");
+            levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_OPEN_VOS, "CLEANUP_ACQUIRED_SEQUENCE");
 
             // Persisted right away, so the intro voice-over never repeats in a later session.
             SaveManager.Instance.Save("IS_FIRST_TIME_SHOWING_CLEANUP", false);
         }
         else
         {
-            levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupOpenVOs, "CLEANUP_CONFIRMATION");
+            levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_OPEN_VOS, "CLEANUP_CONFIRMATION");
         }
 
-        levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupConfirmActionKey, confirmationPopupConfirmActionKey);
-        levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupFrom, "FromCleanup");
+        levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_CONFIRM_ACTION_KEY, confirmationPopupConfirmActionKey);
+        levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_FROM, "FromCleanup");
         FlowManager.Instance.TriggerAction("GO_TO_CONFIRMATION_POPUP", levelVariables, null, LoadSceneMode.Additive);
     }
 
@@ -253,17 +253,17 @@ public class RestockingService : MonoBehaviour
         // The first-time flag is cleared on opening, not on confirm, as with cleanup.
         if (SaveManager.Instance.Load<bool>("IS_FIRST_TIME_SHOWING_RESTOCK", true))
         {
-            levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupOpenVOs, "GROCERIES_ACQUIRED_SEQUENCE");
+            levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_OPEN_VOS, "GROCERIES_ACQUIRED_SEQUENCE");
 
             SaveManager.Instance.Save("IS_FIRST_TIME_SHOWING_RESTOCK", false);
         }
         else
         {
-            levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupOpenVOs, "GROCERIES_CONFIRMATION");
+            levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_OPEN_VOS, "GROCERIES_CONFIRMATION");
         }
 
-        levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupConfirmActionKey, confirmationPopupConfirmActionKey);
-        levelVariables.Add(ConfirmationPopupView.ModalDataKeys.ConfirmationPopupFrom, "FromRestock");
+        levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_CONFIRM_ACTION_KEY, confirmationPopupConfirmActionKey);
+        levelVariables.Add(ConfirmationPopupView.CONFIRMATION_POPUP_FROM, "FromRestock");
         FlowManager.Instance.TriggerAction("GO_TO_CONFIRMATION_POPUP", levelVariables, null, LoadSceneMode.Additive);
     }
 

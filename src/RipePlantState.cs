@@ -166,7 +166,7 @@ public class RipePlantState : PlantState
                     {
                         GameObject clonedPrefab = GameObject.Instantiate(Resources.Load<GameObject>(fruitAssetPath));
 
-                        if(ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS) > BDHTierSystemService.eFeatureStatus.LIMITED)
+                        if(ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS) > BDHTierSystemService.eFeatureStatus.LOW)
                         {
                             ParticleSystem leavesPS = GameServices.Instance.GameVFXService.GetVFX("UILeavesExplosionParticles", false);
                             if (leavesPS != null)
@@ -187,7 +187,7 @@ public class RipePlantState : PlantState
                         clonedPrefab.transform.localScale = fruitSpawnTransform.lossyScale;
 
                         GameEnums.eContextualTray panelIndex = seedTypeToData.PlantCategory == GameEnums.ePlantCategory.FLOWERS 
-                            ? GameEnums.eContextualTray.FLOWERS : GameEnums.eContextualTray.PRODUCE;
+                            ? GameEnums.eContextualTray.FLOWERS : GameEnums.eContextualTray.CROPS;
                         GameServices.Instance.UIService.InvalidContextualStoragePanelController.SendFruitToPanel(clonedPrefab.transform, panelIndex);
                     }
                     // Every active slot is shrunk to zero, including slots beyond the yield count,

@@ -167,7 +167,7 @@ public partial class Room : MonoBehaviour
         for (int i = 0; i < m_InteractiveObjects.Count; ++i)
         {
             InteractiveObject dynamicObject = m_InteractiveObjects[i];
-            if (BDHSaveManagerHelper.IsObjectDynamicAndSavable(dynamicObject))
+            if (BDHSaveManagerHelper.IsObjectDynamicAndSavable(dynamicObject, true))
             {
                 string objectName = BDHSaveManagerHelper.FormatObjectName(dynamicObject.CachedName);
                 // GenerateUniqueId receives the table so two objects with the same name get
@@ -201,7 +201,7 @@ public partial class Room : MonoBehaviour
         // no event.
         CharacterComponent character = characterObject.GetInteractiveComponent<CharacterComponent>();
         // Throws if the character name is missing from CHARACTER_TO_SPECIES.
-        if (character == null || GameConstants.CHARACTER_TO_SPECIES[character.CharacterName] != GameEnums.eSpecies.HUMAN)
+        if (character == null || GameConstants.CHARACTER_TO_SPECIES[character.CharacterName] != GameEnums.eSpeciesType.HUMAN)
         {
             return;
         }
@@ -357,7 +357,7 @@ public partial class Room : MonoBehaviour
 
     protected void InitExterior()
     {
-        BDHTierSystemService.eMemoryTier memoryTier = ApplicationServices.Instance.TORROFENTierSystem.CurrentMemoryTier;
+        BDHTierSystemService.eMemoryTier memoryTier = ApplicationServices.Instance.BDHTierSystem.CurrentMemoryTier;
         // Exteriors are skipped on low-memory devices; a missing prefab for the room id is
         // ignored.
         if (memoryTier != BDHTierSystemService.eMemoryTier.LOW)

@@ -894,7 +894,7 @@ public partial class Room : MonoBehaviour
             WinnableObject winObject = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject(currentInteractiveObject.CachedFormattedName);
             // Non-winnables are removed only if they are dynamic-savable and non-winnable
             // restocking is enabled; winnables only if their tray type is being cleaned.
-            if (winObject == null && (!BDHSaveManagerHelper.IsObjectDynamicAndSavable(currentInteractiveObject) || !m_CleanUpRestockingData.RestockNonWinnableObjects))
+            if (winObject == null && (!BDHSaveManagerHelper.IsObjectDynamicAndSavable(currentInteractiveObject, true) || !m_CleanUpRestockingData.RestockNonWinnableObjects))
             {
                 continue;
             }

@@ -13,7 +13,7 @@ public static class RoomWishData
     private static readonly Dictionary<string, List<string>> CraftableObjectsWishPerRoom = new Dictionary<string, List<string>>
     {
         {GameConstants.HouseInfo.KITCHEN_ROOM_ID, new List<string> { "Sandwich", "PieCooked" }},
-		{GameConstants.HouseInfo.BARBIE_BEDROOM_ROOM_ID, new List<string> { }}
+		{GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID, new List<string> { }}
     };
 
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TelraTia.Alvevan.Common;
 using DG.Tweening;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using TelraTia.Alvevan.Common;
 using DG.Tweening;
 
 /// <summary>
@@ -61,7 +60,7 @@ public class SSPCharacterController : MonoBehaviour
     public void Initialize()
     {
         // Load and place the characters.
-        m_BarbieCharacterComponent = CharacterData.InstantiateStoreCharacter( GameEnums.eCharacters.BARBIE );
+        m_BarbieCharacterComponent = CharacterData.InstantiateStoreCharacter( GameEnums.eCharacters.RALVOVIK );
         // The character is placed and parented before any tween, so ShowCharacters always moves it
         // from the initial anchor.
         SetCharacterToAnchor( m_BarbieCharacterComponent.InteractiveObject.gameObject, m_BarbieInitialAnchor );

@@ -331,7 +331,7 @@ public class SaucepanTransformationComponent : ScalableOneLayerLiquidContainerTr
     /// Brings a queued item back into the world and makes it room-savable again. The item moves to
     /// one unit above the pan and is spawned after FOOD_JUMP_DELAY, which equals the 0.25 s move.
     /// </summary>
-    public void EjectItem(int queueIndex)
+    public void EjectItem(int queueIndex = 0)
     {
         // Only the upper bound is checked, so callers must pass an index of zero or more.
         if (queueIndex >= m_QueuedItems.Count)

@@ -237,7 +237,7 @@ public class ScrollerEntry : MonoBehaviour
 	{
 		// Only the axis named by ExpandDirection takes the new value; the other two come from the
 		// anchor's current world position.
-		if(m_ScrollerEntryLimitsData.ExpandableParameters.ExpandDirection == VerticalHorizontalEnum.Horizontal)
+		if(m_ScrollerEntryLimitsData.ExpandableParameters.ExpandDirection == ExpandableParameters.eDirection.HORIZONTAL)
 		{
 			m_MoveToAnchor = new Vector3(value, m_AnchorToMove.position.y, m_AnchorToMove.position.z);
 		}

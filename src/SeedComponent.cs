@@ -47,7 +47,7 @@ public class SeedComponent: BaseInteractiveComponent
             // indices 0 to 7.
             if (uvIndex > seedData.HorizontalTextureCount * seedData.VerticalTextureCount - 1)
             {
-                Quaremex.LogError("Color index given is too large");
+                Debug.LogError("Color index given is too large");
                 return;
             }
 

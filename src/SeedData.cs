@@ -1,12 +1,7 @@
 using System;
 using System.Linq;
-using TelraTia.Analytics;
 using TelraTia.Extensions;
 using System.Collections.Generic;
-using TelraTia.Localization;
-using TelraTia.Data_Management.Files;
-using TelraTia.Data_Management.PlayerData;
-using TelraTia.UserExperience.Help.ActionIcons;
 using UnityEngine;
 
 /// <summary>

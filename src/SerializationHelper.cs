@@ -150,7 +150,7 @@ public static class SerializationHelper
     /// <summary>
     /// Deserializes an enum (method expects the enum name as a string)
     /// </summary>
-    public static T DeSerializaEnum<T>(string inputString)
+    public static T DeSerializaEnum<T>(this string inputString)
         where T : struct, IConvertible
     {
         // Names are matched case-sensitively; an unknown name throws ArgumentException.

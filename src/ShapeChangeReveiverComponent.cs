@@ -8,7 +8,7 @@ using System;
 public class ShapeChangeReveiverComponent : TransformationComponent
 {
     [SerializeField] protected Transform m_ShapeChangeObjectAnchor = null;
-    [SerializeField] protected GameEnums.eVisualComponentShape m_Shape = GameEnums.eVisualComponentShape.INVALID;
+    [SerializeField] protected GameEnums.eVisualComponentShape m_Shape = GameEnums.eVisualComponentShape.NONE;
 
     protected ShapeChangeTranformationComponent m_CurrentShapeChangeComponent = null;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using static GameEnums;
-using TelraTia.TimerTools;
 
 /// <summary>
 /// Use this as a base class to implement Visual Behaviours with shaped variants
@@ -16,12 +15,12 @@ public class ShapedVisualBehaviourComponent : VisualBehaviourComponent
     [Header("SVBC - Parameters")]
 
     [SerializeField]
-    private eVisualComponentShape m_InitialVisualComponentShape = eVisualComponentShape.DEFAULT;
+    private eVisualComponentShape m_InitialVisualComponentShape = eVisualComponentShape.NONE;
 
     [SerializeField]
     protected bool m_SaveShapeVisual = false;
 
-    protected eVisualComponentShape m_CurrentVisualComponentShape = eVisualComponentShape.DEFAULT;
+    protected eVisualComponentShape m_CurrentVisualComponentShape = eVisualComponentShape.NONE;
 
     protected bool m_HasInitialized = false;
 

@@ -399,7 +399,7 @@ public class ShowcaseFTUXMode : ShowcaseMode
     {
         // The character is spawned at the start but parked under the hide anchor until
         // ShowBarbieCharacter moves it, at 7.5 seconds by default.
-        m_SpawnedBarbie = CharacterData.InstantiateCharacter(GameEnums.eCharacters.BARBIE);
+        m_SpawnedBarbie = CharacterData.InstantiateCharacter(GameEnums.eCharacters.RALVOVIK);
         m_SpawnedBarbieCharacterComponent = m_SpawnedBarbie.GetInteractiveComponent<CharacterComponent>();
         // These flags are set before Initialize is called on the character.
         m_SpawnedBarbieCharacterComponent.IsTrayCharacter = true;

@@ -394,7 +394,7 @@ public class ShowcaseHouse : MonoBehaviour
             for (int j = 0; j < lifeEventData.LifeEventIDs.Count; ++j)
             {
                 // Store the data that pertains to none, that way, it could be used if no data is applied.
-                if (lifeEventData.LifeEventIDs[j] == LifeEventService.eLifeEventID.NONE)
+                if (lifeEventData.LifeEventIDs[j] == Pelsavia.LifeEvents.LifeEvent.LifeEventID.NONE)
                 {
                     defaultData = lifeEventData;
                     break;
@@ -620,7 +620,7 @@ public class ShowcaseHouse : MonoBehaviour
         // The popup only shows once loading is complete. Both the white-screen and outro paths
         // call this, but it fires only if the status is COMPLETE at that moment.
         if (!memoryWarningController.HasSufficientDiskSpace() && !ApplicationServices.IsInstanceNull && ApplicationServices.Instance.LoadingScreenService != null &&
-            ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.COMPLETE)
+            ApplicationServices.Instance.LoadingScreenService.CurrentLoadingStatus == LoadingScreenService.eLoadingStatus.NONE)
         {
             memoryWarningController.TriggerMemoryPopup();
         }

@@ -3,6 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using DG.Tweening;
 using Landano.Advertisements;
+using TelraTia.Telemetry;
 
 /// <summary>
 /// Idle mode: the house overview with bobbing room buttons; tapping a room moves the camera to that

@@ -103,7 +103,7 @@ public class ShowcaseLowEndFtuxController : MonoBehaviour
             m_ElementsToHide[i].SetActive(false);
         }
 
-        m_SpawnedBarbie = CharacterData.InstantiateCharacter(GameEnums.eCharacters.BARBIE);
+        m_SpawnedBarbie = CharacterData.InstantiateCharacter(GameEnums.eCharacters.RALVOVIK);
         m_SpawnedBarbieCharacterComponent = m_SpawnedBarbie.GetInteractiveComponent<CharacterComponent>();
         m_SpawnedBarbieCharacterComponent.IsTrayCharacter = true;
         m_SpawnedBarbie.Initialize();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GardeTro;
 using TelraTia;
+using TelraTia.RateThisApp;
 using TelraTia.Settings.Configurations;
 using TelraTia.UnityIAP.Products;
 using Landano.Advertisements;

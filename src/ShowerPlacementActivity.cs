@@ -1,4 +1,3 @@
-using TelraTia.ReactiveSystem;
 using DG.Tweening;
 using System.Collections.Generic;
 using System;

@@ -12,7 +12,7 @@ public class SoilAnchor : MonoBehaviour
     #region Variables
 
     [SerializeField, Header("SoilAnchor - Parameters")]
-    protected GameEnums.eSoilObjectShapeType m_SoilObjectShapeType = GameEnums.eSoilObjectShapeType.DEFAULT;
+    protected GameEnums.eSoilObjectShapeType m_SoilObjectShapeType = GameEnums.eSoilObjectShapeType.STANDARD;
     [SerializeField, Tooltip("Use this field to use a transform other than this object to position the attaching plant, can be null")]
     protected Transform m_OverrideAnchorTransform = null;
 

@@ -267,8 +267,8 @@ public class SoilComponent : BaseInteractiveComponent
                 // A watering can never shows the arrow over empty soil, a ripe or old-ripe plant,
                 // or soil that is already wet, even when the transformation itself is allowed.
                 if (m_PlantComponent == null
-                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameEnums.eCropsState.Ripe.ToString()
-                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameEnums.eCropsState.OldRipe.ToString())
+                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameEnums.eCropsState.RIPE.ToString()
+                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameEnums.eCropsState.TREE_OLD_RIPE.ToString())
                 {
                     transformationPossible = false;
                 }
@@ -481,8 +481,8 @@ public class SoilComponent : BaseInteractiveComponent
                 string plantStateId = m_PlantComponent.PlantContext.CurrentState.StateID;
                 // Ripe and OldRipe plants get no tool tray, matching the watering-can arrow rule
                 // in CanPlayArrowHint.
-                if (plantStateId == GameEnums.eCropsState.Ripe.ToString()
-                  || plantStateId == GameEnums.eCropsState.OldRipe.ToString())
+                if (plantStateId == GameEnums.eCropsState.RIPE.ToString()
+                  || plantStateId == GameEnums.eCropsState.TREE_OLD_RIPE.ToString())
                 {
                     return;
                 }

@@ -697,7 +697,7 @@ public class StackableComponent : BaseInteractiveComponent
         return null;
     }
 
-    public StackableComponent GetStackBase(bool draggableStackOnly)
+    public StackableComponent GetStackBase(bool draggableStackOnly = false)
     {
         int paranoiaCounter = 0;
         StackableComponent stackable = this;
@@ -711,7 +711,7 @@ public class StackableComponent : BaseInteractiveComponent
         }
         return stackable;
     }
-    public List<StackableComponent> GetAllItemsInStack(bool draggableStackOnly)
+    public List<StackableComponent> GetAllItemsInStack(bool draggableStackOnly = false)
     {
         return GetStackBase(draggableStackOnly).GetAllChildrenStackable(draggableStackOnly);
     }
@@ -720,7 +720,7 @@ public class StackableComponent : BaseInteractiveComponent
     /// m_TempStackList, so the result is overwritten by the next call on the same component.
     /// Callers must use it before calling again and must not keep a reference to it.
     /// </summary>
-    public List<StackableComponent> GetAllChildrenStackable(bool draggableStackOnly)
+    public List<StackableComponent> GetAllChildrenStackable(bool draggableStackOnly = false)
     {
         m_TempStackList.Clear();
         m_TempSearchList.Clear();

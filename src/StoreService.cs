@@ -535,7 +535,7 @@ public class StoreService : MonoBehaviour
     /// The subscription pack beats any bundle, and any bundle beats the single pack. When no
     /// completely available bundle contains the pack, the pack itself is returned.
     /// </summary>
-    public string GetBiggestPackIncludingPack(string pack, bool includeSubscription)
+    public string GetBiggestPackIncludingPack(string pack, bool includeSubscription = true)
     {
         if (BDHPackAvailability.SubscriptionEnabled && includeSubscription)
         {

@@ -1,6 +1,4 @@
 using TelraTia;
-using TelraTia.Animation.Tweening;
-using TelraTia.TimerManagement;
 using DG.Tweening;
 using System;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using TelraTia.Animation.Tweening;
-using TelraTia.TimerManagement;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UILocalizationNs;
 
 /// <summary>
 /// Drag-scrolls the subscription legal text with one finger, clamped so the text cannot leave the

@@ -3,6 +3,19 @@ using UnityEngine;
 
 public static class TORROFENGameObjectExtensions
 {
+    /// <summary>
+    /// Puts the object and all its descendants on the layer.
+    /// </summary>
+    public static void ChangeLayersRecursively(this GameObject self, string layerName)
+    {
+        ChangeLayersRecursively(self, layerName, gameObject => true, gameObject => true);
+    }
+
+    public static void ChangeLayersRecursively(this GameObject self, int layer)
+    {
+        ChangeLayersRecursively(self, layer, gameObject => true, gameObject => true);
+    }
+
     public static void ChangeLayersRecursively(
         this GameObject self, string layerName,
         Func<GameObject, bool> selfChangeLayerCondition,

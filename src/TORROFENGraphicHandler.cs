@@ -70,7 +70,7 @@ public class BDHGraphicHandler
 
 	protected static void InitializeTargetFrameRate()
 	{
-		switch(ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.TARGET_FRAME_RATE))
+		switch(ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.TARGET_FRAME_RATE))
 		{
 			case BDHTierSystemService.eFeatureStatus.UNDEFINED:
 			case BDHTierSystemService.eFeatureStatus.DISABLED:
@@ -87,7 +87,7 @@ public class BDHGraphicHandler
 
 	protected static void InitializeShaders()
 	{
-		BDHTierSystemService.eFeatureStatus dynamicLightingStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.DYNAMIC_LIGHTING);
+		BDHTierSystemService.eFeatureStatus dynamicLightingStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.DYNAMIC_LIGHTING);
 
 		int maximumShaderLOD = SHADER_LODS[dynamicLightingStatus];
 		
@@ -100,7 +100,7 @@ public class BDHGraphicHandler
 
 	protected static void InitializeAntiAliasing()
 	{
-		BDHTierSystemService.eFeatureStatus antiAliasingStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.ANTI_ALIASING);
+		BDHTierSystemService.eFeatureStatus antiAliasingStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.ANTI_ALIASING);
 
 		int antiAliasing = ANTI_ALIASING_LODS[antiAliasingStatus];
 
@@ -111,7 +111,7 @@ public class BDHGraphicHandler
 	protected static void InitializeShadows()
 	{
 		// Any status outside the listed cases leaves the current shadow settings untouched.
-		switch(ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.SHADOW_QUALITY))
+		switch(ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.SHADOW_QUALITY))
 		{
 			case BDHTierSystemService.eFeatureStatus.UNDEFINED:
 			case BDHTierSystemService.eFeatureStatus.DISABLED:
@@ -162,7 +162,7 @@ public class BDHGraphicHandler
 
 	protected static void InitializeTextureQuality()
 	{
-		BDHTierSystemService.eFeatureStatus textureQualityStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.TEXTURE_QUALITY);
+		BDHTierSystemService.eFeatureStatus textureQualityStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.TEXTURE_QUALITY);
 
 		// Unknown statuses keep the existing texture limit instead of throwing.
 		if (QUALITY_MAP.ContainsKey(textureQualityStatus))

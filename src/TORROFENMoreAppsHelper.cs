@@ -33,9 +33,9 @@ public static class BDHMoreAppsHelper
 		
 		// Make sure for old devices that we only show more apps in the main menu. If the player bought a loot box while in the game play it may hide other objects and cause scene
 		// cleanup issues. It causes more instability in terms of buying loot boxes.
-		if(ApplicationServices.IsInstanceNull == false && ApplicationServices.Instance.TORROFENTierSystem != null)
+		if(ApplicationServices.IsInstanceNull == false && ApplicationServices.Instance.BDHTierSystem != null)
 		{
-			BDHTierSystemService.eFeatureStatus tierSystemStatus = ApplicationServices.Instance.TORROFENTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.MORE_APPS);
+			BDHTierSystemService.eFeatureStatus tierSystemStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.MORE_APPS);
 			// MID and HIGH tiers may show it anywhere.
 			if(tierSystemStatus == BDHTierSystemService.eFeatureStatus.MID || tierSystemStatus == BDHTierSystemService.eFeatureStatus.HIGH)
 			{

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using TelraTia.Telemetry;
+using TORROFENTelemetryHelper = BDHTelemetryHelper;
 
 
 

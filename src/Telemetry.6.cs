@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TelraTia.Telemetry;
+using TORROFENTelemetryHelper = BDHTelemetryHelper;
 using UnityEngine;
 
 public static partial class Telemetry

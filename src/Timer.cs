@@ -1,26 +1,32 @@
 using UnityEngine;
 
 /// <summary>
-/// Countdown ticked by its owner's Update: counts StartTime seconds down to zero, then stops and
-/// calls m_OnDone (stopped first, so the callback may start it again). With
-/// IsHandlingPauseManager set it does not count while PauseManager is paused.
+/// Countdown ticked by its owner's Update: counts StartTime seconds down to zero, calling
+/// m_OnUpdate on each tick before the last; at zero it stops (or, looping, starts over) and calls
+/// m_OnDone, then m_OnTimerDone, so a callback may start it again. With IsHandlingPauseManager set
+/// it does not count while PauseManager is paused.
 /// </summary>
 public class Timer
 {
     public delegate void OnDone();
+    public delegate void OnUpdate();
+    public delegate void OnTimerDone(Timer timer);
 
     public OnDone m_OnDone;
+    public OnUpdate m_OnUpdate;
+    public OnTimerDone m_OnTimerDone;
 
     private float m_StartTime;
     private float m_TimeLeft;
     private bool m_IsStarted;
     private bool m_IsPaused;
+    private bool m_Loop;
 
-    public Timer(float startTime = 0f, bool isHandlingPauseManager = true)
+    public Timer(float startTime = 0f, bool loop = false)
     {
         m_StartTime = startTime;
         m_TimeLeft = startTime;
-        IsHandlingPauseManager = isHandlingPauseManager;
+        m_Loop = loop;
     }
 
     public bool IsHandlingPauseManager { get; set; }
@@ -96,12 +102,21 @@ public class Timer
             return;
 
         m_TimeLeft -= Time.deltaTime;
-        if (m_TimeLeft <= 0f)
+        if (m_TimeLeft > 0f)
         {
-            m_TimeLeft = 0f;
-            m_IsStarted = false;
-            if (m_OnDone != null)
-                m_OnDone();
+            if (m_OnUpdate != null)
+                m_OnUpdate();
+            return;
         }
+
+        m_TimeLeft = 0f;
+        if (m_Loop)
+            Start();
+        else
+            m_IsStarted = false;
+        if (m_OnDone != null)
+            m_OnDone();
+        if (m_OnTimerDone != null)
+            m_OnTimerDone(this);
     }
 }

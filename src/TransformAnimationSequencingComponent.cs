@@ -76,7 +76,7 @@ public class TransformAnimationSequencingComponent : BaseInteractiveComponent
     /// Asking for the state already current, or a state with no configured sequence, does nothing
     /// and the callback is never called.
     /// </summary>
-    public void TryPlayAnimationState(eAnimationState newState, Action<eAnimationState> onCompleteCallback)
+    public void TryPlayAnimationState(eAnimationState newState, Action<eAnimationState> onCompleteCallback = null)
     {
         if (m_CurrentState != newState &&
             GetAnimationSequenceData(newState) != null)

@@ -36,9 +36,9 @@ public class TransformationData
 	[Header("Transformation Data - Processing Sequence")]
 	protected BaseTransformationAnimationComponent m_TransformationAnimationComponent = null;
 	[SerializeField]
-	protected GameEnums.eTransformationProcessCondition m_ProcessCondition = GameEnums.eTransformationProcessCondition.ON_FINISHED_PLAYING_ANIMATION;
+	protected GameEnums.eTransformationProcessCondition m_ProcessCondition = GameEnums.eTransformationProcessCondition.WAIT_FOR_ME;
 	[SerializeField]
-	protected GameEnums.eCounterEndedAction m_CounterEndedAction = GameEnums.eCounterEndedAction.DO_NOTHING;
+	protected GameEnums.eCounterEndedAction m_CounterEndedAction = GameEnums.eCounterEndedAction.NONE;
 	[SerializeField]
 	protected bool m_ResetCounterOnEnd = false;
 	[SerializeField]

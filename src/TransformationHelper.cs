@@ -51,7 +51,7 @@ public static class TransformationHelper
         }
 
         //if we are a stackable, we need to see if we are currently holding on to a child object we must keep. if so, we become non-transformable.
-        if (isObjectStillTransformable && actionType == GameEnums.eActionType.TAP && targetObject.GetInteractiveComponent<StackableComponent>() != null)
+        if (isObjectStillTransformable && actionType == GameEnums.eActionType.NONE && targetObject.GetInteractiveComponent<StackableComponent>() != null)
         {
             isObjectStillTransformable = IsStackObjectCurrentlyTransformable(targetObject);
         }
@@ -63,7 +63,7 @@ public static class TransformationHelper
         }
 
         //if draggable, we need to see if we are currently attatched to a stack, a character hand or a surface. only then do we stay transformable.
-        if (!isReflected && isObjectStillTransformable && targetObject.IsDraggable && (actionType == GameEnums.eActionType.TAP || actionType == GameEnums.eActionType.DROPPED_ON))
+        if (!isReflected && isObjectStillTransformable && targetObject.IsDraggable && (actionType == GameEnums.eActionType.NONE || actionType == GameEnums.eActionType.DROPPED_ON))
         {
             isObjectStillTransformable = IsObjectAttachedToAnythingCurrentlyTransformable(targetObject);
         }

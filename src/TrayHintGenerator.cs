@@ -680,7 +680,7 @@ public class TrayHintGenerator : MonoBehaviour
 
         // Both branches return worldSpaceTarget, so when the raycast misses, the result is
         // whatever the helper left in the out value.
-        if (PhysicsHelper.GetWorldPositionFromScreenPosition(out worldSpaceTarget, screenXTarget, screenYTarget, LayerMask.NameToLayer("Interactable")) == true)
+        if (PhysicsHelper.GetWorldPositionFromScreenPosition(ref worldSpaceTarget, screenXTarget, screenYTarget, LayerMask.NameToLayer("Interactable")) == true)
         {
             return worldSpaceTarget;
         }

@@ -11,6 +11,11 @@ public class View : SubjectObserver
 	public string Key { get; set; }
 
 	protected Dictionary<string, object> m_ViewParameters = new Dictionary<string, object>();
+
+	/// <summary>
+	/// Key of the view the flow came from when this one was loaded or last gained focus.
+	/// </summary>
+	protected string FromViewKey { get; private set; }
 	protected ViewComponent[] m_ViewComponents = new ViewComponent[0];
 
 	protected virtual void Awake()
@@ -22,7 +27,7 @@ public class View : SubjectObserver
 
 	public virtual void OnViewLoaded(Dictionary<string, object> parameters)
 	{
-		m_ViewParameters = parameters ?? new Dictionary<string, object>();
+		SetParameters(parameters);
 		foreach (ViewComponent component in m_ViewComponents)
 			component.OnViewLoaded(m_ViewParameters);
 		OpenView(m_ViewParameters);
@@ -41,7 +46,7 @@ public class View : SubjectObserver
 
 	public virtual void GainFocus(Dictionary<string, object> parameters)
 	{
-		m_ViewParameters = parameters ?? new Dictionary<string, object>();
+		SetParameters(parameters);
 		foreach (ViewComponent component in m_ViewComponents)
 		{
 			component.GainFocus(m_ViewParameters);
@@ -92,5 +97,12 @@ public class View : SubjectObserver
 	{
 		foreach (ViewComponent component in m_ViewComponents)
 			component.OnViewClosed();
+	}
+
+	private void SetParameters(Dictionary<string, object> parameters)
+	{
+		m_ViewParameters = parameters ?? new Dictionary<string, object>();
+		object from;
+		FromViewKey = m_ViewParameters.TryGetValue("FROM", out from) ? from as string : string.Empty;
 	}
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using GardeTro;
 using TelraTia.PackDefinitionModule;
 using TelraTia.UnityIAP.Products;
-using TelraTia.UnityIAP.StoreInfo;
 using UnityEngine;
 
 /// <summary>
@@ -155,7 +154,7 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 		this.HatsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 		{
 			{
-				GameEnums.eCharacters.BARBIE,
+				GameEnums.eCharacters.RALVOVIK,
 				new CharacterHatsTrayData()
 			},
 			{
@@ -196,7 +195,7 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 		this.TopsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 		{
 			{
-				GameEnums.eCharacters.BARBIE,
+				GameEnums.eCharacters.RALVOVIK,
 				new RalvovikTopsTrayData()
 			},
 			{
@@ -235,7 +234,7 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 		this.BottomsTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 		{
 			{
-				GameEnums.eCharacters.BARBIE,
+				GameEnums.eCharacters.RALVOVIK,
 				new RalvovikBottomsTrayData()
 			},
 			{
@@ -274,7 +273,7 @@ public class VirtualMirrorTrayHandler : BaseVirtualTrayHandler
 		this.ShoesTrayDataDictionary = new Dictionary<GameEnums.eCharacters, TrayData>
 		{
 			{
-				GameEnums.eCharacters.BARBIE,
+				GameEnums.eCharacters.RALVOVIK,
 				new RalvovikShoesTrayData()
 			},
 			{

@@ -332,7 +332,7 @@ public class VisualBehaviourComponent : BaseInteractiveComponent
         }
     }
 
-    public float FitToBounds(Bounds targetBounds, bool moveToInitialPosition, float customDuration = -1f, float minScaleThreshold = 0.75f)
+    public float FitToBounds(Bounds targetBounds, bool moveToInitialPosition = false, float customDuration = -1f, float minScaleThreshold = 0.75f)
     {
         Bounds visualBounds = m_InitialBoundsData.GetBounds(false, false, false);
         float scaleFactor = BoundsHelper.GetScaleFactorToFitIntoBounds(targetBounds, visualBounds, minScaleThreshold);

@@ -24,7 +24,7 @@ public class VisualBehaviourData
             "Barbie/UI/CharacterSingleUVUI",
         };
 
-    public GameEnums.eVisualComponentShape m_VisualComponentShape = GameEnums.eVisualComponentShape.DEFAULT;
+    public GameEnums.eVisualComponentShape m_VisualComponentShape = GameEnums.eVisualComponentShape.NONE;
 
     public Transform m_RenderersContainer = null;
     public List<Renderer> m_Renderers = new List<Renderer>();

@@ -4,7 +4,7 @@
 /// reads the same in logs and data. Renaming a field does not change the key, but editing the
 /// quoted text does, and that key must then be matched wherever the lines are looked up.
 /// </summary>
-public static class VoiceOverData
+public static class VOConstants
 {
     // Characters
     public const string CH_NAME_KEN = "CH_NAME_KEN";

@@ -90,7 +90,7 @@ public class WashClothComponent : TransformationComponent
     /// </summary>
     protected virtual void SetHookedState(WashClothHangerComponent hanger)
     {
-        if(hanger != null && hanger.CustomHookedVisual != GameEnums.eVisualComponentShape.ANY)
+        if(hanger != null && hanger.CustomHookedVisual != GameEnums.eVisualComponentShape.NONE)
         {
             m_ShapeVisualBehaviourComponent.SetVisualShape(hanger.CustomHookedVisual, true, true);
         }

@@ -5,7 +5,7 @@ public class WashClothHangerComponent : TransformationComponent
     [SerializeField]
     protected Transform m_WashClothAnchor = null;
     [SerializeField]
-    protected GameEnums.eVisualComponentShape m_CustomHookedVisual = GameEnums.eVisualComponentShape.ANY;
+    protected GameEnums.eVisualComponentShape m_CustomHookedVisual = GameEnums.eVisualComponentShape.NONE;
     [SerializeField]
     protected bool m_HighlightHangerComponent = false;
 

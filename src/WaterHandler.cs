@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Debug = LandanoDebug;
 
 /// <summary>
 /// Keeps floating objects bobbing on a wave and turning about Y while the room is seen, and pools

@@ -170,10 +170,10 @@ public class WinnableObject
         }
 	}
 	
-	public WinnableObject(string name, bool isLocked, eWinnableObjectStatus status = eWinnableObjectStatus.PERMANENT)
+	public WinnableObject(string name, bool isInited, eWinnableObjectStatus status = eWinnableObjectStatus.PERMANENT)
 	{
 		WinnableObjectName = name;
-		IsLocked = isLocked;
+		IsLocked = isInited;
 		Status = status;
 	}
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using static GameEnums;
 using System.Collections.Generic;
-using TelraTia.AssetManagement;
 
 /// <summary>
 /// Component used to represent a character's wishes above their head.

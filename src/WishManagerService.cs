@@ -35,7 +35,7 @@ public class WishManagerService : MonoBehaviour
         // completed and saves.
         if (GameServices.Instance.FTUXService.IsInLockedFTUX || GameServices.Instance.FTUXService.RoomFTUXController.IsFtuxActive)
         {
-            ForceClearWish(eCharacters.BARBIE);
+            ForceClearWish(eCharacters.RALVOVIK);
         }
 
         // Generation starts only outside both tutorial states and while fewer than

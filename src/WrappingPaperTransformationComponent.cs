@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TelraTia.DataTracking;
-using TelraTia.Extensions.Internal;
 using DG.Tweening;
 using UnityEngine;
 

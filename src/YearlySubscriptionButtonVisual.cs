@@ -1,5 +1,4 @@
 using UnityEngine;
-using UILocalizationNs;
 
 public class YearlySubscriptionButtonVisual : SubscriptionButtonVisual
 {

@@ -19,9 +19,11 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease;
-        internal bool active = true, playing = true, playPending = true, autoKill = true, started, complete, relative, speedBased, firing;
+        public bool active { get; internal set; } = true;
+        public TweenCallback onComplete;
+        internal bool playing = true, playPending = true, autoKill = true, started, complete, relative, speedBased, firing;
         internal Sequence parent;
-        internal TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onStart, onPlay, onUpdate, onStepComplete, onKill;
 
         public bool isPlaying { get { return active && playing; } }
         internal float End { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
@@ -139,7 +141,7 @@ namespace DG.Tweening
         float lastStart, local = -1;
         int lastLoop;
 
-        internal Sequence() { ease = Ease.Linear; DOTween.Add(this); }
+        public Sequence() { ease = Ease.Linear; DOTween.Add(this); }
 
         internal Sequence Add(float at, Tween t, TweenCallback cb)
         {
@@ -158,8 +160,7 @@ namespace DG.Tweening
         }
         internal void Interval(float d, bool prepend)
         {
-            if (prepend) foreach (var i in items) i.at += d;
-            if (prepend) lastStart += d;
+            if (prepend) { foreach (var i in items) i.at += d; lastStart += d; }
             duration += d;
         }
         internal float LastStart { get { return lastStart; } }
@@ -229,7 +230,9 @@ namespace DG.Tweening
 
         internal static void Update(float dt)
         {
-            foreach (var t in tweens.ToArray()) t.Update(dt);
+            // As DOTween's safe mode does, a tween that throws is logged and dropped; the others go on.
+            foreach (var t in tweens.ToArray())
+                try { t.Update(dt); } catch (Exception e) { Debug.LogException(e); t.active = false; }
             tweens.RemoveAll(t => !t.active);
         }
 
@@ -261,7 +264,7 @@ namespace DG.Tweening
         }
     }
 
-    // Interpolation, addition and distance of the value types that tweens move.
+    // Interpolation (exact at both ends), addition and distance of the value types that tweens move.
     internal static class Ops<T>
     {
         internal static Func<T, T, float, T> Lerp;
@@ -275,10 +278,10 @@ namespace DG.Tweening
     {
         internal static void Register()
         {
-            Ops<float>.Set((a, b, k) => a + (b - a) * k, (a, b) => a + b, (a, b) => Math.Abs(b - a));
-            Ops<Vector2>.Set((a, b, k) => a + (b - a) * k, (a, b) => a + b, Vector2.Distance);
-            Ops<Vector3>.Set((a, b, k) => a + (b - a) * k, (a, b) => a + b, Vector3.Distance);
-            Ops<Color>.Set((a, b, k) => a + (b - a) * k, (a, b) => a + b, (a, b) => 0f);
+            Ops<float>.Set((a, b, k) => a * (1 - k) + b * k, (a, b) => a + b, (a, b) => Math.Abs(b - a));
+            Ops<Vector2>.Set((a, b, k) => a * (1 - k) + b * k, (a, b) => a + b, Vector2.Distance);
+            Ops<Vector3>.Set((a, b, k) => a * (1 - k) + b * k, (a, b) => a + b, Vector3.Distance);
+            Ops<Color>.Set((a, b, k) => a * (1 - k) + b * k, (a, b) => a + b, (a, b) => 0f);
         }
     }
 }

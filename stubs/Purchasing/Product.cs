@@ -1,27 +1,21 @@
 // Stands in for Unity IAP's (UnityEngine.Purchasing) products: definitions, store metadata and the
-// product itself. Here no product is ever owned: it has no receipt and no transaction.
-using System;
+// product itself. Here no product is ever owned: it has no receipt, and no store tells its price.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
         NonConsumable,
         Subscription
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) : this(id, id, type)
-        {
-        }
-
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        public ProductDefinition(string id, ProductType type)
         {
             this.id = id;
-            this.storeSpecificId = storeSpecificId;
+            storeSpecificId = id;
             this.type = type;
         }
 
@@ -32,11 +26,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; } = string.Empty;
-        public string localizedTitle { get; internal set; } = string.Empty;
-        public string localizedDescription { get; internal set; } = string.Empty;
-        public string isoCurrencyCode { get; internal set; } = string.Empty;
-        public decimal localizedPrice { get; internal set; }
+        public string localizedPriceString { get { return string.Empty; } }
     }
 
     public class Product
@@ -49,10 +39,8 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
-        public bool availableToPurchase { get { return true; } }
         public bool hasReceipt { get { return receipt != null; } }
         public string receipt { get { return null; } }
-        public string transactionID { get { return null; } }
     }
 
     public class ProductCollection
@@ -67,16 +55,9 @@ namespace UnityEngine.Purchasing
             }
         }
 
-        public Product[] all { get { return m_Products.ToArray(); } }
-
         public Product WithID(string id)
         {
             return m_Products.Find(p => p.definition.id == id);
-        }
-
-        public Product WithStoreSpecificID(string id)
-        {
-            return m_Products.Find(p => p.definition.storeSpecificId == id);
         }
     }
 }

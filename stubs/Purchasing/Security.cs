@@ -11,11 +11,9 @@ namespace UnityEngine.Purchasing.Security
         }
     }
 
+    /// <summary>One validated purchase; a store's receipt classes (ApplePurchaseReceipt) are ones.</summary>
     public interface IPurchaseReceipt
     {
-        string productID { get; }
-        string transactionID { get; }
-        DateTime purchaseDate { get; }
     }
 
     public class CrossPlatformValidator

@@ -4,27 +4,20 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum SystemLanguage { English = 10, Unknown = 42 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { IPhonePlayer = 8, LinuxPlayer = 13 }
+    public enum NetworkReachability { NotReachable }
 
     public static class Application
     {
         static string savePath;
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isFocused { get; internal set; } = true;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "";
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "";
-        public static string unityVersion { get { return "stand-in"; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         // The folder of saved data: GAME_DATA_PATH when set, else a "GameData" folder under the current directory.
         public static string persistentDataPath
@@ -41,9 +34,7 @@ namespace UnityEngine
             }
             set { savePath = value; Directory.CreateDirectory(value); }
         }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;

@@ -20,9 +20,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        AudioClip current;
-        float startedAt, pausedAt = -1f, oneShotEnd;
-        bool playing;
+        // Play state is run-time state, which the engine does not copy into an instantiated clone.
+        sealed class Run { public AudioClip current; public float startedAt, pausedAt = -1f; public bool playing; }
+        readonly Run r = new Run();
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
@@ -35,34 +35,21 @@ namespace UnityEngine
         public AudioRolloffMode rolloffMode { get; set; }
 
         static float Now { get { return Time.unscaledTime; } }
-        float Elapsed { get { return ((pausedAt >= 0f ? pausedAt : Now) - startedAt) * Math.Abs(pitch); } }
+        float Elapsed { get { return ((r.pausedAt >= 0f ? r.pausedAt : Now) - r.startedAt) * Math.Abs(pitch); } }
         bool ClipRunning
         {
-            get { return playing && current != null && (loop || Elapsed < current.length); }
+            get { return r.playing && r.current != null && (loop || Elapsed < r.current.length); }
         }
-        public bool isPlaying { get { return pausedAt < 0f && (ClipRunning || Now < oneShotEnd); } }
+        public bool isPlaying { get { return r.pausedAt < 0f && ClipRunning; } }
 
         // Position in the clip, in seconds and in samples.
-        public float time
-        {
-            get { return ClipRunning && current.length > 0f ? Elapsed % current.length : 0f; }
-            set { if (playing) startedAt = (pausedAt >= 0f ? pausedAt : Now) - value / Math.Max(Math.Abs(pitch), 1e-6f); }
-        }
-        public int timeSamples
-        {
-            get { return current != null ? (int)(time * current.frequency) : 0; }
-            set { if (current != null && current.frequency > 0) time = (float)value / current.frequency; }
-        }
+        public float time { get { return ClipRunning && r.current.length > 0f ? Elapsed % r.current.length : 0f; } }
+        public int timeSamples { get { return ClipRunning ? (int)(time * r.current.frequency) : 0; } }
 
-        public void Play() { current = clip; playing = current != null; startedAt = Now; pausedAt = -1f; }
-        public void Stop() { playing = false; pausedAt = -1f; oneShotEnd = 0f; }
-        public void Pause() { if (pausedAt < 0f && playing) pausedAt = Now; }
-        public void UnPause() { if (pausedAt >= 0f) { startedAt += Now - pausedAt; pausedAt = -1f; } }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null) oneShotEnd = Math.Max(oneShotEnd, Now + clip.length / Math.Max(Math.Abs(pitch), 1e-6f));
-        }
+        public void Play() { r.current = clip; r.playing = r.current != null; r.startedAt = Now; r.pausedAt = -1f; }
+        public void Stop() { r.playing = false; r.pausedAt = -1f; }
+        public void Pause() { if (r.pausedAt < 0f && r.playing) r.pausedAt = Now; }
+        public void UnPause() { if (r.pausedAt >= 0f) { r.startedAt += Now - r.pausedAt; r.pausedAt = -1f; } }
     }
 
     public class AudioListener : Behaviour

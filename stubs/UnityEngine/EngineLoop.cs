@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static float fixedAccumulator;
         internal static bool quitRequested;
+        static bool sceneLoaded;
 
         public static bool IsRunning { get; private set; } = true;
 
@@ -121,6 +122,7 @@ namespace UnityEngine
                 ResumeCoroutines(Phase.Fixed);
             }
             SceneManagement.SceneManager.ProcessPending();
+            if (!sceneLoaded) { sceneLoaded = true; RunInitializers(); }
             foreach (var mb in Live())
                 if (!mb.started && mb.awoken && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
                 {
@@ -150,6 +152,24 @@ namespace UnityEngine
             Input.EndFrame();
             if (quitRequested) Quit();
             return IsRunning;
+        }
+
+        // After the first scene has loaded, the engine calls the scripts' [RuntimeInitializeOnLoadMethod] static methods.
+        static void RunInitializers()
+        {
+            var engine = typeof(EngineLoop).Assembly.GetName().Name;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == engine)))
+                foreach (var type in Types(asm))
+                    foreach (var m in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false) && m.GetParameters().Length == 0)
+                            try { m.Invoke(null, null); }
+                            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
+        static Type[] Types(Assembly asm)
+        {
+            try { return asm.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
         }
 
         // Steps frames of a fixed time step until the application quits or maxFrames have run (no limit when negative).

@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.GUI, GUILayout, GUIStyle and GUISkin: immediate-mode GUI that draws nothing headless.
+// Stands in for UnityEngine.GUI, GUILayout, GUIStyle, GUISkin and Event: immediate-mode GUI that draws nothing headless,
+// so OnGUI only ever sees the repaint event.
 using System;
 
 namespace UnityEngine
@@ -14,6 +15,16 @@ namespace UnityEngine
     }
 
     public sealed class GUILayoutOption { }
+
+    public enum EventType { MouseUp = 1, Repaint = 7, Used = 12 }
+
+    public sealed class Event
+    {
+        public static Event current { get { return new Event(); } }
+        public EventType type { get; private set; } = EventType.Repaint;
+        public Vector2 mousePosition { get; private set; }
+        public void Use() { type = EventType.Used; }
+    }
 
     public static class GUI
     {

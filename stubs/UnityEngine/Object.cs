@@ -14,7 +14,6 @@ namespace UnityEngine
         string objName;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return id; }
         public override int GetHashCode() { return id; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
@@ -62,15 +61,31 @@ namespace UnityEngine
             var go = CloneTree(srcGo, map);
             go.name = srcGo.name + "(Clone)";
             foreach (var pair in map.ToArray())
-                if (pair.Key is Component c && !(c is Transform)) Cloner.CopyFields(c, pair.Value, map, 0);
-            if (parent != null) go.transform.SetParent(parent, worldPositionStays);
+                if (pair.Key is Component c && !(c is Transform))
+                {
+                    (c as ISerializationCallbackReceiver)?.OnBeforeSerialize();
+                    Cloner.CopyFields(c, pair.Value, map, 0);
+                    (pair.Value as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+                }
+            if (srcGo.transform.parent != null)
+            {
+                // A copy of a child starts where the original is in the world.
+                go.transform.localScale = srcGo.transform.lossyScale;
+                go.transform.rotation = srcGo.transform.rotation;
+                go.transform.position = srcGo.transform.position;
+            }
+            if (parent != null)
+            {
+                if (!worldPositionStays) go.transform.CopyLocal(srcGo.transform);
+                go.transform.SetParent(parent, worldPositionStays);
+            }
             if (activate) EngineLoop.Activate(go);
             return original is GameObject ? go : map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, false);
+            var go = new GameObject(src.name);
             map[src] = go;
             go.tag = src.tag; go.layer = src.layer; go.SetActiveSilently(src.activeSelf);
             foreach (var c in src.components)
@@ -118,13 +133,12 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             }
             return found.ToArray();
         }
     }
 
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public class Component : Object
     {
@@ -138,9 +152,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { go.GetComponents(results); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
@@ -148,11 +159,6 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(List<T> results) { go.GetComponentsInChildren(false, results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { go.GetComponentsInChildren(includeInactive, results); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return go.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
     }
 
     public class Behaviour : Component

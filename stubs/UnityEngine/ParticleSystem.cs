@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
     public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, Circle = 10, Edge = 12 }
-    public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
     public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
 
     public class ParticleSystem : Component
@@ -18,22 +17,22 @@ namespace UnityEngine
         struct Settings
         {
             public float duration, startSpeedMultiplier, startSizeMultiplier;
-            public bool loop, emissionEnabled, colorOverLifetimeEnabled;
+            public bool loop, colorOverLifetimeEnabled;
             public int maxParticles;
             public MinMaxCurve startLifetime, startSpeed, startSize, rateOverTime;
-            public MinMaxGradient startColor, colorOverLifetime;
+            public MinMaxGradient startColor;
             public ParticleSystemShapeType shapeType;
             public Mesh shapeMesh;
             public Vector3 shapeScale;
         }
         Settings settings = new Settings
         {
-            duration = 5f, startSpeedMultiplier = 1f, startSizeMultiplier = 1f, loop = true, emissionEnabled = true, maxParticles = 1000,
-            startLifetime = 5f, startSpeed = 5f, startSize = 1f, rateOverTime = 10f, startColor = Color.white, colorOverLifetime = Color.white,
+            duration = 5f, startSpeedMultiplier = 1f, startSizeMultiplier = 1f, loop = true, maxParticles = 1000,
+            startLifetime = 5f, startSpeed = 5f, startSize = 1f, rateOverTime = 10f, startColor = Color.white,
             shapeType = ParticleSystemShapeType.Cone, shapeScale = Vector3.one
         };
         List<Particle> particles = new List<Particle>();
-        bool playing, emitting;
+        bool playing;
         float startedAt, pausedAt = -1f;
 
         IEnumerable<ParticleSystem> Systems(bool withChildren)
@@ -43,10 +42,6 @@ namespace UnityEngine
 
         float Elapsed { get { return (pausedAt >= 0f ? pausedAt : Time.time) - startedAt; } }
         public bool isPlaying { get { return playing && pausedAt < 0f && (settings.loop || Elapsed < settings.duration + settings.startLifetime.constantMax); } }
-        public bool isEmitting { get { return isPlaying && emitting && (settings.loop || Elapsed < settings.duration); } }
-        public bool isPaused { get { return pausedAt >= 0f; } }
-        public bool isStopped { get { return !isPlaying && !isPaused; } }
-        public float time { get { return playing ? Elapsed % settings.duration : 0f; } }
         public int particleCount { get { return particles.Count; } }
         public bool IsAlive(bool withChildren = true) { return Systems(withChildren).Any(s => s.isPlaying || s.particles.Count > 0); }
 
@@ -57,7 +52,7 @@ namespace UnityEngine
             {
                 if (s.pausedAt >= 0f) { s.startedAt += Time.time - s.pausedAt; s.pausedAt = -1f; }
                 else if (!s.isPlaying) s.startedAt = Time.time;
-                s.playing = s.emitting = true;
+                s.playing = true;
             }
         }
         public void Stop() { Stop(true); }
@@ -65,7 +60,7 @@ namespace UnityEngine
         {
             foreach (var s in Systems(withChildren))
             {
-                s.playing = s.emitting = false; s.pausedAt = -1f;
+                s.playing = false; s.pausedAt = -1f;
                 if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) s.particles = new List<Particle>();
             }
         }
@@ -108,7 +103,6 @@ namespace UnityEngine
         {
             readonly ParticleSystem p;
             internal EmissionModule(ParticleSystem system) { p = system; }
-            public bool enabled { get { return p.settings.emissionEnabled; } set { p.settings.emissionEnabled = value; } }
             public MinMaxCurve rateOverTime { get { return p.settings.rateOverTime; } set { p.settings.rateOverTime = value; } }
         }
 
@@ -126,32 +120,26 @@ namespace UnityEngine
             readonly ParticleSystem p;
             internal ColorOverLifetimeModule(ParticleSystem system) { p = system; }
             public bool enabled { get { return p.settings.colorOverLifetimeEnabled; } set { p.settings.colorOverLifetimeEnabled = value; } }
-            public MinMaxGradient color { get { return p.settings.colorOverLifetime; } set { p.settings.colorOverLifetime = value; } }
         }
 
         public struct MinMaxCurve
         {
-            public ParticleSystemCurveMode mode { get; set; }
             public float constantMin { get; set; }
             public float constantMax { get; set; }
             public float constant { get { return constantMax; } set { constantMax = value; } }
-            public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMin = constantMax = constant; }
-            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; }
+            public MinMaxCurve(float constant) : this() { constantMin = constantMax = constant; }
+            public MinMaxCurve(float min, float max) : this() { constantMin = min; constantMax = max; }
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
         public struct MinMaxGradient
         {
+            Color colorMin, colorMax;
             public ParticleSystemGradientMode mode { get; set; }
-            public Color colorMin { get; set; }
-            public Color colorMax { get; set; }
             public Color color { get { return colorMax; } set { colorMax = value; } }
-            public Gradient gradient { get; set; }
             public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; }
             public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
-            public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; this.gradient = gradient; }
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-            public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }
         }
 
         public struct Particle

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         // World-space axis-aligned box around the collider's shape.
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public virtual Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
@@ -51,25 +50,27 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class GeometryUtility
     {
-        // The six planes around the camera's view, their normals pointing inwards.
+        // The six planes around the camera's view (left, right, bottom, top, near, far), their normals pointing inwards.
         public static Plane[] CalculateFrustumPlanes(Camera camera)
         {
             float n = camera.nearClipPlane, f = camera.farClipPlane;
             Vector3 P(float x, float y, float z) { return camera.ViewportToWorldPoint(new Vector3(x, y, z)); }
             Vector3 n00 = P(0, 0, n), n10 = P(1, 0, n), n01 = P(0, 1, n), n11 = P(1, 1, n), f00 = P(0, 0, f), f10 = P(1, 0, f), f01 = P(0, 1, f), f11 = P(1, 1, f);
-            return new[]
+            var inside = P(0.5f, 0.5f, (n + f) * 0.5f);
+            var planes = new[]
             {
                 new Plane(n00, f00, n01), new Plane(n10, n11, f10), new Plane(n00, n10, f00),
                 new Plane(n01, f01, n11), new Plane(n00, n01, n10), new Plane(f00, f10, f01)
             };
+            for (int i = 0; i < planes.Length; i++)
+                if (planes[i].GetDistanceToPoint(inside) < 0f) { planes[i].normal = -planes[i].normal; planes[i].distance = -planes[i].distance; }
+            return planes;
         }
         public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
         {
@@ -96,20 +97,18 @@ namespace UnityEngine
         }
 
         // Slab test of a ray against a box; false when the box is behind or beyond maxDistance.
-        static bool Intersect(Ray ray, Bounds b, float maxDistance, out float distance, out Vector3 normal)
+        static bool Intersect(Ray ray, Bounds b, float maxDistance, out float distance)
         {
-            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity; int axis = 0; float side = -1f;
+            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+            distance = 0f;
             for (int i = 0; i < 3; i++)
             {
                 float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
-                if (Math.Abs(d) < 1e-8f) { if (o < lo || o > hi) { distance = 0; normal = Vector3.zero; return false; } continue; }
+                if (Math.Abs(d) < 1e-8f) { if (o < lo || o > hi) return false; continue; }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                float s = -1f;
-                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; s = 1f; }
-                if (t1 > tMin) { tMin = t1; axis = i; side = s; }
-                if (t2 < tMax) tMax = t2;
+                tMin = Math.Max(tMin, Math.Min(t1, t2));
+                tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
-            normal = Vector3.zero; normal[axis] = side;
             distance = Math.Max(tMin, 0f);
             return tMax >= tMin && tMax >= 0f && distance <= maxDistance;
         }
@@ -125,9 +124,9 @@ namespace UnityEngine
             {
                 var b = c.bounds; var grown = b; grown.Expand(radius * 2f);
                 if (skipInside && b.Contains(ray.origin)) continue;
-                if (!Intersect(ray, grown, maxDistance, out float d, out Vector3 n)) continue;
+                if (!Intersect(ray, grown, maxDistance, out float d)) continue;
                 var p = radius > 0f ? b.ClosestPoint(ray.GetPoint(d)) : ray.GetPoint(d);
-                hits.Add(new RaycastHit { point = p, normal = n, distance = d, collider = c });
+                hits.Add(new RaycastHit { point = p, distance = d, collider = c });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

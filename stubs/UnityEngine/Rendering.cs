@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] shared = new Material[0];
-        Renderer instancedBy;
+        int instancedBy;
         public bool enabled { get; set; } = true;
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
@@ -22,22 +22,22 @@ namespace UnityEngine
         public Material[] sharedMaterials
         {
             get { return (Material[])shared.Clone(); }
-            set { shared = (Material[])(value ?? new Material[0]).Clone(); instancedBy = null; }
+            set { shared = (Material[])(value ?? new Material[0]).Clone(); instancedBy = 0; }
         }
         // The first read of material(s) gives this renderer its own copies, as the engine does.
-        public Material material { get { return materials.FirstOrDefault(); } set { sharedMaterial = value; } }
+        public Material material { get { return materials.FirstOrDefault(); } set { sharedMaterial = value; instancedBy = GetInstanceID(); } }
         public Material[] materials
         {
             get
             {
-                if (instancedBy != this)
+                if (instancedBy != GetInstanceID())
                 {
                     shared = shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    instancedBy = this;
+                    instancedBy = GetInstanceID();
                 }
                 return sharedMaterials;
             }
-            set { sharedMaterials = value; instancedBy = this; }
+            set { sharedMaterials = value; instancedBy = GetInstanceID(); }
         }
 
         // World bounds of the mesh this renderer draws (a point at its position when it has none).
@@ -57,7 +57,6 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
         public Transform rootBone { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
         public Bounds localBounds { get; set; }
@@ -71,7 +70,6 @@ namespace UnityEngine
         public bool useWorldSpace { get; set; } = true;
         public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 position) { points = (Vector3[])points.Clone(); points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
         public void SetPositions(Vector3[] positions) { points = (Vector3[])points.Clone(); Array.Copy(positions, points, Math.Min(positions.Length, points.Length)); }
     }
 
@@ -91,7 +89,6 @@ namespace UnityEngine
         static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
         static readonly HashSet<string> globalKeywords = new HashSet<string>();
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
-        public int maximumLOD { get; set; } = int.MaxValue;
 
         public static Shader Find(string name)
         {
@@ -107,46 +104,31 @@ namespace UnityEngine
         public static void SetGlobalFloat(int id, float value) { globals[id] = value; }
         public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalVector(int id, Vector4 value) { globals[id] = value; }
-        public static void SetGlobalColor(string name, Color value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalTexture(string name, Texture value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalFloatArray(string name, float[] values) { globals[PropertyToID(name)] = values.Clone(); }
         public static void SetGlobalFloatArray(int id, float[] values) { globals[id] = values.Clone(); }
         public static void SetGlobalVectorArray(string name, Vector4[] values) { globals[PropertyToID(name)] = values.Clone(); }
         public static void SetGlobalVectorArray(int id, Vector4[] values) { globals[id] = values.Clone(); }
         public static void SetGlobalVectorArray(string name, List<Vector4> values) { globals[PropertyToID(name)] = values.ToArray(); }
         public static void SetGlobalVectorArray(int id, List<Vector4> values) { globals[id] = values.ToArray(); }
-        public static float GetGlobalFloat(string name) { return globals.TryGetValue(PropertyToID(name), out var v) ? (float)v : 0f; }
-        public static Vector4 GetGlobalVector(string name) { return globals.TryGetValue(PropertyToID(name), out var v) ? (Vector4)v : default(Vector4); }
         public static void EnableKeyword(string keyword) { globalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { globalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return globalKeywords.Contains(keyword); }
     }
 
     public class Material : Object
     {
         // Immutable, so a copy made by Instantiate never shares changes with its source.
         ImmutableDictionary<int, object> props = ImmutableDictionary<int, object>.Empty;
-        ImmutableHashSet<string> keywords = ImmutableHashSet<string>.Empty;
         int queue = -1;
         public Shader shader { get; set; }
 
         public Material(Shader shader) { this.shader = shader; name = ""; }
-        public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
-
-        public void CopyPropertiesFromMaterial(Material source)
-        {
-            shader = source.shader;
-            props = source.props;
-            keywords = source.keywords;
-            queue = source.queue;
-        }
+        public Material(Material source) { name = source.name; shader = source.shader; props = source.props; queue = source.queue; }
 
         // -1 means the shader's own queue; the geometry queue when nothing else is known.
         public int renderQueue { get { return queue >= 0 ? queue : 2000; } set { queue = value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         T Get<T>(int id, T fallback) { return props.TryGetValue(id, out var v) && v is T t ? t : fallback; }
         public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
@@ -155,9 +137,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int id, float value) { props = props.SetItem(id, value); }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public float GetFloat(int id) { return props.TryGetValue(id, out var v) && v is int i ? i : Get(id, 0f); }
-        public void SetInt(string name, int value) { props = props.SetItem(Shader.PropertyToID(name), value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
+        public float GetFloat(int id) { return Get(id, 0f); }
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
         public void SetColor(int id, Color value) { props = props.SetItem(id, value); }
         public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
@@ -176,16 +156,10 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) { var st = ST(name); return new Vector2(st.z, st.w); }
         public void SetTextureScale(string name, Vector2 value) { var st = ST(name); props = props.SetItem(Shader.PropertyToID(name + "_ST"), new Vector4(value.x, value.y, st.z, st.w)); }
         public Vector2 GetTextureScale(string name) { var st = ST(name); return new Vector2(st.x, st.y); }
-
-        public string[] shaderKeywords { get { return keywords.ToArray(); } set { keywords = ImmutableHashSet.CreateRange(value); } }
-        public void EnableKeyword(string keyword) { keywords = keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords = keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 
     public class Texture : Object
@@ -193,14 +167,12 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
     {
         byte[] raw;
         public TextureFormat format { get; }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width; this.height = height; format = textureFormat; name = "";
@@ -223,8 +195,8 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
+        public int depth { get; }
+        public RenderTextureFormat format { get; }
         public static RenderTexture active { get; set; }
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
@@ -236,8 +208,6 @@ namespace UnityEngine
             return new RenderTexture(width, height, depthBuffer, format);
         }
         public static void ReleaseTemporary(RenderTexture temp) { if (active == temp) active = null; }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public class Cubemap : Texture { }
@@ -269,18 +239,16 @@ namespace UnityEngine
         public bool isReadable { get { return true; } }
         public int vertexCount { get { return verts.Count; } }
         public int subMeshCount { get { return subMeshes.Count; } }
-        public Vector3[] vertices { get { return verts.ToArray(); } set { verts = new List<Vector3>(value); RecalculateBounds(); } }
-        public Vector3[] normals { get { return norms.ToArray(); } set { norms = new List<Vector3>(value); } }
+        public Vector3[] vertices { get { return verts.ToArray(); } }
         public Color[] colors { get { return cols.ToArray(); } set { cols = new List<Color>(value); } }
         public Vector2[] uv { get { return uvs.ToArray(); } set { uvs = new List<Vector2>(value); } }
-        public int[] triangles { get { return subMeshes.SelectMany(s => s).ToArray(); } set { subMeshes = new List<List<int>> { new List<int>(value) }; } }
-        public Bounds bounds { get; set; }
+        public Bounds bounds { get; private set; }
 
         public void GetVertices(List<Vector3> result) { result.Clear(); result.AddRange(verts); }
         public void GetTriangles(List<int> result, int submesh) { result.Clear(); result.AddRange(subMeshes[submesh]); }
         public void SetColors(List<Color> values) { cols = new List<Color>(values); }
         public void SetNormals(List<Vector3> values) { norms = new List<Vector3>(values); }
-        public void RecalculateBounds()
+        void RecalculateBounds()
         {
             var b = new Bounds(verts.Count > 0 ? verts[0] : Vector3.zero, Vector3.zero);
             foreach (var v in verts) b.Encapsulate(v);
@@ -310,13 +278,13 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         Mesh shared;
-        MeshFilter instancedBy;
-        public Mesh sharedMesh { get { return shared; } set { shared = value; instancedBy = null; } }
+        int instancedBy;
+        public Mesh sharedMesh { get { return shared; } set { shared = value; instancedBy = 0; } }
         // The first read of mesh gives this filter its own copy, as the engine does.
         public Mesh mesh
         {
-            get { if (instancedBy != this && shared != null) { shared = shared.Copy(); instancedBy = this; } return shared; }
-            set { shared = value; instancedBy = this; }
+            get { if (instancedBy != GetInstanceID() && shared != null) { shared = shared.Copy(); instancedBy = GetInstanceID(); } return shared; }
+            set { shared = value; instancedBy = GetInstanceID(); }
         }
     }
 

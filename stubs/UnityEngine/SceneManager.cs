@@ -37,17 +37,8 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return loaded.Count; } }
         public static Scene GetActiveScene() { return active; }
-        public static Scene GetSceneAt(int index) { return loaded[index]; }
         public static Scene GetSceneByName(string name) { return loaded.FirstOrDefault(s => s.name == name); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = active; active = scene;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
 
         static Scene NewScene(string name, int index) { return new Scene { handle = ++nextHandle, name = name, buildIndex = index }; }
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
@@ -93,7 +84,7 @@ namespace UnityEngine.SceneManagement
                     foreach (var go in GameObject.all.Where(g => g.transform.parent == null).ToArray()) go.scene = scene;
                 }
                 loaded.Add(scene);
-                if (p.Value.Key == LoadSceneMode.Single) { var old = active; active = scene; Time.levelLoadTime = Time.time; activeSceneChanged?.Invoke(old, scene); }
+                if (p.Value.Key == LoadSceneMode.Single) { var old = active; active = scene; activeSceneChanged?.Invoke(old, scene); }
                 sceneLoaded?.Invoke(scene, p.Value.Key);
                 p.Value.Value.Finish();
             }

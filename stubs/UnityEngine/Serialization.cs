@@ -11,7 +11,6 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 }
 
 namespace UnityEngine.Assertions

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Video: a VideoPlayer keeps its settings, prepares at once and plays its clip over
+// Stands in for UnityEngine.Video: a VideoPlayer keeps its settings, prepares by the next frame and plays its clip over
 // the clip's length on the frame loop's clock, raising its events; no picture is decoded or shown.
 using System;
 
@@ -15,12 +15,16 @@ namespace UnityEngine.Video
     public sealed class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
-        public event EventHandler prepareCompleted;
-        public event EventHandler started;
-        public event EventHandler loopPointReached;
+        // Handlers are run-time state, which the engine does not copy into an instantiated clone.
+        sealed class Handlers { public EventHandler prepareCompleted, started, loopPointReached; }
+        readonly Handlers on = new Handlers();
+        public event EventHandler prepareCompleted { add { on.prepareCompleted += value; } remove { on.prepareCompleted -= value; } }
+        public new event EventHandler started { add { on.started += value; } remove { on.started -= value; } }
+        public event EventHandler loopPointReached { add { on.loopPointReached += value; } remove { on.loopPointReached -= value; } }
 
         float startedAt, pausedAt = -1f;
-        int run;
+        int run, stops;
+        bool preparing;
         public VideoClip clip { get; set; }
         public VideoAspectRatio aspectRatio { get; set; } = VideoAspectRatio.FitHorizontally;
         public VideoRenderMode renderMode { get; set; } = VideoRenderMode.MaterialOverride;
@@ -37,11 +41,19 @@ namespace UnityEngine.Video
             get { return isPlaying || isPaused ? ((pausedAt >= 0f ? pausedAt : Time.time) - startedAt) : 0.0; }
         }
 
+        // Preparing finishes on the next frame, as the engine reports it after the call returns.
         public void Prepare()
         {
-            if (clip == null || isPrepared) return;
-            isPrepared = true;
-            prepareCompleted?.Invoke(this);
+            if (clip == null || isPrepared || preparing) return;
+            preparing = true;
+            int token = stops;
+            EngineLoop.Later(0f, () =>
+            {
+                if (token != stops) return;
+                preparing = false;
+                isPrepared = true;
+                on.prepareCompleted?.Invoke(this);
+            });
         }
 
         public void Play()
@@ -51,21 +63,21 @@ namespace UnityEngine.Video
             startedAt = isPaused ? startedAt + Time.time - pausedAt : Time.time;
             pausedAt = -1f;
             isPlaying = true;
-            started?.Invoke(this);
-            Schedule();
+            int token = ++run;
+            EngineLoop.Later(0f, () => { if (token == run) on.started?.Invoke(this); });
+            Schedule(token);
         }
 
         // Raises loopPointReached when the clip's end comes; a looping player starts over, another stops.
-        void Schedule()
+        void Schedule(int token)
         {
-            int token = ++run;
             EngineLoop.Later(Math.Max((float)length - (Time.time - startedAt), 0f), () =>
             {
                 if (token != run || !isPlaying) return;
                 startedAt = Time.time;
                 if (!isLooping) isPlaying = false;
-                loopPointReached?.Invoke(this);
-                if (isPlaying) Schedule();
+                on.loopPointReached?.Invoke(this);
+                if (isPlaying && token == run) Schedule(token);
             });
         }
 
@@ -79,9 +91,9 @@ namespace UnityEngine.Video
 
         public void Stop()
         {
-            isPlaying = isPrepared = false;
+            isPlaying = isPrepared = preparing = false;
             pausedAt = -1f;
-            run++;
+            run++; stops++;
         }
     }
 }

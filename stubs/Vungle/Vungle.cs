@@ -1,7 +1,7 @@
 // Stands in for the Vungle ads SDK (the global Vungle class and AdFinishedEventArgs). It
-// initialises, but no ad ever loads or fills: each load reports its placement as not playable,
-// and each play fails for want of an ad. Its answers come on the next engine frame, as an SDK's
-// callbacks do.
+// initialises, but no ad ever loads or fills: each load reports its placement as not playable
+// and the request as failed for want of an ad, and so does each play. Its answers come on the
+// next engine frame, as an SDK's callbacks do.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +13,8 @@ public class AdFinishedEventArgs
 
 public static class Vungle
 {
+    private const string NO_AD = "No ad available";
+
     public static event Action onInitializeEvent;
     public static event Action<string> OnPlayAdEvent;
     public static event Action<string, AdFinishedEventArgs> onAdFinishedEvent;
@@ -33,12 +35,16 @@ public static class Vungle
 
     public static void loadAd(string placementID)
     {
-        VungleCallbacks.Post(() => adPlayableEvent?.Invoke(placementID, false));
+        VungleCallbacks.Post(() =>
+        {
+            adPlayableEvent?.Invoke(placementID, false);
+            OnAdFailedEvent?.Invoke(placementID, NO_AD);
+        });
     }
 
     public static void playAd(string placementID)
     {
-        VungleCallbacks.Post(() => OnAdFailedEvent?.Invoke(placementID, "No ad available"));
+        VungleCallbacks.Post(() => OnAdFailedEvent?.Invoke(placementID, NO_AD));
     }
 
     public static void onPause()

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class GameEventDispatcherTests
 {
     private class BaseEvent : IGameEvent { public string Key { get; set; } }

@@ -14,7 +14,8 @@ namespace Pelsavia.LifeEvents
         {
             NONE = 0,
             CANDLE_NIGHT,
-            EASTER
+            EASTER,
+            DOG_CLEANUP
         }
 
         /// <summary>

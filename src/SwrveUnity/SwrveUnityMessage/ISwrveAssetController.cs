@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SwrveUnity.Helpers;
 
 
 namespace SwrveUnity.SwrveUnityMessage

@@ -1,3 +1,5 @@
+using Landano.Advertisements;
+using Landano.Advertisements.Utilities;
 using UnityEngine;
 
 namespace TelraTia.AdvertisementHelperModule

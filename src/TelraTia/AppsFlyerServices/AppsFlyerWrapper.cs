@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Landano.Advertisements;
 using UnityEngine;
 
 namespace TelraTia.AppsFlyerServices
