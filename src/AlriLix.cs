@@ -10,20 +10,15 @@ public class AlriLix : MonoBehaviour
 	[SerializeField] protected int m_SpriteId = 0;
 	[SerializeField] protected Color m_Color = Color.white;
 
-	public AlriLixAtlasData Collection { get { return m_Collection; } }
-
 	public MeshRenderer MeshRenderer { get { return GetComponent<MeshRenderer>(); } }
 
+	/// <summary>
+	/// Tint of this sprite alone (its mesh colour), so sprites sharing an atlas keep their own.
+	/// </summary>
 	public Color color
 	{
 		get { return m_Color; }
-		set
-		{
-			m_Color = value;
-			MeshRenderer meshRenderer = MeshRenderer;
-			if (meshRenderer != null && meshRenderer.sharedMaterial != null)
-				meshRenderer.sharedMaterial.color = value;
-		}
+		set { m_Color = value; }
 	}
 
 	public float Alpha

@@ -415,7 +415,7 @@ public class AnimalHandsManager : CharacterHandsManager
             interactiveObject.transform.localPosition = onAnimalOffset.localPosition;
 
             interactiveObject.RotateTo(onAnimalOffset.localEulerAngles);
-            interactiveObject.ScaleByFactor(onAnimalOffset.localScale.x, Vector3.one, scaleObjectBasedOnInitialScale: scaleObjectBasedOnInitialScale);
+            interactiveObject.ScaleByFactor(onAnimalOffset.localScale.x, Vector3.one, basedOnInitialScale: scaleObjectBasedOnInitialScale);
         }
 
         m_CurrentInteractiveObject.ProcessAttachedHand(m_CharacterComponent);

@@ -15,6 +15,7 @@ public class AnimatedLoadingScreen : LoadingScreen
 
 	protected Timer m_AnimationTimer = new Timer(0f, false);
 	private string m_CurrentAnimation;
+	private bool m_IsHiding;
 
 	protected override void Update()
 	{
@@ -24,7 +25,7 @@ public class AnimatedLoadingScreen : LoadingScreen
 		m_AnimationTimer.Update();
 		if (!m_AnimationTimer.IsDone)
 			return;
-		if (m_CurrentAnimation == m_ShowAnimation)
+		if (!m_IsHiding)
 		{
 			m_CurrentAnimation = m_LoopingAnimation;
 			OnShown();
@@ -38,6 +39,7 @@ public class AnimatedLoadingScreen : LoadingScreen
 
 	protected override void StartShowSequence()
 	{
+		m_IsHiding = false;
 		m_CurrentAnimation = m_ShowAnimation;
 		m_AnimationTimer.Start(m_ShowDuration);
 	}
@@ -49,6 +51,7 @@ public class AnimatedLoadingScreen : LoadingScreen
 
 	protected virtual void OnHidingSequenceStarted()
 	{
+		m_IsHiding = true;
 		m_CurrentAnimation = m_HideAnimation;
 		m_AnimationTimer.Start(m_HideDuration);
 	}

@@ -28,7 +28,7 @@ public class ApplicationVersionUpdateHelper
 
             // Refill only after all returns, otherwise trays could be topped up and then receive
             // returned items on top.
-            ApplicationServices.Instance.WinnableObjectManagerService.RefillObjectsUpToDefaultAmount(resetSaveFilesRestockingData.TrayTypesToRestore, isInitialization: true);
+            ApplicationServices.Instance.WinnableObjectManagerService.RefillObjectsUpToDefaultAmount(resetSaveFilesRestockingData.TrayTypesToRestore, true);
 
             // Room saves are deleted last, after tray contents have been rebuilt from them.
             List<string> allRooms = ApplicationServices.Instance.HouseDataService.AllRoomIDs;

@@ -186,13 +186,12 @@ public class AudioManager : SingletonComponent<AudioManager>
 	}
 
 	/// <summary>
-	/// Plays a music clip (a jingle) once as a 2D effect; with pauseMusic the music pauses meanwhile.
+	/// Plays a music clip (a jingle) once as a 2D effect; with respectMusicMute it is silent while
+	/// the music is muted.
 	/// </summary>
-	public void PlayMusicAsSfx(string clipName, bool pauseMusic)
+	public void PlayMusicAsSfx(string clipName, bool respectMusicMute)
 	{
-		if (pauseMusic)
-			PauseMusic();
-		Play(null, eSfxType.MUSIC, transform, GetMusicClip(clipName), SFX_2D_DATA, clipName);
+		Play(null, respectMusicMute ? eSfxType.MUSIC : eSfxType.SFX, transform, GetMusicClip(clipName), SFX_2D_DATA, clipName);
 	}
 
 	// 2D SFX -----------------------------------------------------------------------------------
@@ -203,28 +202,28 @@ public class AudioManager : SingletonComponent<AudioManager>
 	/// </summary>
 	public void PlaySFX(string clipName, bool duckMusic = false, float unduckDelay = 0f, float volume = 1f, float delaySec = 0f)
 	{
-		PlaySFX(GetSFXClip(clipName), duckMusic, unduckDelay, volume, delaySec);
+		PlaySFX(GetSFXClip(clipName), duckMusic, unduckDelay, volume, delaySec, clipName);
 	}
 
-	public void PlaySFX(AudioClip clip, bool duckMusic = false, float unduckDelay = 0f, float volume = 1f, float delaySec = 0f)
+	public void PlaySFX(AudioClip clip, bool duckMusic = false, float unduckDelay = 0f, float volume = 1f, float delaySec = 0f, string clipName = null)
 	{
 		if (delaySec > 0f)
 		{
-			StartCoroutine(PlaySFXLater(clip, duckMusic, unduckDelay, volume, delaySec));
+			StartCoroutine(PlaySFXLater(clip, duckMusic, unduckDelay, volume, delaySec, clipName));
 			return;
 		}
 		AudioSourceData data = new AudioSourceData(false, volume, 0f, 1f, 500f, AudioRolloffMode.Linear);
-		if (Play(null, eSfxType.SFX, transform, clip, data, clip != null ? clip.name : "null") != null && duckMusic && m_MusicSource != null)
+		if (Play(null, eSfxType.SFX, transform, clip, data, clipName ?? (clip != null ? clip.name : null)) != null && duckMusic && m_MusicSource != null)
 		{
 			m_MusicSource.volume = m_MusicVolume * MUSIC_DUCK_RATIO;
 			m_UnduckTime = Mathf.Max(m_UnduckTime, Time.unscaledTime + clip.length + unduckDelay);
 		}
 	}
 
-	private System.Collections.IEnumerator PlaySFXLater(AudioClip clip, bool duckMusic, float unduckDelay, float volume, float delaySec)
+	private System.Collections.IEnumerator PlaySFXLater(AudioClip clip, bool duckMusic, float unduckDelay, float volume, float delaySec, string clipName)
 	{
 		yield return new WaitForSecondsRealtime(delaySec);
-		PlaySFX(clip, duckMusic, unduckDelay, volume);
+		PlaySFX(clip, duckMusic, unduckDelay, volume, 0f, clipName);
 	}
 
 	public void TryPlaySFX(string clipName)
@@ -235,6 +234,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 	public bool IsSFXPlaying(AudioClip clip)
 	{
+		Purge();
 		return clip != null && m_SfxHandlers.Exists(h => h.AudioSource.clip == clip && h.AudioSource.isPlaying);
 	}
 
@@ -243,6 +243,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 	/// </summary>
 	public void StopSFX(string clipName = null)
 	{
+		Purge();
 		foreach (SfxHandler handler in m_SfxHandlers)
 			if (handler.SfxId == null && handler.AudioSource.clip != null && (clipName == null || handler.AudioSource.clip.name == clipName))
 				handler.AudioSource.Stop();
@@ -250,6 +251,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 	public void ResumeSFX()
 	{
+		Purge();
 		foreach (SfxHandler handler in m_SfxHandlers)
 			if (handler.IsPlayingOrPaused && !handler.AudioSource.isPlaying)
 				handler.AudioSource.UnPause();
@@ -289,6 +291,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 	public void Stop3DSFX(string clipName, GameObject sfxId)
 	{
+		Purge();
 		foreach (SfxHandler handler in m_SfxHandlers)
 			if (handler.SfxId == sfxId && sfxId != null && handler.AudioSource.clip != null && handler.AudioSource.clip.name == clipName)
 				Release(handler);
@@ -404,9 +407,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 			}
 		}
 
-		// Sources under a destroyed object went with it.
-		m_SfxHandlers.RemoveAll(h => h == null);
-		m_LoopHandlers.RemoveAll(h => h == null);
+		Purge();
 		foreach (SfxHandler handler in m_SfxHandlers)
 			if (handler.AudioSource.clip != null && !handler.IsPlayingOrPaused)
 				Release(handler);
@@ -429,6 +430,15 @@ public class AudioManager : SingletonComponent<AudioManager>
 		}
 	}
 
+	/// <summary>
+	/// Drops the sources that went with a destroyed object they played under.
+	/// </summary>
+	private void Purge()
+	{
+		m_SfxHandlers.RemoveAll(h => h == null);
+		m_LoopHandlers.RemoveAll(h => h == null);
+	}
+
 	private AudioClip Clip(eSfxType sfxType, string clipName)
 	{
 		return sfxType == eSfxType.MUSIC ? GetMusicClip(clipName) : GetSFXClip(clipName);
@@ -441,7 +451,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 			Debug.LogWarning("[AudioManager] No clip " + clipName);
 			return null;
 		}
-		SfxHandler handler = m_SfxHandlers.Find(h => h.AudioSource.clip == null);
+		SfxHandler handler = m_SfxHandlers.Find(h => h != null && h.AudioSource.clip == null);
 		if (handler == null)
 		{
 			handler = new GameObject("SFX").AddComponent<SfxHandler>();
@@ -468,7 +478,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 		LoopHandler handler = FindLoop(loopingSFXName, sfxId);
 		if (handler != null)
 			return handler;
-		handler = m_LoopHandlers.Find(h => h.m_Name == null);
+		handler = m_LoopHandlers.Find(h => h != null && h.m_Name == null);
 		if (handler == null)
 		{
 			handler = new GameObject("LoopingSFX").AddComponent<LoopHandler>();
@@ -493,7 +503,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 	private LoopHandler FindLoop(string loopingSFXName, GameObject sfxId)
 	{
-		return m_LoopHandlers.Find(h => h.m_Name == loopingSFXName && h.m_Id == sfxId && !h.m_Stopping);
+		return m_LoopHandlers.Find(h => h != null && h.m_Name == loopingSFXName && h.m_Id == sfxId && !h.m_Stopping);
 	}
 
 	private void StopLoop(LoopHandler handler, bool playEnd)

@@ -1955,7 +1955,7 @@ public class CharacterCustomizations : MonoBehaviour
                 }
                 else
                 {
-                    interactiveObject.SetParent(m_OnRemoveDropAnchors[0], smoothMove:true, applyVisualsOnDrag:false, isPhysicsResponderCheckOn:false);
+                    interactiveObject.SetParent(m_OnRemoveDropAnchors[0], true, false, true);
                     GameServices.Instance.InteractionManagerService.RegisterSimulatedDragEndDataVerticalOnly(interactiveObject);
                 }
             }

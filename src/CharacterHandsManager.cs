@@ -1061,7 +1061,7 @@ public class CharacterHandsManager : MonoBehaviour
             interactiveObject.SetParent(m_RightHandAnchor);
             interactiveObject.transform.localPosition = objectHandOffset.localPosition;
             interactiveObject.RotateTo(objectHandOffset.localEulerAngles);
-            interactiveObject.ScaleByFactor(objectHandOffset.localScale.x, Vector3.one, isToInitial: scaleObjectBasedOnInitialScale);
+            interactiveObject.ScaleByFactor(objectHandOffset.localScale.x, Vector3.one, basedOnInitialScale: scaleObjectBasedOnInitialScale);
 
             interactiveObject.ProcessAttachedHand(m_CharacterComponent);
         }
@@ -1140,7 +1140,7 @@ public class CharacterHandsManager : MonoBehaviour
             interactiveObject.SetParent(m_LeftHandAnchor);
             interactiveObject.transform.localPosition = objectHandOffset.localPosition;
             interactiveObject.RotateTo(objectHandOffset.localEulerAngles);
-            interactiveObject.ScaleByFactor(objectHandOffset.localScale.x, Vector3.one, isToInitial: scaleObjectBasedOnInitialScale);
+            interactiveObject.ScaleByFactor(objectHandOffset.localScale.x, Vector3.one, basedOnInitialScale: scaleObjectBasedOnInitialScale);
 
             interactiveObject.ProcessAttachedHand(m_CharacterComponent);
         }
@@ -1242,7 +1242,7 @@ public class CharacterHandsManager : MonoBehaviour
 
         interactiveObject.transform.localPosition = objectHandOffset.localPosition;
         interactiveObject.RotateTo(objectHandOffset.localEulerAngles);
-        interactiveObject.ScaleByFactor(objectHandOffset.localScale.x, Vector3.one, isToInitial: scaleObjectBasedOnInitialScale);
+        interactiveObject.ScaleByFactor(objectHandOffset.localScale.x, Vector3.one, basedOnInitialScale: scaleObjectBasedOnInitialScale);
 
         interactiveObject.ProcessAttachedHand(m_CharacterComponent);
 

@@ -112,7 +112,6 @@ public class CharacterPool : MonoBehaviour
 
 		character.SetLighting(
 			LightEncoderHelper.EncodeLightDirection(m_Light),
-			LightEncoderHelper.EncodeLightColor(m_Light),
-			updateGlobalParameters: false);
+			LightEncoderHelper.EncodeLightColor(m_Light));
 	}
 }

@@ -235,7 +235,7 @@ public class CharactersService : MonoBehaviour
         foreach (CharacterData characterData in m_CharactersData.Values)
         {     
             // .Load characters from save file
-            characterData.LoadCharacter(loadFromMemory: true, overrideHashTable: null, forceLoadCharacter: IsCharacterInScene(characterData));
+            characterData.LoadCharacter(IsCharacterInScene(characterData));
         } 
     }
     /// <summary>
@@ -324,7 +324,7 @@ public class CharactersService : MonoBehaviour
                 // The fresh table read at the top of this method is passed as an override, so the
                 // character spawns from what is on disk now rather than from its older cached
                 // copy.
-                characterData.LoadCharacter(loadFromMemory: true, overrideHashTable: characterDataHashTable, forceLoadCharacter: false);
+                characterData.LoadCharacter(true, characterDataHashTable);
             }
         }
     }
@@ -356,7 +356,7 @@ public class CharactersService : MonoBehaviour
             if (characterData.Value.CharacterComponent != null)
             {
                 // Make sure their data is up to date before saving
-                characterData.Value.CharacterComponent.UpdateCharacterDataInfo(saveToFile: false);
+                characterData.Value.CharacterComponent.UpdateCharacterDataInfo();
             }
                 
 

@@ -188,7 +188,7 @@ public class CookingGiftPayoff : GiftPayoff
 
 	private void OnNumberedIconFlipAtHalfway()
 	{
-		ApplicationServices.Instance.WinnableObjectManagerService.OnNumberedWinnableObjectDestruction(m_NextWinnableObject.WinnableObjectName, contributeToAnalytic: false, contributeToNumberedAnalytic: false);
+		ApplicationServices.Instance.WinnableObjectManagerService.OnNumberedWinnableObjectDestruction(m_NextWinnableObject.WinnableObjectName, false, false);
 		m_ItemDataHolderInTray.TryUpdateItemVisuals(m_NextWinnableObject);
 		// Adding 180 degrees keeps the new face readable for the second half of the flip.
 		m_ItemDataHolderInTray.NumberedSprite.transform.localEulerAngles += FULL_FLIP_VECTOR3;

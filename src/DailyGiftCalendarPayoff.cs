@@ -792,20 +792,20 @@ public class DailyGiftCalendarPayoff : MonoBehaviour
 				// once.
 				m_DailyGiftCalendarPayoffBasicSection.m_OnButtonFired -= OnBasicSectionFired;
 				m_DailyGiftCalendarPayoffBasicSection.m_OnButtonFired += OnBasicSectionFired;
-				m_DailyGiftCalendarPayoffBasicSection.SetButtonEnable(true, isSoftEnabled: true);
+				m_DailyGiftCalendarPayoffBasicSection.SetButtonEnable(true);
 			}
 
 			m_DailyGiftCalendarPayoffVIPSection.m_OnButtonFired -= OnVIPSectionFired;
 			m_DailyGiftCalendarPayoffVIPSection.m_OnButtonFired += OnVIPSectionFired;
-			m_DailyGiftCalendarPayoffVIPSection.SetButtonEnable(true, isSoftEnabled: true);
+			m_DailyGiftCalendarPayoffVIPSection.SetButtonEnable(true);
 		}
 		else
 		{
 			m_DailyGiftCalendarPayoffBasicSection.m_OnButtonFired -= OnBasicSectionFired;
 			m_DailyGiftCalendarPayoffVIPSection.m_OnButtonFired -= OnVIPSectionFired;
 
-			m_DailyGiftCalendarPayoffBasicSection.SetButtonEnable(false, isSoftEnabled: true);
-			m_DailyGiftCalendarPayoffVIPSection.SetButtonEnable(false, isSoftEnabled: true);
+			m_DailyGiftCalendarPayoffBasicSection.SetButtonEnable(false);
+			m_DailyGiftCalendarPayoffVIPSection.SetButtonEnable(false);
 		}
 	}
 
@@ -1177,7 +1177,7 @@ public class DailyGiftCalendarPayoff : MonoBehaviour
 		m_HouseIconShakeTweener = m_HouseIconShakeAnchor.DOScale(Vector3.one, 0.1f).SetEase(Ease.Linear);
 
 		// Hide house icon panel
-		m_HideHouseIconPanelCoroutine = this.StartStoppableCoroutine(HideHouseIconPanelAfterDelay(), autoStop: true);
+		m_HideHouseIconPanelCoroutine = this.StartStoppableCoroutine(HideHouseIconPanelAfterDelay());
 
 		// Done action
 		if (m_OnPayoffDone != null)

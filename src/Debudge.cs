@@ -12,4 +12,6 @@ public static class Debudge
     public static void LogError(object message) { Debug.LogError(message); }
 
     public static void LogException(string message) { Debug.LogError("Exception: " + message); }
+
+    public static void LogException(System.Exception exception) { Debug.LogException(exception); }
 }

@@ -23,9 +23,7 @@ public class DivingBoardFurnitureEventController : BasePoolBasedFurnitureEventCo
 
         var newDivingBEI = new DivingBoardEventInteraction(m_CharacterAnimationContainer, m_CharacterAnimationTransform, m_CharacterAnimationTransformInitialAnchor,
                                                     m_AnimationWaypoints, m_DivingBoardAnimationController, m_DivingBoardCharacterAnchor, m_DivingDatas);
-        SetupBEI(newDivingBEI,
-                isLooping: true,
-                maxCharacterCapacity: 1);
+        SetupBEI(newDivingBEI);
     }
     #endregion Protected Functions
 }

@@ -217,7 +217,7 @@ public class EasterGiftPayoff : GiftPayoff
 
         if(!m_VirtualMirrorPanel.IsHidden || !m_VirtualMirrorPanel.IsHidding)
         {
-            m_VirtualMirrorPanel.Hide(immediately: false, hideBackground: true);
+            m_VirtualMirrorPanel.Hide();
         }
     }
 
@@ -241,7 +241,7 @@ public class EasterGiftPayoff : GiftPayoff
     protected void ShowVirtualMirrorDestination()
     {
         m_VirtualMirrorPanel.OnCompleteCallback += OnVirtualMirrorDesitnationShown;
-        m_VirtualMirrorPanel.Show(immediately: false, showBackground: true);
+        m_VirtualMirrorPanel.Show();
     }
 
     protected void OnVirtualMirrorDesitnationShown(bool isHidden, EliteUIPanel panel)
@@ -262,7 +262,7 @@ public class EasterGiftPayoff : GiftPayoff
             // gives a single pulse.
             m_MoveItemToDestinationSequence.Append(m_VirtualMirrorPanel.transform.DOScale(Vector3.one * portraitScale, duration).SetRelative().SetLoops(2, LoopType.Yoyo));
             m_MoveItemToDestinationSequence.AppendInterval(1f);
-            m_MoveItemToDestinationSequence.AppendCallback(() => m_VirtualMirrorPanel.Hide(immediately: false, hideBackground: true));
+            m_MoveItemToDestinationSequence.AppendCallback(() => m_VirtualMirrorPanel.Hide());
             // Wait for the hide animation so the payoff only completes after the panel has closed.
             m_MoveItemToDestinationSequence.AppendInterval(m_VirtualMirrorPanel.AnimationDuration);
         }
@@ -363,7 +363,7 @@ public class EasterGiftPayoff : GiftPayoff
 
     private void OnNumberedIconFlipAtHalfway()
     {
-        ApplicationServices.Instance.WinnableObjectManagerService.OnNumberedWinnableObjectDestruction(m_NextWinnableObject.WinnableObjectName, isMilestone: false, invokeEvents: false);
+        ApplicationServices.Instance.WinnableObjectManagerService.OnNumberedWinnableObjectDestruction(m_NextWinnableObject.WinnableObjectName, false, false);
         m_ItemDataHolderInTray.TryUpdateItemVisuals(m_NextWinnableObject);
         // Adding 180° here, at the 90° edge-on point, keeps the new numbered face from showing
         // mirrored for the rest of the spin.

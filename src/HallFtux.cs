@@ -205,7 +205,7 @@ public class HallFtux : BaseRoomFTUX
         m_RalvovikComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.WAVE);
 
         // VO "Ralvovik: I have something to share with you! Here, take a look."
-        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART1_1", RevealDeliveryBoxContent, includeNameInCaption: false);
+        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART1_1", RevealDeliveryBoxContent);
 
         // Started after the voice call so the box animation runs while the first line plays; the
         // reveal waits for the line's end callback.
@@ -252,7 +252,7 @@ public class HallFtux : BaseRoomFTUX
     protected void OnDeliveryBoxContentRevealed()
     {
         // VO "Here, take my phone, that's a present from Dr. Dragoon! It has ways to make YOUR house AMAZING! Go and take a peek - I'm sure you'll love it!"
-        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART1_2", null, includeNameInCaption: false);
+        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART1_2", null);
 
         // The tap is caught on the host, not on the phone, because the phone is held as part of
         // her hand.
@@ -322,7 +322,7 @@ public class HallFtux : BaseRoomFTUX
     protected void OnPhoneToUIButtonTransitionDone()
     {
         // VO "Ralvovik: Everything you need for world class decorating is here. Practically everything!" + "Tap the “Knowledge in the Pocket…”, U I button up to the top rright to start, then let’s use a fun wallpaper we pick up together."
-        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART1_3", null, includeNameInCaption: false);
+        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART1_3", null);
 
         GameServices.Instance.UIService.HideFadeScreen(0.4f);
 
@@ -440,13 +440,13 @@ public class HallFtux : BaseRoomFTUX
 
         // VO "Decorating Is Your Reaction - There's nothing like having the right bright color on the wall to lift your mood. You are a TERRIFIC interior...artiste?...decorator! Artist sounds high class, but we'll call you "Decorator"!"
         VOController.StopAllVoiceOvers();
-        VOController.PlayVoiceOver("DECORATION_REACTION_D", TriggerExploreHouseVO, includeNameInCaption: false);
+        VOController.PlayVoiceOver("DECORATION_REACTION_D", TriggerExploreHouseVO);
     }
 
     protected void TriggerExploreHouseVO(VoiceoverResource resource)
     {
         // VO "So don't delay, start your redesign now! Explore all the rooms upstairs and downstairs via the Elevator near the front door.
-        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART_2_1", TriggerUseEverythingVO, includeNameInCaption: false);
+        VOController.PlayVoiceOver("NEW_FTUX_GET_SMARTPHONE_PART_2_1", TriggerUseEverythingVO);
     }
 
     protected void TriggerUseEverythingVO(VoiceoverResource resource)

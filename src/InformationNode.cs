@@ -423,7 +423,7 @@ public class InformationNode : MonoBehaviour
                 // The tip may wait in the queue for up to 30 seconds; the callbacks then clean up
                 // whether it ends or gets interrupted.
                 VOController.PlayVoiceOver(vo, OnVOEnded,
-                        unqueueTime: 30f, onInterruptedCallback: OnVOInterrupted);
+                        onInterruptAction: OnVOInterrupted);
             }
         }
     }

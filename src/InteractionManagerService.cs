@@ -909,9 +909,9 @@ public class InteractionManagerService : MonoBehaviour
             InteractionData inputData = new InteractionData(interactiveObject);
             SolverInput solverInput = new SolverInput(  inputData
                                                       , customRaycastDataList: overlapSphereCastResults
-                                                      , ignoreReceivingItemStatus: ignoreReceivingItems
+                                                      , ignoreIsReceivingItemStatus: ignoreReceivingItems
                                                       , solverInputBufferType: GameEnums.eInteractionBufferType.SPAWN_OBJECT
-                                                      , isSpawnCheck: true
+                                                      , isTargetObjectStaticSpawned: true
                                                       );
 
             SolverOutput solverOutput = m_SolversHandler.SolversProcessObjectTouchEnd(solverInput);

@@ -137,7 +137,7 @@ public class InteractionSolversHandler : MonoBehaviour
         {
             // This runs after every solver has seen StartObjectInteraction, so the solvers are
             // already set up when the object's own drag-begin behaviour fires.
-            solverInput.m_TargetInteractionData.m_InteractiveObject.ProcessOnDragBeginBehaviour(processBlockerControl: true);
+            solverInput.m_TargetInteractionData.m_InteractiveObject.ProcessOnDragBeginBehaviour();
         }
     }
 

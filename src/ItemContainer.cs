@@ -10,11 +10,10 @@ public class ItemContainer : MonoBehaviour, ITouchable
 	public string m_ItemId = string.Empty;
 	public bool m_IsVertical;
 	public bool m_HandleTouchesOutOfBounds;
-	public ScrollItemController ScrollController;
 	public TouchHandler.Priority TouchPriority = TouchHandler.Priority.Interface;
 	public bool HandleMultipleTouch;
 
-	protected ScrollItemController m_ScrollController { get { return ScrollController; } }
+	[SerializeField] protected ScrollItemController m_ScrollController;
 	protected ScrollDataItem m_ScrollDataItem;
 	protected TouchableComponent m_TouchableComponent;
 	protected bool m_IsTouching;
@@ -24,6 +23,8 @@ public class ItemContainer : MonoBehaviour, ITouchable
 	/// Distance in screen pixels a touch may move and still count as a tap.
 	/// </summary>
 	private const float TAP_MOVE_TOLERANCE = 10f;
+
+	public ScrollItemController ScrollController { get { return m_ScrollController; } set { m_ScrollController = value; } }
 
 	public ScrollDataItem ScrollDataItem
 	{

@@ -215,7 +215,7 @@ public class KitchenFtux : BaseRoomFTUX
 
         // findOnlyInSpawned limits the lookup to characters already in the scene. Ralvovik may
         // still be null afterwards, and every later use checks for that.
-        m_RalvovikInteractiveObject = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.RALVOVIK, spawn: true, findOnlyInSpawned: true);
+        m_RalvovikInteractiveObject = ApplicationServices.Instance.CharactersService.GetCharacter(GameEnums.eCharacters.RALVOVIK, loadCharacterIfNull: false);
         if (m_RalvovikInteractiveObject != null)
         {
             m_RalvovikComponent = m_RalvovikInteractiveObject.GetInteractiveComponent<CharacterComponent>();
@@ -293,8 +293,8 @@ public class KitchenFtux : BaseRoomFTUX
     {
         if (m_RalvovikInteractiveObject != null)
         {
-            m_RalvovikComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.IDLE, overwrite: true);
-            m_RalvovikComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.KITCHEN_TADAH, overwrite: true);
+            m_RalvovikComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.IDLE, true);
+            m_RalvovikComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.KITCHEN_TADAH, true);
         }
 
         // If the voice-over will not play, its callback would never fire and the tutorial would

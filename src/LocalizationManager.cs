@@ -35,7 +35,7 @@ public class LocalizationManager : SingletonComponent<LocalizationManager>
 		SetLanguage(SaveManager.Instance.Load(LANGUAGE_SAVE_KEY, DeviceLanguage()));
 	}
 
-	public void SetLanguage(string language)
+	private void SetLanguage(string language)
 	{
 		m_Language = language.ToUpperInvariant();
 		SaveManager.Instance.Save(LANGUAGE_SAVE_KEY, m_Language);

@@ -13,7 +13,7 @@ public class MultiDropOnContainerTransformationComponent : ContainerTransformati
             StackableComponent newObjectStackable = newObject.GetInteractiveComponent<StackableComponent>();
             if (newObjectStackable != null && newObjectStackable.ParentStackableComponent == null && HasAvailableAnchor)
             {
-                m_StackableComponent.StackChild(newObjectStackable, readjustRotation:true);
+                m_StackableComponent.StackChild(newObjectStackable);
                 int attempt = 0;
                 // Capped at 100 copies in case stacking never uses up an anchor.
                 while (HasAvailableAnchor && attempt < 100)
@@ -21,7 +21,7 @@ public class MultiDropOnContainerTransformationComponent : ContainerTransformati
                     attempt++;
                     InteractiveObject copiedNewObject = Instantiate(Resources.Load<InteractiveObject>(newObject.PrefabPath) as InteractiveObject);
                     copiedNewObject.Initialize();
-                    m_StackableComponent.StackChild(copiedNewObject.GetInteractiveComponent<StackableComponent>(), readjustRotation:true);
+                    m_StackableComponent.StackChild(copiedNewObject.GetInteractiveComponent<StackableComponent>());
                 }
             }
         }

@@ -695,7 +695,7 @@ public class PaintableComponent : BaseInteractiveComponent
                     // The copy is taken out of the temp list before it is registered, so the
                     // destroy step does not delete a material the provider now owns.
                     m_TempMaterials.Remove(m_Renderers[i].sharedMaterial);
-                    m_Renderers[i].sharedMaterial = GameServices.Instance.MaterialProviderService.RegisterMaterialToDictionary(m_Renderers[i].sharedMaterial, renderer: m_Renderers[i], cleanMaterialProvider: cleanMaterialProvider);
+                    m_Renderers[i].sharedMaterial = GameServices.Instance.MaterialProviderService.RegisterMaterialToDictionary(m_Renderers[i].sharedMaterial, true, m_Renderers[i], cleanMaterialProvider);
                 }
             }
         }

@@ -16,22 +16,22 @@ public class PlantStatsDataHandler : MonoBehaviour
     /// only debug sessions.
     /// </summary>
     private static readonly PlantStatsConfiguration.PlantStatsConfigData DEBUG_PLANT_STATS_CONFIG_DATA = new PlantStatsConfiguration.PlantStatsConfigData(
-            birthToRipeDurationForCrops: new TimeSpan(0, 1, 0),
-            ripeToRottenDurationForCrops: new TimeSpan(0, 1, 0),
-            birthToRipeDurationForFlowers: new TimeSpan(0, 1, 0),
-            ripeToRottenDurationForFlowers: new TimeSpan(0, 1, 0),
-            birthToRipeDurationForTrees: new TimeSpan(0, 1, 0),
-            cropsYields: 3,
-            flowersYields: 3,
-            treesYields: 1,
-            wateredStateDuration: new TimeSpan(1, 0, 0),
-            waterTimeMultiplier: 2,
-            cropsEquipments: new List<string>(){
+            new TimeSpan(0, 1, 0),
+            new TimeSpan(0, 1, 0),
+            new TimeSpan(0, 1, 0),
+            new TimeSpan(0, 1, 0),
+            new TimeSpan(0, 1, 0),
+            3,
+            3,
+            1,
+            new TimeSpan(1, 0, 0),
+            2,
+            new List<string>(){
                 nameof(GameEnums.ePlantType.TOMATO),
                 nameof(GameEnums.ePlantType.GREEN_PEPPER)
             },
-            wateringFriendlyTimeIntervalMinLimit: new TimeSpan(0, 0, 30),
-            wateringFriendlyTimeIntervalMaxLimit: new TimeSpan(0, 1, 0)
+            new TimeSpan(0, 0, 30),
+            new TimeSpan(0, 1, 0)
         );
 
     private Dictionary<GameEnums.ePlantCategory, PlantStatsData> m_GenericPlantStatsDatas = new Dictionary<GameEnums.ePlantCategory, PlantStatsData>();

@@ -301,7 +301,7 @@ public class RestockingService : MonoBehaviour
         // transition style.
         bool isRestocking = cleanUpRestockingData == RestockingServiceDatas.RESTOCK_DATA;
         bool isCleanUp = cleanUpRestockingData == RestockingServiceDatas.CLEAN_UP_DATA;
-        ApplicationServices.Instance.LoadingScreenService.PlayHouseTransitionIntro(isResotckingTransition: isRestocking, isCleanUpTransition: isCleanUp);
+        ApplicationServices.Instance.LoadingScreenService.PlayHouseTransitionIntro(isRestocking: isRestocking, isCleanup: isCleanUp);
 
         // Any data other than RESTOCK_DATA uses the cleanup tablet voice-over.
         string tabletVO = cleanUpRestockingData == RestockingServiceDatas.RESTOCK_DATA ? "RESTOCKING_TABLET_SUPPLIES" : "RESTOCKING_TABLET_CLEANUP";
@@ -453,7 +453,7 @@ public class RestockingService : MonoBehaviour
         for (int i = 0; i < m_ObjectsToSpawn.Count; i++)
         {
             // -1 is passed as the animation duration for restock spawns.
-            m_ObjectsToSpawn[i].Spawn(animationDuration: -1f, isRestockingSpawn: true);
+            m_ObjectsToSpawn[i].Spawn();
         }
 
         m_ObjectsToSpawn.Clear();
@@ -580,7 +580,7 @@ public class RestockingService : MonoBehaviour
         Resources.UnloadUnusedAssets();
 
         //resume float object item probability behaviour
-        GameServices.Instance.ItemPerformanceService.Resume(isChecking: true);
+        GameServices.Instance.ItemPerformanceService.Resume();
 
         // Waits two seconds before the outro so the restocked room can be seen.
         m_PostFloorRestockingDoneTimer.Start();
@@ -593,7 +593,7 @@ public class RestockingService : MonoBehaviour
     private void ProcessPostFloorRestockingWaitTimeDone()
     {
         // The outro always uses the restocking style, even after a cleanup.
-        ApplicationServices.Instance.LoadingScreenService.PlayHouseTransitionOutro(isResotckingTransition: true);
+        ApplicationServices.Instance.LoadingScreenService.PlayHouseTransitionOutro();
         // Gives touch back only after the outro has started.
         FlowManager.Instance.IsIgnoringTouches = true;
     }
@@ -634,8 +634,8 @@ public class RestockingService : MonoBehaviour
     {
         // run a function on all interactive objects
         GameServices.Instance.InteractiveObjectManagerService.RunFunctionOnAllObjects(
-        isActiveObject: true,
-        existingObjectFunction: TryDestroyFoodObject);
+        true,
+        TryDestroyFoodObject);
     }
 
     /// <summary>

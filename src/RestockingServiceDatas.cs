@@ -77,30 +77,26 @@ public static class RestockingServiceDatas
     /// Clean-up returns, sells and refills the same trays, spawning a particle for each sold item.
     /// </summary>
     public static readonly CleanUpRestockingData CLEAN_UP_DATA = new CleanUpRestockingData(
-    isReturningToTrays: true,
-        givenTrayTypesToCleanUp: CLEAN_UP_TRAY_TYPES,
-    givenTrayTypesToRestore: CLEAN_UP_TRAY_TYPES,
-    areTrayItemsSold: true,
-    spawnParticleOnTrayItemSell: true);
+    true,
+        CLEAN_UP_TRAY_TYPES,
+    CLEAN_UP_TRAY_TYPES);
 
     /// <summary>
     /// Restocking returns and refills food trays without selling them, so no sale particles appear.
     /// </summary>
     public static readonly CleanUpRestockingData RESTOCK_DATA = new CleanUpRestockingData(
-    isReturningToTrays: true,
-    givenTrayTypesToCleanUp: RESTOCKING_TRAY_TYPES,
-    givenTrayTypesToRestore: RESTOCKING_TRAY_TYPES,
-    areTrayItemsSold: false,
-    spawnParticleOnTrayItemSell: false);
+    false,
+    RESTOCKING_TRAY_TYPES,
+    RESTOCKING_TRAY_TYPES);
 
     /// <summary>
     /// Used by the version-update reset, which returns every listed tray item before room save data
     /// is deleted.
     /// </summary>
     public static readonly CleanUpRestockingData RESET_SAVE_FILES_DATA = new CleanUpRestockingData(
-    isReturningToTrays: true,
-    givenTrayTypesToCleanUp: RESET_ROOM_DATA_TRAY_TYPES,
-    givenTrayTypesToRestore: RESET_ROOM_DATA_TRAY_TYPES,
-    areTrayItemsSold: true,
-    spawnParticleOnTrayItemSell: true);
+    true,
+    RESET_ROOM_DATA_TRAY_TYPES,
+    RESET_ROOM_DATA_TRAY_TYPES,
+    true,
+    true);
 }

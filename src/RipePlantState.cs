@@ -26,7 +26,7 @@ public class RipePlantState : PlantState
 
         if (GameServices.Instance.HouseService.GetCurrentRoomIdByCameraPosition() == "RoomGarden" && !GameServices.Instance.FTUXService.IsGardenFTUXEnabled())
         {                
-            VOController.PlayVoiceOver("GARDEN_PLANTS_RIPE_HINT_1", delay:PLANT_DELAY_VO);
+            DelayCall.BySeconds(PLANT_DELAY_VO, () => VOController.PlayVoiceOver("GARDEN_PLANTS_RIPE_HINT_1"));
         }
 
         if (GameServices.Instance.HouseService.GetCurrentRoomIdByCameraPosition() == "RoomGarden" && GameServices.Instance.FTUXService.IsGardenFTUXEnabled())
@@ -130,7 +130,7 @@ public class RipePlantState : PlantState
             && !(GameServices.Instance.FTUXService.IsGardenFTUXEnabled())
             && !SaveManager.Instance.Load(PLANT_VO_SAVED_KEY + plantType, false))
         {
-            VOController.PlayVoiceOver("GARDEN_NEW_INGREDIENT_1", delay: PLANT_DELAY_VO);
+            DelayCall.BySeconds(PLANT_DELAY_VO, () => VOController.PlayVoiceOver("GARDEN_NEW_INGREDIENT_1"));
             SaveManager.Instance.Save(PLANT_VO_SAVED_KEY + plantType, true);
         }
 

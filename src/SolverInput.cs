@@ -34,25 +34,25 @@ public class SolverInput
 
     public GameEnums.eInteractionManagerRaycastType m_RaycastType;
     
-    public SolverInput(InteractionData targetInteractionData = null, InteractionData selectedInteractionData = null, List<InteractionData> allNearbyDatas = null, 
-        bool ignoreIsReceivingItemStatus = false, bool isTargetObjectStaticSpawned = false, GameEnums.eInteractionBufferType bufferType = GameEnums.eInteractionBufferType.NONE, 
-        bool hasOtherSolverAlreadyPerformedAction = false, BaseInteractionSolver performedActionSolver = null, GameEnums.eInteractionManagerRaycastType raycastType = GameEnums.eInteractionManagerRaycastType.NONE)
+    public SolverInput(InteractionData targetInteractionData = null, InteractionData customRaycastData = null, List<InteractionData> customRaycastDataList = null, 
+        bool ignoreIsReceivingItemStatus = false, bool isTargetObjectStaticSpawned = false, GameEnums.eInteractionBufferType solverInputBufferType = GameEnums.eInteractionBufferType.NONE, 
+        bool hasOtherSolverAlreadyPerformedAction = false, BaseInteractionSolver performedActionSolver = null, GameEnums.eInteractionManagerRaycastType interactionManagerRaycastType = GameEnums.eInteractionManagerRaycastType.NONE)
     {
         m_TargetInteractionData = targetInteractionData;
-        m_SelectedNearbyInteractionData = selectedInteractionData;
+        m_SelectedNearbyInteractionData = customRaycastData;
         // This assigns the argument directly, so the default null replaces the empty list created
         // by the field initializer.
-        m_AllNearbyInteractionDatas = allNearbyDatas;
+        m_AllNearbyInteractionDatas = customRaycastDataList;
 
         m_IgnoreIsReceivingItemStatus = ignoreIsReceivingItemStatus;
         m_IsTargetObjectStaticSpawned = isTargetObjectStaticSpawned;
 
-        m_BufferType = bufferType;
+        m_BufferType = solverInputBufferType;
 
         m_HasOtherSolverAlreadyPerformedAction = hasOtherSolverAlreadyPerformedAction;
         m_PerformedActionSolver = performedActionSolver;
 
-        m_RaycastType = raycastType;
+        m_RaycastType = interactionManagerRaycastType;
     }
 
     /// <summary>

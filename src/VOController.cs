@@ -132,7 +132,7 @@ public static class VOController
         return 0;
     }
 
-    public static void PlayVoiceOver(string voName, Action<VoiceoverResource> OnEnd = null, float timerDelay = 30, string overridenTimerName = "", Action<VoiceoverResource> onInterruptAction = null, bool forceVOSequenceOnEndAction = false)
+    public static void PlayVoiceOver(string voName, Action<VoiceoverResource> OnEnd = null, float timerDelay = 30, string overridenTimerName = "", Action<VoiceoverResource> onInterruptAction = null, bool forceVOSequenceOnEndAction = false, Action<VoiceoverResource> onPlayed = null)
     {
         VoiceoverResource voResource = GetVOResource(voName);
         if (voResource == null)
@@ -192,6 +192,7 @@ public static class VOController
   });
 
         SingletonComponent<VoiceoverManager>.Instance.Play(voResource,
+            onStart: onPlayed,
             onEnd: OnEndAction,
             onInterrupt: onInterruptAction);
     }

@@ -31,7 +31,7 @@ public class VirtualMirrorRotationSlider : SubjectObserver
 	{
 		m_CharacterRotationSlider.RegisterObserver(this);
 		m_CharacterRotationSlider.Initialize();
-		m_CharacterRotationTouchHandler.Initialize(isRegularTouch: false);
+		m_CharacterRotationTouchHandler.Initialize();
 		// A horizontal drag changes the slider value, and the slider then reports back through
 		// OnNotify, which is what actually turns the anchor.
 		m_CharacterRotationTouchHandler.m_ScreenDraggedDelegate = OnScreenDragged;
@@ -40,12 +40,12 @@ public class VirtualMirrorRotationSlider : SubjectObserver
 
 	public void ShowPanel()
 	{
-		m_Panel.Show(isAnimating: false, overrideScreenCheck: true);
+		m_Panel.Show(0f);
 	}
 
 	public void HidePanel()
 	{
-		m_Panel.Hide(isAnimating: false, overrideScreenCheck: true);
+		m_Panel.Hide(0f);
 	}
 
 	private void OnRotationSliderChange(float rotation)

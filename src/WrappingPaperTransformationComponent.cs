@@ -283,7 +283,7 @@ public class WrappingPaperTransformationComponent : GlobalTransformationComponen
         VisualBehaviourComponent visualBehaviourComponent = targetObject.GetInteractiveComponent<VisualBehaviourComponent>();
         // Assumes the target has a VisualBehaviourComponent; bounds use world scale so scaled
         // items get matching boxes.
-        Bounds bounds = visualBehaviourComponent.InitialBoundsData.GetBounds(setWorldScale: true);
+        Bounds bounds = visualBehaviourComponent.InitialBoundsData.GetBounds(updateScale: true);
 
         if (bounds.size.y >= TALL_MIN_HEIGHT)
             return GameEnums.eVisualComponentShape.TALL_BOX;
@@ -402,7 +402,7 @@ public class WrappingPaperTransformationComponent : GlobalTransformationComponen
             {
                 // Moves the spawned object up by half its height before the effect, which also
                 // changes its final position.
-                Vector3 pivotToBottomVector = new Vector3(0, visualBehaviourComponent.InitialBoundsData.GetBounds(setWorldScale: true).size.y / 2, 0);
+                Vector3 pivotToBottomVector = new Vector3(0, visualBehaviourComponent.InitialBoundsData.GetBounds(updateScale: true).size.y / 2, 0);
                 Transform visualContainer = m_CurrentSpawnedBoxObject.transform;
                 visualContainer.position += pivotToBottomVector;
 

@@ -32,7 +32,6 @@ namespace UnityEngine
                 }
                 return savePath;
             }
-            set { savePath = value; Directory.CreateDirectory(value); }
         }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
 

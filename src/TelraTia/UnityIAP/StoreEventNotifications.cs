@@ -9,12 +9,12 @@ namespace TelraTia.UnityIAP
     }
 
     /// <summary>
-    /// The notifications the store shows after its events; a null entry shows nothing, and
-    /// nothing is shown until CanShowNotifications is set.
+    /// The notifications the store shows after its events; a null entry shows nothing, and none
+    /// is shown while CanShowNotifications is off.
     /// </summary>
     public static class StoreEventNotifications
     {
-        public static bool CanShowNotifications { get; set; }
+        public static bool CanShowNotifications { get; set; } = true;
 
         public static IStoreEventNotification PurchaseSucceeded { get; set; }
 
