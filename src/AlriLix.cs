@@ -4,6 +4,7 @@ using UnityEngine;
 /// Sprite drawn from an atlas (AlriLixAtlasData): shows one of the atlas's sprites, chosen by id or
 /// by name, tinted by color. The atlas's material goes on the object's MeshRenderer.
 /// </summary>
+[RequireComponent(typeof(MeshRenderer))]
 public class AlriLix : MonoBehaviour
 {
 	[SerializeField] protected AlriLixAtlasData m_Collection = null;

@@ -2,6 +2,7 @@
 // their type names, serialized fields set by name), then runs the engine stand-in's frame loop headless, printing the log.
 // usage: dotnet run --project stubs/Player -- [seconds] [data folder]   (the data folder may also come from GAME_DATA_PATH)
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -9,6 +10,7 @@ using UnityEngine;
 public static class Program
 {
     const float FrameTime = 1f / 30f;
+    const int MaxDepth = 4;
 
     public static int Main(string[] args)
     {
@@ -28,7 +30,7 @@ public static class Program
     }
 
     // The launch scene: a GameObject with AppLauncher and ApplicationServices, and the service components that
-    // ApplicationServices references, each on its own child object.
+    // ApplicationServices references, each on its own child object, their own references filled the same way.
     public static GameObject BuildLaunchScene()
     {
         Assembly game = Assembly.Load("Assembly-CSharp");
@@ -37,19 +39,64 @@ public static class Program
         Component launcher = root.AddComponent(game.GetType("AppLauncher", true));
         Component services = root.AddComponent(game.GetType("ApplicationServices", true));
         Set(launcher, "m_ApplicationServices", services);
-        foreach (FieldInfo field in services.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
-        {
-            if (field.GetCustomAttribute<SerializeField>() == null || !typeof(Component).IsAssignableFrom(field.FieldType))
-                continue;
-            GameObject holder = new GameObject(field.FieldType.Name);
-            if (field.Name.EndsWith("Prefab"))
-                holder.SetActive(false);
-            else
-                holder.transform.SetParent(root.transform);
-            field.SetValue(services, holder.AddComponent(field.FieldType));
-        }
+        Fill(launcher, root.transform, 0);
+        Fill(services, root.transform, 0);
         root.SetActive(true);
         return root;
+    }
+
+    // Sets an object's serialized fields as the engine's loader does: a referenced component or object sits on a child of
+    // its own (a prefab field on an inactive object outside the scene), its renderers and art with blank placeholders; serializable
+    // classes and lists are never null.
+    static void Fill(object target, Transform parent, int depth)
+    {
+        for (Type type = target.GetType(); type != null && type.Assembly != typeof(Component).Assembly && type != typeof(object); type = type.BaseType)
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            {
+                if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.GetValue(target) != null)
+                    continue;
+                object value = Create(field.FieldType, field.Name.StartsWith("m_") ? field.Name.Substring(2) : field.Name, parent, depth);
+                if (value != null)
+                    field.SetValue(target, value);
+            }
+    }
+
+    static object Create(Type type, string name, Transform parent, int depth)
+    {
+        if (type == typeof(string))
+            return "";
+        if (type.IsArray)
+            return Array.CreateInstance(type.GetElementType(), 0);
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            return Activator.CreateInstance(type);
+        if (type.IsAbstract || depth >= MaxDepth)
+            return null;
+        if (type == typeof(Material))
+            return new Material(Shader.Find("Standard")) { name = name };
+        if (typeof(Texture).IsAssignableFrom(type) && type.IsAssignableFrom(typeof(Texture2D)))
+            return new Texture2D(1, 1, TextureFormat.RGBA32, false) { name = name };
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject holder = new GameObject(type == typeof(GameObject) ? name : type.Name);
+            if (name.EndsWith("Prefab"))
+                holder.SetActive(false);
+            else
+                holder.transform.SetParent(parent);
+            if (type == typeof(GameObject))
+                return holder;
+            Component component = type == typeof(Transform) ? holder.transform : holder.AddComponent(type);
+            foreach (Renderer renderer in holder.GetComponents<Renderer>())
+                renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+            Fill(component, holder.transform, depth + 1);
+            return component;
+        }
+        if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System") && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+        {
+            object value = Activator.CreateInstance(type);
+            Fill(value, parent, depth + 1);
+            return value;
+        }
+        return null;
     }
 
     static void Set(object target, string field, object value)

@@ -7,13 +7,12 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (go == null || !go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine(this, routine);
@@ -44,7 +43,6 @@ namespace UnityEngine
         {
             EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, at = Time.time + Math.Max(0f, time), repeat = repeatRate });
         }
-
     }
 
     public class YieldInstruction { }
@@ -63,9 +61,10 @@ namespace UnityEngine
 
         internal void Stop() { done = true; stack.Clear(); EngineLoop.coroutines.Remove(this); }
 
-        // Runs the routine until its next yield.
+        // Runs the routine until its next yield. A nested routine that ends without yielding costs its parent a frame.
         internal void Advance()
         {
+            IEnumerator fresh = null;
             while (!done)
             {
                 if (owner.destroyed || !owner.gameObject.activeInHierarchy) { Stop(); return; }
@@ -77,16 +76,23 @@ namespace UnityEngine
                 {
                     stack.Pop();
                     if (stack.Count == 0) { Stop(); return; }
+                    if (top == fresh) { Wait(null); return; }
                     continue;
                 }
+                fresh = null;
                 var y = top.Current;
-                if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                wait = y;
-                waitFrame = Time.frameCount;
-                if (y is WaitForSeconds s) waitUntil = Time.time + s.seconds;
-                if (y is WaitForSecondsRealtime r) waitUntil = Time.realtimeSinceStartup + r.seconds;
+                if (y is IEnumerator nested) { stack.Push(nested); fresh = nested; continue; }
+                Wait(y);
                 return;
             }
+        }
+
+        void Wait(object y)
+        {
+            wait = y;
+            waitFrame = Time.frameCount;
+            if (y is WaitForSeconds s) waitUntil = Time.time + s.seconds;
+            if (y is WaitForSecondsRealtime r) waitUntil = Time.realtimeSinceStartup + r.seconds;
         }
 
         internal bool Ready(EngineLoop.Phase phase)
@@ -114,7 +120,6 @@ namespace UnityEngine
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 
     public class AsyncOperation : YieldInstruction
     {

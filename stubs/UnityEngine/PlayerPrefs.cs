@@ -24,8 +24,6 @@ namespace UnityEngine
         public static void DeleteAll() { Prefs.Clear(); }
         public static void SetString(string key, string value) { Prefs[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static void SetInt(string key, int value) { Prefs[key] = (long)value; }
-        public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue; }
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs, Formatting.Indented)); }
     }
 }
