@@ -14,6 +14,14 @@ public class Context : MonoBehaviour
     public State CurrentState { get { return m_CurrentState; } }
 
     /// <summary>
+    /// The states are gathered on Awake, so a subclass's Init can read them before the first state begins.
+    /// </summary>
+    protected virtual void Awake()
+    {
+        m_States = new List<State>(GetComponentsInChildren<State>(true));
+    }
+
+    /// <summary>
     /// An id that no state holds leaves the running state as it is.
     /// </summary>
     public virtual void SetCurrentState(string stateId)

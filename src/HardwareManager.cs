@@ -50,6 +50,14 @@ public class HardwareManager
         }
     }
 
+    /// <summary>
+    /// The screen's diagonal in inches; 0 when the screen's dpi is unknown.
+    /// </summary>
+    public float GetDeviceScreenSize()
+    {
+        return Screen.dpi > 0f ? (float)System.Math.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi : 0f;
+    }
+
     public bool IsTablet()
     {
         return ScreenRatio <= TABLET_MAX_SCREEN_RATIO;

@@ -589,7 +589,7 @@ public class RecipeService : MonoBehaviour
         {
             for(int j = recipeItemsDict.ElementAt(i).Value; j > 1; j--)
             {
-                List<RecipeItem> newList = recipeItems;
+                List<RecipeItem> newList = recipeItems = new List<RecipeItem>(recipeItems);
                 newList.Remove(recipeItemsDict.ElementAt(i).Key);
                 m_PossibleRecipes.Add(newList);
             }

@@ -301,7 +301,7 @@ public static partial class Telemetry
 	
 	//barbie
 	
-	public static void Barbie_Activity_Started (string name) 
+	public static void Ralvovik_Activity_Started (string name) 
 	{
 		//telemetry of the activity with a dictionary
 		System.Collections.Generic.Dictionary<string, string> dict = new System.Collections.Generic.Dictionary<string, string> ();
@@ -331,7 +331,7 @@ public static partial class Telemetry
 	/// <summary>
 	/// Barbie's heart balloon reward, logged under the "Barbie." prefix only.
 	/// </summary>
-	public static void Barbie_Activity_HeartBalloonEarned (string name) 
+	public static void Ralvovik_Activity_HeartBalloonEarned (string name) 
 	{
 		//telemetry of the activity with a dictionary
 		System.Collections.Generic.Dictionary<string, string> dict = new System.Collections.Generic.Dictionary<string, string> ();
@@ -357,7 +357,7 @@ public static partial class Telemetry
 	/// Barbie's activity end, logged under the "Barbie." prefix only. The dictionary is built
 	/// before the comment, as in Activity_Finished.
 	/// </summary>
-	public static void Barbie_Activity_Finished (string name) {
+	public static void Ralvovik_Activity_Finished (string name) {
 		System.Collections.Generic.Dictionary<string, string> dict = new System.Collections.Generic.Dictionary<string, string> ();
 		//telemetry of the activity with a dictionary
 		dict ["name"] = name;
@@ -381,7 +381,7 @@ public static partial class Telemetry
 	/// <summary>
 	/// Barbie's wish trigger, with the argument under "type" like the unprefixed wish events.
 	/// </summary>
-	public static void Barbie_Wish_Triggered (string type) 
+	public static void Ralvovik_Wish_Triggered (string type) 
 	{
 		//telemetry of the wish with a dictionary
 		System.Collections.Generic.Dictionary<string, string> dict = new System.Collections.Generic.Dictionary<string, string> ();
@@ -406,7 +406,7 @@ public static partial class Telemetry
 	/// <summary>
 	/// Barbie's granted wish, matchable to Barbie_Wish_Triggered on "type".
 	/// </summary>
-	public static void Barbie_Wish_Fulfilled (string type) 
+	public static void Ralvovik_Wish_Fulfilled (string type) 
 	{
 		//telemetry of the wish with a dictionary
 		System.Collections.Generic.Dictionary<string, string> dict = new System.Collections.Generic.Dictionary<string, string> ();

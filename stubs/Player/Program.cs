@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -18,6 +19,7 @@ public static class Program
         if (args.Length > 1) Environment.SetEnvironmentVariable("GAME_DATA_PATH", args[1]);
         Application.logMessageReceived += (message, stackTrace, type) => Console.WriteLine(type == LogType.Log ? message : type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
 
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] Scene " + scene.name + " loaded");
         BuildLaunchScene();
         int frames = EngineLoop.Run(FrameTime, (int)(seconds / FrameTime));
         if (EngineLoop.IsRunning)
@@ -46,7 +48,7 @@ public static class Program
     }
 
     // Sets an object's serialized fields as the engine's loader does: a referenced component or object sits on a child of
-    // its own (a prefab field on an inactive object outside the scene), its renderers and art with blank placeholders; serializable
+    // its own (a prefab field on an inactive object outside the scene), an asset is an instance of its own, its renderers and art with blank placeholders; serializable
     // classes and lists are never null.
     static void Fill(object target, Transform parent, int depth)
     {
@@ -75,6 +77,13 @@ public static class Program
             return new Material(Shader.Find("Standard")) { name = name };
         if (typeof(Texture).IsAssignableFrom(type) && type.IsAssignableFrom(typeof(Texture2D)))
             return new Texture2D(1, 1, TextureFormat.RGBA32, false) { name = name };
+        if (typeof(ScriptableObject).IsAssignableFrom(type))
+        {
+            ScriptableObject asset = ScriptableObject.CreateInstance(type);
+            asset.name = name;
+            Fill(asset, parent, depth + 1);
+            return asset;
+        }
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
             GameObject holder = new GameObject(type == typeof(GameObject) ? name : type.Name);

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "";
-        public static string productName { get; set; } = "Game";
         public static int targetFrameRate { get; set; } = -1;
 
         // The folder of saved data: GAME_DATA_PATH when set, else a "GameData" folder under the current directory.
@@ -48,7 +47,6 @@ namespace UnityEngine
         internal static void RaiseQuitting() { quitting?.Invoke(); }
 
         public static void Quit() { EngineLoop.quitRequested = true; }
-        public static void Quit(int exitCode) { Quit(); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 }

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
+        public static float dpi { get; set; }
     }
 
     public static class SystemInfo
@@ -15,7 +16,7 @@ namespace UnityEngine
     }
 
     public enum ShadowQuality { Disable, HardOnly, All }
-    public enum ShadowResolution { Low, Medium, High, VeryHigh }
+    public enum ShadowResolution { Medium = 1, High, VeryHigh }
 
     public static class QualitySettings
     {

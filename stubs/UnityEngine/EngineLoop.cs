@@ -10,10 +10,8 @@ namespace UnityEngine
     public static class EngineLoop
     {
         internal enum Phase { Fixed, Update, EndOfFrame }
-        internal sealed class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
         static List<Action> endOfFrame = new List<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -107,7 +105,7 @@ namespace UnityEngine
                 if (!co.done && co.Ready(phase)) co.Advance();
         }
 
-        // Runs one frame of deltaTime seconds: FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame.
+        // Runs one frame of deltaTime seconds: FixedUpdate, Start, Update, timers, coroutines, LateUpdate, OnGUI, end of frame.
         // Returns false once the application has quit.
         public static bool Step(float deltaTime)
         {
@@ -130,13 +128,6 @@ namespace UnityEngine
                     Send(mb, "Start");
                 }
             Broadcast("Update");
-            foreach (var inv in invokes.ToArray())
-            {
-                if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
-                if (Time.time < inv.at) continue;
-                if (inv.repeat > 0f) inv.at += inv.repeat; else invokes.Remove(inv);
-                if (!Send(inv.owner, inv.method)) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
-            }
             foreach (var t in timers.ToArray())
                 if (Time.time >= t.Key) { timers.Remove(t); t.Value(); }
             ResumeCoroutines(Phase.Update);

@@ -92,7 +92,6 @@ namespace UnityEngine
         static bool Matches(Component c, Type type) { return !c.destroyed && type.IsInstanceOfType(c); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => Matches(c, type)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => Matches(c, typeof(T))).Cast<T>().ToArray(); }
 
         IEnumerable<GameObject> Tree(bool includeInactive)
@@ -110,26 +109,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Parents().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray(); }
 
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                var parts = name.TrimStart('/');
-                foreach (var root in all.Where(g => g.tr.parent == null && g.activeInHierarchy))
-                {
-                    int slash = parts.IndexOf('/');
-                    if (root.name != parts.Substring(0, slash)) continue;
-                    var t = root.tr.Find(parts.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
     }
 
 

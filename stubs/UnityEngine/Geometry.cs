@@ -8,23 +8,16 @@ namespace UnityEngine
     {
         float mx, my, mw, mh;
         public Rect(float x, float y, float width, float height) { mx = x; my = y; mw = width; mh = height; }
-        public static Rect zero { get { return new Rect(0, 0, 0, 0); } }
 
         public float x { get { return mx; } set { mx = value; } }
         public float y { get { return my; } set { my = value; } }
         public float width { get { return mw; } set { mw = value; } }
         public float height { get { return mh; } set { mh = value; } }
-        public Vector2 position { get { return new Vector2(mx, my); } set { mx = value.x; my = value.y; } }
-        public Vector2 size { get { return new Vector2(mw, mh); } set { mw = value.x; mh = value.y; } }
-        public Vector2 center { get { return new Vector2(mx + mw / 2f, my + mh / 2f); } set { mx = value.x - mw / 2f; my = value.y - mh / 2f; } }
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
         public float xMin { get { return Math.Min(mx, mx + mw); } set { float o = xMax; mx = value; mw = o - mx; } }
         public float yMin { get { return Math.Min(my, my + mh); } set { float o = yMax; my = value; mh = o - my; } }
         public float xMax { get { return Math.Max(mx, mx + mw); } set { mw = value - mx; } }
         public float yMax { get { return Math.Max(my, my + mh); } set { mh = value - my; } }
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-        public bool Contains(Vector3 p) { return Contains((Vector2)p); }
         public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
         public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
         public bool Equals(Rect o) { return mx == o.mx && my == o.my && mw == o.mw && mh == o.mh; }
@@ -47,7 +40,6 @@ namespace UnityEngine
         public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
         public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
         public void Expand(float amount) { e += Vector3.one * (amount * 0.5f); }
-        public void Expand(Vector3 amount) { e += amount * 0.5f; }
         public bool Contains(Vector3 p)
         {
             var a = min; var b = max;
@@ -102,12 +94,5 @@ namespace UnityEngine
         public float distance { get { return dist; } set { dist = value; } }
         public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(n, p) + dist; }
         public void Translate(Vector3 translation) { dist += Vector3.Dot(n, translation); }
-        public bool Raycast(Ray ray, out float enter)
-        {
-            float vdot = Vector3.Dot(ray.direction, n), ndot = -Vector3.Dot(ray.origin, n) - dist;
-            if (Math.Abs(vdot) < 1e-6f) { enter = 0f; return false; }
-            enter = ndot / vdot;
-            return enter > 0f;
-        }
     }
 }

@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Input and Touch: a headless device has no touches until the host feeds some.
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

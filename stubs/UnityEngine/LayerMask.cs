@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.LayerMask: layer names (from the project's layer list) and masks.
+// Stands in for UnityEngine.LayerMask: layer names (the built-in ones, others given a free layer when first named) and masks.
 using System;
 
 namespace UnityEngine
@@ -12,7 +12,6 @@ namespace UnityEngine
         static LayerMask() { names.CopyTo(layers, 0); }
 
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.MonoBehaviour, coroutines and their yield instructions, and Invoke.
+// Stands in for UnityEngine.MonoBehaviour, coroutines and their yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,29 +20,9 @@ namespace UnityEngine
             co.Advance();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in EngineLoop.coroutines.ToArray()) if (co.owner == this && co.Root == routine) co.Stop();
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var co in EngineLoop.coroutines.ToArray())
-                if (co.owner == this && co.Root != null && co.Root.GetType().Name.StartsWith("<" + methodName + ">")) co.Stop();
-        }
         public void StopAllCoroutines() { foreach (var co in EngineLoop.coroutines.ToArray()) if (co.owner == this) co.Stop(); }
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, at = Time.time + Math.Max(0f, time), repeat = repeatRate });
-        }
     }
 
     public class YieldInstruction { }
@@ -125,9 +105,7 @@ namespace UnityEngine
     {
         bool finished;
         public bool isDone { get { return finished; } }
-        public float progress { get { return finished ? 1f : allowSceneActivation ? 0f : 0.9f; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish()
         {

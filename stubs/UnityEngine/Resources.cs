@@ -35,7 +35,6 @@ namespace UnityEngine
             return file == null ? null : LoadFile(file, type);
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type type)
         {
             var dir = Path.Combine(Root, path);
@@ -43,7 +42,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f)
                 .Select(f => LoadFile(f, type)).Where(o => o != null).ToArray();
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 
         static Object LoadFile(string file, Type type)
         {

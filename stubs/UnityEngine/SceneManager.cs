@@ -12,9 +12,7 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public string path { get { return name; } }
         public bool isLoaded { get { int h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
-        public bool IsValid() { return handle != 0; }
         public GameObject[] GetRootGameObjects()
         {
             int h = handle;
@@ -29,28 +27,24 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static int nextHandle = 1;
-        internal static readonly List<Scene> loaded = new List<Scene> { new Scene { handle = 1, name = "Launch", buildIndex = 0 } };
+        internal static readonly List<Scene> loaded = new List<Scene> { new Scene { handle = 1, name = "AppLauncher", buildIndex = 0 } };
         static Scene active = loaded[0];
-        static readonly List<KeyValuePair<Scene, KeyValuePair<LoadSceneMode, AsyncOperation>>> pending = new List<KeyValuePair<Scene, KeyValuePair<LoadSceneMode, AsyncOperation>>>();
+        sealed class Pending { public Scene scene; public LoadSceneMode mode; public AsyncOperation op; }
+        static readonly List<Pending> pending = new List<Pending>();
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() { return active; }
         public static Scene GetSceneByName(string name) { return loaded.FirstOrDefault(s => s.name == name); }
 
         static Scene NewScene(string name, int index) { return new Scene { handle = ++nextHandle, name = name, buildIndex = index }; }
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(NewScene(sceneName, -1), mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Queue(NewScene("Scene" + sceneBuildIndex, sceneBuildIndex), mode); }
         static AsyncOperation Queue(Scene scene, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
-            pending.Add(new KeyValuePair<Scene, KeyValuePair<LoadSceneMode, AsyncOperation>>(scene, new KeyValuePair<LoadSceneMode, AsyncOperation>(mode, op)));
+            pending.Add(new Pending { scene = scene, mode = mode, op = op });
             return op;
         }
 
@@ -75,18 +69,17 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToArray())
             {
-                if (!p.Value.Value.allowSceneActivation) continue;
+                if (!p.op.allowSceneActivation) continue;
                 pending.Remove(p);
-                var scene = p.Key;
-                if (p.Value.Key == LoadSceneMode.Single)
+                if (p.mode == LoadSceneMode.Single)
                 {
                     foreach (var s in loaded.ToArray()) Unload(s);
-                    foreach (var go in GameObject.all.Where(g => g.transform.parent == null).ToArray()) go.scene = scene;
+                    foreach (var go in GameObject.all.Where(g => g.transform.parent == null).ToArray()) go.scene = p.scene;
+                    active = p.scene;
                 }
-                loaded.Add(scene);
-                if (p.Value.Key == LoadSceneMode.Single) { var old = active; active = scene; activeSceneChanged?.Invoke(old, scene); }
-                sceneLoaded?.Invoke(scene, p.Value.Key);
-                p.Value.Value.Finish();
+                loaded.Add(p.scene);
+                sceneLoaded?.Invoke(p.scene, p.mode);
+                p.op.Finish();
             }
         }
     }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float scale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
@@ -13,14 +12,13 @@ namespace UnityEngine
         public static float fixedTime { get; internal set; }
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
-        public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
-            deltaTime = System.Math.Min(dt, maximumDeltaTime) * scale;
+            deltaTime = System.Math.Min(dt, maximumDeltaTime);
             time += deltaTime;
         }
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class ComputerTests
+public class ComputerTests : EngineTest
 {
     [Fact]
     public void EachTurnOnPlaysTheNextScreenAnimationAndTurningOffShowsTheBlackScreens()

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
-public class FlowManagerTests
+public class FlowManagerTests : EngineTest
 {
     private class Recorder : IObserver
     {

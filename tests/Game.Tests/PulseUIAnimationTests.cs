@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class PulseUIAnimationTests
+public class PulseUIAnimationTests : EngineTest
 {
     [Fact]
     public void PlayGrowsAndFadesTheCirclesThenResetsThemOnComplete()

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class StorePurchaseTests
+public class StorePurchaseTests : EngineTest
 {
     [Fact]
     public void PurchaseThroughTheStoreFailsAndLeavesTheProductUnpaid()

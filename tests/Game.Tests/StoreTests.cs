@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class StoreTests
+public class StoreTests : EngineTest
 {
     private static void StartStore()
     {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class TimerTests
+public class TimerTests : EngineTest
 {
     private static void Tick(Timer timer, int frames)
     {

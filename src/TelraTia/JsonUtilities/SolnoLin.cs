@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using Newtonsoft.Json;
@@ -28,7 +29,23 @@ namespace TelraTia.JsonUtilities
 
         public static string jsonEncode(object value, bool humanReadable = false)
         {
-            return Newtonsoft.Json.JsonConvert.SerializeObject(value, humanReadable ? Formatting.Indented : Formatting.None);
+            return Newtonsoft.Json.JsonConvert.SerializeObject(value, humanReadable ? Formatting.Indented : Formatting.None, new WholeNumberConverter());
+        }
+
+        // A whole number is written without a fraction ("3", not "3.0"), so decoded text encodes back as it was read.
+        private class WholeNumberConverter : JsonConverter
+        {
+            public override bool CanRead { get { return false; } }
+            public override bool CanConvert(Type objectType) { return objectType == typeof(double); }
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) { throw new NotSupportedException(); }
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                double number = (double)value;
+                if (number == Math.Floor(number) && Math.Abs(number) < 1e15)
+                    writer.WriteValue((long)number);
+                else
+                    writer.WriteValue(number);
+            }
         }
 
         private static object ToPlain(JToken token)

@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Pelsavia.LifeEvents;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class LifeEventTests
+{
+    private class ProbeManager : BaseLifeEventManager
+    {
+        public int Inits, Updates;
+        public override void Init() { Inits++; }
+        public override void OnUpdate() { Updates++; }
+    }
+
+    private static string Entry(string id, bool active, bool ignoreTime, int fromDays, int toDays, int hours)
+    {
+        return "{\"ID\":\"" + id + "\",\"IsActive\":" + active.ToString().ToLower() + ",\"IgnoreTime\":" + ignoreTime.ToString().ToLower() +
+            ",\"StartDate\":\"" + DateTime.Now.AddDays(fromDays).ToString("s") + "\",\"EndDate\":\"" + DateTime.Now.AddDays(toDays).ToString("s") +
+            "\",\"HoursBetweenUpsellPopup\":" + hours + "}";
+    }
+
+    // Runs the service's own Init on a configuration file that holds the given entries, then puts the shipped file back;
+    // the engine stand-in keeps each loaded asset, so the file's entry is dropped from its cache around the load.
+    private static void InitWith(LifeEventService service, BaseLifeEventManager easter, BaseLifeEventManager dogCleanup, params string[] entries)
+    {
+        typeof(LifeEventService).GetField("m_LifeEventManagers", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(service, new List<LifeEventService.LifeEventManagerData>
+        {
+            new LifeEventService.LifeEventManagerData { m_LifeEventID = LifeEvent.LifeEventID.EASTER, m_LifeEventManager = easter },
+            new LifeEventService.LifeEventManagerData { m_LifeEventID = LifeEvent.LifeEventID.DOG_CLEANUP, m_LifeEventManager = dogCleanup },
+        });
+        string file = Path.Combine(Resources.Root, "Configs", "LifeEvents.json");
+        string shipped = File.ReadAllText(file);
+        IDictionary cache = (IDictionary)typeof(Resources).GetField("cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        File.WriteAllText(file, "{\"Entries\":[" + string.Join(",", entries) + "]}");
+        cache.Remove(file + "|" + typeof(TextAsset).FullName);
+        try { service.Init(); }
+        finally { File.WriteAllText(file, shipped); cache.Remove(file + "|" + typeof(TextAsset).FullName); }
+    }
+
+    [Fact]
+    public void TheEarliestStartingEventThatIsOnAndInItsWindowIsActiveAndOnlyItsManagerRuns()
+    {
+        LifeEventService service = new GameObject("LifeEventService").AddComponent<LifeEventService>();
+        ProbeManager easter = new GameObject("Easter").AddComponent<ProbeManager>();
+        ProbeManager dogCleanup = new GameObject("DogCleanup").AddComponent<ProbeManager>();
+        InitWith(service, easter, dogCleanup,
+            Entry("DOG_CLEANUP", true, true, 5, 9, 1),
+            Entry("EASTER", true, false, -2, 2, 48),
+            Entry("EASTER", false, true, -20, -19, 2),
+            Entry("CANDLE_NIGHT", true, false, -10, -1, 3));
+
+        Assert.Equal(LifeEvent.LifeEventID.EASTER, service.ActiveLifeEventID);
+        Assert.Equal(48, service.HoursBetweenUpsellPopup());
+        Assert.Same(easter, service.GetActiveLifeEventManager());
+
+        service.InitDependenciesOnGameServices();
+        EngineLoop.Run(1f / 30f, 3);
+        Assert.Equal(1, easter.Inits);
+        Assert.Equal(3, easter.Updates);
+        Assert.Equal(0, dogCleanup.Inits + dogCleanup.Updates);
+
+        InitWith(service, easter, dogCleanup, Entry("EASTER", true, false, 1, 3, 48));
+        Assert.Equal(LifeEvent.LifeEventID.NONE, service.ActiveLifeEventID);
+        Assert.Null(service.GetActiveLifeEventManager());
+    }
+
+    private class FlowRecorder : IObserver
+    {
+        public List<object> Actions = new List<object>();
+        public void OnNotify(ISubject aSubject, object aArgs) { Actions.Add(((Dictionary<string, object>)aArgs)["ACTION"]); }
+    }
+
+    [Fact]
+    public void TheEasterUpsellShowsOncePerSessionThenWaitsItsHoursAndNeverAfterTheEggHunt()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        LifeEventService service = ApplicationServices.Instance.LifeEventService;
+        EasterLifeEventManager easter = new GameObject("Easter").AddComponent<EasterLifeEventManager>();
+        InitWith(service, easter, null, Entry("EASTER", true, false, -2, 2, 48));
+        SaveManager.Instance.Remove("LAST_VIP_EASTER_POPUP");
+        SaveManager.Instance.Remove("EASTER_EGG_HUNT_COMPLETED");
+        FlowRecorder flow = new FlowRecorder();
+        FlowManager.Instance.RegisterObserver(flow);
+        int closed = 0;
+        try
+        {
+            Assert.True(service.GetActiveLifeEventManager().TryShowcaseUpsellPopup(() => closed++));
+            EngineLoop.Run(1f / 30f, 3);
+            Assert.Contains("GO_TO_EASTER_UPSELL_POPUP", flow.Actions);
+            Assert.Equal(0, closed);
+
+            Assert.False(easter.TryShowcaseUpsellPopup(() => closed++));
+            Assert.False(new GameObject("NextSession").AddComponent<EasterLifeEventManager>().TryShowcaseUpsellPopup(() => closed++));
+            SaveManager.Instance.Remove("LAST_VIP_EASTER_POPUP");
+            EasterLifeEventManager.CompleteEggHunt();
+            Assert.False(new GameObject("AfterHunt").AddComponent<EasterLifeEventManager>().TryShowcaseUpsellPopup(() => closed++));
+            Assert.Equal(3, closed);
+        }
+        finally
+        {
+            FlowManager.Instance.UnregisterObserver(flow);
+            SaveManager.Instance.Remove("EASTER_EGG_HUNT_COMPLETED");
+            InitWith(service, null, null);
+        }
+    }
+}
