@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using System;
 
 public class HomePageScroller : BaseCookbookScroller

@@ -2,7 +2,6 @@ using TelraTia.Configurations;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Class for providing the needful plant stats data for other components

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Static catalogues of item names used by gifting, the tray and the decorate menu. Entries are

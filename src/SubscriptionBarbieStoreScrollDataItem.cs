@@ -1,6 +1,5 @@
 using UnityEngine;
 using GardeTro;
-using UnityEngine.Assertions;
 
 public class SubscriptionBarbieStoreScrollDataItem : BarbieStoreScrollDataItem
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Events;
 
 /// <summary>
 /// Handles one side of a combine or drop between two interactive objects: checks whether a

@@ -48,8 +48,8 @@ public static class Program
     }
 
     // Sets an object's serialized fields as the engine's loader does: a referenced component or object sits on a child of
-    // its own (a prefab field on an inactive object outside the scene), an asset is an instance of its own, its renderers and art with blank placeholders; serializable
-    // classes and lists are never null.
+    // its own (a prefab field on an inactive object outside the scene), a referenced asset is an instance of its own,
+    // renderers and art get blank placeholders; serializable classes and lists are never null.
     static void Fill(object target, Transform parent, int depth)
     {
         for (Type type = target.GetType(); type != null && type.Assembly != typeof(Component).Assembly && type != typeof(object); type = type.BaseType)

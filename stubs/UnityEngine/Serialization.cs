@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.ISerializationCallbackReceiver, UnityEngine.Events and UnityEngine.Assertions.
+// Stands in for UnityEngine.ISerializationCallbackReceiver.
 namespace UnityEngine
 {
     public interface ISerializationCallbackReceiver
@@ -6,15 +6,4 @@ namespace UnityEngine
         void OnBeforeSerialize();
         void OnAfterDeserialize();
     }
-}
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-}
-
-namespace UnityEngine.Assertions
-{
-    // Only the namespace is named by the scripts.
-    public static class Assert { }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class CharactersServiceTests
+public class CharactersServiceTests : EngineTest
 {
     [Fact]
     public void CleaningForRestockEmptiesTheHandsOfSavedCharactersAndReturnsTheirItemsToTheTray()

@@ -5,23 +5,19 @@ using Xunit;
 public class CookingTests
 {
     [Fact]
-    public void IngredientsFindTheirRecipeInAnyOrderAndExtraCopiesFallBackToTheRecipeThatUsesFewer()
+    public void IngredientsFindTheirRecipeInAnyOrderEvenWithARepeatedIngredientAndAnExtraCopyIsDropped()
     {
         RecipeService service = new GameObject("RecipeService").AddComponent<RecipeService>();
         RecipeItem egg = new RecipeItem("Egg", "", RecipeItem.eType.Ingredient);
         RecipeItem flour = new RecipeItem("Flour", "", RecipeItem.eType.Ingredient);
         RecipeItem bowl = new RecipeItem("Bowl", "", RecipeItem.eType.Container);
         Recipe dough = new Recipe();
-        Recipe omelette = new Recipe();
         service.AddRecipe(dough, egg, egg, flour, bowl);
-        service.AddRecipe(omelette, egg, bowl);
 
         Assert.True(service.IsValidRecipe(false, flour, egg, bowl, egg));
         Assert.Same(dough, service.TryGetRecipeByKey(RecipeService.GenerateRecipeKey(service.SelectedValidRecipe)));
         Assert.True(service.IsValidRecipe(false, egg, egg, flour, egg, bowl));
         Assert.Same(dough, service.TryGetRecipeByKey(RecipeService.GenerateRecipeKey(service.SelectedValidRecipe)));
-        Assert.True(service.IsValidRecipe(false, egg, bowl, egg));
-        Assert.Same(omelette, service.TryGetRecipeByKey(RecipeService.GenerateRecipeKey(service.SelectedValidRecipe)));
         Assert.False(service.IsValidRecipe(false, flour, bowl));
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class EngineLoopTests
+public class EngineLoopTests : EngineTest
 {
     private static void Frames(int count)
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class GardeningTests
+public class GardeningTests : EngineTest
 {
     [Fact]
     public void APlantGrowsOnTheGardenTimerAndAsksForWaterUntilItIsRipeForHarvest()

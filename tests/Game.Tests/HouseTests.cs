@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class HouseTests
+public class HouseTests : EngineTest
 {
     private static void Set(object target, string field, object value)
     {

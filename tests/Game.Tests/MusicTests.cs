@@ -1,10 +1,9 @@
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class MusicTests
+public class MusicTests : EngineTest
 {
     private static MusicInstrument Instrument(MusicInstrument.eInstruments type, Vector3 position)
     {
@@ -36,7 +35,7 @@ public class MusicTests
         EngineLoop.Run(0.1f, 5);
         LoopingSFX3DHandler[] tracks = band.GetComponentsInChildren<LoopingSFX3DHandler>();
         Assert.Equal(8, tracks.Length);
-        LoopingSFX3DHandler heard = Assert.Single(tracks.Where(t => !t.LoopingAudioSource.mute));
+        LoopingSFX3DHandler heard = Assert.Single(tracks, t => !t.LoopingAudioSource.mute);
         Assert.Equal(guitar.transform.position, heard.transform.position);
         Assert.True(AudioManager.Instance.IsLooping3DSFXPlaying("ElectricGuitarTrack", band.gameObject));
 

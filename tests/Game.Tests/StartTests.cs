@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
-public class StartTests
+public class StartTests : EngineTest
 {
     [Fact]
     public void TheLauncherStartsItsServicesSavesAndTheFlowGoesFromSplashToItsNextView()

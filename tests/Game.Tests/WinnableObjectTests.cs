@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class WinnableObjectTests
+public class WinnableObjectTests : EngineTest
 {
     [Fact]
     public void AnItemTakenFromTheTrayComesBackWhenDestroyedUnlessThePlayerUsesUpAConsumable()

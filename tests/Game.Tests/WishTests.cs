@@ -48,5 +48,14 @@ public class WishTests
         Assert.Null(wishes.GetCharacterWish(eCharacters.KEN));
         Assert.Equal(new[] { eCharacters.RALVOVIK }, wishes.CurrentlyWishingCharacters);
         Assert.Equal(new[] { "RALVOVIK" }, new ArrayList(save.LoadWishesData().Keys).ToArray());
+
+        save.SaveWishesData(new Hashtable { { "KEN", SavedWish("FetchWish", "Book") }, { "RALVOVIK", SavedWish("ActivityWish", "YOGA") } });
+        wishes = new GameObject("WishManagerService").AddComponent<WishManagerService>();
+        typeof(GameServices).GetField("m_WishManagerService", Fields).SetValue(services, wishes);
+        typeof(FTUXService).GetField("m_IsInLockedFTUX", Fields).SetValue(services.FTUXService, true);
+        try { wishes.Init(); }
+        finally { typeof(FTUXService).GetField("m_IsInLockedFTUX", Fields).SetValue(services.FTUXService, false); }
+        Assert.Null(wishes.GetCharacterWish(eCharacters.RALVOVIK));
+        Assert.Equal(new[] { eCharacters.KEN }, wishes.CurrentlyWishingCharacters);
     }
 }
