@@ -83,8 +83,6 @@ namespace UnityEngine
         }
     }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);

@@ -1,11 +1,12 @@
 // Stands in for UnityEngine.Resources and TextAsset: assets read from the Resources folder beside the program
 // (src/Resources copied to the output); text files load as TextAsset, a ScriptableObject from a JSON file of its
-// serialized fields. Prefabs and art are not written, so they load as null.
+// serialized fields, a prefab from a JSON file naming its tag and components. Art is not written, so it loads as null.
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -56,9 +57,24 @@ namespace UnityEngine
                     (so as ISerializationCallbackReceiver)?.OnAfterDeserialize();
                 });
             }
+            else if (type == typeof(GameObject) && file.EndsWith(".json")) asset = LoadPrefab(file);
             else if (type.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             return cache[key] = asset;
+        }
+
+        // A prefab is an asset outside every scene: it never wakes or updates; its instances do.
+        static GameObject LoadPrefab(string file)
+        {
+            var description = JObject.Parse(File.ReadAllText(file));
+            var prefab = new GameObject();
+            GameObject.all.Remove(prefab);
+            prefab.SetActiveSilently(false);
+            prefab.tag = (string)description["tag"] ?? prefab.tag;
+            foreach (var typeName in description["components"].Values<string>())
+                prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null));
+            prefab.SetActiveSilently(true);
+            return prefab;
         }
 
         public static void UnloadAsset(Object assetToUnload) { }
