@@ -30,9 +30,9 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             var dir = Path.GetDirectoryName(Path.Combine(Root, path));
-            if (!Directory.Exists(dir)) return null;
             var name = Path.GetFileName(path);
-            var file = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
+            var file = !Directory.Exists(dir) ? null : Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
+            if (file == null && type == typeof(AudioClip)) return LoadFile(path, type);
             return file == null ? null : LoadFile(file, type);
         }
 
@@ -58,6 +58,8 @@ namespace UnityEngine
                 });
             }
             else if (type == typeof(GameObject) && file.EndsWith(".json")) asset = LoadPrefab(file);
+            // Sounds are art, which is not written: each loads as a blank placeholder, a silent clip of no length.
+            else if (type == typeof(AudioClip)) asset = AudioClip.Create(Path.GetFileName(file), 0, 1, 44100, false);
             else if (type.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             return cache[key] = asset;

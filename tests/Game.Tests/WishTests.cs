@@ -9,6 +9,12 @@ public class WishTests
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
 
+    // Fills a component's serialized fields as the engine's loader does (the launch scene's way).
+    private static void Fill(Component component)
+    {
+        typeof(Program).GetMethod("Fill", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { component, component.transform, 0 });
+    }
+
     // The game scene's services as the engine's loader fills them, the camera on an empty floor 0.
     private static GameServices GameScene()
     {
@@ -17,7 +23,8 @@ public class WishTests
         EngineLoop.Run(1f / 30f, 3);
         GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
         typeof(GameServices).GetField("m_WishManagerService", Fields).SetValue(services, null);
-        typeof(Program).GetMethod("Fill", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { services, services.transform, 0 });
+        Fill(services);
+        Fill(services.UIService.TrayHandler.CharacterButtonPanel.WishBubble);
         Floor floor = new GameObject("Floor").AddComponent<Floor>();
         floor.Init(floor.gameObject.AddComponent<FloorData>());
         typeof(CameraInteractiveObjectService).GetField("m_CurrentFloor", Fields).SetValue(services.CameraInteractiveObjectService, floor);
@@ -57,5 +64,40 @@ public class WishTests
         finally { typeof(FTUXService).GetField("m_IsInLockedFTUX", Fields).SetValue(services.FTUXService, false); }
         Assert.Null(wishes.GetCharacterWish(eCharacters.RALVOVIK));
         Assert.Equal(new[] { eCharacters.KEN }, wishes.CurrentlyWishingCharacters);
+    }
+
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, Fields).SetValue(target, value);
+    }
+
+    [Fact]
+    public void AnActivityWishIsMetOnlyByAnActivityItNamesAndTheCharacterThenRestsBeforeWishingAgain()
+    {
+        GameServices services = GameScene();
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable { { "KEN", SavedWish("ActivityWish", "POOL") } });
+        SaveManager.Instance.Save(WishManagerService.SAVE_RESET_WISH_DATA_ON_INIT_KEY, true);
+        WishManagerService wishes = new GameObject("WishManagerService").AddComponent<WishManagerService>();
+        Set(services, "m_WishManagerService", wishes);
+        wishes.Init();
+
+        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
+        Set(ken, "m_CharacterName", eCharacters.KEN);
+        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
+        Set(receiver, "m_AttachedCharacterComponent", ken);
+        WishBubble bubble = new GameObject("WishBubble").AddComponent<WishBubble>();
+        Fill(receiver);
+        Fill(bubble);
+        bubble.Init();
+        bubble.Wish = wishes.GetCharacterWish(eCharacters.KEN);
+        bubble.AssociatedWishReceiver = receiver;
+        receiver.SetWishBubble(bubble);
+
+        Assert.False(receiver.ForceValidateActivityWish(eActivityType.MOVIE_NIGHT));
+        Assert.True(receiver.ForceValidateActivityWish(eActivityType.POOL_SLIDE));
+        Assert.Null(wishes.GetCharacterWish(eCharacters.KEN));
+        Assert.Empty(wishes.CurrentlyWishingCharacters);
+        Assert.Equal(1f, wishes.WishCompletionTracker.GetWishPersistentCompletionIndex(eWishType.ACTIVITY));
+        Assert.Equal(45f, wishes.GetCharacterTimer(eCharacters.KEN).TimeLeft, 3);
     }
 }
