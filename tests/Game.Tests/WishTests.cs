@@ -9,6 +9,11 @@ public class WishTests
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
 
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, Fields).SetValue(target, value);
+    }
+
     // Fills a component's serialized fields as the engine's loader does (the launch scene's way).
     private static void Fill(Component component)
     {
@@ -22,12 +27,12 @@ public class WishTests
             Program.BuildLaunchScene();
         EngineLoop.Run(1f / 30f, 3);
         GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
-        typeof(GameServices).GetField("m_WishManagerService", Fields).SetValue(services, null);
+        Set(services, "m_WishManagerService", null);
         Fill(services);
         Fill(services.UIService.TrayHandler.CharacterButtonPanel.WishBubble);
         Floor floor = new GameObject("Floor").AddComponent<Floor>();
         floor.Init(floor.gameObject.AddComponent<FloorData>());
-        typeof(CameraInteractiveObjectService).GetField("m_CurrentFloor", Fields).SetValue(services.CameraInteractiveObjectService, floor);
+        Set(services.CameraInteractiveObjectService, "m_CurrentFloor", floor);
         return services;
     }
 
@@ -58,17 +63,12 @@ public class WishTests
 
         save.SaveWishesData(new Hashtable { { "KEN", SavedWish("FetchWish", "Book") }, { "RALVOVIK", SavedWish("ActivityWish", "YOGA") } });
         wishes = new GameObject("WishManagerService").AddComponent<WishManagerService>();
-        typeof(GameServices).GetField("m_WishManagerService", Fields).SetValue(services, wishes);
-        typeof(FTUXService).GetField("m_IsInLockedFTUX", Fields).SetValue(services.FTUXService, true);
+        Set(services, "m_WishManagerService", wishes);
+        Set(services.FTUXService, "m_IsInLockedFTUX", true);
         try { wishes.Init(); }
-        finally { typeof(FTUXService).GetField("m_IsInLockedFTUX", Fields).SetValue(services.FTUXService, false); }
+        finally { Set(services.FTUXService, "m_IsInLockedFTUX", false); }
         Assert.Null(wishes.GetCharacterWish(eCharacters.RALVOVIK));
         Assert.Equal(new[] { eCharacters.KEN }, wishes.CurrentlyWishingCharacters);
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, Fields).SetValue(target, value);
     }
 
     [Fact]
