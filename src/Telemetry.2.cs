@@ -404,7 +404,7 @@ public static partial class Telemetry
 	}
 
 	/// <summary>
-	/// Barbie's granted wish, matchable to Barbie_Wish_Triggered on "type".
+	/// Barbie's granted wish, matchable to Ralvovik_Wish_Triggered on "type".
 	/// </summary>
 	public static void Ralvovik_Wish_Fulfilled (string type) 
 	{

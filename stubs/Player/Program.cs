@@ -50,7 +50,7 @@ public static class Program
     // Sets an object's serialized fields as the engine's loader does: a referenced component or object sits on a child of
     // its own (a prefab field on an inactive object outside the scene), a referenced asset is an instance of its own,
     // renderers and art get blank placeholders; serializable classes and lists are never null.
-    static void Fill(object target, Transform parent, int depth)
+    public static void Fill(object target, Transform parent, int depth)
     {
         for (Type type = target.GetType(); type != null && type.Assembly != typeof(Component).Assembly && type != typeof(object); type = type.BaseType)
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))

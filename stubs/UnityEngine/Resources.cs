@@ -79,7 +79,11 @@ namespace UnityEngine
             return prefab;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
+        // An unloaded asset is read anew at its next load.
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (var key in cache.Where(entry => entry.Value == assetToUnload).Select(entry => entry.Key).ToList()) cache.Remove(key);
+        }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
 
         // The engine's serialized fields: public ones and those marked [SerializeField], not [NonSerialized].

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -25,7 +24,7 @@ public class LifeEventTests
     }
 
     // Runs the service's own Init on a configuration file that holds the given entries, then puts the shipped file back;
-    // the engine stand-in keeps each loaded asset, so the file's entry is dropped from its cache around the load.
+    // the loaded file is unloaded around it, so each load reads the file as it then stands.
     private static void InitWith(LifeEventService service, BaseLifeEventManager easter, BaseLifeEventManager dogCleanup, params string[] entries)
     {
         typeof(LifeEventService).GetField("m_LifeEventManagers", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(service, new List<LifeEventService.LifeEventManagerData>
@@ -35,11 +34,10 @@ public class LifeEventTests
         });
         string file = Path.Combine(Resources.Root, "Configs", "LifeEvents.json");
         string shipped = File.ReadAllText(file);
-        IDictionary cache = (IDictionary)typeof(Resources).GetField("cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         File.WriteAllText(file, "{\"Entries\":[" + string.Join(",", entries) + "]}");
-        cache.Remove(file + "|" + typeof(TextAsset).FullName);
+        Resources.UnloadAsset(Resources.Load<TextAsset>("Configs/LifeEvents"));
         try { service.Init(); }
-        finally { File.WriteAllText(file, shipped); cache.Remove(file + "|" + typeof(TextAsset).FullName); }
+        finally { File.WriteAllText(file, shipped); Resources.UnloadAsset(Resources.Load<TextAsset>("Configs/LifeEvents")); }
     }
 
     [Fact]

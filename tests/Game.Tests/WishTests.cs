@@ -17,7 +17,7 @@ public class WishTests
     // Fills a component's serialized fields as the engine's loader does (the launch scene's way).
     private static void Fill(Component component)
     {
-        typeof(Program).GetMethod("Fill", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { component, component.transform, 0 });
+        Program.Fill(component, component.transform, 0);
     }
 
     // The game scene's services as the engine's loader fills them, the camera on an empty floor 0.
@@ -69,6 +69,7 @@ public class WishTests
         finally { Set(services.FTUXService, "m_IsInLockedFTUX", false); }
         Assert.Null(wishes.GetCharacterWish(eCharacters.RALVOVIK));
         Assert.Equal(new[] { eCharacters.KEN }, wishes.CurrentlyWishingCharacters);
+        save.SaveWishesData(new Hashtable());
     }
 
     [Fact]
@@ -99,5 +100,6 @@ public class WishTests
         Assert.Empty(wishes.CurrentlyWishingCharacters);
         Assert.Equal(1f, wishes.WishCompletionTracker.GetWishPersistentCompletionIndex(eWishType.ACTIVITY));
         Assert.Equal(45f, wishes.GetCharacterTimer(eCharacters.KEN).TimeLeft, 3);
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
     }
 }

@@ -1,0 +1,59 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class DressUpMirrorTests : EngineTest
+{
+    private static void Set(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); ; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+    }
+
+    private static float DragTo(TouchPhase phase, float x, float deltaX, Transform anchor)
+    {
+        Input.SetTouches(new Touch { phase = phase, position = new Vector2(x, 540f), deltaPosition = new Vector2(deltaX, 0f) });
+        EngineLoop.Step(1f / 30f);
+        return anchor.localEulerAngles.y;
+    }
+
+    [Fact]
+    public void DraggingAcrossTheMirrorTurnsTheCharacterAgainstTheDragOncePastTheThresholdAndWrapsAtAFullTurn()
+    {
+        // The slider runs from 360 down to 0 and sits on its own collider, away from the screen point dragged.
+        RalvovikUISlider slider = new GameObject("RotationSlider").AddComponent<RalvovikUISlider>();
+        slider.transform.position = new Vector3(0f, -500f, 10f);
+        slider.gameObject.AddComponent<BoxCollider>();
+        Transform min = new GameObject("Min").transform, max = new GameObject("Max").transform;
+        min.SetParent(slider.transform, false);
+        max.SetParent(slider.transform, false);
+        max.localPosition = new Vector3(10f, 0f, 0f);
+        slider.m_MinValue = 360f;
+        slider.m_MaxValue = 0f;
+        Set(slider, "m_MinBound", min);
+        Set(slider, "m_MaxBound", max);
+        Set(slider, "m_InitialRatio", 0.5f);
+        Set(slider, "m_Camera", new GameObject("GUICamera").AddComponent<Camera>());
+        Transform anchor = new GameObject("CharacterAnchor").transform;
+        VirtualMirrorRotationSlider rotation = new GameObject("VirtualMirrorRotationSlider").AddComponent<VirtualMirrorRotationSlider>();
+        Set(rotation, "m_CharacterRotationSlider", slider);
+        Set(rotation, "m_CharacterRotationTouchHandler", rotation.gameObject.AddComponent<UITouchHandler>());
+        Set(rotation, "m_RotationAnchor", anchor);
+
+        rotation.Initialize();
+        Assert.Equal(180f, anchor.localEulerAngles.y, 2);
+
+        // 60 pixels stay under the drag threshold (5% of a 1920 wide screen); the next 60 pass it and turn the other way.
+        DragTo(TouchPhase.Began, 900f, 0f, anchor);
+        Assert.Equal(180f, DragTo(TouchPhase.Moved, 960f, 60f, anchor), 2);
+        Assert.Equal(120f, DragTo(TouchPhase.Moved, 1020f, 60f, anchor), 2);
+        Assert.Equal(60f, DragTo(TouchPhase.Moved, 720f, -300f, anchor), 2);
+        Assert.Equal(60f, slider.CurrentValue, 2);
+        DragTo(TouchPhase.Ended, 720f, 0f, anchor);
+        Input.SetTouches();
+    }
+}
