@@ -108,4 +108,22 @@ namespace Landano.Advertisements
             Initialize();
         }
     }
+
+    /// <summary>
+    /// An ad service whose SDK this build doesn't hold: it is registered and configured like the
+    /// others, and fills no ad.
+    /// </summary>
+    public abstract class SdkLessAdWrapper<TConfiguration> : AdWrapper where TConfiguration : DynamicConfiguration
+    {
+        protected override DynamicConfiguration GetWrapperConfiguration()
+        {
+            return DynamicConfiguration.Create<TConfiguration>();
+        }
+
+        protected override void HandleAd(IOrderedEnumerable<AdConfig.AdEntry> sortedAds, Action<bool> callback)
+        {
+            base.HandleAd(sortedAds, callback);
+            callback(false);
+        }
+    }
 }

@@ -1,8 +1,5 @@
-using System;
-using System.Linq;
 using Landano.Advertisements;
 using Landano.Advertisements.Configuration;
-using TelraTia.Configurations;
 
 namespace Landano.AppLovin
 {
@@ -10,7 +7,7 @@ namespace Landano.AppLovin
     /// Joins the AppLovin ad service to the advertisement helper. This build holds no AppLovin SDK,
     /// so the service fills no ad.
     /// </summary>
-    public class AppLovinWrapper : AdWrapper
+    public class AppLovinWrapper : SdkLessAdWrapper<AppLovinWrapper.AppLovinConfiguration>
     {
         private const string MODULE_KEY = "APPLOVIN";
 
@@ -25,17 +22,6 @@ namespace Landano.AppLovin
         public static void Load()
         {
             RegisterService<AppLovinWrapper>(MODULE_KEY);
-        }
-
-        protected override DynamicConfiguration GetWrapperConfiguration()
-        {
-            return DynamicConfiguration.Create<AppLovinConfiguration>();
-        }
-
-        protected override void HandleAd(IOrderedEnumerable<AdConfig.AdEntry> sortedAds, Action<bool> callback)
-        {
-            base.HandleAd(sortedAds, callback);
-            callback(false);
         }
     }
 }

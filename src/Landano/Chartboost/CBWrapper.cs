@@ -1,8 +1,5 @@
-using System;
-using System.Linq;
 using Landano.Advertisements;
 using Landano.Advertisements.Configuration;
-using TelraTia.Configurations;
 
 namespace Landano.Chartboost
 {
@@ -10,7 +7,7 @@ namespace Landano.Chartboost
     /// Joins the Chartboost ad service to the advertisement helper. This build holds no Chartboost SDK,
     /// so the service fills no ad.
     /// </summary>
-    public class CBWrapper : AdWrapper
+    public class CBWrapper : SdkLessAdWrapper<CBWrapper.ChartboostConfiguration>
     {
         private const string MODULE_KEY = "CHARTBOOST";
 
@@ -25,17 +22,6 @@ namespace Landano.Chartboost
         public static void Load()
         {
             RegisterService<CBWrapper>(MODULE_KEY);
-        }
-
-        protected override DynamicConfiguration GetWrapperConfiguration()
-        {
-            return DynamicConfiguration.Create<ChartboostConfiguration>();
-        }
-
-        protected override void HandleAd(IOrderedEnumerable<AdConfig.AdEntry> sortedAds, Action<bool> callback)
-        {
-            base.HandleAd(sortedAds, callback);
-            callback(false);
         }
     }
 }

@@ -1,8 +1,5 @@
-using System;
-using System.Linq;
 using Landano.Advertisements;
 using Landano.Advertisements.Configuration;
-using TelraTia.Configurations;
 
 namespace Landano.MoPub
 {
@@ -10,7 +7,7 @@ namespace Landano.MoPub
     /// Joins the MoPub ad service to the advertisement helper. This build holds no MoPub SDK,
     /// so the service fills no ad.
     /// </summary>
-    public class MoPubWrapper : AdWrapper
+    public class MoPubWrapper : SdkLessAdWrapper<MoPubWrapper.MoPubConfiguration>
     {
         private const string MODULE_KEY = "MOPUB";
 
@@ -25,17 +22,6 @@ namespace Landano.MoPub
         public static void Load()
         {
             RegisterService<MoPubWrapper>(MODULE_KEY);
-        }
-
-        protected override DynamicConfiguration GetWrapperConfiguration()
-        {
-            return DynamicConfiguration.Create<MoPubConfiguration>();
-        }
-
-        protected override void HandleAd(IOrderedEnumerable<AdConfig.AdEntry> sortedAds, Action<bool> callback)
-        {
-            base.HandleAd(sortedAds, callback);
-            callback(false);
         }
     }
 }
