@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Game-wide pause: timers that handle it and pausable coroutines stop counting while IsPaused,
-/// and registered pausable components are disabled until Resume.
+/// and registered pausable components are told to pause (IPausable.OnPause) until Resume.
 /// </summary>
 public class PauseManager : SingletonComponent<PauseManager>
 {
@@ -15,13 +15,18 @@ public class PauseManager : SingletonComponent<PauseManager>
     public void Pause()
     {
         m_IsPaused = true;
-        SetListenersEnabled(false);
+        SetListenersPaused(true);
     }
 
     public void Resume()
     {
         m_IsPaused = false;
-        SetListenersEnabled(true);
+        SetListenersPaused(false);
+    }
+
+    internal void RegisterListener(PausableComponent listener)
+    {
+        m_Listeners.Add(listener);
     }
 
     public void UnregisterListener(PausableComponent listener)
@@ -29,24 +34,31 @@ public class PauseManager : SingletonComponent<PauseManager>
         m_Listeners.Remove(listener);
     }
 
-    private void SetListenersEnabled(bool isEnabled)
+    private void SetListenersPaused(bool isPaused)
     {
         foreach (PausableComponent listener in m_Listeners)
         {
-            if (listener.Behaviour != null)
-                listener.Behaviour.enabled = isEnabled;
+            IPausable pausable = listener.Behaviour != null ? listener.Behaviour as IPausable : null;
+            if (pausable == null)
+                continue;
+            if (isPaused)
+                pausable.OnPause();
+            else
+                pausable.OnResume();
         }
     }
 }
 
 /// <summary>
-/// Wraps a behaviour so the pause manager can disable it during a pause.
+/// Wraps an IPausable behaviour so the pause manager can pause and resume it; it registers itself
+/// on creation.
 /// </summary>
 public class PausableComponent
 {
     public PausableComponent(MonoBehaviour behaviour)
     {
         Behaviour = behaviour;
+        PauseManager.Instance.RegisterListener(this);
     }
 
     public MonoBehaviour Behaviour { get; private set; }

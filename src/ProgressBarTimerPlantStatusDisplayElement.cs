@@ -41,7 +41,7 @@ public class ProgressBarTimerPlantStatusDisplayElement : TimerPlantStatusDisplay
             }
 
             // Ripe and OldRipe need no countdown, so the bar animates out.
-            if (growthData.PlantGrowthData.CurrentState.Equals(GameEnums.eCropsState.RIPE.ToString()) || growthData.PlantGrowthData.CurrentState.Equals(GameEnums.eCropsState.TREE_OLD_RIPE.ToString()))
+            if (growthData.PlantGrowthData.CurrentState.Equals(GameConstants.Garden.States.RIPE) || growthData.PlantGrowthData.CurrentState.Equals(GameConstants.Garden.States.OLD_RIPE))
             {
                 Hide(false);
             }
@@ -73,7 +73,7 @@ public class ProgressBarTimerPlantStatusDisplayElement : TimerPlantStatusDisplay
 
         if(growthData != null && growthData.PlantGrowthData.HasPlant)
         {
-            if (growthData.PlantGrowthData.CurrentState.Equals(GameEnums.eCropsState.RIPE.ToString()) || growthData.PlantGrowthData.CurrentState.Equals(GameEnums.eCropsState.TREE_OLD_RIPE.ToString()))
+            if (growthData.PlantGrowthData.CurrentState.Equals(GameConstants.Garden.States.RIPE) || growthData.PlantGrowthData.CurrentState.Equals(GameConstants.Garden.States.OLD_RIPE))
             {
                 return;
             }

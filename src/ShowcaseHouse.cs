@@ -257,6 +257,7 @@ public class ShowcaseHouse : MonoBehaviour
         m_DailyGiftMode.Initialize(this, m_CameraTouchHandler);
         m_UpsellMode.Initialize(this, m_CameraTouchHandler);
         m_UpsellMode.LastView = lastView;
+        m_DailyGiftMode.LastView = lastView;
 
         // Initialize Rooms
         for (int i = 0; i < m_ShowcaseRooms.Count; i++)

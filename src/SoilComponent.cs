@@ -267,8 +267,8 @@ public class SoilComponent : BaseInteractiveComponent
                 // A watering can never shows the arrow over empty soil, a ripe or old-ripe plant,
                 // or soil that is already wet, even when the transformation itself is allowed.
                 if (m_PlantComponent == null
-                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameEnums.eCropsState.RIPE.ToString()
-                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameEnums.eCropsState.TREE_OLD_RIPE.ToString())
+                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameConstants.Garden.States.RIPE
+                    || m_PlantComponent.PlantContext.CurrentState.StateID == GameConstants.Garden.States.OLD_RIPE)
                 {
                     transformationPossible = false;
                 }
@@ -481,8 +481,8 @@ public class SoilComponent : BaseInteractiveComponent
                 string plantStateId = m_PlantComponent.PlantContext.CurrentState.StateID;
                 // Ripe and OldRipe plants get no tool tray, matching the watering-can arrow rule
                 // in CanPlayArrowHint.
-                if (plantStateId == GameEnums.eCropsState.RIPE.ToString()
-                  || plantStateId == GameEnums.eCropsState.TREE_OLD_RIPE.ToString())
+                if (plantStateId == GameConstants.Garden.States.RIPE
+                  || plantStateId == GameConstants.Garden.States.OLD_RIPE)
                 {
                     return;
                 }

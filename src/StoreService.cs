@@ -1039,6 +1039,8 @@ public class StoreService : MonoBehaviour
 
     protected void LoadRecentlyPurchasedPacksNames()
     {
+        string serializedPackNames = SaveManager.Instance.Load(RECENTLY_PURCHASED_STRING_SAVE_KEY, "");
+        m_RecentlyPurchasedPackNames = new List<string>(serializedPackNames.Split(RECENTLY_PURCHASED_STRING_SEPARATOR, System.StringSplitOptions.RemoveEmptyEntries));
     }
 
     protected void SaveRecentlyPurchasedPacksNames()

@@ -3,14 +3,6 @@ namespace TelraTia.StoreFront.Views
     /// <summary>A view of the store; the store decides how it closes.</summary>
     public abstract class StoreView : View
     {
-        protected virtual void Start()
-        {
-        }
-
-        protected virtual void OnDestroy()
-        {
-        }
-
         protected abstract void CloseStore();
     }
 }
