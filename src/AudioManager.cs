@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -38,12 +39,20 @@ public class AudioManager : SingletonComponent<AudioManager>
 		}
 	}
 
-	private sealed class SfxHandler : AudioSourceHandler
+	/// <summary>
+	/// The game's handlers, built as their prefabs hold them: each source with a low-pass filter,
+	/// open at first, that AudioService lowers for sounds in other rooms.
+	/// </summary>
+	private sealed class SfxHandler : BDHAudioSourceHandler
 	{
-		public void Setup() { m_AudioSource = gameObject.AddComponent<AudioSource>(); }
+		public void Setup()
+		{
+			m_AudioSource = gameObject.AddComponent<AudioSource>();
+			SetLowPassFilter(this, typeof(BDHAudioSourceHandler), "m_LowPassFilter", gameObject);
+		}
 	}
 
-	private sealed class LoopHandler : LoopingSFX3DHandler
+	private sealed class LoopHandler : BDHLoopingSFX3DHandler
 	{
 		public string m_Name;
 		public GameObject m_Id;
@@ -52,17 +61,28 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 		public void Setup()
 		{
-			m_BeginAudioSource = Part("Begin");
-			m_LoopingAudioSource = Part("Loop");
-			m_EndAudioSource = Part("End");
+			m_BeginAudioSource = Part("Begin", "m_BeginSourceLowPassFilter");
+			m_LoopingAudioSource = Part("Loop", "m_LoopingSourceLowPassFilter");
+			m_EndAudioSource = Part("End", "m_EndSourceLowPassFilter");
 		}
 
-		private AudioSource Part(string partName)
+		private AudioSource Part(string partName, string filterField)
 		{
 			GameObject part = new GameObject(partName);
 			part.transform.SetParent(transform, false);
+			SetLowPassFilter(this, typeof(BDHLoopingSFX3DHandler), filterField, part);
 			return part.AddComponent<AudioSource>();
 		}
+	}
+
+	/// <summary>
+	/// Sets a handler's serialized filter field (private to the game's class) as its prefab would.
+	/// </summary>
+	private static void SetLowPassFilter(MonoBehaviour handler, System.Type handlerType, string fieldName, GameObject source)
+	{
+		AudioLowPassFilter filter = source.AddComponent<AudioLowPassFilter>();
+		filter.cutoffFrequency = OPEN_LOW_PASS_CUTOFF_FREQUENCY;
+		handlerType.GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(handler, filter);
 	}
 
 	private const string SFX_PATH = "Audio/SFX/";
@@ -70,6 +90,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 	private const float MUSIC_FADE_DURATION = 1f;
 	private const float MUSIC_DUCK_RATIO = 0.3f;
 	private const float LOOP_FADE_DURATION = 0.5f;
+	private const float OPEN_LOW_PASS_CUTOFF_FREQUENCY = 22000f;
 	private static readonly AudioSourceData SFX_2D_DATA = new AudioSourceData(false, 1f, 0f, 1f, 500f, AudioRolloffMode.Linear);
 
 	[SerializeField] private bool m_IsMusicMuted = false;
@@ -494,7 +515,8 @@ public class AudioManager : SingletonComponent<AudioManager>
 		handler.BeginAudioSource.clip = string.IsNullOrEmpty(beginClipName) ? null : Clip(sfxType, beginClipName);
 		handler.LoopingAudioSource.clip = string.IsNullOrEmpty(loopClipName) ? null : Clip(sfxType, loopClipName);
 		handler.EndAudioSource.clip = string.IsNullOrEmpty(endClipName) ? null : Clip(sfxType, endClipName);
-		if (handler.BeginAudioSource.clip != null)
+		// A begin clip of no length (a blank placeholder) is over at once: the loop starts with it.
+		if (handler.BeginAudioSource.clip != null && handler.BeginAudioSource.clip.length > 0f)
 			handler.BeginAudioSource.Play();
 		else if (handler.LoopingAudioSource.clip != null)
 			handler.LoopingAudioSource.Play();

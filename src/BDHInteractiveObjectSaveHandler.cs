@@ -126,9 +126,8 @@ public class BDHInteractiveObjectSaveHandler : BaseInteractiveObjectSaveHandler
 		List<BaseInteractiveComponent> interactiveComponents = interactiveObject.InteractiveComponents;
 		for (int i = 0; i < interactiveComponents.Count; ++i)
 		{
-			// The presence check uses the raw CachedName while the lookup uses the formatted name;
-			// a component loads only when its raw name is a key.
-			if (hashtable.ContainsKey(interactiveComponents[i].CachedName))
+			// The presence check and the lookup both use the formatted name, as Save stores it.
+			if (hashtable.ContainsKey(BDHSaveManagerHelper.FormatObjectName(interactiveComponents[i].CachedName)))
 			{
 				string componentName = BDHSaveManagerHelper.FormatObjectName(interactiveComponents[i].CachedName);
 				Hashtable interactiveComponentHashtable = hashtable[componentName] as Hashtable;

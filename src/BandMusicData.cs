@@ -182,13 +182,12 @@ public class BandMusicData
         // The global music mute wins, so unmuting a track while music is muted leaves it muted.
         if (!isMuted && AudioManager.Instance.IsMusicMuted) isMuted = true; //respect the global music mute
 
-        // Any mute change ends a solo that is still playing, but the main volume is not restored
-        // to 1 here. After a solo is cut short this way, the main loop stays at 0.4 until
-        // something else sets its volume.
+        // Any mute change ends a solo that is still playing and restores the main volume.
         if (m_IsSoloPlaying)
         {
             m_IsSoloPlaying = false;
             AudioManager.Instance.StopLooping3DSFX(m_SoloSFXTag, m_LoopingSFXIdObject);
+            LowerMainTrackVolume(false);
 
             m_SoloTimer.Stop();
         }

@@ -219,9 +219,7 @@ public class BaseEntryScroller : MonoBehaviour, ITouchable
             Vector3 TouchWorldPosition = Camera.main.ScreenToWorldPoint(evt.position);
             int TouchedEntryIndex = GetEntryContainingPoint(TouchWorldPosition);
 
-            // Index 0 is excluded by this check, so the first entry's touches are not cancelled
-            // after a drag.
-            if (TouchedEntryIndex > 0 && TouchedEntryIndex < m_BoundsEntries.Count)
+            if (TouchedEntryIndex >= 0 && TouchedEntryIndex < m_BoundsEntries.Count)
             {
                 m_BoundsEntries[TouchedEntryIndex].CancelTouches();
             }

@@ -132,9 +132,7 @@ public class BaseNavigationButton : MonoBehaviour
             {
                 m_MultiColorRamp.SetRamp(s_ColorRampIndex);
                 ++s_ColorRampIndex;
-                // The modulus is RampCount - 1, so the index runs 0 to RampCount - 2 and the last
-                // ramp is never picked; a RampCount of 1 divides by zero.
-                s_ColorRampIndex %= (m_MultiColorRamp.RampData.RampCount - 1);
+                s_ColorRampIndex %= m_MultiColorRamp.RampData.RampCount;
             }
         }
     }

@@ -381,8 +381,8 @@ public class BasePoolAnimationEventInteraction : BaseEventInteraction
         float a_EndWaypointEulerAngleValueInRange = CapAngleBelowABS180(a_EndWaypoint.localEulerAngles.x);
 
         // Use distance b/n start and end waypoints to calculate the approx. euler angles // 
-        float a_Distance = Mathf.Abs(Vector3.Distance(m_CharacterAnimationTransform.position, a_EndWaypoint.position)) / Mathf.Abs(Vector3.Distance(a_StartWaypoint.position, a_EndWaypoint.position));
-        // The ratio weights the end angle, so at the start waypoint (ratio 1) this yields the end
+        float a_Distance = Mathf.Abs(Vector3.Distance(m_CharacterAnimationTransform.position, a_StartWaypoint.position)) / Mathf.Abs(Vector3.Distance(a_StartWaypoint.position, a_EndWaypoint.position));
+        // The ratio weights the end angle, so at the start waypoint (ratio 0) this yields the start
         // angle. Example: start 10, end -20, ratio 0.25 gives 10 + (-30 * 0.25) = 2.5.
         float a_EulerValueX = a_StartWaypointEulerAngleValueInRange + ((a_EndWaypointEulerAngleValueInRange - a_StartWaypointEulerAngleValueInRange) * a_Distance);
         // Assign euler angle value to character //

@@ -180,6 +180,7 @@ public abstract class BaseRoomFTUX : MonoBehaviour
             // Counts the characters within the room's x limits, widened by the view offset. For
             // example, limits 0 to 10 with an offset of 2 take in x from -2 to 12.
             List<CharacterComponent> charactersOnCurrentFloor = ApplicationServices.Instance.CharactersService.GetCharactersOnCurrentFloor();
+            m_CharactersSearchList.Clear();
             for (int i = 0; i < charactersOnCurrentFloor.Count; i++)
             {
                 CharacterComponent character = charactersOnCurrentFloor[i];
@@ -188,8 +189,6 @@ public abstract class BaseRoomFTUX : MonoBehaviour
                     character.transform.position.x <= room.RightLimitPosition.x + frustrumOffset;
                 if (isInRoom)
                 {
-                    // m_CharactersSearchList is never cleared here, so entries remain from earlier
-                    // calls and add to the count.
                     m_CharactersSearchList.Add(character);
                 }
             }

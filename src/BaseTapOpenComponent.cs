@@ -268,9 +268,9 @@ public class BaseTapOpenComponent : BaseTapComponent
     
     protected virtual void PlayTapSFX(eOpenComponentState openState)
     {
-        // The lookup is checked with the object's name but indexed with CachedFormattedName; entry
-        // 0 is the open sound and entry 1 is the close sound.
-        if (GameConstants.InteractiveObjectSFXs.INTERACTIVE_OBJ_TO_SFX.ContainsKey(this.InteractiveObject.name))
+        // The lookup is checked and indexed with CachedFormattedName; entry 0 is the open sound and
+        // entry 1 is the close sound.
+        if (GameConstants.InteractiveObjectSFXs.INTERACTIVE_OBJ_TO_SFX.ContainsKey(this.InteractiveObject.CachedFormattedName))
         {
             string openSFXUuid;
             if (openState == eOpenComponentState.CLOSED || openState == eOpenComponentState.CLOSING)

@@ -489,8 +489,7 @@ public class CDADanceFloorState : BaseCDAProcessorState
 
             AudioManager.Instance.StopLooping3DSFX("DanceFloorMusic", this.gameObject);
 
-            // The last clip argument differs from the one used in OnBegin.
-            this.m_CachedLoopingSFX3DHandler = ApplicationServices.Instance.AudioService.Play3DLoopingSFXUnderTransform(this.gameObject, AudioManager.eSfxType.SFX, this.CurrentCDAObjectAccessor.DanceFloorController.transform, "BDH_Music_DanceParty", "BDH_Music_DanceParty", "BDH_Music_DanceParty", "DanceFloorMusic", AudioService.DANCE_FLOOR_3D_SFX_DATA);
+            this.m_CachedLoopingSFX3DHandler = ApplicationServices.Instance.AudioService.Play3DLoopingSFXUnderTransform(this.gameObject, AudioManager.eSfxType.SFX, this.CurrentCDAObjectAccessor.DanceFloorController.transform, "BDH_Music_DanceParty", "BDH_Music_DanceParty", "BDH_DJ_Scratch_End", "DanceFloorMusic", AudioService.DANCE_FLOOR_3D_SFX_DATA);
 
 
 

@@ -197,9 +197,7 @@ public class CakeVisualBehaviourComponent : VisualBehaviourComponent
 		// independent and each can appear once.
 		RemoveExisingToppings(toppingsType);
 
-		// Candles do update the current type here, so CurrentToppingType becomes CANDLE after
-		// candles are applied.
-		if (toppingsType != GameEnums.eToppingsType.WHIPPED_CREAM) // whipped cream has different udpate and highlight flow
+		if (toppingsType != GameEnums.eToppingsType.WHIPPED_CREAM && toppingsType != GameEnums.eToppingsType.CANDLE) // whipped cream has different udpate and highlight flow
 			m_CurrentToppingType = toppingsType;
 
 		CakeToppingData cakeToppingData = FindToppingsData(toppingsType, CakeLevel);

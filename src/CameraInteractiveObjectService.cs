@@ -183,9 +183,23 @@ public class CameraInteractiveObjectService : InteractiveObject
         m_RemoveFromDeltaMomentumTimer.Update();
     }
 
+    /// <summary>
+    /// Taps, drags and raycasts read the game camera by name from CameraManager while this service
+    /// lives.
+    /// </summary>
+    protected void Awake()
+    {
+        CameraManager.Instance.RegisterCamera(GameConstants.CameraInfo.CameraNames.GAME_SCENE_CAMERA, m_Camera);
+    }
+
     protected override void OnDestroy()
     {
         base.OnDestroy();
+
+        if (!CameraManager.IsInstanceNull)
+        {
+            CameraManager.Instance.UnregisterCamera(GameConstants.CameraInfo.CameraNames.GAME_SCENE_CAMERA);
+        }
 
         m_OnCameraChangeFloorDone = null;
         m_CurrentFloor = null;

@@ -1278,8 +1278,8 @@ public class CharacterHandsManager : MonoBehaviour
     {
         InHandSpecificationsComponent inHandSpecificationsComponent = interactiveObject.GetInteractiveComponent<InHandSpecificationsComponent>();
 
-        // The check reads the outside shape but applies the in-hand shape.
-        if (inHandSpecificationsComponent.OutsideHandVisualShape != GameEnums.eVisualComponentShape.NONE)
+        // The check reads and applies the in-hand shape.
+        if (inHandSpecificationsComponent.InHandVisualComponentShape != GameEnums.eVisualComponentShape.NONE)
         {
             interactiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>().SetVisualShape(inHandSpecificationsComponent.InHandVisualComponentShape);
         }

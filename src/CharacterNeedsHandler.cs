@@ -44,9 +44,9 @@ public class CharacterNeedsHandler
 	{
 		foreach (KeyValuePair<GameEnums.eCharacterNeedsType, int> needCooldownKeyValuePair in m_NeedsCoolDownCounterDictionary)
 		{
-			// The key is the need's enum name plus the suffix, so renaming an enum value drops its
-			// saved cooldown.
-			SaveManager.Instance.Save(needCooldownKeyValuePair.Key + SAVE_NEEDS_COOLDOWN_COUNTER_KEY, needCooldownKeyValuePair.Value);
+			// The key is the character and need enum names plus the suffix, so renaming an enum value
+			// drops its saved cooldown.
+			SaveManager.Instance.Save(m_CharacterType + "_" + needCooldownKeyValuePair.Key + SAVE_NEEDS_COOLDOWN_COUNTER_KEY, needCooldownKeyValuePair.Value);
 		}
 	}
 
@@ -159,7 +159,7 @@ public class CharacterNeedsHandler
 		{
 			GameEnums.eCharacterNeedsType figurativeNeedsCoolDownType = m_AllNeedsTypes[allNeedsIndex];
 			// Needs with no saved value start ready, at 0.
-			m_NeedsCoolDownCounterDictionary[figurativeNeedsCoolDownType] = SaveManager.Instance.Load(figurativeNeedsCoolDownType + SAVE_NEEDS_COOLDOWN_COUNTER_KEY, 0);
+			m_NeedsCoolDownCounterDictionary[figurativeNeedsCoolDownType] = SaveManager.Instance.Load(m_CharacterType + "_" + figurativeNeedsCoolDownType + SAVE_NEEDS_COOLDOWN_COUNTER_KEY, 0);
 		}
 	}
 	

@@ -340,11 +340,14 @@ public class CharacterReactionEventInteraction : BaseEventInteraction
     {
         SetCharacterLookAt(false);
 
-        // An animal character only gets the observation phase; the reaction phase never starts
-        // here, so its event stays running until it is removed, tapped or stopped elsewhere.
+        // An animal character only gets the observation phase; its event stops here.
         if (m_CharacterComponent as AnimalCharacterComponent == null)
         {
             StartReactionPhase();
+        }
+        else
+        {
+            StopEvent();
         }
     }
 

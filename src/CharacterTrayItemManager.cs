@@ -851,7 +851,7 @@ public class CharacterTrayItemManager : ItemManager
 			{
 				ForceDropItemContainerPlayVO(itemContainer, false);
 			}
-			else if (spawnRoom.CurrentlyRestrictedGender == GameConstants.CHARACTER_TO_GENDER[characterType] && speciesType == GameEnums.eSpeciesType.NONE)
+			else if (spawnRoom.CurrentlyRestrictedGender == GameConstants.CHARACTER_TO_GENDER[characterType] && speciesType == GameEnums.eSpeciesType.HUMAN)
 			{
 				if (spawnRoom.CurrentlyRestrictedGender == GameEnums.eGender.MALE)
 				{

@@ -44,14 +44,14 @@ public class CharacterTrayScrollItemController : DraggableScrollItemController
             var index = indexesToRemove[0];
             indexesToRemove.RemoveAt(0);
 
-            // Stops at Length - 2, so the final slot is never copied from and the last two entries
-            // keep their old values.
-            for(int j = index; j < m_ScrollItemContainersOffset.Length - 2; j++)
+            // Stops at Length - 1, so each later entry moves down one slot and the last entry keeps
+            // its old value.
+            for(int j = index; j < m_ScrollItemContainersOffset.Length - 1; j++)
             {
                 m_ScrollItemContainersOffset[j] = m_ScrollItemContainersOffset[j + 1];
             }
 
-            for (int j = index; j < m_ScrollItemReferenceIndex.Length - 2; j++)
+            for (int j = index; j < m_ScrollItemReferenceIndex.Length - 1; j++)
             {
                 m_ScrollItemReferenceIndex[j] = m_ScrollItemReferenceIndex[j + 1];
             }

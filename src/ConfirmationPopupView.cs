@@ -116,6 +116,11 @@ public class ConfirmationPopupView : View
             m_VOToPlay = (string)parameters[CONFIRMATION_POPUP_OPEN_VOS];
         }
 
+        if (parameters.ContainsKey(CONFIRMATION_POPUP_CLOSE_ACTION_KEY))
+        {
+            m_OnPopupClosed = (Action)parameters[CONFIRMATION_POPUP_CLOSE_ACTION_KEY];
+        }
+
         if (parameters.ContainsKey(CONFIRMATION_POPUP_CONFIRM_ACTION_KEY))
         {
             m_OnPopupConfirm = (Action)parameters[CONFIRMATION_POPUP_CONFIRM_ACTION_KEY];

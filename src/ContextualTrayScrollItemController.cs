@@ -583,7 +583,7 @@ public class ContextualTrayScrollItemController : BDHScrollItemController
     #region List Handling Helpers
 
     /// <summary>
-    /// Sort the list in <paramref name="listToSort"/> by removing empty slots, hidden zero quantities and locked items, and moving zero quantity items to the end.
+    /// Sort the list in <paramref name="listToSort"/> by removing empty slots and hidden zero quantities, and moving unlocked zero quantity items to the end.
     /// </summary>
     private void SortItems(List<WinnableObject> listToSort, TabTrayData tabTrayData)
     {
@@ -595,9 +595,8 @@ public class ContextualTrayScrollItemController : BDHScrollItemController
         for (int i = 0; i < listToSort.Count; i++)
         {
             WinnableObject current = listToSort[i];
-            // First pass keeps available items in their original order; locked items are dropped
-            // entirely by both passes.
-            if (!current.IsLocked &&
+            // First pass keeps available and locked items in their original order.
+            if (current.IsLocked ||
                 (!current.IsNumbered
                 || current.AmountAvailableInTray > 0
                 || !m_CurrentTrayData.ReorderZeroQuantityItems))

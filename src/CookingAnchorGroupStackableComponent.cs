@@ -481,7 +481,7 @@ public class CookingAnchorGroupStackableComponent : AnchorGroupStackableComponen
 
 		if (!CookingInterfaceComponent.COOKING_UI_ENABLED)
 		{
-			//If the final anchor is occupied, restack the first child on the first anchor, otherwise start cooking if not started yet
+			//If the final anchor is occupied, restack the first child on the first anchor, otherwise start cooking if not started yet or done
 			if (m_FinalProductAnchor.childCount > 0)
 			{
 				// Without the cooking UI a child that lands on the occupied result anchor is moved
@@ -493,7 +493,7 @@ public class CookingAnchorGroupStackableComponent : AnchorGroupStackableComponen
 
 				StackChild(firstChild, true, forcedAnchorIndex: 0);
 			}
-			else if(!m_CookingInterfaceComponent.CookingProcessStarted)
+			else if(!m_CookingInterfaceComponent.CookingProcessStarted || m_CookingInterfaceComponent.CookingProcessDone)
 			{
 				m_CookingInterfaceComponent.StartCooking();
 			}

@@ -137,12 +137,12 @@ public class CurtainLightComponent : BaseTapLightingComponent
 			AnimateBoxCollider(false, 0.0f);
 			m_CurtainAnimator.SetTrigger(OPEN_CURTAIN_TRIGGER);
 		}		
-		// m_IsOpen still holds the state before the tap here, so the sound named for opening plays
-		// while it is true; the flip comes after.
+		// m_IsOpen still holds the state before the tap here, so open curtains play the closing
+		// sound; the flip comes after.
 		AudioManager.Instance.TryPlay3DSFXUnderTransform(gameObject, 
 														 AudioManager.eSfxType.SFX, 
 														 this.transform, 
-														 m_IsOpen? "BDH_Rooms_CurtainOpen" : "BDH_Rooms_CurtainClose");
+														 m_IsOpen? "BDH_Rooms_CurtainClose" : "BDH_Rooms_CurtainOpen");
 		
 		m_IsOpen = !m_IsOpen;
 	}

@@ -57,7 +57,7 @@ public class DJColourButtonController : MonoBehaviour
             {
 
                 //finds a new colour to fill this button.
-                int index = UnityEngine.Random.Range(0, m_AvailableColours.Count - 1);
+                int index = UnityEngine.Random.Range(0, m_AvailableColours.Count);
 
                 //if this isn't a base color add to avaible colors
                 if (previousColour != GameEnums.eColour.NONE)

@@ -872,8 +872,7 @@ public class DailyGiftCalendar : MonoBehaviour
 
         bool playSound = m_IsFillingNewCalendar;
 
-        // This is added on every show. The removal in OnSlotContentShown targets the hidden
-        // action, not this shown action.
+        // This is added on every show and removed in OnSlotContentShown once every slot is shown.
         m_Slots[slotIndex].DailyGiftCalendarSlotContentContainer.m_OnContentShownAction += OnSlotContentShown;
         m_Slots[slotIndex].ShowContent(false, true, playSound);
     }
@@ -996,7 +995,7 @@ public class DailyGiftCalendar : MonoBehaviour
         {
             for (int i = 0; i < m_Slots.Count; i++)
             {
-                m_Slots[i].DailyGiftCalendarSlotContentContainer.m_OnContentHiddenAction -= OnSlotContentShown;
+                m_Slots[i].DailyGiftCalendarSlotContentContainer.m_OnContentShownAction -= OnSlotContentShown;
             }
 
             if (!m_IsFillingNewCalendar)

@@ -671,7 +671,7 @@ public class DailyGiftCalendarPayoff : MonoBehaviour
 
 	protected void PlayItemAppearanceVO() 
 	{
-		VOController.PlayVoiceOver("DAILY_CALENDAR_FINAL_REWARD_REVEAL_RANDOM");
+		VOController.PlayVoiceOver("DAILY_CALENDAR_FINAL_REWARD_REVEAL_RANDOM", StartInactivityTimer);
 	}
 
 	protected void StartInactivityTimer(VoiceoverResource voiceoverResource)

@@ -166,8 +166,8 @@ public class DanceFloorController : MonoBehaviour
     private void IterateDanceFloorPattern()
     {
         // The step's two colours are swapped before moving on, so they trade places on every tick.
-        // With pink as colour one and blue as colour two, the next step shows pink on colour-one
-        // tiles and blue on colour-two tiles, because newColor2 now holds the old colour one.
+        // With pink as colour one and blue as colour two, the next step shows blue on colour-one
+        // tiles and pink on colour-two tiles.
         Color oldColor = CurrentPattern.CurrentStep.m_ColorOne;
 
         CurrentPattern.CurrentStep.m_ColorOne = CurrentPattern.CurrentStep.m_ColorTwo;
@@ -187,8 +187,8 @@ public class DanceFloorController : MonoBehaviour
         {
             CurrentPattern.Reset();
         }
-        UpdateSpecifiedColors(CurrentPattern.CurrentStep.ColourOneLocations, newColor2, DJColourButtonComponent.DJButtonSideEnum.LEFT);
-        UpdateSpecifiedColors(CurrentPattern.CurrentStep.ColourTwoLocations, newColor1, DJColourButtonComponent.DJButtonSideEnum.RIGHT);
+        UpdateSpecifiedColors(CurrentPattern.CurrentStep.ColourOneLocations, newColor1, DJColourButtonComponent.DJButtonSideEnum.LEFT);
+        UpdateSpecifiedColors(CurrentPattern.CurrentStep.ColourTwoLocations, newColor2, DJColourButtonComponent.DJButtonSideEnum.RIGHT);
 
         m_UpdateColorTimer.Start(RandomWaitTime);
     }

@@ -128,9 +128,9 @@ public class FlowController : MonoBehaviour {
 		// Loading runs in two passes around characters and elevator content; the first and second
 		// passes set different flags in the same call.
 		if(m_LoadWholeHouse) {
-			GameServices.Instance.HouseService.LoadWholeHouse(false, true, false);
+			GameServices.Instance.HouseService.LoadWholeHouse(true, true, false);
 		} else {
-			GameServices.Instance.HouseService.LoadFloor(currentFloor, false, true, false, null);
+			GameServices.Instance.HouseService.LoadFloor(currentFloor, true, true, false, null);
 		}
 
 		if(m_LoadWholeHouse) {

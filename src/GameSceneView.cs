@@ -267,10 +267,8 @@ public class GameSceneView : View
 				{
 						fromView = m_ViewParameters.ContainsKey("FROM") ? m_ViewParameters["FROM"] as string : string.Empty;
 
-						// A "PET_VIRTUAL_MIRROR" value contains "VIRTUAL_MIRROR" as a substring,
-						// so through "FROM" it matches this branch first and never reaches the pet
-						// branch below.
-						if ((!string.IsNullOrEmpty(fromView) && fromView.Contains("VIRTUAL_MIRROR")) || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "VIRTUAL_MIRROR"))
+						// The human mirror takes its exact key, as "PET_VIRTUAL_MIRROR" contains it.
+						if ((!string.IsNullOrEmpty(fromView) && fromView == "VIRTUAL_MIRROR") || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "VIRTUAL_MIRROR"))
 						{
 								playJingle = false;
 								OnComingBackFromVirtualScene("VirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID);
@@ -289,11 +287,9 @@ public class GameSceneView : View
 
 				// Set before Start, so the jingle timer follows the game's pause state.
 				m_FromMainMenuMusicStingerTimer.IsHandlingPauseManager = true;
-				if (playJingle)
+				if (FromViewKey == "MAIN_MENU" || FromViewKey == "VIRTUAL_MIRROR" || FromViewKey == "PET_VIRTUAL_MIRROR")
 				{
-						// Only the timer is started here, without subscribing
-						// OnFromMainMenuMusicStingerTimerEnded.
-						m_FromMainMenuMusicStingerTimer.Start(AudioManager.Instance.GetMusicClip("BDH_Jingle_Posi_2").length);
+						ApplicationServices.Instance.LoadingScreenService.m_OnLoadingScreenOutroDone += OnLoadingScreenOutroDone;
 				}
 
 				// Cleared so that a later load does not treat this return as coming from a station

@@ -128,6 +128,24 @@ public class GardenStatusPanel : MonoBehaviour
 
 	private void OnWaitTimerDone()
 	{
+		// A shown panel hides and waits to show again; otherwise the most urgent need shows, or
+		// is tried again soon while the UI is busy.
+		if(TryHidePanelAfterIdleTimer())
+		{
+			m_WaitTimer.Start(PANEL_RE_SHOW_WAIT_TIME);
+			return;
+		}
+
+		UpdatePlantNeedsStatus();
+
+		if(!IsPlantStatusReadyToShow)
+		{
+			m_WaitTimer.Start(PANEL_RE_SHOW_WAIT_TIME);
+		}
+		else
+		{
+			m_WaitTimer.Start(TryShowPanel() ? PANEL_SHOWING_DURATION : UI_BUSY_WAIT_TIME);
+		}
 	}
 
 	private bool TryHidePanelAfterIdleTimer()

@@ -676,8 +676,8 @@ public class HallSlideFurnitureEventController : BaseFurnitureEventController
         {
             SurfaceComponent floorSurface = floorSurfaces[i] as SurfaceComponent;
 
-            floorSurface.AttributeExclusionList.Remove(eAttributes.SMALL);
-            floorSurface.AttributeExclusionList.Remove(eAttributes.VERY_SMALL);
+            floorSurface.AttributeExclusionList.Add(eAttributes.SMALL);
+            floorSurface.AttributeExclusionList.Add(eAttributes.VERY_SMALL);
         }
     }
 

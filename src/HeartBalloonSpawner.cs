@@ -346,13 +346,13 @@ public class HeartBalloonSpawner : MonoBehaviour
 				for (int i = 0; i < timerPercentageList.Count; ++i)
 				{
 					KeyValuePair<float, float> percentageInfo = timerPercentageList[i];
-					// Each list entry is (percentage, time-left threshold): the first entry whose
+					// Each list entry is (time-left threshold, percentage): the first entry whose
 					// threshold is at or above the remaining time wins. With 45s left on a 60s
 					// timer the default list picks 25%, with 20s left it picks 10%, with 5s left
 					// 0%; if no threshold matches the chance stays 0.
-					if (actionTimer.TimeLeft <= percentageInfo.Value)
+					if (actionTimer.TimeLeft <= percentageInfo.Key)
 					{
-						currentPercentage = percentageInfo.Key;
+						currentPercentage = percentageInfo.Value;
 						break;
 					}
 				}

@@ -35,6 +35,7 @@ public class HomePageNavigationButton : BaseNavigationButton
         base.RefreshVisuals();
         // The tag is hidden first and shown only when an unviewed discovered recipe is found.
         m_NewTag.gameObject.SetActive(false);
+        m_HasNewRecipe = false;
         // Buttons without a category search never show the new tag.
         if (m_RequestData.m_CategorySearch != Recipe.eCategory.None)
         {
@@ -44,8 +45,6 @@ public class HomePageNavigationButton : BaseNavigationButton
                 if (!RecipeService.IsRecipeViewed(RecipeList[RecipeListIterator]) && RecipeService.IsRecipeDiscovered(RecipeList[RecipeListIterator]))
                 {
                     m_NewTag.gameObject.SetActive(true);
-                    // The flag is only ever set here, never cleared, so it stays true after the
-                    // recipes are viewed.
                     m_HasNewRecipe = true;
                     break;
                 }

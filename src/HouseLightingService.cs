@@ -106,8 +106,8 @@ public class HouseLightingService : MonoBehaviour
 		get
 		{
 			BDHTierSystemService.eFeatureStatus featureStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus( BDHTierSystemService.eFeatureID.DYNAMIC_LIGHTING );
-			// Only tier statuses other than DISABLED, HIGH and LOW turn this feature on.
-			return featureStatus != BDHTierSystemService.eFeatureStatus.DISABLED && featureStatus != BDHTierSystemService.eFeatureStatus.HIGH &&
+			// Only tier statuses other than DISABLED and LOW turn this feature on.
+			return featureStatus != BDHTierSystemService.eFeatureStatus.DISABLED &&
 					featureStatus != BDHTierSystemService.eFeatureStatus.LOW;
 		}
 	}

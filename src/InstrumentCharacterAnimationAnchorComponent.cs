@@ -73,5 +73,6 @@ public class InstrumentCharacterAnimationAnchorComponent : CharacterAnimationAnc
     {
         base.OnCharacterRemoved();
         m_MusicInstrument.Stop();
+        m_MusicInstrument.CurrentCharacterComponent = null;
     }
 }

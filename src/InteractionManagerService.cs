@@ -611,10 +611,9 @@ public class InteractionManagerService : MonoBehaviour
 
     private void ProcessDragMovedBuffer()
     {
-        SolverOutput solverOutput = null;
-
         for (int i = 0; i < DragMovedBuffer.Count; i++)
         {
+            SolverOutput solverOutput = null;
             if (InteractionDataNullRefCheck(DragMovedBuffer[i], GameEnums.eInteractionBufferType.DRAG_MOVED) == false)
             {
                 continue;
@@ -701,8 +700,6 @@ public class InteractionManagerService : MonoBehaviour
                 // the latest touch for this object.
                 AddToDraggableObjectsTouched(selectedObject, evt);
 
-                // solverOutput is declared outside the loop, so a later object with no solver
-                // action reuses the output of an earlier object in the same frame.
                 if (solverOutput != null)
                 {
                     MoveInteractiveObject(inputData, solverOutput.m_SolverOutputMovementType, suggestedObjectAnchor, solverOutput.m_SolverDeterminedMovePosition);

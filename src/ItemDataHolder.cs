@@ -330,16 +330,14 @@ public class ItemDataHolder : MonoBehaviour
 
         if (m_NumberedSprite != null)
         {
-            // The badge shows only for unlocked numbered items with more than one left, so a count
-            // of 0 or 1 never appears and the zero icon branch below is never taken.
-            bool showNumberSprite = !winnableObject.IsLocked && winnableObject.IsNumbered && winnableObject.AmountAvailableInTray > 1 && m_NumberText != null;
+            // The badge shows for unlocked numbered items from a count of 0 up.
+            bool showNumberSprite = !winnableObject.IsLocked && winnableObject.IsNumbered && winnableObject.AmountAvailableInTray >= 0 && m_NumberText != null;
             m_NumberedSprite.gameObject.SetActive( showNumberSprite );
             
             if ( showNumberSprite )
             {
                 string numberIcon = NUMBER_ICON_STANDARD;
 
-                // Reachable only if the visibility rule above is loosened to include zero.
                 if (winnableObject.AmountAvailableInTray == 0)
                 {
                     numberIcon = NUMBER_ICON_ZERO;

@@ -246,9 +246,7 @@ public class KitchenSinkComponent : TransformationComponent
 
             if (checkTransformPossible)
             {
-                // This uses <=, so a single non-stackable item is still accepted with 10 already
-                // in the sink, giving 11.
-                if (m_DirtyInteractiveObjects.Count <= MAX_OBJECTS)
+                if (m_DirtyInteractiveObjects.Count < MAX_OBJECTS)
                 {
                     return true;
                 }

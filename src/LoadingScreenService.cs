@@ -302,9 +302,9 @@ public class LoadingScreenService : MonoBehaviour
 
   protected void Update()
   {
-    // Dot cycling runs only for the three screen types that show the dots, and only after
+    // Dot cycling runs only for the four screen types that show the dots, and only after
     // StartLoadingRalvovikAnimation has set the flag.
-    if ((m_LoadingStatus == eLoadingStatus.WALLPAPER_LOADING || m_LoadingStatus == eLoadingStatus.RESTOCKING_LOADING) || m_LoadingStatus == eLoadingStatus.INFO_LOADING)
+    if ((m_LoadingStatus == eLoadingStatus.WALLPAPER_LOADING || m_LoadingStatus == eLoadingStatus.RESTOCKING_LOADING) || m_LoadingStatus == eLoadingStatus.INFO_LOADING || m_LoadingStatus == eLoadingStatus.CLEANUP_LOADING)
       if (m_IsLoadingRalvovikAnimating)
         TryUpdateLoadingIcons();
     // Drop points are checked every frame against the truck's drop-off anchor. Each point fires

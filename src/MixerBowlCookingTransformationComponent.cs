@@ -34,10 +34,16 @@ public class MixerBowlCookingTransformationComponent : CookingTransformationComp
 
             //cleanup any items left over
             UnstackAndDestroyIngredients();
+            m_ResultRecipe = null;
         }
         else
         {
             UnstackAndDestroyIngredients();
+        }
+
+        if (!CookingInterfaceComponent.COOKING_UI_ENABLED)
+        {
+            m_CookingInterfaceLoaderComponent.LoadedCookingInterfaceComponent.CookingProcessDone = true;
         }
     }
 

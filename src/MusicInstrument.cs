@@ -99,6 +99,7 @@ public class MusicInstrument : MonoBehaviour
 	/// </summary>
 	public virtual void Play(CharacterComponent characterComponent)
 	{
+		m_CurrentCharacterComponent = characterComponent;
 		if (!GameServices.IsInstanceNull)
 		{
 			GameServices.Instance.BandMusicControllerService.PlayInstrumentTrack(this);

@@ -15,14 +15,13 @@ public class PetVirtualMirrorCharacterController : BaseVirtualRoomCharacterContr
         }
         else
         {
-            // The cat offset is added to the local position before reparenting; the position
-            // assignment below then overwrites the world position.
+            m_Character.transform.parent = m_PetCharacterAnchor;
+            m_Character.transform.position = m_PetCharacterAnchor.position;
+            // The cat offset is added to the local position once it sits on the anchor.
             if (InteractiveObjectHelper.HasAttribute(m_Character, GameEnums.eAttributes.CAT))
             {
                 m_Character.transform.localPosition += new Vector3(0.02f, 0.02f, -0.21f);
             }
-            m_Character.transform.parent = m_PetCharacterAnchor;
-            m_Character.transform.position = m_PetCharacterAnchor.position;
             m_Character.transform.localEulerAngles = Vector3.zero;
             m_Character.transform.localScale = Vector3.one;
             // Top height is taken from the wish receiver only after the character is moved under

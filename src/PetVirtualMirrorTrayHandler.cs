@@ -203,7 +203,7 @@ public class PetVirtualMirrorTrayHandler : BaseVirtualTrayHandler
         // A coin flip decides whether to wear eyewear; eyewear items come from the head tray.
         if (Random.Range(0, 2) == 0)
         {
-            _EyeWearReturnedIndex = WearRandomClothing(m_PetHeadAccessoriesTray, m_TempPossibleEyeWearAccessories);
+            _EyeWearReturnedIndex = WearRandomClothing(m_PetHeadAccessoriesTray, m_TempPossibleEyeWearAccessories, true);
         }
         else
         {
@@ -214,15 +214,15 @@ public class PetVirtualMirrorTrayHandler : BaseVirtualTrayHandler
         // branches; with eyewear a second coin flip decides.
         if (_EyeWearReturnedIndex == -1 || Random.Range(0, 2) == 0)
         {
-            _HeadAccessoryReturnedIndex = WearRandomClothing(m_PetHeadAccessoriesTray, m_TempPossibleHeadAccessories);
+            _HeadAccessoryReturnedIndex = WearRandomClothing(m_PetHeadAccessoriesTray, m_TempPossibleHeadAccessories, true);
         }
         else
         {
             _CharacterCustomizations.RemoveCustomizationOnBodyPart(GameEnums.eCharacterCustomizationBodyParts.HAT);
         }
 
-        var _NeckAccessoryReturnedIndex = WearRandomClothing(m_PetNeckAccessoriesTray, m_TempPossibleNeckAccessories);
-        var _ClothingReturnedIndex = WearRandomClothing(m_PetClothingTray, m_TempPossibleClothes);
+        var _NeckAccessoryReturnedIndex = WearRandomClothing(m_PetNeckAccessoriesTray, m_TempPossibleNeckAccessories, true);
+        var _ClothingReturnedIndex = WearRandomClothing(m_PetClothingTray, m_TempPossibleClothes, true);
 
         // FirstItemAtBegin is turned off only while snapping to the random picks, then turned back
         // on below.

@@ -303,7 +303,7 @@ public class PlantStatusDisplayComponent : BaseInteractiveComponent {
         if (plantComponent != null) {
             // Assumes a plant always sits on a soil component; soilComponent is not null-checked
             // here.
-            if (!soilComponent.SoilContext.IsSoilWet) {
+            if (!soilComponent.SoilContext.IsSoilWet && plantComponent.PlantContext.CurrentState.StateID != "Rotten") {
                 ShowDisplay(GameEnums.ePlantStatusInGameDisplayType.WATER, DEFAULT_AUTO_CLOSE_TIME_INTERVAL);
                 return;
             } else if (m_PlantStatusDisplay != null && m_PlantStatusDisplay.CurrentDisplayType == GameEnums.ePlantStatusInGameDisplayType.WATER) {

@@ -288,8 +288,8 @@ public class RestockingService : MonoBehaviour
         // the restocking is done
         SingletonComponent<TouchManager>.Instance.CancelAllTouches();
         // Touch handling is switched off here and only ProcessPostFloorRestockingWaitTimeDone
-        // turns IsIgnoringTouches back on.
-        FlowManager.Instance.IsIgnoringTouches = false;
+        // turns IsIgnoringTouches back off.
+        FlowManager.Instance.IsIgnoringTouches = true;
         SingletonComponent<TouchManager>.Instance.IsHandlingTouches = false;
 
         // This is a one-shot handler that removes itself when it fires; triggering twice before
@@ -580,7 +580,7 @@ public class RestockingService : MonoBehaviour
         Resources.UnloadUnusedAssets();
 
         //resume float object item probability behaviour
-        GameServices.Instance.ItemPerformanceService.Resume();
+        GameServices.Instance.ItemPerformanceService.Resume(true);
 
         // Waits two seconds before the outro so the restocked room can be seen.
         m_PostFloorRestockingDoneTimer.Start();
@@ -595,7 +595,7 @@ public class RestockingService : MonoBehaviour
         // The outro always uses the restocking style, even after a cleanup.
         ApplicationServices.Instance.LoadingScreenService.PlayHouseTransitionOutro();
         // Gives touch back only after the outro has started.
-        FlowManager.Instance.IsIgnoringTouches = true;
+        FlowManager.Instance.IsIgnoringTouches = false;
     }
 
     /// <summary>

@@ -23,6 +23,7 @@ public class RipePlantState : PlantState
     public override void StartState()
     {
         base.StartState();
+        m_InHarvestAnimation = false;
 
         if (GameServices.Instance.HouseService.GetCurrentRoomIdByCameraPosition() == "RoomGarden" && !GameServices.Instance.FTUXService.IsGardenFTUXEnabled())
         {                

@@ -222,12 +222,12 @@ public partial class Room : MonoBehaviour
         {
             m_GenderRestrictionCharactersInRoom.Add(character);
 
-            // The first human to enter sets the gender; any gender other than MALE maps to FEMALE.
+            // The first human to enter bars the other gender; any gender other than MALE bars MALE.
             // It returns to NONE only when the last tracked human leaves.
             if (m_CurrentlyRestrictedGender == GameEnums.eGender.NONE)
             {
                 m_CurrentlyRestrictedGender = (GameConstants.CHARACTER_TO_GENDER[character.CharacterName] == GameEnums.eGender.MALE) ?
-                    GameEnums.eGender.MALE : GameEnums.eGender.FEMALE;
+                    GameEnums.eGender.FEMALE : GameEnums.eGender.MALE;
             }
         }
 

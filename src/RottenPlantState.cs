@@ -60,6 +60,7 @@ public class RottenPlantState : PlantState
 		{
 			m_NextState = m_DeleteSelfPlantState;
 			EndState();
+			CurrentPlantGardeningContext.PlantComponent.ResetRottenTelemetrySent();
 		}
 	}
 

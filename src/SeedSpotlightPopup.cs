@@ -135,9 +135,9 @@ public class SeedSpotlightPopup : MonoBehaviour
 
         var seedSpotlightConfiguration = ApplicationServices.Instance.SeedSpotlightService.ActiveConfiguration;
 
-        // Crops use the crop quantity and every other category uses the tree quantity; the flower
-        // quantity is never read here.
-        m_SeedAmount = ApplicationServices.Instance.SeedSpotlightService.ActiveSeedData.PlantCategory == ePlantCategory.CROPS ? seedSpotlightConfiguration.Data.GivenCropQuantity : seedSpotlightConfiguration.Data.GivenTreeQuantity;
+        // Crops use the crop quantity, flowers the flower quantity and every other category the
+        // tree quantity.
+        m_SeedAmount = ApplicationServices.Instance.SeedSpotlightService.ActiveSeedData.PlantCategory == ePlantCategory.CROPS ? seedSpotlightConfiguration.Data.GivenCropQuantity : ApplicationServices.Instance.SeedSpotlightService.ActiveSeedData.PlantCategory == ePlantCategory.FLOWERS ? seedSpotlightConfiguration.Data.GivenFlowerQuantity : seedSpotlightConfiguration.Data.GivenTreeQuantity;
 
         // The enum values double as bag counts (SINGLE is 1, TRIPLE is 3), so a quantity of 2
         // selects the DOUBLE bag set. If no bag matches, m_ActivePayoffSeedBag stays null and

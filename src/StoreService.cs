@@ -108,6 +108,7 @@ public class StoreService : MonoBehaviour
         Store.PurchaseSucceeded += PurchaseSucceeded;
         Store.Initialized += OnPurchaseStatusUpdated;
         Store.ProductRetrievalSuccess += OnPurchaseStatusUpdated;
+        Store.ProductRetrievalSuccess += OnProductsFirstServed;
         Store.ProductsUpdated += OnPurchaseStatusUpdated;
 
         Store.PurchaseValidationCompleted += OnProductValidationComplete;
@@ -124,6 +125,7 @@ public class StoreService : MonoBehaviour
             Store.PurchaseSucceeded -= PurchaseSucceeded;
             Store.Initialized -= OnPurchaseStatusUpdated;
             Store.ProductRetrievalSuccess -= OnPurchaseStatusUpdated;
+            Store.ProductRetrievalSuccess -= OnProductsFirstServed;
             Store.ProductsUpdated -= OnPurchaseStatusUpdated;
 
             Store.PurchaseValidationCompleted -= OnProductValidationComplete;
@@ -148,6 +150,19 @@ public class StoreService : MonoBehaviour
     private void OnProductValidationComplete(StoreProduct product)
     {
         OnPurchaseStatusUpdated();
+    }
+
+    /// <summary>
+    /// Ends the first-served timer that AppLauncher starts, once: the save flag keeps later starts
+    /// from starting it again.
+    /// </summary>
+    private void OnProductsFirstServed()
+    {
+        if (!SaveManager.Instance.Load("IAPTimerRecorded", false))
+        {
+            LandanoTelemetry.EndTimedEvent("Timer.IAPFirstServed", null);
+            SaveManager.Instance.Save("IAPTimerRecorded", true);
+        }
     }
 
     /// <summary>

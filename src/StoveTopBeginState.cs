@@ -55,9 +55,7 @@ public class StoveTopBeginState : ProcessorBaseState
         // callback.
         m_WaitTimer.m_OnDone = OnStartWaitTimerDone;
 
-        // The state is marked done straight away, so the timer callbacks may run after the state
-        // has already finished.
-        m_IsDone = true;
+        m_WaitTimer.Start(START_STATE_WAIT_TIME);
     }
 
     /// <summary>

@@ -222,9 +222,8 @@ public class SurfaceComponent : BaseInteractiveComponent
 
     public void UnloadObjectOnSurface()
     {
-        // Destruction is started on each attached object while walking forwards; the list is
-        // expected to stay intact while this runs.
-        for (int i = 0; i < m_AttachedObjects.Count; i++)
+        // The list is walked backwards because each destruction detaches its object from it.
+        for (int i = m_AttachedObjects.Count - 1; i >= 0; i--)
         {
             m_AttachedObjects[i].StartDestruction(false);
         }

@@ -429,11 +429,9 @@ public class TransformationComponent : BaseInteractiveComponent
                             waitComponent = thisObjectAnimationComponent;
                         }
 
-                        // When either animation is missing, this ends up holding the other
-                        // object's animation, which may be null, rather than this one. When both
-                        // are present, the other's is used only if its sequence is strictly
-                        // shorter.
-                        if (otherObjectAnimationComponent == null || waitComponent == null || otherObjectAnimationComponent.GetSequenceLength() < waitComponent.GetSequenceLength())
+                        // Whichever animation exists is kept; when both are present, the other's
+                        // is used only if its sequence is strictly shorter.
+                        if (otherObjectAnimationComponent != null && (waitComponent == null || otherObjectAnimationComponent.GetSequenceLength() < waitComponent.GetSequenceLength()))
                         {
                             waitComponent = otherObjectAnimationComponent;
                         }

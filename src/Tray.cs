@@ -63,6 +63,7 @@ public class Tray : EliteUIPanel
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        TelraTia.UnityIAP.Store.PurchaseSucceeded -= OnStorePurchaseSucceeded;
         // Dropping handlers here keeps a destroyed tray from calling back into its listeners.
         m_OnTrayAnimationCompleteAction = null;
 
@@ -91,6 +92,7 @@ public class Tray : EliteUIPanel
     public override void Initialize()
     {
         base.Initialize();
+        TelraTia.UnityIAP.Store.PurchaseSucceeded += OnStorePurchaseSucceeded;
     }
 
 	public override void Show(float duration, bool playSFX = false, bool triggerCallback = true)

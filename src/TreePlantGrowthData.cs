@@ -178,9 +178,9 @@ public class TreePlantGrowthData : PlantGrowthData
     /// <returns></returns>
     public override TimeSpan GetTotalTimeUntilRipeStage()
     {
-        // Uses the pre-mature stage list up to OldRipe, which is the time to first maturity and
-        // not the timer after a harvest.
-        TimeSpan timeStamp = GetTimeFromBirthUntilGivenStage(GameConstants.Garden.TREE_PRE_MATURE_GROWTH_STAGES, "OldRipe");
+        // A matured tree counts the regrowth stages, as GetTimeUntilRipeState does; before that,
+        // the pre-mature stage list up to OldRipe gives the time to first maturity.
+        TimeSpan timeStamp = GetTimeFromBirthUntilGivenStage(IsMaturedTree ? GameConstants.Garden.TREE_MATURE_STAGES : GameConstants.Garden.TREE_PRE_MATURE_GROWTH_STAGES, "OldRipe");
         return timeStamp;
     }
 

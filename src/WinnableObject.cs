@@ -147,8 +147,7 @@ public class WinnableObject
 	{
 		get
 		{ 
-			// Always reports true; the stored value from the setter or constructor is never read.
-			return true; 
+			return m_HideInTrayIfZeroQuantity; 
 		}
 		set
 		{
@@ -204,9 +203,8 @@ public class WinnableObject
 			IsLocked = SaveManager.Instance.Load(WinnableObjectName, true);
 		}
 
-		// The backing field is false after construction, so this branch runs only if the setter
-		// was used before Initialize.
-		if (IsAdvertisedAsDailyGift)
+		// Like the new-item flag, it is read back only when its key was saved.
+		if (SaveManager.Instance.ContainsKey(WinnableObjectName + ADVERTISED_AS_DAILY_GIFT_SUFFIX))
 		{
 			IsAdvertisedAsDailyGift = SaveManager.Instance.Load(WinnableObjectName + ADVERTISED_AS_DAILY_GIFT_SUFFIX, true);
 		}

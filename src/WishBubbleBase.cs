@@ -238,6 +238,8 @@ public abstract class WishBubbleBase : MonoBehaviour
   {
     m_CharacterType = characterType;
     SetupIcons();
+    m_UIButton.ButtonFiredResponse -= OnBubbleTapped;
+    m_UIButton.ButtonFiredResponse += OnBubbleTapped;
 
     m_VisualContainer.SetActive(true);
 

@@ -262,7 +262,7 @@ public class WishReceiver : MonoBehaviour
         if (success && m_WishBubble != null && m_WishBubble.Wish != null)
         {
             string wishType = System.Enum.GetName(typeof(GameEnums.eWishType), m_WishBubble.Wish.WishType).EnumToAssetName();
-            Telemetry.Wish_Triggered(wishType);
+            Telemetry.Wish_Fulfilled(wishType);
             // This assumes the character has an entry in the telemetry dictionary.
             CustomTelem.CharacterToTelemetryDictionary[m_AttachedCharacterComponent.CharacterName].m_WishFulfilled(wishType);
         }

@@ -695,7 +695,7 @@ namespace GardeTro
             if (newStatus != oldStatus)
             {
                 SubscriptionUpdateEventData eventData =
-                    new SubscriptionUpdateEventData(oldStatus, newStatus, oldproductId, productId);
+                    new SubscriptionUpdateEventData(newStatus, oldStatus, productId, oldproductId);
 
                 // At most one of cancel, renew or create fires per change, checked in that order;
                 // SubscriptionStatusChanged always follows.

@@ -1,5 +1,6 @@
-// The host's part of the engine: builds the objects of the launch scene as the engine's loader would (components by
-// their type names, serialized fields set by name), then runs the engine stand-in's frame loop headless, printing the log.
+// The host's part of the engine: builds the objects of the first scene (Benchmark) and, when it is loaded, of the launch
+// scene as the engine's loader would (components by their type names, serialized fields set by name), then runs the
+// engine stand-in's frame loop headless, printing the log.
 // usage: dotnet run --project stubs/Player -- [seconds] [data folder]   (the data folder may also come from GAME_DATA_PATH)
 using System;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ public static class Program
         Application.logMessageReceived += (message, stackTrace, type) => Console.WriteLine(type == LogType.Log ? message : type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
 
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[Player] Scene " + scene.name + " loaded");
-        BuildLaunchScene();
+        BuildBenchmarkScene();
         int frames = EngineLoop.Run(FrameTime, (int)(seconds / FrameTime));
         if (EngineLoop.IsRunning)
         {
@@ -29,6 +30,26 @@ public static class Program
         }
         Console.WriteLine("Quit after " + frames + " frames.");
         return 0;
+    }
+
+    // The first scene: a GameObject with the Benchmark view, its prefab to instantiate a blank object; the launch scene
+    // is built when the benchmark loads it ("AppLauncher").
+    public static GameObject BuildBenchmarkScene()
+    {
+        Action<Scene, LoadSceneMode> onLoaded = null;
+        onLoaded = (scene, mode) =>
+        {
+            if (scene.name != "AppLauncher")
+                return;
+            SceneManager.sceneLoaded -= onLoaded;
+            BuildLaunchScene();
+        };
+        SceneManager.sceneLoaded += onLoaded;
+        GameObject root = new GameObject("Benchmark");
+        root.SetActive(false);
+        Fill(root.AddComponent(Assembly.Load("Assembly-CSharp").GetType("Benchmark", true)), root.transform, 0);
+        root.SetActive(true);
+        return root;
     }
 
     // The launch scene: a GameObject with AppLauncher and ApplicationServices, and the service components that
@@ -48,8 +69,9 @@ public static class Program
     }
 
     // Sets an object's serialized fields as the engine's loader does: a referenced component or object sits on a child of
-    // its own (a prefab field on an inactive object outside the scene), a referenced asset is an instance of its own,
-    // renderers and art get blank placeholders; serializable classes and lists are never null.
+    // its own (a prefab field on an inactive object outside the scene), a referenced asset is the one shipped in
+    // Resources/ScriptableObjects under its type's name or else an instance of its own, renderers and art get blank
+    // placeholders; serializable classes and lists are never null.
     public static void Fill(object target, Transform parent, int depth)
     {
         for (Type type = target.GetType(); type != null && type.Assembly != typeof(Component).Assembly && type != typeof(object); type = type.BaseType)
@@ -79,25 +101,28 @@ public static class Program
             return new Texture2D(1, 1, TextureFormat.RGBA32, false) { name = name };
         if (typeof(ScriptableObject).IsAssignableFrom(type))
         {
-            ScriptableObject asset = ScriptableObject.CreateInstance(type);
+            ScriptableObject asset = Resources.Load("ScriptableObjects/" + type.Name, type) as ScriptableObject;
+            if (asset != null)
+                return asset;
+            asset = ScriptableObject.CreateInstance(type);
             asset.name = name;
             Fill(asset, parent, depth + 1);
             return asset;
         }
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
+            // The object wakes once its fields are set, as after the loader; a prefab field's object stays asleep.
             GameObject holder = new GameObject(type == typeof(GameObject) ? name : type.Name);
-            if (name.EndsWith("Prefab"))
-                holder.SetActive(false);
-            else
+            holder.SetActive(false);
+            if (!name.EndsWith("Prefab"))
                 holder.transform.SetParent(parent);
-            if (type == typeof(GameObject))
-                return holder;
-            Component component = type == typeof(Transform) ? holder.transform : holder.AddComponent(type);
+            Component component = type == typeof(GameObject) ? null : type == typeof(Transform) ? holder.transform : holder.AddComponent(type);
             foreach (Renderer renderer in holder.GetComponents<Renderer>())
                 renderer.sharedMaterial = new Material(Shader.Find("Standard"));
-            Fill(component, holder.transform, depth + 1);
-            return component;
+            if (component != null)
+                Fill(component, holder.transform, depth + 1);
+            holder.SetActive(!name.EndsWith("Prefab"));
+            return component != null ? component : holder;
         }
         if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System") && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
         {

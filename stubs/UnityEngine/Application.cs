@@ -1,11 +1,13 @@
-// Stands in for UnityEngine.Application: platform facts, the data folder and quitting.
+// Stands in for UnityEngine.Application: platform facts, this machine's network state, the data folder and quitting.
 using System;
 using System.IO;
+using System.Linq;
+using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
     public enum RuntimePlatform { IPhonePlayer = 8, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -13,7 +15,15 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        // Reachable when this machine has a network interface up other than loopback.
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                return NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                    ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+            }
+        }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "";
         public static int targetFrameRate { get; set; } = -1;

@@ -52,6 +52,8 @@ namespace UnityEngine
                 bool moved;
                 try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Stop(); return; }
+                // The step stopped its own coroutine (it destroyed or deactivated its object, or unloaded its scene).
+                if (done) return;
                 if (!moved)
                 {
                     stack.Pop();

@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Resources and TextAsset: assets read from the Resources folder beside the program
 // (src/Resources copied to the output); text files load as TextAsset, a ScriptableObject from a JSON file of its
-// serialized fields, a prefab from a JSON file naming its tag and components. Art is not written, so it loads as null.
+// serialized fields, a prefab from a JSON file naming its tag and components. Art is not written: a sound, an effect, a
+// texture or a material loads as a blank placeholder.
 using System;
 using System.IO;
 using System.Linq;
@@ -32,7 +33,7 @@ namespace UnityEngine
             var dir = Path.GetDirectoryName(Path.Combine(Root, path));
             var name = Path.GetFileName(path);
             var file = !Directory.Exists(dir) ? null : Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
-            if (file == null && type == typeof(AudioClip)) return LoadFile(path, type);
+            if (file == null && IsArt(type)) return LoadFile(path, type);
             return file == null ? null : LoadFile(file, type);
         }
 
@@ -58,8 +59,12 @@ namespace UnityEngine
                 });
             }
             else if (type == typeof(GameObject) && file.EndsWith(".json")) asset = LoadPrefab(file);
-            // Sounds are art, which is not written: each loads as a blank placeholder, a silent clip of no length.
+            // Art is not written: each piece loads as a blank placeholder, a sound as a silent clip of no length, an effect
+            // as a prefab holding a particle system, a texture as one clear pixel, a material as a plain one.
             else if (type == typeof(AudioClip)) asset = AudioClip.Create(Path.GetFileName(file), 0, 1, 44100, false);
+            else if (type == typeof(ParticleSystem)) asset = NewPrefab().AddComponent<ParticleSystem>();
+            else if (type == typeof(Texture) || type == typeof(Texture2D)) asset = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+            else if (type == typeof(Material)) asset = new Material(Shader.Find("Standard"));
             else if (type.IsAssignableFrom(typeof(TextAsset))) asset = new TextAsset(File.ReadAllBytes(file));
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             return cache[key] = asset;
@@ -69,14 +74,23 @@ namespace UnityEngine
         static GameObject LoadPrefab(string file)
         {
             var description = JObject.Parse(File.ReadAllText(file));
-            var prefab = new GameObject();
-            GameObject.all.Remove(prefab);
+            var prefab = NewPrefab();
             prefab.SetActiveSilently(false);
             prefab.tag = (string)description["tag"] ?? prefab.tag;
             foreach (var typeName in description["components"].Values<string>())
                 prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null));
             prefab.SetActiveSilently(true);
             return prefab;
+        }
+        static GameObject NewPrefab()
+        {
+            var prefab = new GameObject();
+            GameObject.all.Remove(prefab);
+            return prefab;
+        }
+        static bool IsArt(Type type)
+        {
+            return type == typeof(AudioClip) || type == typeof(ParticleSystem) || type == typeof(Texture) || type == typeof(Texture2D) || type == typeof(Material);
         }
 
         // An unloaded asset is read anew at its next load.

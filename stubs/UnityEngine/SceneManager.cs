@@ -27,7 +27,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static int nextHandle = 1;
-        internal static readonly List<Scene> loaded = new List<Scene> { new Scene { handle = 1, name = "AppLauncher", buildIndex = 0 } };
+        internal static readonly List<Scene> loaded = new List<Scene> { new Scene { handle = 1, name = "Benchmark", buildIndex = 0 } };
         static Scene active = loaded[0];
         sealed class Pending { public Scene scene; public LoadSceneMode mode; public AsyncOperation op; }
         static readonly List<Pending> pending = new List<Pending>();

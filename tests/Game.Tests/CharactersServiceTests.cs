@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -33,5 +35,57 @@ public class CharactersServiceTests : EngineTest
         Hashtable ken = (Hashtable)app.SaveManagerService.LoadCharacterData()["KEN"];
         Assert.False(ken.ContainsKey("ObjectsInHandsNames"));
         Assert.Equal("RoomKitchen", ken["CurrentRoomId"]);
+    }
+    private static void Set(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); ; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+    }
+
+    [Fact]
+    public void AHumanBarsTheOtherGenderFromItsRoomEachCharacterKeepsItsNeedsAndAPetStopsReactingAfterObserving()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+
+        // Ken walks into the bathroom: the girls are barred.
+        Room bathroom = new GameObject("RoomBathroom").AddComponent<Room>();
+        Set(bathroom, "m_IsGenderRestricted", true);
+        foreach (string limit in new[] { "m_LeftLimit", "m_RightLimit", "m_BottomLimit", "m_TopLimit" })
+            Set(bathroom, limit, bathroom.transform);
+        InteractiveObject ken = new GameObject("Ken").AddComponent<InteractiveObject>();
+        CharacterComponent kenCharacter = ken.gameObject.AddComponent<CharacterComponent>();
+        Set(kenCharacter, "m_CharacterName", GameEnums.eCharacters.KEN);
+        ken.InteractiveComponents.Add(kenCharacter);
+        bathroom.UpdateObjectsInRoomList(ken);
+        Assert.Equal(GameEnums.eGender.FEMALE, bathroom.CurrentlyRestrictedGender);
+
+        // Ken's needs cooldowns come back as he saved them, whatever another character saves after him.
+        CharacterNeedsHandler kenNeeds = new CharacterNeedsHandler(GameEnums.eCharacters.KEN);
+        GameEnums.eCharacterNeedsType need = kenNeeds.GetNextCharacterNeedsType();
+        kenNeeds.Save();
+        new CharacterNeedsHandler(GameEnums.eCharacters.RALVOVIK).ResetDatas();
+        FieldInfo cooldowns = typeof(CharacterNeedsHandler).GetField("m_NeedsCoolDownCounterDictionary", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.Equal(3, ((Dictionary<GameEnums.eCharacterNeedsType, int>)cooldowns.GetValue(new CharacterNeedsHandler(GameEnums.eCharacters.KEN)))[need]);
+        new CharacterNeedsHandler(GameEnums.eCharacters.KEN).ResetDatas();
+
+        // A pet only observes: once the observation ends, its reaction event stops.
+        AnimalCharacterComponent pet = new GameObject("Honey").AddComponent<AnimalCharacterComponent>();
+        Program.Fill(pet, pet.transform, 0);
+        CharacterConversationDisplayHandler talk = new GameObject("Talk").AddComponent<CharacterConversationDisplayHandler>();
+        Program.Fill(talk, talk.transform, 0);
+        Set(pet, "m_CharacterConversationHandler", talk);
+        Set(pet, "m_CharacterReactionIconHandler", new GameObject("ReactionIcon").AddComponent<CharacterReactionIconHandler>());
+        CharacterReactionEventInteraction reaction = new CharacterReactionEventInteraction();
+        Set(reaction, "m_IsInitialized", true);
+        Set(reaction, "m_CharacterComponent", pet);
+        Set(reaction, "m_CharacterReactionData", new CharacterReactionData(GameEnums.eCharacterReactionDataType.TRANSFORMATION, null, "Cake", false, 1f, null, GameEnums.eLookAtBehaviour.NONE, 1f, null, GameEnums.eLookAtBehaviour.NONE));
+        reaction.StartEvent();
+        for (int i = 0; i < 20; i++) { EngineLoop.Step(0.1f); reaction.UpdateEvent(); }
+        Assert.Equal(BaseEventInteraction.eStatus.STOPPED, reaction.Status);
     }
 }

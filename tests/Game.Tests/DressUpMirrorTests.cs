@@ -56,4 +56,24 @@ public class DressUpMirrorTests : EngineTest
         DragTo(TouchPhase.Ended, 720f, 0f, anchor);
         Input.SetTouches();
     }
+    [Fact]
+    public void ACatOnThePetMirrorSitsOnItsAnchorMovedByTheCatOffset()
+    {
+        PetVirtualMirrorCharacterController controller = new GameObject("PetVirtualMirror").AddComponent<PetVirtualMirrorCharacterController>();
+        Transform anchor = new GameObject("PetCharacterAnchor").transform;
+        anchor.position = new Vector3(5f, 1f, 0f);
+        Set(controller, "m_PetCharacterAnchor", anchor);
+        InteractiveObject cat = new GameObject("Blissa").AddComponent<InteractiveObject>();
+        cat.transform.position = new Vector3(-3f, 2f, 7f);
+        cat.Attributes.Add(GameEnums.eAttributes.CAT);
+        AnimalCharacterComponent character = cat.gameObject.AddComponent<AnimalCharacterComponent>();
+        Set(character, "m_WishReceiver", cat.gameObject.AddComponent<WishReceiver>());
+        cat.InteractiveComponents.Add(character);
+        Set(controller, "m_Character", cat);
+
+        typeof(PetVirtualMirrorCharacterController).GetMethod("InitializeCharacterAnchor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, null);
+
+        Assert.Same(anchor, cat.transform.parent);
+        Assert.True(Vector3.Distance(new Vector3(0.02f, 0.02f, -0.21f), cat.transform.localPosition) < 1e-4f);
+    }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -33,5 +34,25 @@ public class EngineLoopTests : EngineTest
         Frames(7);
         Assert.False(audio.IsSFXPlaying(clip));
         Assert.Equal(1f, music.volume);
+    }
+
+    private class SelfDestroying : MonoBehaviour
+    {
+        public IEnumerator Vanish()
+        {
+            yield return null;
+            DestroyImmediate(gameObject);
+        }
+    }
+
+    [Fact]
+    public void ACoroutineWhoseLastStepDestroysItsOwnObjectEndsQuietly()
+    {
+        SelfDestroying behaviour = new GameObject("SelfDestroying").AddComponent<SelfDestroying>();
+        behaviour.StartCoroutine(behaviour.Vanish());
+
+        Frames(2);
+
+        Assert.True(behaviour == null);
     }
 }

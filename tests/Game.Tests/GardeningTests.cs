@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -6,6 +7,57 @@ using Xunit;
 [Collection("Engine")]
 public class GardeningTests : EngineTest
 {
+    private static void Set(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); ; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+    }
+
+    private static T Get<T>(object target, string field)
+    {
+        return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    // The game scene's services as the engine's loader fills them.
+    private static GameServices GameScene()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        Program.Fill(services, services.transform, 0);
+        return services;
+    }
+
+    private static T State<T>(string id) where T : PlantState
+    {
+        T state = new GameObject(id).AddComponent<T>();
+        Set(state, "m_StateID", id);
+        return state;
+    }
+
+    // A plant on the garden plot soilId in the given states, started in the first, as its prefab would be.
+    private static PlantComponent Plant(string soilId, GameEnums.ePlantType type, params PlantState[] states)
+    {
+        SoilComponent soil = new GameObject("Soil").AddComponent<SoilComponent>();
+        Set(soil, "m_SoilID", soilId);
+        Program.Fill(soil, soil.transform, 0);
+        PlantComponent plant = soil.gameObject.AddComponent<PlantComponent>();
+        Set(plant, "m_PlantType", type);
+        PlantGardeningContext context = plant.gameObject.AddComponent<PlantGardeningContext>();
+        Set(plant, "m_PlantGardeningContext", context);
+        Program.Fill(plant, plant.transform, 0);
+        plant.SoilComponent = soil;
+        Set(context, "m_States", new List<GardeningState>(states));
+        Set(context, "m_InitialState", states[0]);
+        context.PlayStateStartVFX = false;
+        context.Initialize(plant);
+        return plant;
+    }
+
     [Fact]
     public void APlantGrowsOnTheGardenTimerAndAsksForWaterUntilItIsRipeForHarvest()
     {
@@ -30,5 +82,57 @@ public class GardeningTests : EngineTest
         Assert.Equal(GameEnums.ePlantNeedsType.HARVEST, garden.GetMostUrgentPlantStatusInfo().PlantNeeds);
         Object.Destroy(garden.gameObject);
         EngineLoop.Step(0.1f);
+    }
+
+    [Fact]
+    public void ShearsHarvestATreeEachTimeItRipensWithItsBarStartingEmptyAndClearARottenPlotForItsNextReport()
+    {
+        GameScene();
+        PlantEvolutionService garden = ApplicationServices.Instance.PlantEvolutionService;
+        GrowthData data = garden.GetGrowthData("GardeningTestTree");
+        data.Load(new Hashtable { { "PlantCategory", "TREES" }, { "PlantGrowthData", new Hashtable { { "PlantType", "APPLE_TREE" }, { "PlantTotalAdjustedLifetime", "09:00:00" } } } });
+        garden.SetCurrentlyInGarden(true);
+        TreeRipePlantState ripe = State<TreeRipePlantState>("OldRipe");
+        Set(ripe, "m_FruitAnimationSpawnLocations", new List<GameObject>());
+        PlantComponent tree = Plant("GardeningTestTree", GameEnums.ePlantType.APPLE_TREE, ripe, State<TreeLeavesPlantState>("OldLeaves"));
+        ShearsTransformationComponent shears = new GameObject("Shears").AddComponent<ShearsTransformationComponent>();
+
+        tree.ProcessPlantTransformation(shears, GameEnums.eActionType.DROPPED_ON);
+        Assert.Equal("OldLeaves", data.PlantGrowthData.CurrentState);
+        Assert.Equal(data.PlantGrowthData.GetTotalTimeUntilRipeStage(), data.PlantGrowthData.GetTimeUntilRipeState);
+        tree.UpdateWithGrowthData(data);
+        data.UpdateWithValidatedTimeInterval(5 * 3600, System.DateTime.Now);
+        tree.UpdateWithGrowthData(data);
+        Assert.Equal("OldRipe", tree.PlantContext.CurrentState.StateID);
+        Assert.True(tree.IsPlantTransformationPossible(shears, GameEnums.eActionType.DROPPED_ON));
+
+        SaveManager.Instance.Save("SOIL_GardeningTestRotten_TELEMETRY_SENT", false);
+        PlantComponent rotten = Plant("GardeningTestRotten", GameEnums.ePlantType.CARROT, State<RottenPlantState>("Rotten"));
+        Assert.True(rotten.WasRottenTelemetrySent());
+        rotten.ProcessPlantTransformation(shears, GameEnums.eActionType.DROPPED_ON);
+        Assert.False(rotten.WasRottenTelemetrySent());
+    }
+
+    [Fact]
+    public void TheGardenPanelTakesThePlantsMostUrgentNeedAfterItsFirstWaitAndAgainSoonWhileTheUIIsBusy()
+    {
+        GameServices services = GameScene();
+        GardenStatusPanel panel = Get<GardenStatusPanel>(services.UIService, "m_GardenStatusPanel");
+        Set(Get<EliteUIPanel>(panel, "m_UIPanel"), "m_HideOnStart", true);
+        AlriLixAtlasData icons = ScriptableObject.CreateInstance<AlriLixAtlasData>();
+        icons.m_SpriteNames.AddRange(new[] { "InGame_HarvestHint_Icon", "InGame_WaterHint_Icon" });
+        AlriLix needs = Get<AlriLix>(panel, "m_PlantNeedsSprite");
+        needs.SwitchCollection(icons);
+        GrowthData carrot = ApplicationServices.Instance.PlantEvolutionService.GetGrowthData("GardeningTestPanel");
+        carrot.Load(new Hashtable { { "PlantCategory", "CROPS" }, { "PlantGrowthData", new Hashtable { { "PlantType", "CARROT" }, { "PlantTotalAdjustedLifetime", "00:00:30" } } } });
+
+        // No game view opens in a test, so the UI stays busy: the panel takes the need, stays hidden and looks again 10 s later.
+        panel.Initialize();
+        EngineLoop.Run(0.25f, 84);
+        Assert.Equal("InGame_WaterHint_Icon", needs.CurrentSprite);
+        Assert.False(panel.IsShowing);
+        carrot.Load(new Hashtable { { "PlantCategory", "CROPS" }, { "PlantGrowthData", new Hashtable { { "PlantType", "CARROT" }, { "PlantTotalAdjustedLifetime", "00:01:10" } } } });
+        EngineLoop.Run(0.25f, 40);
+        Assert.Equal("InGame_HarvestHint_Icon", needs.CurrentSprite);
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -52,5 +54,82 @@ public class HouseTests : EngineTest
         floor.Init(house.GetFloorDataAtIndex(1));
         Assert.True(floor.ContainsRoom("RoomBedroom"));
         Assert.False(floor.ContainsRoom("RoomKitchen"));
+    }
+
+    // The game scene's services as the engine's loader fills them, the camera on an empty floor 0.
+    private static GameServices GameScene()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        if (GameServices.Instance == null)
+            new GameObject("GameServices").AddComponent<GameServices>();
+        GameServices services = GameServices.Instance;
+        Program.Fill(services, services.transform, 0);
+        Floor floor = new GameObject("Floor").AddComponent<Floor>();
+        floor.Init(floor.gameObject.AddComponent<FloorData>());
+        Set(services.CameraInteractiveObjectService, "m_CurrentFloor", floor);
+        return services;
+    }
+
+    private static BaseTapLightingComponent Lamp()
+    {
+        InteractiveObject lamp = new GameObject("DeskLamp(Clone)").AddComponent<InteractiveObject>();
+        lamp.PrefabPath = "InteractiveObjects/DeskLamp";
+        lamp.InteractiveComponents.Add(lamp.gameObject.AddComponent<BaseTapLightingComponent>());
+        return (BaseTapLightingComponent)lamp.InteractiveComponents[0];
+    }
+
+    [Fact]
+    public void RoomLightingIsOnForHighTierDevicesAndAClonedLampLoadsBackTheStateItWasSavedIn()
+    {
+        GameServices services = GameScene();
+        SaveManager.Instance.Save(GameConstants.ANDROID_BENCHMARK_KEY, 2000f);
+        ApplicationServices.Instance.BDHTierSystem.Initialize();
+        SaveManager.Instance.Remove(GameConstants.ANDROID_BENCHMARK_KEY);
+        services.HouseLightingService.Init();
+        Material material = new Material(Shader.Find("Standard"));
+        services.HouseLightingService.ApplyTrayLightToMaterial(material);
+        Assert.Equal(new Vector4(1f, 1f, 1f, 0f), material.GetVector("_MainLightColor"));
+
+        BaseTapLightingComponent off = Lamp(), loaded = Lamp();
+        off.Load(new Hashtable { { "IsLightOn", false } });
+        BDHInteractiveObjectSaveHandler handler = new BDHInteractiveObjectSaveHandler();
+        handler.Load(handler.Save(off.GetComponent<InteractiveObject>()), loaded.GetComponent<InteractiveObject>());
+        Assert.False(loaded.IsLightOn);
+    }
+
+    [Fact]
+    public void CancellingTheRestockPromptRunsItsCloseActionAndARestockIgnoresTouchesAndKeepsPerformancesPausedOnlyUntilItIsDone()
+    {
+        GameServices services = GameScene();
+        ConfirmationPopupView popup = new GameObject("ConfirmationPopup").AddComponent<ConfirmationPopupView>();
+        Program.Fill(popup, popup.transform, 0);
+        bool cancelled = false;
+        Action confirm = () => { }, cancel = () => cancelled = true;
+        popup.OnViewLoaded(new Dictionary<string, object> { { ConfirmationPopupView.CONFIRMATION_POPUP_CONFIRM_ACTION_KEY, confirm }, { ConfirmationPopupView.CONFIRMATION_POPUP_CLOSE_ACTION_KEY, cancel } });
+        EngineLoop.Run(0.1f, 12);
+        popup.OnPopupClosed();
+        EngineLoop.Run(0.1f, 6);
+        Assert.True(cancelled);
+
+        LoadingScreenService loading = ApplicationServices.Instance.LoadingScreenService;
+        LoadingScreenService.WallpaperLane lane = new LoadingScreenService.WallpaperLane();
+        Program.Fill(lane, loading.transform, 0);
+        Set(loading, "m_WallpaperLanes", new List<LoadingScreenService.WallpaperLane> { lane });
+        Set(loading, "m_LoadingIconDots", new List<AlriLix> { new GameObject("Dot").AddComponent<AlriLix>() });
+        InteractiveObject elevator = new GameObject("Elevator").AddComponent<InteractiveObject>();
+        elevator.InteractiveComponents.Add(elevator.gameObject.AddComponent<ElevatorSurfaceComponent>());
+        Set(services.ElevatorService, "m_ElevatorInteractiveObject", elevator);
+        Set(services.ElevatorService, "m_ElevatorSurfaceComponent", elevator.InteractiveComponents[0]);
+        services.InteractionManagerService.Init();
+        services.RestockingService.Init();
+        services.ItemPerformanceService.Pause(true);
+
+        services.RestockingService.TriggerHouseCleanUpRestockingFlow(RestockingServiceDatas.RESTOCK_DATA);
+        Assert.True(FlowManager.Instance.IsIgnoringTouches);
+        EngineLoop.Run(0.1f, 100);
+        Assert.False(services.ItemPerformanceService.IsPaused);
+        Assert.False(FlowManager.Instance.IsIgnoringTouches);
     }
 }

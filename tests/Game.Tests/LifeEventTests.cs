@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Pelsavia.LifeEvents;
 using UnityEngine;
@@ -107,5 +108,17 @@ public class LifeEventTests
             SaveManager.Instance.Remove("EASTER_EGG_HUNT_COMPLETED");
             InitWith(service, null, null);
         }
+    }
+
+    [Fact]
+    public void ACandleNightAndAnEasterShipAndTheOneWhoseWindowHoldsTodayIsTheActiveEvent()
+    {
+        LifeEventService service = new GameObject("LifeEventService").AddComponent<LifeEventService>();
+        service.Init();
+
+        List<LifeEventConfiguration.LifeEventEntry> shipped = TelraTia.Configurations.DynamicConfiguration.Create<LifeEventConfiguration>().Data.Entries;
+        Assert.Equal(new[] { LifeEvent.LifeEventID.CANDLE_NIGHT, LifeEvent.LifeEventID.EASTER }, shipped.Select(entry => entry.ID).OrderBy(id => id));
+        LifeEventConfiguration.LifeEventEntry today = shipped.FirstOrDefault(entry => entry.StartDate < ValidatedTimeHelper.CurrentTime && ValidatedTimeHelper.CurrentTime < entry.EndDate);
+        Assert.Equal(today == null ? LifeEvent.LifeEventID.NONE : today.ID, service.ActiveLifeEventID);
     }
 }

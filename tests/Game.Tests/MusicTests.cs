@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -5,6 +6,20 @@ using Xunit;
 [Collection("Engine")]
 public class MusicTests : EngineTest
 {
+    private static void Set(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); ; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+    }
+
+    private static void Call(object target, string method, params object[] arguments)
+    {
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
+    }
+
     private static MusicInstrument Instrument(MusicInstrument.eInstruments type, Vector3 position)
     {
         MusicInstrument instrument = new GameObject(type.ToString()).AddComponent<MusicInstrument>();
@@ -49,5 +64,78 @@ public class MusicTests : EngineTest
         Object.Destroy(guitar.gameObject);
         Object.Destroy(ownServices);
         EngineLoop.Step(0.1f);
+    }
+
+    [Fact]
+    public void ADrummerOnItsAnchorPlaysASoloUntilHeLeavesAndAFloorChangeCuttingTheSoloGivesTheBandBackItsVolume()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        if (GameServices.Instance == null)
+            new GameObject("GameServices").AddComponent<GameServices>();
+        BandMusicControllerService band = new GameObject("BandMusicControllerService").AddComponent<BandMusicControllerService>();
+        Set(GameServices.Instance, "m_BandMusicControllerService", band);
+        band.Init();
+        MusicInstrument drum = Instrument(MusicInstrument.eInstruments.DRUM, Vector3.one);
+        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
+        Program.Fill(ken, ken.transform, 0);
+        Call(ken.CharacterAnimationController, "FeedDictionaries");
+
+        // What the drum's anchor does when Ken sits on it.
+        drum.Play(ken);
+        drum.PlaySolo();
+        Assert.True(band.IsSoloPlaying(drum));
+        LoopingSFX3DHandler track = Assert.Single(band.GetComponentsInChildren<LoopingSFX3DHandler>(), t => t.transform.position == drum.transform.position);
+        Assert.Equal(0.4f, track.LoopingAudioSource.volume);
+
+        band.SetMuteAssignedTracks(true);
+        band.SetMuteAssignedTracks(false);
+        Assert.False(band.IsSoloPlaying(drum));
+        Assert.Equal(1f, track.LoopingAudioSource.volume);
+
+        // Ken leaves the drum's anchor: the drum stops and plays no solo for him.
+        InstrumentCharacterAnimationAnchorComponent seat = drum.gameObject.AddComponent<InstrumentCharacterAnimationAnchorComponent>();
+        Set(seat, "m_MusicInstrument", drum);
+        seat.OnCharacterRemoved();
+        drum.PlaySolo();
+        Assert.False(drum.IsPlaying);
+    }
+
+    [Fact]
+    public void TheHallSlideFloorClosesToSmallItemsWhenFullThePoolSlideTiltsFromItsStartWaypointAndTheDJTablePicksAnyFreeColour()
+    {
+        // Seven balls on the hall slide's floor fill the slide: the floor then takes no small item.
+        HallSlideFurnitureEventController slide = new GameObject("HallSlide").AddComponent<HallSlideFurnitureEventController>();
+        InteractiveObject floor = new GameObject("Floor").AddComponent<InteractiveObject>();
+        floor.Attributes.Add(GameEnums.eAttributes.FLOOR);
+        SurfaceComponent surface = floor.gameObject.AddComponent<SurfaceComponent>();
+        Set(surface, "m_InteractiveObject", floor);
+        Set(slide, "m_LeftStairList", new List<InteractiveObject>());
+        Set(slide, "m_RequestedComponentDictionary", new Dictionary<BaseFurnitureEventController.eRequestedComponentType, List<BaseInteractiveComponent>>
+            { { BaseFurnitureEventController.eRequestedComponentType.FLOOR_SURFACE_COMPONENT, new List<BaseInteractiveComponent> { surface } } });
+        for (int i = 0; i < HallSlideFurnitureEventController.MAX_OBJECTS_IN_SLIDE; i++)
+            Call(slide, "OnObjectAddedToSurface", surface, new GameObject("Ball").AddComponent<InteractiveObject>());
+        Assert.Contains(GameEnums.eAttributes.SMALL, surface.AttributeExclusionList);
+        Assert.Contains(GameEnums.eAttributes.VERY_SMALL, surface.AttributeExclusionList);
+
+        // A fifth of the way from a flat waypoint to one pitched 30 degrees, the swimmer is pitched 6 degrees.
+        Transform swimmer = new GameObject("Swimmer").transform, start = new GameObject("Start").transform, end = new GameObject("End").transform;
+        end.position = new Vector3(10f, 0f, 0f);
+        end.localEulerAngles = new Vector3(30f, 0f, 0f);
+        swimmer.position = new Vector3(2f, 0f, 0f);
+        Call(new BasePoolAnimationEventInteraction(swimmer, swimmer, swimmer, new List<Transform> { start, end }), "OnTweenAnimationUpdate");
+        Assert.Equal(6f, swimmer.localEulerAngles.x, 3);
+
+        // A new DJ table's first press may take any colour of its pool, the last one (dark blue) included.
+        Random.InitState(17);
+        HashSet<GameEnums.eColour> picked = new HashSet<GameEnums.eColour>();
+        for (int i = 0; i < 40; i++)
+        {
+            DJColourButtonComponent button = new GameObject("DJButton").AddComponent<DJColourButtonComponent>();
+            new GameObject("DJTable").AddComponent<DJColourButtonController>().ChangeColour(GameEnums.eColour.NONE, button, DJColourButtonComponent.DJButtonSideEnum.LEFT);
+            picked.Add(button.CurrentColor.Key);
+        }
+        Assert.Contains(GameEnums.eColour.DARK_BLUE, picked);
     }
 }

@@ -24,4 +24,30 @@ public class StartTests : EngineTest
         Assert.Equal("SPLASH", FlowManager.Instance.LastActiveViewKey);
         Assert.Contains("\"LastLaunchedVersion\"", File.ReadAllText(saveFile));
     }
+
+    [Fact]
+    public void TheFirstStartRatesTheDeviceBeforeTheLauncherAndTheSecondSkipsTheTest()
+    {
+        SaveManager.Instance.Remove(GameConstants.ANDROID_BENCHMARK_KEY);
+        List<string> log = new List<string>();
+        Application.LogCallback onLog = (message, stackTrace, type) => log.Add(message);
+        Application.logMessageReceived += onLog;
+
+        Program.BuildBenchmarkScene();
+        EngineLoop.Run(1f / 30f, 12);
+        float score = SaveManager.Instance.Load(GameConstants.ANDROID_BENCHMARK_KEY, -1f);
+        Assert.True(score > 0f);
+        Assert.Equal(score >= 2000f ? BDHTierSystemService.eMemoryTier.HIGH : score >= 1100f ? BDHTierSystemService.eMemoryTier.MID : BDHTierSystemService.eMemoryTier.LOW, ApplicationServices.Instance.BDHTierSystem.CurrentMemoryTier);
+
+        foreach (GameObject gameObject in Object.FindObjectsOfType<GameObject>())
+            Object.DestroyImmediate(gameObject);
+        log.Clear();
+        Program.BuildBenchmarkScene();
+        EngineLoop.Run(1f / 30f, 3);
+        Application.logMessageReceived -= onLog;
+
+        Assert.DoesNotContain("Starting benchmark test", log);
+        Assert.Equal(score, SaveManager.Instance.Load(GameConstants.ANDROID_BENCHMARK_KEY, -1f));
+        Assert.False(ApplicationServices.IsInstanceNull);
+    }
 }

@@ -55,4 +55,26 @@ public class StoreTests : EngineTest
         Assert.False(SubscriptionManager.Instance.ForceCheckSubscriptionActive());
         Assert.Equal(eSubscriptionStatus.NonSubscribed, SubscriptionManager.Instance.Status);
     }
+
+    [Fact]
+    public void TheFirstServedTimerEndsWhenTheStoreFirstServesItsProductsAndNotOnTheNextStart()
+    {
+        SaveManager.Instance.Remove("IAPTimerRecorded");
+        System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (message, stackTrace, type) => log.Add(message);
+        Application.logMessageReceived += onLog;
+
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 5);
+        Assert.Single(log, m => m.StartsWith("[Telemetry] Ended Timer.IAPFirstServed"));
+
+        foreach (GameObject gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            UnityEngine.Object.DestroyImmediate(gameObject);
+        log.Clear();
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 5);
+        Application.logMessageReceived -= onLog;
+
+        Assert.DoesNotContain(log, m => m.Contains("Timer.IAPFirstServed"));
+    }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameEnums;
 
 [Collection("Engine")]
 public class WinnableObjectTests : EngineTest
@@ -31,5 +32,30 @@ public class WinnableObjectTests : EngineTest
         Assert.Equal(cheeseInTray - 1, cheese.AmountAvailableInTray);
         Assert.Equal(cheeseMax - 1, cheese.MaxAmountPlayerProgression);
         Assert.True(winnables.IsObjectAvailableInTray("NotANumberedItem"));
+    }
+
+    [Fact]
+    public void AUsedUpSeedStaysInItsTrayWithAZeroBadgeAndTheItemAdvertisedAsADailyGiftIsStillSoAfterARestart()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 5);
+        WinnableObjectManagerService winnables = ApplicationServices.Instance.WinnableObjectManagerService;
+
+        WinnableObject seed = winnables.GetWinnableObject("GardenSeed_TOMATO");
+        seed.AmountAvailableInTray = 0;
+        ItemDataHolder holder = new GameObject("SeedHolder").AddComponent<ItemDataHolder>();
+        Program.Fill(holder, holder.transform, 0);
+        holder.TryUpdateItemVisuals(seed);
+        Assert.False(seed.HideInTrayIfZeroQuantity);
+        Assert.True(holder.NumberedSprite.gameObject.activeSelf);
+        Assert.Equal("0", holder.m_NumberText.text);
+
+        WinnableObject lamp = winnables.GetWinnableObject("DeskLamp");
+        lamp.IsAdvertisedAsDailyGift = true;
+        WinnableObject lampAfterRestart = new WinnableObject("DeskLamp", true, eWinnableObjectStatus.LIMITED);
+        lampAfterRestart.Initialize(eTrayType.DECORATIONS);
+        lamp.IsAdvertisedAsDailyGift = false;
+        Assert.True(lampAfterRestart.IsAdvertisedAsDailyGift);
     }
 }

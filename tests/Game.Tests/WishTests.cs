@@ -100,6 +100,15 @@ public class WishTests
         Assert.Empty(wishes.CurrentlyWishingCharacters);
         Assert.Equal(1f, wishes.WishCompletionTracker.GetWishPersistentCompletionIndex(eWishType.ACTIVITY));
         Assert.Equal(45f, wishes.GetCharacterTimer(eCharacters.KEN).TimeLeft, 3);
+
+        // The bubble, back in the pool after its flip, answers taps on its next wish: big, then idle.
+        EngineLoop.Run(0.1f, 25);
+        bubble.Wish = new ActivityWish("POOL_SLIDE");
+        receiver.SetWishBubble(bubble);
+        UIButton button = (UIButton)typeof(WishBubbleBase).GetField("m_UIButton", Fields).GetValue(bubble);
+        button.OnButtonFire();
+        button.OnButtonFire();
+        Assert.False(bubble.IsBubbleVisible);
         ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
     }
 }

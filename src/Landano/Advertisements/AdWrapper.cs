@@ -9,7 +9,7 @@ namespace Landano.Advertisements
 {
     /// <summary>
     /// Joins one ad service to the advertisement helper. A service is asked for ads only once its
-    /// configuration is enabled, has come from the server and its SDK has started.
+    /// configuration is enabled and its SDK has started.
     /// </summary>
     public abstract class AdWrapper
     {
@@ -115,6 +115,12 @@ namespace Landano.Advertisements
     /// </summary>
     public abstract class SdkLessAdWrapper<TConfiguration> : AdWrapper where TConfiguration : DynamicConfiguration
     {
+        public override void Initialize()
+        {
+            base.Initialize();
+            SetInitComplete();
+        }
+
         protected override DynamicConfiguration GetWrapperConfiguration()
         {
             return DynamicConfiguration.Create<TConfiguration>();

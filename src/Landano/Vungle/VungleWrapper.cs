@@ -25,11 +25,10 @@ namespace Landano.Vungle
 			base.Initialize();
 
 			// Make sure features are initialzed only once
-			if (!m_IsAdFeaturesIntialized && m_Configuration.SDKPrimaryID != null && m_Configuration.Enabled && m_IsUpdatedFromServer)
+			if (!m_IsAdFeaturesIntialized && m_Configuration.SDKPrimaryID != null && m_Configuration.Enabled)
 			{
 				// Set before init runs, so later Initialize calls never init twice. Init needs a
-				// primary SDK id, an enabled configuration and server-updated data; until then
-				// each call skips it.
+				// primary SDK id and an enabled configuration; until then each call skips it.
 				m_IsAdFeaturesIntialized = true;
 				List<string> ids = new List<string>();
 

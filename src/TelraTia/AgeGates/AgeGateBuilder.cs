@@ -40,13 +40,36 @@ namespace TelraTia.AgeGates
         }
     }
 
-    /// <summary>The age gate on screen: its answer ends it, passed or not, or the player closes it.</summary>
+    /// <summary>
+    /// The age gate on screen. It poses its own question, the product of two numbers, and checks the
+    /// player's answer: a right one passes it, a wrong one fails it; closing it cancels.
+    /// </summary>
     public class AgeGate : MonoBehaviour
     {
+        private const int MIN_FACTOR = 6;
+        private const int MAX_FACTOR = 10;
+
+        private int m_FirstFactor;
+        private int m_SecondFactor;
+
         public event Action<bool> Completed;
         public event Action Cancelled;
 
-        public void Complete(bool passed)
+        public int FirstFactor { get { return m_FirstFactor; } }
+        public int SecondFactor { get { return m_SecondFactor; } }
+
+        protected void Awake()
+        {
+            m_FirstFactor = UnityEngine.Random.Range(MIN_FACTOR, MAX_FACTOR);
+            m_SecondFactor = UnityEngine.Random.Range(MIN_FACTOR, MAX_FACTOR);
+        }
+
+        public void Answer(int answer)
+        {
+            Complete(answer == m_FirstFactor * m_SecondFactor);
+        }
+
+        private void Complete(bool passed)
         {
             Completed?.Invoke(passed);
             Destroy(gameObject);

@@ -17,8 +17,8 @@ namespace TelraTia.MoreApps
 
     /// <summary>
     /// Shows and hides the "more apps" button from its prefab in Resources and reports its state.
-    /// The list of apps that the button opens would raise OnMoreAppsOpening and OnMoreAppsFinished;
-    /// no such list is in this build.
+    /// Tapping the button opens the maker's list of apps, raising OnMoreAppsOpening, and its closing
+    /// raises OnMoreAppsFinished.
     /// </summary>
     public class MoreAppsManager : SingletonComponent<MoreAppsManager>
     {
@@ -50,6 +50,7 @@ namespace TelraTia.MoreApps
                 return;
             }
             m_Button = Instantiate(prefab, parentObject);
+            m_Button.GetComponent<UIButton>().ButtonFiredResponse += OpenMoreApps;
             SetStatus(MoreAppsService.eMoreAppsButtonStatus.SLIDING_IN);
             SetStatus(MoreAppsService.eMoreAppsButtonStatus.SHOWN);
         }
@@ -72,6 +73,17 @@ namespace TelraTia.MoreApps
             Destroy(m_Button);
             m_Button = null;
             SetStatus(MoreAppsService.eMoreAppsButtonStatus.HIDDEN);
+        }
+
+        /// <summary>
+        /// The list of apps comes from the maker's server; no such server answers here, so the list
+        /// closes as soon as it opens.
+        /// </summary>
+        private void OpenMoreApps()
+        {
+            OnMoreAppsOpening?.Invoke();
+            Debug.Log("[MoreApps] No server answered for the list of apps");
+            OnMoreAppsFinished?.Invoke();
         }
 
         private void SetStatus(MoreAppsService.eMoreAppsButtonStatus status)

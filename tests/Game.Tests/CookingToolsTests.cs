@@ -1,0 +1,146 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static GameEnums;
+
+[Collection("Engine")]
+public class CookingToolsTests : EngineTest
+{
+    private static object Field(object target, string field, object value = null)
+    {
+        FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+        if (value != null)
+            info.SetValue(target, value);
+        return info.GetValue(target);
+    }
+
+    // An interactive object holding the given components, their serialized fields filled as the engine's loader does.
+    private static InteractiveObject Item(string name, eAttributes[] attributes, params Type[] components)
+    {
+        GameObject item = new GameObject(name);
+        item.SetActive(false);
+        InteractiveObject interactiveObject = item.AddComponent<InteractiveObject>();
+        List<BaseInteractiveComponent> list = new List<BaseInteractiveComponent>();
+        foreach (Type type in components)
+        {
+            list.Add((BaseInteractiveComponent)item.AddComponent(type));
+            Program.Fill(list[list.Count - 1], item.transform, 0);
+        }
+        Program.Fill(interactiveObject, item.transform, 0);
+        interactiveObject.Attributes.AddRange(attributes);
+        Field(interactiveObject, "m_InteractiveComponents", list);
+        item.SetActive(true);
+        return interactiveObject;
+    }
+
+    private static TransformationData Dropped(BaseTransformationAnimationComponent animation = null, eTransformationProcessCondition condition = eTransformationProcessCondition.WAIT_FOR_ME)
+    {
+        TransformationData data = new TransformationData();
+        data.ActionTypes.Add(eActionType.DROPPED_ON);
+        Field(data, "m_TransformationAnimationComponent", animation);
+        Field(data, "m_ProcessCondition", condition);
+        return data;
+    }
+
+    private static void LaunchScene()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+    }
+
+    [Fact]
+    public void AStoveShakesItsFoodASinkHoldsTenDishesAndAShortestWaitKeepsTheOnlyAnimation()
+    {
+        LaunchScene();
+        InteractiveObject pan = Item("Pan", new[] { eAttributes.FOOD }, typeof(StackableComponent));
+        GameObject begin = new GameObject("Begin");
+        begin.SetActive(false);
+        begin.transform.SetParent(pan.transform);
+        begin.AddComponent<StoveTopBeginState>().m_ProcessorStateID = "BEGIN";
+        begin.SetActive(true);
+        StoveTopProcessorContext stove = pan.gameObject.AddComponent<StoveTopProcessorContext>();
+        Field(stove, "m_StackableComponent", pan.GetInteractiveComponent<StackableComponent>());
+        pan.Initialize();
+        stove.SetCurrentState(eProcessorStateID.BEGIN);
+        EngineLoop.Run(0.1f, 5);
+        Assert.NotEqual(Vector3.one, pan.transform.localScale);
+
+        InteractiveObject sink = Item("KitchenSink", new eAttributes[0], typeof(KitchenSinkComponent), typeof(VFXComponent));
+        KitchenSinkComponent washer = sink.GetInteractiveComponent<KitchenSinkComponent>();
+        ((List<TransformationData>)Field(washer, "m_TransformationDatas")).Add(Dropped());
+        sink.Initialize();
+        for (int i = 0; i <= 10; i++)
+        {
+            InteractiveObject plate = Item("Plate", new eAttributes[0], typeof(TransformationComponent));
+            plate.Initialize();
+            Assert.Equal(i < 10, washer.IsTransformationPossible(plate.GetInteractiveComponent<TransformationComponent>(), eActionType.DROPPED_ON));
+            washer.ProcessTransformation(plate.GetInteractiveComponent<TransformationComponent>(), eActionType.DROPPED_ON);
+        }
+
+        InteractiveObject dough = Item("Dough", new eAttributes[0], typeof(TransformationComponent));
+        TestTransformationAnimationComponent rolling = dough.gameObject.AddComponent<TestTransformationAnimationComponent>();
+        Program.Fill(rolling, dough.transform, 0);
+        TransformationComponent doughTransformation = dough.GetInteractiveComponent<TransformationComponent>();
+        ((List<TransformationData>)Field(doughTransformation, "m_TransformationDatas")).Add(Dropped(rolling, eTransformationProcessCondition.WAIT_FOR_SHORTEST));
+        dough.Initialize();
+        InteractiveObject bowl = Item("Bowl", new eAttributes[0], typeof(TransformationComponent));
+        bowl.Initialize();
+        bool completed = false;
+        doughTransformation.m_OnTransformationComplete = created => completed = true;
+        doughTransformation.ProcessTransformation(bowl.GetInteractiveComponent<TransformationComponent>(), eActionType.DROPPED_ON);
+        Assert.False(completed);
+        EngineLoop.Run(0.1f, 8);
+        Assert.True(completed);
+    }
+
+    [Fact]
+    public void CandlesKeepTheCakesFruitADragCancelsTheFirstCookbookEntryAndViewedRecipesAreNoLongerNew()
+    {
+        LaunchScene();
+        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        Field(services, "m_GameVFXService", new GameObject("GameVFXService").AddComponent<GameVFXService>());
+        // No topping art ships, so the cake is of no level: toppings are recorded but none is drawn.
+        InteractiveObject cake = Item("Cake", new eAttributes[0], typeof(CakeVisualBehaviourComponent), typeof(CakeTransformationComponent));
+        CakeVisualBehaviourComponent toppings = cake.GetInteractiveComponent<CakeVisualBehaviourComponent>();
+        toppings.Load(new Hashtable { { "SavedToppingType", "APPLE" } });
+        Field(cake, "m_RegisterObject", false);
+        cake.Initialize();
+        toppings.ApplyTopping(eToppingsType.CANDLE);
+        Assert.Equal("APPLE", toppings.Save()["SavedToppingType"]);
+
+        new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
+        BaseEntryScroller scroller = new GameObject("Scroller").AddComponent<BaseEntryScroller>();
+        RecipeScrollerEntry entry = new GameObject("Entry").AddComponent<RecipeScrollerEntry>();
+        Program.Fill(entry, entry.transform, 0);
+        entry.EntryLimitsData.TopAnchor.localPosition = Vector3.up;
+        entry.EntryLimitsData.BottomAnchor.localPosition = Vector3.down;
+        ((List<ScrollerEntry>)Field(scroller, "m_BoundsEntries")).Add(entry);
+        UIButton entryButton = (UIButton)Field(entry, "m_RecipeScrollerEntryButton");
+        bool fired = false;
+        entryButton.ButtonFiredResponse += () => fired = true;
+        TouchEvent touch = new TouchEvent { position = new Vector2(Screen.width / 2f, Screen.height / 2f), deltaPosition = Vector2.up, phase = TouchPhase.Ended };
+        entryButton.OnTouchBegan(touch);
+        scroller.OnTouchMoved(touch);
+        scroller.OnTouchEnded(touch);
+        entryButton.OnTouchEnded(touch);
+        Assert.False(fired);
+
+        Recipe recipe = ApplicationServices.Instance.RecipeService.RecipeCollectionSO.Data.Recipes[0];
+        string key = recipe.RecipeKeys[0];
+        SaveManager.Instance.Save(key + RecipeService.RECIPE_DISCOVERED_SAVE_KEY, true);
+        SaveManager.Instance.Save(key + RecipeService.RECIPE_VIEWED_SAVE_KEY, false);
+        HomePageNavigationButton category = new GameObject("Category").AddComponent<HomePageNavigationButton>();
+        Program.Fill(category, category.transform, 0);
+        category.Init(new CookbookController.PageChangeRequestData { m_CategorySearch = recipe.Category, m_IngredientSearch = new RecipeItem { ItemName = "" } });
+        Assert.True(category.HasNewRecipe);
+        SaveManager.Instance.Save(key + RecipeService.RECIPE_VIEWED_SAVE_KEY, true);
+        category.RefreshVisuals();
+        SaveManager.Instance.Remove(key + RecipeService.RECIPE_DISCOVERED_SAVE_KEY);
+        SaveManager.Instance.Remove(key + RecipeService.RECIPE_VIEWED_SAVE_KEY);
+        Assert.False(category.HasNewRecipe);
+    }
+}

@@ -1,0 +1,37 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class DanceMusicTests : EngineTest
+{
+    [Fact]
+    public void DanceMusicThatDropsOutIsRestartedAndStillEndsOnTheScratchWhenTheFloorStops()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        Program.Fill(services, services.transform, 0);
+        Room room = new GameObject("Room").AddComponent<Room>();
+        Program.Fill(room, room.transform, 0);
+        services.HouseService.Rooms.Add(room);
+        CDADanceFloorState state = new GameObject("DanceFloor").AddComponent<CDADanceFloorState>();
+        state.StateId = eProcessorStateID.CDA_DANCE_FLOOR;
+        CarpetDanceArenaContext context = state.gameObject.AddComponent<CarpetDanceArenaContext>();
+        Program.Fill(context, context.transform, 0);
+        CDAObjectAccessor floor = context.ObjectAccessor;
+        floor.DanceFloorAnimationAnchorComponents.Add(new GameObject("Anchor1").AddComponent<CharacterAnimationAnchorComponent>());
+        floor.DanceFloorAnimationAnchorComponents.Add(new GameObject("Anchor2").AddComponent<CharacterAnimationAnchorComponent>());
+        typeof(DanceFloorController).GetField("m_PatternData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(floor.DanceFloorController, null);
+
+        context.SetCurrentState(eProcessorStateID.CDA_DANCE_FLOOR);
+        AudioManager.Instance.StopLooping3DSFX("DanceFloorMusic", state.gameObject);
+        EngineLoop.Run(0.1f, 15);
+        Assert.True(AudioManager.Instance.IsLooping3DSFXPlaying("DanceFloorMusic", state.gameObject));
+
+        state.OnEnd();
+        LoopingSFX3DHandler music = floor.DanceFloorController.GetComponentInChildren<LoopingSFX3DHandler>();
+        Assert.Equal("BDH_DJ_Scratch_End", music.EndAudioSource.clip.name);
+    }
+}

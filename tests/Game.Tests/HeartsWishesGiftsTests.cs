@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using TelraTia.Extensions;
+using UnityEngine;
+using Xunit;
+using static GameEnums;
+
+[Collection("Engine")]
+public class HeartsWishesGiftsTests : EngineTest
+{
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    private static object Get(object target, string field)
+    {
+        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    private static void Fill(Component component)
+    {
+        Program.Fill(component, component.transform, 0);
+    }
+
+    // The game scene's services as the engine's loader fills them.
+    private static GameServices GameScene()
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        Set(services, "m_WishManagerService", null);
+        Fill(services);
+        Fill(services.UIService.TrayHandler.CharacterButtonPanel.WishBubble);
+        return services;
+    }
+
+    [Fact]
+    public void AFulfilledWishIsLoggedAsFulfilledAndAnActionRewardsHeartsByTheTimeLeftOnItsCooldown()
+    {
+        GameServices services = GameScene();
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable { { "KEN", new Hashtable { { "WishTypeNameKey", "ActivityWish" }, { "WishedForObjectKey", "POOL" } } } });
+        WishManagerService wishes = new GameObject("WishManagerService").AddComponent<WishManagerService>();
+        Set(services, "m_WishManagerService", wishes);
+        wishes.Init();
+        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
+        Set(ken, "m_CharacterName", eCharacters.KEN);
+        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
+        Set(receiver, "m_AttachedCharacterComponent", ken);
+        WishBubble bubble = new GameObject("WishBubble").AddComponent<WishBubble>();
+        Fill(receiver);
+        Fill(bubble);
+        bubble.Init();
+        bubble.Wish = wishes.GetCharacterWish(eCharacters.KEN);
+        bubble.AssociatedWishReceiver = receiver;
+        receiver.SetWishBubble(bubble);
+        List<string> log = new List<string>();
+        Application.LogCallback onLog = (text, stack, type) => log.Add(text);
+        Application.logMessageReceived += onLog;
+        try { receiver.ForceValidateActivityWish(eActivityType.POOL_SLIDE); }
+        finally { Application.logMessageReceived -= onLog; }
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
+
+        Assert.Contains(log, line => line.StartsWith("[Telemetry] Wish.Fulfilled"));
+        Assert.DoesNotContain(log, line => line.StartsWith("[Telemetry] Wish.Triggered"));
+
+        // A cooldown just restarted leaves 59 of its 60 seconds: a transformation then rewards at 50%.
+        SaveManager.Instance.Save(eHeartRewardActionType.TRANSFORMATION.ToString(), 59f);
+        HeartBalloonSpawner spawner = new GameObject("HeartBalloonSpawner").AddComponent<HeartBalloonSpawner>();
+        spawner.Initialize();
+        InteractiveObject cake = new GameObject("Cake").AddComponent<InteractiveObject>();
+        for (int i = 0; i < 30; i++)
+            TransformationComponent.m_OnResultInstantiated(cake);
+        spawner.CleanUp();
+        Assert.Equal(60f, SaveManager.Instance.Load(eHeartRewardActionType.TRANSFORMATION.ToString(), 0f));
+    }
+
+    [Fact]
+    public void TheCalendarLetsGoOfItsShownSlotsAndTheFlowerSpotlightGivesTheFlowerQuantity()
+    {
+        GameScene();
+        DailyGiftManager.UseCalendar = true;
+        DailyGiftManager.InitSaveManager();
+        DailyGiftManager.DailyGiftCalendarSaveManager.ResetCalendarSlotsSavedInfo();
+        DailyGiftCalendar calendar = new GameObject("Calendar").AddComponent<DailyGiftCalendar>();
+        Fill(calendar);
+        List<DailyGiftCalendarSlot> slots = new List<DailyGiftCalendarSlot>();
+        for (int i = 0; i < 2; i++)
+        {
+            slots.Add(new GameObject("Slot" + i).AddComponent<DailyGiftCalendarSlot>());
+            Fill(slots[i]);
+        }
+        Set(calendar, "m_Slots", slots);
+        calendar.Init(null);
+        calendar.ShowPanel();
+        EngineLoop.Run(0.1f, 30);
+        DailyGiftManager.UseCalendar = false;
+        DailyGiftManager.DailyGiftCalendarSaveManager.ResetCalendarSlotsSavedInfo();
+        Assert.All(slots, slot => Assert.Null(slot.DailyGiftCalendarSlotContentContainer.m_OnContentShownAction));
+
+        // A tulip in the spotlight, and the popup's single, double and triple bag sets as its prefab holds them.
+        SeedSpotlightService spotlight = ApplicationServices.Instance.SeedSpotlightService;
+        Set(spotlight, "m_ActiveSeedData", spotlight.GetSeedTypeToSeedData(ePlantType.TULIP.ToString().EnumToAssetName()));
+        spotlight.ActiveConfiguration.Data.GivenFlowerQuantity = 2;
+        spotlight.ActiveConfiguration.Data.GivenTreeQuantity = 3;
+        GameObject popupObject = new GameObject("SeedSpotlightPopup");
+        popupObject.SetActive(false);
+        SeedSpotlightPopup popup = popupObject.AddComponent<SeedSpotlightPopup>();
+        Fill(popup);
+        Type bagType = typeof(SeedSpotlightPopup).GetNestedType("PayoffSeedBag", BindingFlags.NonPublic);
+        List<Transform> bags = (List<Transform>)Get(popup, "m_BagPrefabs");
+        for (int count = 1; count <= 3; count++)
+        {
+            object payoff = Activator.CreateInstance(bagType);
+            bagType.GetField("BagType").SetValue(payoff, Enum.ToObject(bagType.GetField("BagType").FieldType, count));
+            bagType.GetField("Anchors").SetValue(payoff, new List<Transform> { new GameObject().transform, new GameObject().transform, new GameObject().transform });
+            ((IList)Get(popup, "m_PayoffBags")).Add(payoff);
+            bags.Add(new GameObject("SeedBag").transform);
+        }
+        popupObject.SetActive(true);
+        EngineLoop.Step(0.1f);
+        Assert.NotNull(bags[1].parent);
+        Assert.Null(bags[2].parent);
+    }
+
+    [Fact]
+    public void TheDanceFloorsTwoColoursTradePlacesOnEachStep()
+    {
+        GameScene();
+        GameObject floorObject = new GameObject("DanceFloor");
+        floorObject.SetActive(false);
+        DanceFloorController floor = floorObject.AddComponent<DanceFloorController>();
+        Fill(floor);
+        floor.VertexColorAnimators.Add(new GameObject("Tile0").AddComponent<VertexColorAnimator>());
+        floor.VertexColorAnimators.Add(new GameObject("Tile1").AddComponent<VertexColorAnimator>());
+        DancePatternData patterns = (DancePatternData)Get(floor, "m_PatternData");
+        patterns.AddPattern(new CarpetDanceAreaPattern(new List<CarpetDanceAreaStep> { new CarpetDanceAreaStep(new List<int> { 0 }, new List<int> { 1 }) }, 1));
+        DJColourButtonController buttons = (DJColourButtonController)Get(floor, "m_DJButtonController");
+        buttons.LeftButton.SetCurrentColour(new KeyValuePair<eColour, Color>(eColour.PINK, Color.magenta));
+        buttons.RightButton.SetCurrentColour(new KeyValuePair<eColour, Color>(eColour.LIGHT_BLUE, Color.cyan));
+        floorObject.SetActive(true);
+        floor.Initialize();
+
+        // One step of the floor comes within 0.9 s (each lasts 0.45 to 0.8 s).
+        floor.StartDanceFloorSequence();
+        Assert.Equal(Color.magenta, floor.CurrentPattern.CurrentStep.m_ColorOne);
+        EngineLoop.Run(0.1f, 9);
+        Assert.Equal(Color.cyan, floor.CurrentPattern.CurrentStep.m_ColorOne);
+        Assert.Equal(Color.magenta, floor.CurrentPattern.CurrentStep.m_ColorTwo);
+    }
+}

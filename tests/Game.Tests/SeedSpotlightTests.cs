@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SeedSpotlightTests : EngineTest
+{
+    [Fact]
+    public void TheShippedSpotlightFreesItsVipSeedAndTheDailyGiftCalendarFillsFromTheSeedPools()
+    {
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 5);
+        SeedSpotlightService spotlight = ApplicationServices.Instance.SeedSpotlightService;
+
+        Assert.Equal("LemonTree", spotlight.ActiveSpotlightSeed.Data.PlantType);
+        Assert.True(spotlight.ActiveSeedData.IsVIPOnly);
+        Assert.False(spotlight.ActiveSeedData.IsLocked);
+        Assert.False(spotlight.IsLastDayForSpotlight);
+        List<DailyGiftProgressionHelper.CalendarSlotWinnableObjects> calendar = DailyGiftProgressionHelper.GetFullCalendarWinnableObjects();
+        Assert.Equal(9, calendar.Count);
+        Assert.All(calendar, slot =>
+        {
+            Assert.StartsWith("GardenSeed_", slot.m_BasicSeedName);
+            Assert.Equal(2, slot.m_VIPSeedNames.Count);
+            Assert.Equal(2, slot.m_ConsumableNames.Count);
+        });
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using TelraTia.PackDefinitionModule;
+using UnityEngine;
+using Xunit;
+using static GameEnums;
+
+[Collection("Engine")]
+public class TrayTests : EngineTest
+{
+    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    private static FieldInfo Field(object target, string field)
+    {
+        Type type = target.GetType();
+        while (type.GetField(field, Fields) == null)
+            type = type.BaseType;
+        return type.GetField(field, Fields);
+    }
+
+    private static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
+
+    private static object Get(object target, string field) { return Field(target, field).GetValue(target); }
+
+    // The game scene's services as the engine's loader fills them, the camera on an empty floor 0, and a room of
+    // x from -5 to 5 closed to the given gender.
+    private static Room GameSceneRoom(eGender closedTo)
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        if (GameServices.Instance == null)
+            new GameObject("GameServices").AddComponent<GameServices>();
+        Program.Fill(GameServices.Instance, GameServices.Instance.transform, 0);
+        Floor floor = new GameObject("Floor").AddComponent<Floor>();
+        floor.Init(floor.gameObject.AddComponent<FloorData>());
+        Set(GameServices.Instance.CameraInteractiveObjectService, "m_CurrentFloor", floor);
+        Room room = new GameObject("Room").AddComponent<Room>();
+        Program.Fill(room, room.transform, 0);
+        RoomData data = new RoomData();
+        Set(data, "m_RoomId", "RoomBathroom");
+        Set(room, "m_RoomData", data);
+        Set(room, "m_CurrentlyRestrictedGender", closedTo);
+        ((Transform)Get(room, "m_LeftLimit")).position = Vector3.left * 5f;
+        ((Transform)Get(room, "m_RightLimit")).position = Vector3.right * 5f;
+        ((Transform)Get(room, "m_TopLimit")).position = Vector3.up * 5f;
+        return room;
+    }
+
+    // A loaded character at the origin, on the given floor as the characters service records it.
+    private static CharacterComponent Character(eCharacters name, int floor)
+    {
+        InteractiveObject characterObject = new GameObject(name.ToString()).AddComponent<InteractiveObject>();
+        CharacterComponent character = characterObject.gameObject.AddComponent<CharacterComponent>();
+        Program.Fill(character, characterObject.transform, 0);
+        Set(character, "m_InteractiveObject", characterObject);
+        Set(character, "m_CharacterName", name);
+        characterObject.InteractiveComponents.Add(character);
+        object data = ((IDictionary)Get(ApplicationServices.Instance.CharactersService, "m_CharactersData"))[name];
+        Set(data, "m_CharacterComponent", character);
+        Set(data, "m_CurrentFloorIndex", floor);
+        return character;
+    }
+
+    [Fact]
+    public void AManTappedFromTheTrayIntoARoomClosedToMenStaysInTheTray()
+    {
+        Room bathroom = GameSceneRoom(eGender.MALE);
+        GameServices.Instance.CameraInteractiveObjectService.CurrentlySeenRooms.Add(bathroom);
+        ((List<Room>)Get(GameServices.Instance.HouseService, "m_Rooms")).Add(bathroom);
+        IList openViews = (IList)Get(FlowManager.Instance, "m_OpenViews");
+        object gameScene = Activator.CreateInstance(openViews.GetType().GetGenericArguments()[0]);
+        Set(gameScene, "View", new GameObject("GameScene").AddComponent<View>());
+        ((View)Get(gameScene, "View")).Key = "GAME_SCENE";
+        openViews.Add(gameScene);
+        CharacterComponent ken = Character(eCharacters.KEN, 0);
+        CharacterTrayScrollDataItem item = new GameObject("KenItem").AddComponent<CharacterTrayScrollDataItem>();
+        item.ItemId = "KenInteractiveObject";
+        item.m_ToBeDisplayed = new GameObject("KenIcon");
+        CharacterItemContainer container = new GameObject("KenContainer").AddComponent<CharacterItemContainer>();
+        container.ScrollDataItem = item;
+        List<PackItem> freeItems = PackDefinition.Instance.GetPack("DefaultPack").Items;
+        freeItems.Add(new PackItem { Name = "KenInteractiveObject" });
+
+        try { new GameObject("CharacterTray").AddComponent<CharacterTrayItemManager>().OnItemTouch(container, ItemManager.eItemTouch.TAP); }
+        finally { freeItems.RemoveAt(freeItems.Count - 1); }
+
+        Assert.False(ken.InteractiveObject.IsJustDraggedOutOfTray);
+    }
+
+    [Fact]
+    public void TheTutorialHostJoinsARoomWithSpaceAsOftenAsItNeedsWithoutPushingOutItsCharacters()
+    {
+        Room hall = GameSceneRoom(eGender.FEMALE);
+        Set(GameServices.Instance.ItemPerformanceService, "m_MaxCharactersPerFrustrum", 2);
+        CharacterComponent ken = Character(eCharacters.KEN, 0);
+        Character(eCharacters.RALVOVIK, -1);
+        HallFtux ftux = new GameObject("HallFtux").AddComponent<HallFtux>();
+        MethodInfo spawnHost = typeof(BaseRoomFTUX).GetMethod("SpawnRalvovikInRoomForFtux", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        spawnHost.Invoke(ftux, new object[] { hall });
+        spawnHost.Invoke(ftux, new object[] { hall });
+
+        Assert.False(ken.InteractiveObject.HasStartedDestruction);
+    }
+
+    [Fact]
+    public void RefreshingTheCharacterTrayShiftsEveryLaterSlotOverARemovedOne()
+    {
+        CharacterTrayScrollItemController tray = new GameObject("CharacterTray").AddComponent<CharacterTrayScrollItemController>();
+        Set(tray, "m_ItemContainersParent", tray.gameObject);
+        EngineLoop.Step(0f);
+        for (int i = 0; i < 4; i++)
+            tray.ItemContainers.Add(new GameObject("Container" + i));
+        tray.ItemContainers[1].SetActive(false);
+        Set(tray, "m_ScrollItemReferenceIndex", new[] { 0, 1, 2, 3 });
+        Set(tray, "m_ScrollItemContainersOffset", new[] { Vector3.zero, Vector3.right, Vector3.up, Vector3.forward });
+
+        tray.RefreshTray();
+
+        Assert.Equal(new[] { 0, 2, 3 }, tray.ScrollItemReferenceIndex[..3]);
+        Assert.Equal(new[] { Vector3.zero, Vector3.up, Vector3.forward }, tray.ScrollItemContainersOffset[..3]);
+    }
+
+    [Fact]
+    public void AnObjectReassignedToAHandTakesItsInHandShape()
+    {
+        InteractiveObject umbrella = new GameObject("Umbrella").AddComponent<InteractiveObject>();
+        InHandSpecificationsComponent inHand = umbrella.gameObject.AddComponent<InHandSpecificationsComponent>();
+        Set(inHand, "m_InHandVisualShape", eVisualComponentShape.OPENED);
+        ShapedVisualBehaviourComponent shape = umbrella.gameObject.AddComponent<ShapedVisualBehaviourComponent>();
+        Set(shape, "m_InteractiveObject", umbrella);
+        Set(shape, "m_VisualBehaviourDatas", new List<VisualBehaviourData> { new VisualBehaviourData { m_VisualComponentShape = eVisualComponentShape.OPENED } });
+        umbrella.InteractiveComponents.AddRange(new BaseInteractiveComponent[] { inHand, shape });
+        CharacterHandsManager hands = new GameObject("Hands").AddComponent<CharacterHandsManager>();
+        Set(hands, "m_InteractiveObjectInLeftHand", umbrella);
+
+        hands.ReassignObjectToHand();
+
+        Assert.Equal(eVisualComponentShape.OPENED, shape.CurrentVisualComponentShape);
+    }
+}
