@@ -695,9 +695,9 @@ public abstract class WishBubbleBase : MonoBehaviour
           GameEnums.eCharacters characterType = GameConstants.ITEM_ID_TO_CHARACTER_TYPE_DICTIONARY[m_Wish.WishedForObject];
           GameEnums.eSpeciesType socialTargetSpecie = GameConstants.CHARACTER_TO_SPECIES[characterType];
 
-          // A speaker with species NONE uses the gender table. Dogs and cats use the animal table.
+          // A human speaker uses the gender table. Dogs and cats use the animal table.
           // Any other species gets no social hint.
-          if (GameConstants.CHARACTER_TO_SPECIES[m_CharacterType] == GameEnums.eSpeciesType.NONE)
+          if (GameConstants.CHARACTER_TO_SPECIES[m_CharacterType] == GameEnums.eSpeciesType.HUMAN)
           {
             if (NestedDictionaryHasValue(CharacterVOConstants.SOCIAL_WISH_TO_GENDER_VO[ralvovikOrGender], socialTargetSpecie))
             {

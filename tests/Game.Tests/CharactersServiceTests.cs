@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class CharactersServiceTests : EngineTest
@@ -10,9 +11,7 @@ public class CharactersServiceTests : EngineTest
     [Fact]
     public void CleaningForRestockEmptiesTheHandsOfSavedCharactersAndReturnsTheirItemsToTheTray()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 5);
+        LaunchScene(5);
         ApplicationServices app = ApplicationServices.Instance;
         WinnableObject lamp = app.WinnableObjectManagerService.GetWinnableObject("DeskLamp");
         app.WinnableObjectManagerService.GainWinnableObject(lamp);
@@ -36,30 +35,20 @@ public class CharactersServiceTests : EngineTest
         Assert.False(ken.ContainsKey("ObjectsInHandsNames"));
         Assert.Equal("RoomKitchen", ken["CurrentRoomId"]);
     }
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-    }
 
     [Fact]
     public void AHumanBarsTheOtherGenderFromItsRoomEachCharacterKeepsItsNeedsAndAPetStopsReactingAfterObserving()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
 
         // Ken walks into the bathroom: the girls are barred.
         Room bathroom = new GameObject("RoomBathroom").AddComponent<Room>();
-        Set(bathroom, "m_IsGenderRestricted", true);
+        SetDeclared(bathroom, "m_IsGenderRestricted", true);
         foreach (string limit in new[] { "m_LeftLimit", "m_RightLimit", "m_BottomLimit", "m_TopLimit" })
-            Set(bathroom, limit, bathroom.transform);
+            SetDeclared(bathroom, limit, bathroom.transform);
         InteractiveObject ken = new GameObject("Ken").AddComponent<InteractiveObject>();
         CharacterComponent kenCharacter = ken.gameObject.AddComponent<CharacterComponent>();
-        Set(kenCharacter, "m_CharacterName", GameEnums.eCharacters.KEN);
+        SetDeclared(kenCharacter, "m_CharacterName", GameEnums.eCharacters.KEN);
         ken.InteractiveComponents.Add(kenCharacter);
         bathroom.UpdateObjectsInRoomList(ken);
         Assert.Equal(GameEnums.eGender.FEMALE, bathroom.CurrentlyRestrictedGender);
@@ -78,12 +67,12 @@ public class CharactersServiceTests : EngineTest
         Program.Fill(pet, pet.transform, 0);
         CharacterConversationDisplayHandler talk = new GameObject("Talk").AddComponent<CharacterConversationDisplayHandler>();
         Program.Fill(talk, talk.transform, 0);
-        Set(pet, "m_CharacterConversationHandler", talk);
-        Set(pet, "m_CharacterReactionIconHandler", new GameObject("ReactionIcon").AddComponent<CharacterReactionIconHandler>());
+        SetDeclared(pet, "m_CharacterConversationHandler", talk);
+        SetDeclared(pet, "m_CharacterReactionIconHandler", new GameObject("ReactionIcon").AddComponent<CharacterReactionIconHandler>());
         CharacterReactionEventInteraction reaction = new CharacterReactionEventInteraction();
-        Set(reaction, "m_IsInitialized", true);
-        Set(reaction, "m_CharacterComponent", pet);
-        Set(reaction, "m_CharacterReactionData", new CharacterReactionData(GameEnums.eCharacterReactionDataType.TRANSFORMATION, null, "Cake", false, 1f, null, GameEnums.eLookAtBehaviour.NONE, 1f, null, GameEnums.eLookAtBehaviour.NONE));
+        SetDeclared(reaction, "m_IsInitialized", true);
+        SetDeclared(reaction, "m_CharacterComponent", pet);
+        SetDeclared(reaction, "m_CharacterReactionData", new CharacterReactionData(GameEnums.eCharacterReactionDataType.TRANSFORMATION, null, "Cake", false, 1f, null, GameEnums.eLookAtBehaviour.NONE, 1f, null, GameEnums.eLookAtBehaviour.NONE));
         reaction.StartEvent();
         for (int i = 0; i < 20; i++) { EngineLoop.Step(0.1f); reaction.UpdateEvent(); }
         Assert.Equal(BaseEventInteraction.eStatus.STOPPED, reaction.Status);

@@ -4,6 +4,7 @@ using System.Reflection;
 using TelraTia.UnityIAP;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class ContextualTrayTests : EngineTest
@@ -27,9 +28,7 @@ public class ContextualTrayTests : EngineTest
     [Fact]
     public void AVisibleTrayRechecksItsLocksWhenAPurchaseSucceeds()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
         Tray tray = new GameObject("Tray").AddComponent<Tray>();
         ScrollItemController scroll = tray.gameObject.AddComponent<ScrollItemController>();
         scroll.ScrollData = tray.gameObject.AddComponent<ScrollData>();

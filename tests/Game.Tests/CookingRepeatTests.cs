@@ -1,22 +1,12 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 using static GameEnums;
 
 [Collection("Engine")]
 public class CookingRepeatTests : EngineTest
 {
-    private static void Set(object target, string field, object value)
-    {
-        for (Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-    }
-
     // An interactive object holding one component, its serialized fields filled as the engine's loader does, with the
     // given anchors as children.
     private static T Item<T>(string name, eAttributes[] attributes, params string[] anchors) where T : BaseInteractiveComponent
@@ -24,7 +14,7 @@ public class CookingRepeatTests : EngineTest
         GameObject item = new GameObject(name);
         item.SetActive(false);
         InteractiveObject interactiveObject = item.AddComponent<InteractiveObject>();
-        Set(interactiveObject, "m_Collider", item.AddComponent<BoxCollider>());
+        SetDeclared(interactiveObject, "m_Collider", item.AddComponent<BoxCollider>());
         T component = item.AddComponent<T>();
         List<Transform> anchorList = new List<Transform>();
         foreach (string anchor in anchors)
@@ -33,11 +23,11 @@ public class CookingRepeatTests : EngineTest
             anchorList[anchorList.Count - 1].SetParent(item.transform, false);
         }
         if (component is StackableComponent)
-            Set(component, "m_Anchors", anchorList);
+            SetDeclared(component, "m_Anchors", anchorList);
         Program.Fill(component, item.transform, 0);
         Program.Fill(interactiveObject, item.transform, 0);
         interactiveObject.Attributes.AddRange(attributes);
-        Set(interactiveObject, "m_InteractiveComponents", new List<BaseInteractiveComponent> { component });
+        SetDeclared(interactiveObject, "m_InteractiveComponents", new List<BaseInteractiveComponent> { component });
         item.SetActive(true);
         return component;
     }
@@ -45,13 +35,11 @@ public class CookingRepeatTests : EngineTest
     [Fact]
     public void APanPutBackOnTheStoveAfterACookStartsCookingAgain()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
         StackableComponent stove = Item<StackableComponent>("StoveTop", new[] { eAttributes.HEAT_SOURCE }, "PanAnchor");
         CookingAnchorGroupStackableComponent pan = Item<CookingAnchorGroupStackableComponent>("CookingPan", new eAttributes[0], "Ingredient0", "Ingredient1", "FinalProduct");
-        Set(pan, "m_FinalProductAnchor", pan.Anchors[2]);
-        Set(pan, "m_IngredientsAnchorBounds", new List<BoxCollider> { pan.Anchors[0].gameObject.AddComponent<BoxCollider>(), pan.Anchors[1].gameObject.AddComponent<BoxCollider>() });
+        SetDeclared(pan, "m_FinalProductAnchor", pan.Anchors[2]);
+        SetDeclared(pan, "m_IngredientsAnchorBounds", new List<BoxCollider> { pan.Anchors[0].gameObject.AddComponent<BoxCollider>(), pan.Anchors[1].gameObject.AddComponent<BoxCollider>() });
         CookingInterfaceComponent cooking = Item<CookingInterfaceComponent>("CookingInterface_NoUI", new eAttributes[0]);
         // The interface's prefab is art and does not ship, so it is joined to the pan as the pan's interface loader joins it.
         cooking.LinkReferenceCookingTool(pan.GetComponent<InteractiveObject>(), null);

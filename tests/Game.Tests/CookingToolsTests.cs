@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GameEnums;
+using static TestScene;
 
 [Collection("Engine")]
 public class CookingToolsTests : EngineTest
@@ -43,13 +44,6 @@ public class CookingToolsTests : EngineTest
         Field(data, "m_TransformationAnimationComponent", animation);
         Field(data, "m_ProcessCondition", condition);
         return data;
-    }
-
-    private static void LaunchScene()
-    {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
     }
 
     [Fact]
@@ -100,8 +94,7 @@ public class CookingToolsTests : EngineTest
     [Fact]
     public void CandlesKeepTheCakesFruitADragCancelsTheFirstCookbookEntryAndViewedRecipesAreNoLongerNew()
     {
-        LaunchScene();
-        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        GameServices services = Services();
         Field(services, "m_GameVFXService", new GameObject("GameVFXService").AddComponent<GameVFXService>());
         // No topping art ships, so the cake is of no level: toppings are recorded but none is drawn.
         InteractiveObject cake = Item("Cake", new eAttributes[0], typeof(CakeVisualBehaviourComponent), typeof(CakeTransformationComponent));

@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class DanceMusicTests : EngineTest
@@ -8,11 +9,7 @@ public class DanceMusicTests : EngineTest
     [Fact]
     public void DanceMusicThatDropsOutIsRestartedAndStillEndsOnTheScratchWhenTheFloorStops()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
-        Program.Fill(services, services.transform, 0);
+        GameServices services = GameScene();
         Room room = new GameObject("Room").AddComponent<Room>();
         Program.Fill(room, room.transform, 0);
         services.HouseService.Rooms.Add(room);

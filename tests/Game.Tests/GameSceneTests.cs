@@ -4,21 +4,12 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class GameSceneTests : EngineTest
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
-
-    private static object Get(object target, string field)
-    {
-        return target.GetType().GetField(field, Fields).GetValue(target);
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, Fields).SetValue(target, value);
-    }
 
     private static Room Room(float left, float right)
     {

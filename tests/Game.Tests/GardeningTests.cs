@@ -3,39 +3,20 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class GardeningTests : EngineTest
 {
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-    }
-
     private static T Get<T>(object target, string field)
     {
         return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
-    // The game scene's services as the engine's loader fills them.
-    private static GameServices GameScene()
-    {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
-        Program.Fill(services, services.transform, 0);
-        return services;
-    }
-
     private static T State<T>(string id) where T : PlantState
     {
         T state = new GameObject(id).AddComponent<T>();
-        Set(state, "m_StateID", id);
+        SetDeclared(state, "m_StateID", id);
         return state;
     }
 
@@ -43,16 +24,16 @@ public class GardeningTests : EngineTest
     private static PlantComponent Plant(string soilId, GameEnums.ePlantType type, params PlantState[] states)
     {
         SoilComponent soil = new GameObject("Soil").AddComponent<SoilComponent>();
-        Set(soil, "m_SoilID", soilId);
+        SetDeclared(soil, "m_SoilID", soilId);
         Program.Fill(soil, soil.transform, 0);
         PlantComponent plant = soil.gameObject.AddComponent<PlantComponent>();
-        Set(plant, "m_PlantType", type);
+        SetDeclared(plant, "m_PlantType", type);
         PlantGardeningContext context = plant.gameObject.AddComponent<PlantGardeningContext>();
-        Set(plant, "m_PlantGardeningContext", context);
+        SetDeclared(plant, "m_PlantGardeningContext", context);
         Program.Fill(plant, plant.transform, 0);
         plant.SoilComponent = soil;
-        Set(context, "m_States", new List<GardeningState>(states));
-        Set(context, "m_InitialState", states[0]);
+        SetDeclared(context, "m_States", new List<GardeningState>(states));
+        SetDeclared(context, "m_InitialState", states[0]);
         context.PlayStateStartVFX = false;
         context.Initialize(plant);
         return plant;
@@ -61,9 +42,7 @@ public class GardeningTests : EngineTest
     [Fact]
     public void APlantGrowsOnTheGardenTimerAndAsksForWaterUntilItIsRipeForHarvest()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
         PlantEvolutionService garden = new GameObject("PlantEvolutionService").AddComponent<PlantEvolutionService>();
         typeof(PlantEvolutionService).GetField("m_PlantsStatsHandler", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(garden, garden.gameObject.AddComponent<PlantStatsDataHandler>());
         garden.Init();
@@ -93,7 +72,7 @@ public class GardeningTests : EngineTest
         data.Load(new Hashtable { { "PlantCategory", "TREES" }, { "PlantGrowthData", new Hashtable { { "PlantType", "APPLE_TREE" }, { "PlantTotalAdjustedLifetime", "09:00:00" } } } });
         garden.SetCurrentlyInGarden(true);
         TreeRipePlantState ripe = State<TreeRipePlantState>("OldRipe");
-        Set(ripe, "m_FruitAnimationSpawnLocations", new List<GameObject>());
+        SetDeclared(ripe, "m_FruitAnimationSpawnLocations", new List<GameObject>());
         PlantComponent tree = Plant("GardeningTestTree", GameEnums.ePlantType.APPLE_TREE, ripe, State<TreeLeavesPlantState>("OldLeaves"));
         ShearsTransformationComponent shears = new GameObject("Shears").AddComponent<ShearsTransformationComponent>();
 
@@ -118,7 +97,7 @@ public class GardeningTests : EngineTest
     {
         GameServices services = GameScene();
         GardenStatusPanel panel = Get<GardenStatusPanel>(services.UIService, "m_GardenStatusPanel");
-        Set(Get<EliteUIPanel>(panel, "m_UIPanel"), "m_HideOnStart", true);
+        SetDeclared(Get<EliteUIPanel>(panel, "m_UIPanel"), "m_HideOnStart", true);
         AlriLixAtlasData icons = ScriptableObject.CreateInstance<AlriLixAtlasData>();
         icons.m_SpriteNames.AddRange(new[] { "InGame_HarvestHint_Icon", "InGame_WaterHint_Icon" });
         AlriLix needs = Get<AlriLix>(panel, "m_PlantNeedsSprite");

@@ -6,32 +6,15 @@ using TelraTia.Extensions;
 using UnityEngine;
 using Xunit;
 using static GameEnums;
+using static TestScene;
 
 [Collection("Engine")]
 public class HeartsWishesGiftsTests : EngineTest
 {
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    private static object Get(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    private static void Fill(Component component)
-    {
-        Program.Fill(component, component.transform, 0);
-    }
-
     // The game scene's services as the engine's loader fills them.
     private static GameServices GameScene()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        GameServices services = Services();
         Set(services, "m_WishManagerService", null);
         Fill(services);
         Fill(services.UIService.TrayHandler.CharacterButtonPanel.WishBubble);

@@ -2,18 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class HouseTests : EngineTest
 {
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     private static FloorData Floor(Transform house, int index, params (string id, int index)[] rooms)
     {
         FloorData floor = new GameObject("Floor" + index).AddComponent<FloorData>();
@@ -32,9 +27,7 @@ public class HouseTests : EngineTest
     [Fact]
     public void TheHouseSortsItsFloorsAndRoomsAndLeavesOutRoomsOfDisabledFeatures()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 5);
+        LaunchScene(5);
         HouseDataService house = new GameObject("House").AddComponent<HouseDataService>();
         FloorData ground = Floor(house.transform, 0, ("RoomKitchen", 0), ("RoomBathroom", 1), ("RoomLiving", -1));
         Set(house, "m_FloorDatas", new List<FloorData> { Floor(house.transform, 1, ("RoomBedroom", 0)), ground, Floor(house.transform, -1, ("RoomPool", 0)) });
@@ -59,13 +52,7 @@ public class HouseTests : EngineTest
     // The game scene's services as the engine's loader fills them, the camera on an empty floor 0.
     private static GameServices GameScene()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        if (GameServices.Instance == null)
-            new GameObject("GameServices").AddComponent<GameServices>();
-        GameServices services = GameServices.Instance;
-        Program.Fill(services, services.transform, 0);
+        GameServices services = TestScene.GameScene();
         Floor floor = new GameObject("Floor").AddComponent<Floor>();
         floor.Init(floor.gameObject.AddComponent<FloorData>());
         Set(services.CameraInteractiveObjectService, "m_CurrentFloor", floor);

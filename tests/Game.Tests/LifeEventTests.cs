@@ -77,9 +77,7 @@ public class LifeEventTests
     [Fact]
     public void TheEasterUpsellShowsOncePerSessionThenWaitsItsHoursAndNeverAfterTheEggHunt()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        TestScene.LaunchScene();
         LifeEventService service = ApplicationServices.Instance.LifeEventService;
         EasterLifeEventManager easter = new GameObject("Easter").AddComponent<EasterLifeEventManager>();
         InitWith(service, easter, null, Entry("EASTER", true, false, -2, 2, 48));
@@ -111,14 +109,20 @@ public class LifeEventTests
     }
 
     [Fact]
-    public void ACandleNightAndAnEasterShipAndTheOneWhoseWindowHoldsTodayIsTheActiveEvent()
+    public void TheShippedCandleNightAndEasterEachStartInsideTheirWindowAndNeitherOutside()
     {
         LifeEventService service = new GameObject("LifeEventService").AddComponent<LifeEventService>();
-        service.Init();
-
-        List<LifeEventConfiguration.LifeEventEntry> shipped = TelraTia.Configurations.DynamicConfiguration.Create<LifeEventConfiguration>().Data.Entries;
-        Assert.Equal(new[] { LifeEvent.LifeEventID.CANDLE_NIGHT, LifeEvent.LifeEventID.EASTER }, shipped.Select(entry => entry.ID).OrderBy(id => id));
-        LifeEventConfiguration.LifeEventEntry today = shipped.FirstOrDefault(entry => entry.StartDate < ValidatedTimeHelper.CurrentTime && ValidatedTimeHelper.CurrentTime < entry.EndDate);
-        Assert.Equal(today == null ? LifeEvent.LifeEventID.NONE : today.ID, service.ActiveLifeEventID);
+        FieldInfo offset = typeof(TelraTia.Utilities.ValidatedTime).GetField("m_ServerOffset", BindingFlags.Instance | BindingFlags.NonPublic);
+        try
+        {
+            foreach (var (date, active) in new[] { ("2026-12-20", LifeEvent.LifeEventID.CANDLE_NIGHT), ("2027-02-15", LifeEvent.LifeEventID.NONE), ("2027-03-30", LifeEvent.LifeEventID.EASTER) })
+            {
+                // The time server's answer puts the trusted clock on the date.
+                offset.SetValue(TelraTia.Utilities.ValidatedTime.Instance, DateTime.Parse(date) - DateTime.Now);
+                service.Init();
+                Assert.Equal(active, service.ActiveLifeEventID);
+            }
+        }
+        finally { offset.SetValue(TelraTia.Utilities.ValidatedTime.Instance, TimeSpan.Zero); }
     }
 }

@@ -1,23 +1,16 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class LoadingScreenTests : EngineTest
 {
-    private static FieldInfo Field(System.Type type, string name)
-    {
-        return type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-    }
-
     [Fact]
     public void TheCleanUpScreensDotsTakeTurnsBeingBig()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
         LoadingScreenService loading = ApplicationServices.Instance.LoadingScreenService;
         LoadingScreenService.WallpaperLane lane = new LoadingScreenService.WallpaperLane();
         Program.Fill(lane, loading.transform, 0);

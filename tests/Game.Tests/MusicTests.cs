@@ -2,19 +2,11 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class MusicTests : EngineTest
 {
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-    }
-
     private static void Call(object target, string method, params object[] arguments)
     {
         target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
@@ -32,9 +24,7 @@ public class MusicTests : EngineTest
     [Fact]
     public void APlayedInstrumentUnmutesOnlyItsOwnBandTrackAtItsPlaceAndTheBandStopsWhenNoneIsPlayed()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
         GameObject ownServices = null;
         if (GameServices.Instance == null)
             (ownServices = new GameObject("GameServices")).AddComponent<GameServices>();
@@ -69,13 +59,9 @@ public class MusicTests : EngineTest
     [Fact]
     public void ADrummerOnItsAnchorPlaysASoloUntilHeLeavesAndAFloorChangeCuttingTheSoloGivesTheBandBackItsVolume()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        if (GameServices.Instance == null)
-            new GameObject("GameServices").AddComponent<GameServices>();
+        Services();
         BandMusicControllerService band = new GameObject("BandMusicControllerService").AddComponent<BandMusicControllerService>();
-        Set(GameServices.Instance, "m_BandMusicControllerService", band);
+        SetDeclared(GameServices.Instance, "m_BandMusicControllerService", band);
         band.Init();
         MusicInstrument drum = Instrument(MusicInstrument.eInstruments.DRUM, Vector3.one);
         CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
@@ -96,7 +82,7 @@ public class MusicTests : EngineTest
 
         // Ken leaves the drum's anchor: the drum stops and plays no solo for him.
         InstrumentCharacterAnimationAnchorComponent seat = drum.gameObject.AddComponent<InstrumentCharacterAnimationAnchorComponent>();
-        Set(seat, "m_MusicInstrument", drum);
+        SetDeclared(seat, "m_MusicInstrument", drum);
         seat.OnCharacterRemoved();
         drum.PlaySolo();
         Assert.False(drum.IsPlaying);
@@ -110,9 +96,9 @@ public class MusicTests : EngineTest
         InteractiveObject floor = new GameObject("Floor").AddComponent<InteractiveObject>();
         floor.Attributes.Add(GameEnums.eAttributes.FLOOR);
         SurfaceComponent surface = floor.gameObject.AddComponent<SurfaceComponent>();
-        Set(surface, "m_InteractiveObject", floor);
-        Set(slide, "m_LeftStairList", new List<InteractiveObject>());
-        Set(slide, "m_RequestedComponentDictionary", new Dictionary<BaseFurnitureEventController.eRequestedComponentType, List<BaseInteractiveComponent>>
+        SetDeclared(surface, "m_InteractiveObject", floor);
+        SetDeclared(slide, "m_LeftStairList", new List<InteractiveObject>());
+        SetDeclared(slide, "m_RequestedComponentDictionary", new Dictionary<BaseFurnitureEventController.eRequestedComponentType, List<BaseInteractiveComponent>>
             { { BaseFurnitureEventController.eRequestedComponentType.FLOOR_SURFACE_COMPONENT, new List<BaseInteractiveComponent> { surface } } });
         for (int i = 0; i < HallSlideFurnitureEventController.MAX_OBJECTS_IN_SLIDE; i++)
             Call(slide, "OnObjectAddedToSurface", surface, new GameObject("Ball").AddComponent<InteractiveObject>());

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class SurfaceTests : EngineTest
@@ -7,9 +8,7 @@ public class SurfaceTests : EngineTest
     [Fact]
     public void EveryItemOnARemovedSurfaceGoesBackToItsTray()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
+        LaunchScene();
         WinnableObject lamp = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject("DeskLamp");
         int inTray = lamp.AmountAvailableInTray;
         InteractiveObject table = new GameObject("Table").AddComponent<InteractiveObject>();

@@ -1,27 +1,11 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class TouchTests : EngineTest
 {
-    private static FieldInfo Field(System.Type type, string name)
-    {
-        return type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-    }
-
-    // The game scene's services as the engine's loader fills them.
-    private static GameServices GameScene()
-    {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
-        Program.Fill(services, services.transform, 0);
-        return services;
-    }
-
     // An item on the interactable layer with a collider of its own and the given components, initialized and registered.
     private static InteractiveObject Item(string name, Vector3 position, params System.Type[] components)
     {

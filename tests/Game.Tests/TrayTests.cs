@@ -6,6 +6,7 @@ using TelraTia.PackDefinitionModule;
 using UnityEngine;
 using Xunit;
 using static GameEnums;
+using static TestScene;
 
 [Collection("Engine")]
 public class TrayTests : EngineTest
@@ -28,12 +29,7 @@ public class TrayTests : EngineTest
     // x from -5 to 5 closed to the given gender.
     private static Room GameSceneRoom(eGender closedTo)
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        if (GameServices.Instance == null)
-            new GameObject("GameServices").AddComponent<GameServices>();
-        Program.Fill(GameServices.Instance, GameServices.Instance.transform, 0);
+        GameScene();
         Floor floor = new GameObject("Floor").AddComponent<Floor>();
         floor.Init(floor.gameObject.AddComponent<FloorData>());
         Set(GameServices.Instance.CameraInteractiveObjectService, "m_CurrentFloor", floor);

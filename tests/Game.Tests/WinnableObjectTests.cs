@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static GameEnums;
+using static TestScene;
 
 [Collection("Engine")]
 public class WinnableObjectTests : EngineTest
@@ -8,9 +9,7 @@ public class WinnableObjectTests : EngineTest
     [Fact]
     public void AnItemTakenFromTheTrayComesBackWhenDestroyedUnlessThePlayerUsesUpAConsumable()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 5);
+        LaunchScene(5);
         WinnableObjectManagerService winnables = ApplicationServices.Instance.WinnableObjectManagerService;
 
         WinnableObject lamp = winnables.GetWinnableObject("DeskLamp");
@@ -37,9 +36,7 @@ public class WinnableObjectTests : EngineTest
     [Fact]
     public void AUsedUpSeedStaysInItsTrayWithAZeroBadgeAndTheItemAdvertisedAsADailyGiftIsStillSoAfterARestart()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 5);
+        LaunchScene(5);
         WinnableObjectManagerService winnables = ApplicationServices.Instance.WinnableObjectManagerService;
 
         WinnableObject seed = winnables.GetWinnableObject("GardenSeed_TOMATO");

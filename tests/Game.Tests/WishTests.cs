@@ -3,30 +3,17 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GameEnums;
+using static TestScene;
 
 [Collection("Engine")]
 public class WishTests
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
 
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, Fields).SetValue(target, value);
-    }
-
-    // Fills a component's serialized fields as the engine's loader does (the launch scene's way).
-    private static void Fill(Component component)
-    {
-        Program.Fill(component, component.transform, 0);
-    }
-
     // The game scene's services as the engine's loader fills them, the camera on an empty floor 0.
     private static GameServices GameScene()
     {
-        if (ApplicationServices.IsInstanceNull)
-            Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 3);
-        GameServices services = GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+        GameServices services = Services();
         Set(services, "m_WishManagerService", null);
         Fill(services);
         Fill(services.UIService.TrayHandler.CharacterButtonPanel.WishBubble);

@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static TestScene;
+
+[Collection("Engine")]
+public class FloorSaveTests : EngineTest
+{
+    [Fact]
+    public void TheGameScenesFirstLoadLeavesTheStartingFloorSavingItsRoomsOnPause()
+    {
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        // A house of one floor holding the starting room; room prefabs do not ship, so the floor's empty room is made here.
+        FloorData floorData = new GameObject("Floor0").AddComponent<FloorData>();
+        RoomData roomData = new RoomData();
+        Set(roomData, "m_RoomId", "RoomKitchen");
+        floorData.RoomDatas.Add(roomData);
+        Set(ApplicationServices.Instance.HouseDataService, "m_FloorDatas", new List<FloorData> { floorData });
+        Floor floor = floorData.gameObject.AddComponent<Floor>();
+        Set(floor, "m_IsEmptyRoomLoaded", true);
+        Room room = new GameObject("RoomKitchen").AddComponent<Room>();
+        Program.Fill(room, room.transform, 0);
+        Set(room, "m_ItemsDefaultLoader", null);
+        room.Init(roomData);
+        floor.Rooms.Add(room);
+        // The game scene's services as the engine's loader fills them (see GameServicesTests), with one elevator stop
+        // and the contextual tray's own scroll controller.
+        GameServices services = new GameObject("GameServices").AddComponent<GameServices>();
+        Program.Fill(services, services.transform, 0);
+        CameraInteractiveObjectService cameraService = services.CameraInteractiveObjectService;
+        cameraService.InteractiveComponents.Add(cameraService.gameObject.AddComponent<CameraInteractiveComponent>());
+        Set(services.StainsProviderService, "m_MaxStains", 0);
+        Set(services.ElevatorService, "m_ElevatorAnchors", new List<Transform> { services.ElevatorService.transform });
+        Set(services.UIService.TrayHandler.CurrentContextualTray, "m_ScrollItemController", new GameObject("Scroll").AddComponent<ContextualTrayScrollItemController>());
+
+        new GameObject("FlowController").AddComponent<FlowController>().Init("RoomKitchen");
+        BDHSaveManagerService save = ApplicationServices.Instance.SaveManagerService;
+        save.SaveRoomData(room, new Hashtable());
+        EngineLoop.Pause(true);
+
+        Assert.NotEmpty(save.LoadRoomData(room));
+    }
+}

@@ -1,0 +1,65 @@
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// What the tests share: private fields set and read by reflection, components filled as the engine's loader fills
+/// them, and the launch and game scenes.
+/// </summary>
+public static class TestScene
+{
+    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
+
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, Fields).SetValue(target, value);
+    }
+
+    public static object Get(object target, string field)
+    {
+        return target.GetType().GetField(field, Fields).GetValue(target);
+    }
+
+    public static FieldInfo Field(System.Type type, string name)
+    {
+        return type.GetField(name, Fields);
+    }
+
+    // Sets the field on the type that declares it, the target's own or a base (a base's private field too).
+    public static void SetDeclared(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); ; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, Fields | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+    }
+
+    // Fills a component's serialized fields as the engine's loader does (the launch scene's way).
+    public static void Fill(Component component)
+    {
+        Program.Fill(component, component.transform, 0);
+    }
+
+    // The launch scene, built unless it still stands, after its first frames.
+    public static void LaunchScene(int frames = 3)
+    {
+        if (ApplicationServices.IsInstanceNull)
+            Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, frames);
+    }
+
+    // The game scene's services after the launch scene, found or added, not yet filled.
+    public static GameServices Services()
+    {
+        LaunchScene();
+        return GameServices.Instance ?? new GameObject("GameServices").AddComponent<GameServices>();
+    }
+
+    // The game scene's services as the engine's loader fills them.
+    public static GameServices GameScene()
+    {
+        GameServices services = Services();
+        Fill(services);
+        return services;
+    }
+}
