@@ -112,17 +112,15 @@ public class LifeEventTests
     public void TheShippedCandleNightAndEasterEachStartInsideTheirWindowAndNeitherOutside()
     {
         LifeEventService service = new GameObject("LifeEventService").AddComponent<LifeEventService>();
-        FieldInfo offset = typeof(TelraTia.Utilities.ValidatedTime).GetField("m_ServerOffset", BindingFlags.Instance | BindingFlags.NonPublic);
         try
         {
             foreach (var (date, active) in new[] { ("2026-12-20", LifeEvent.LifeEventID.CANDLE_NIGHT), ("2027-02-15", LifeEvent.LifeEventID.NONE), ("2027-03-30", LifeEvent.LifeEventID.EASTER) })
             {
-                // The time server's answer puts the trusted clock on the date.
-                offset.SetValue(TelraTia.Utilities.ValidatedTime.Instance, DateTime.Parse(date) - DateTime.Now);
+                TestScene.MoveClockTo(DateTime.Parse(date));
                 service.Init();
                 Assert.Equal(active, service.ActiveLifeEventID);
             }
         }
-        finally { offset.SetValue(TelraTia.Utilities.ValidatedTime.Instance, TimeSpan.Zero); }
+        finally { TestScene.MoveClockTo(DateTime.Now); }
     }
 }

@@ -6,8 +6,9 @@ using Xunit;
 public class SeedSpotlightTests : EngineTest
 {
     [Fact]
-    public void TheShippedSpotlightFreesItsVipSeedAndTheDailyGiftCalendarFillsFromTheSeedPools()
+    public void TheShippedSpotlightFreesItsVipSeedInsideItsWindowAndTheDailyGiftCalendarFillsFromTheSeedPools()
     {
+        TestScene.MoveClockTo(new System.DateTime(2026, 12, 20));
         Program.BuildLaunchScene();
         EngineLoop.Run(1f / 30f, 5);
         SeedSpotlightService spotlight = ApplicationServices.Instance.SeedSpotlightService;
@@ -24,5 +25,10 @@ public class SeedSpotlightTests : EngineTest
             Assert.Equal(2, slot.m_VIPSeedNames.Count);
             Assert.Equal(2, slot.m_ConsumableNames.Count);
         });
+
+        TestScene.MoveClockTo(new System.DateTime(2027, 2, 15));
+        Assert.True(spotlight.Refresh());
+        Assert.Null(spotlight.ActiveSpotlightSeed);
+        TestScene.MoveClockTo(System.DateTime.Now);
     }
 }

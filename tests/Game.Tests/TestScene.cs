@@ -62,4 +62,10 @@ public static class TestScene
         Fill(services);
         return services;
     }
+
+    // The time server's answer puts the validated time's trusted clock on the date.
+    public static void MoveClockTo(System.DateTime date)
+    {
+        Field(typeof(TelraTia.Utilities.ValidatedTime), "m_ServerOffset").SetValue(TelraTia.Utilities.ValidatedTime.Instance, date - System.DateTime.Now);
+    }
 }
