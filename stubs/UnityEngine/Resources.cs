@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Resources and TextAsset: assets read from the Resources folder beside the program
 // (src/Resources copied to the output); text files load as TextAsset, a ScriptableObject from a JSON file of its
-// serialized fields, a prefab from a JSON file naming its tag and components. Art is not written: a sound, an effect, a
+// serialized fields, a prefab from a JSON file naming its tag and components (its fields set as the loader sets them;
+// loaded as a component type, the prefab's component of that type). Art is not written: a sound, an effect, a
 // texture or a material loads as a blank placeholder.
 using System;
 using System.IO;
@@ -59,6 +60,7 @@ namespace UnityEngine
                 });
             }
             else if (type == typeof(GameObject) && file.EndsWith(".json")) asset = LoadPrefab(file);
+            else if (typeof(Component).IsAssignableFrom(type) && file.EndsWith(".json")) asset = (LoadFile(file, typeof(GameObject)) as GameObject)?.GetComponent(type);
             // Art is not written: each piece loads as a blank placeholder, a sound as a silent clip of no length, an effect
             // as a prefab holding a particle system, a texture as one clear pixel, a material as a plain one.
             else if (type == typeof(AudioClip)) asset = AudioClip.Create(Path.GetFileName(file), 0, 1, 44100, false);
@@ -73,12 +75,16 @@ namespace UnityEngine
         // A prefab is an asset outside every scene: it never wakes or updates; its instances do.
         static GameObject LoadPrefab(string file)
         {
-            var description = JObject.Parse(File.ReadAllText(file));
+            var description = JToken.Parse(File.ReadAllText(file)) as JObject;
+            if (description?["components"] == null) return null; // a data file, no prefab
             var prefab = NewPrefab();
+            int first = GameObject.all.Count;
             prefab.SetActiveSilently(false);
             prefab.tag = (string)description["tag"] ?? prefab.tag;
             foreach (var typeName in description["components"].Values<string>())
-                prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null));
+                SerializedFieldLoader.Fill(prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null)), prefab.transform, 0);
+            // The objects that its fields reference belong to the prefab too, outside every scene.
+            GameObject.all.RemoveRange(first, GameObject.all.Count - first);
             prefab.SetActiveSilently(true);
             return prefab;
         }

@@ -5,7 +5,7 @@ using Xunit;
 public class InfoLoadingScreenTests : EngineTest
 {
     [Fact]
-    public void OnAHighTierTheShippedScreensTurnTheInfoLoadingScreensOn()
+    public void OnAHighTierTheShippedInfoLoadingScreensShowAndGo()
     {
         Program.BuildLaunchScene();
         EngineLoop.Run(1f / 30f, 5);
@@ -16,6 +16,19 @@ public class InfoLoadingScreenTests : EngineTest
             InfoLoadingScreenManager screens = new GameObject("InfoLoadingScreenManager").AddComponent<InfoLoadingScreenManager>();
             screens.Init();
             Assert.True(screens.IsFeatureEnabled);
+            int intros = 0, outros = 0;
+            screens.OnLoadingScreenIntroDoneAction += () => intros++;
+            screens.OnLoadingScreenOutroDoneAction += () => outros++;
+            // The types take turns: a tip, then an upcoming feature.
+            for (int i = 1; i <= 2; i++)
+            {
+                screens.ShowLoadingScreenIntro();
+                EngineLoop.Run(0.1f, 20);
+                Assert.True(intros == i && screens.IsCurrentlyActive);
+                screens.ShowLoadingScreenOutro();
+                EngineLoop.Run(0.1f, 20);
+                Assert.True(outros == i && !screens.IsCurrentlyActive);
+            }
         }
         finally
         {
