@@ -22,34 +22,9 @@ public class HeartsWishesGiftsTests : EngineTest
     }
 
     [Fact]
-    public void AFulfilledWishIsLoggedAsFulfilledAndAnActionRewardsHeartsByTheTimeLeftOnItsCooldown()
+    public void AnActionRewardsHeartsByTheTimeLeftOnItsCooldown()
     {
-        GameServices services = GameScene();
-        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable { { "KEN", new Hashtable { { "WishTypeNameKey", "ActivityWish" }, { "WishedForObjectKey", "POOL" } } } });
-        WishManagerService wishes = new GameObject("WishManagerService").AddComponent<WishManagerService>();
-        Set(services, "m_WishManagerService", wishes);
-        wishes.Init();
-        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
-        Set(ken, "m_CharacterName", eCharacters.KEN);
-        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
-        Set(receiver, "m_AttachedCharacterComponent", ken);
-        WishBubble bubble = new GameObject("WishBubble").AddComponent<WishBubble>();
-        Fill(receiver);
-        Fill(bubble);
-        bubble.Init();
-        bubble.Wish = wishes.GetCharacterWish(eCharacters.KEN);
-        bubble.AssociatedWishReceiver = receiver;
-        receiver.SetWishBubble(bubble);
-        List<string> log = new List<string>();
-        Application.LogCallback onLog = (text, stack, type) => log.Add(text);
-        Application.logMessageReceived += onLog;
-        try { receiver.ForceValidateActivityWish(eActivityType.POOL_SLIDE); }
-        finally { Application.logMessageReceived -= onLog; }
-        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
-
-        Assert.Contains(log, line => line.StartsWith("[Telemetry] Wish.Fulfilled"));
-        Assert.DoesNotContain(log, line => line.StartsWith("[Telemetry] Wish.Triggered"));
-
+        GameScene();
         // A cooldown just restarted leaves 59 of its 60 seconds: a transformation then rewards at 50%.
         SaveManager.Instance.Save(eHeartRewardActionType.TRANSFORMATION.ToString(), 59f);
         HeartBalloonSpawner spawner = new GameObject("HeartBalloonSpawner").AddComponent<HeartBalloonSpawner>();

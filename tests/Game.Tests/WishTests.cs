@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -82,7 +83,13 @@ public class WishTests
         receiver.SetWishBubble(bubble);
 
         Assert.False(receiver.ForceValidateActivityWish(eActivityType.MOVIE_NIGHT));
-        Assert.True(receiver.ForceValidateActivityWish(eActivityType.POOL_SLIDE));
+        List<string> log = new List<string>();
+        Application.LogCallback onLog = (text, stack, type) => log.Add(text);
+        Application.logMessageReceived += onLog;
+        try { Assert.True(receiver.ForceValidateActivityWish(eActivityType.POOL_SLIDE)); }
+        finally { Application.logMessageReceived -= onLog; }
+        Assert.Contains(log, line => line.StartsWith("[Telemetry] Wish.Fulfilled"));
+        Assert.DoesNotContain(log, line => line.StartsWith("[Telemetry] Wish.Triggered"));
         Assert.Null(wishes.GetCharacterWish(eCharacters.KEN));
         Assert.Empty(wishes.CurrentlyWishingCharacters);
         Assert.Equal(1f, wishes.WishCompletionTracker.GetWishPersistentCompletionIndex(eWishType.ACTIVITY));
