@@ -258,7 +258,6 @@ public class GameSceneView : View
 						m_FlowController.Init(roomIdToLoad);
 				}
 
-				bool playJingle = true;
 				string fromView = string.Empty;
 
 				// The "FROM" parameter uses a substring match, while LastView needs an exact
@@ -270,17 +269,14 @@ public class GameSceneView : View
 						// The human mirror takes its exact key, as "PET_VIRTUAL_MIRROR" contains it.
 						if ((!string.IsNullOrEmpty(fromView) && fromView == "VIRTUAL_MIRROR") || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "VIRTUAL_MIRROR"))
 						{
-								playJingle = false;
 								OnComingBackFromVirtualScene("VirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID);
 						}
 						else if ((!string.IsNullOrEmpty(fromView) && fromView.Contains("PET_VIRTUAL_MIRROR")) || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "PET_VIRTUAL_MIRROR"))
 						{
-								playJingle = false;
 								OnComingBackFromVirtualScene("PetVirtualMirrorCharacterAnchorInteractiveObject", GameConstants.HouseInfo.RALVOVIK_BEDROOM_ROOM_ID);
 						}
 						else if ((!string.IsNullOrEmpty(fromView) && fromView.Contains("HAIR_STYLING")) || (!string.IsNullOrEmpty(FlowController.LastView) && FlowController.LastView == "HAIR_STYLING"))
 						{
-								playJingle = false;
 								OnComingBackFromVirtualScene("HairStylingCharacterAnchorInteractiveObject", "RoomBathroom");
 						}
 				}
