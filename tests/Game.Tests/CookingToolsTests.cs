@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GameEnums;
@@ -10,14 +9,6 @@ using static TestScene;
 [Collection("Engine")]
 public class CookingToolsTests : EngineTest
 {
-    private static object Field(object target, string field, object value = null)
-    {
-        FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-        if (value != null)
-            info.SetValue(target, value);
-        return info.GetValue(target);
-    }
-
     // An interactive object holding the given components, their serialized fields filled as the engine's loader does.
     private static InteractiveObject Item(string name, eAttributes[] attributes, params Type[] components)
     {
@@ -32,7 +23,7 @@ public class CookingToolsTests : EngineTest
         }
         Program.Fill(interactiveObject, item.transform, 0);
         interactiveObject.Attributes.AddRange(attributes);
-        Field(interactiveObject, "m_InteractiveComponents", list);
+        Set(interactiveObject, "m_InteractiveComponents", list);
         item.SetActive(true);
         return interactiveObject;
     }
@@ -41,8 +32,8 @@ public class CookingToolsTests : EngineTest
     {
         TransformationData data = new TransformationData();
         data.ActionTypes.Add(eActionType.DROPPED_ON);
-        Field(data, "m_TransformationAnimationComponent", animation);
-        Field(data, "m_ProcessCondition", condition);
+        Set(data, "m_TransformationAnimationComponent", animation);
+        Set(data, "m_ProcessCondition", condition);
         return data;
     }
 
@@ -57,7 +48,7 @@ public class CookingToolsTests : EngineTest
         begin.AddComponent<StoveTopBeginState>().m_ProcessorStateID = "BEGIN";
         begin.SetActive(true);
         StoveTopProcessorContext stove = pan.gameObject.AddComponent<StoveTopProcessorContext>();
-        Field(stove, "m_StackableComponent", pan.GetInteractiveComponent<StackableComponent>());
+        Set(stove, "m_StackableComponent", pan.GetInteractiveComponent<StackableComponent>());
         pan.Initialize();
         stove.SetCurrentState(eProcessorStateID.BEGIN);
         EngineLoop.Run(0.1f, 5);
@@ -65,7 +56,7 @@ public class CookingToolsTests : EngineTest
 
         InteractiveObject sink = Item("KitchenSink", new eAttributes[0], typeof(KitchenSinkComponent), typeof(VFXComponent));
         KitchenSinkComponent washer = sink.GetInteractiveComponent<KitchenSinkComponent>();
-        ((List<TransformationData>)Field(washer, "m_TransformationDatas")).Add(Dropped());
+        ((List<TransformationData>)Get(washer, "m_TransformationDatas")).Add(Dropped());
         sink.Initialize();
         for (int i = 0; i <= 10; i++)
         {
@@ -79,7 +70,7 @@ public class CookingToolsTests : EngineTest
         TestTransformationAnimationComponent rolling = dough.gameObject.AddComponent<TestTransformationAnimationComponent>();
         Program.Fill(rolling, dough.transform, 0);
         TransformationComponent doughTransformation = dough.GetInteractiveComponent<TransformationComponent>();
-        ((List<TransformationData>)Field(doughTransformation, "m_TransformationDatas")).Add(Dropped(rolling, eTransformationProcessCondition.WAIT_FOR_SHORTEST));
+        ((List<TransformationData>)Get(doughTransformation, "m_TransformationDatas")).Add(Dropped(rolling, eTransformationProcessCondition.WAIT_FOR_SHORTEST));
         dough.Initialize();
         InteractiveObject bowl = Item("Bowl", new eAttributes[0], typeof(TransformationComponent));
         bowl.Initialize();
@@ -95,12 +86,12 @@ public class CookingToolsTests : EngineTest
     public void CandlesKeepTheCakesFruitADragCancelsTheFirstCookbookEntryAndViewedRecipesAreNoLongerNew()
     {
         GameServices services = Services();
-        Field(services, "m_GameVFXService", new GameObject("GameVFXService").AddComponent<GameVFXService>());
+        Set(services, "m_GameVFXService", new GameObject("GameVFXService").AddComponent<GameVFXService>());
         // No topping art ships, so the cake is of no level: toppings are recorded but none is drawn.
         InteractiveObject cake = Item("Cake", new eAttributes[0], typeof(CakeVisualBehaviourComponent), typeof(CakeTransformationComponent));
         CakeVisualBehaviourComponent toppings = cake.GetInteractiveComponent<CakeVisualBehaviourComponent>();
         toppings.Load(new Hashtable { { "SavedToppingType", "APPLE" } });
-        Field(cake, "m_RegisterObject", false);
+        Set(cake, "m_RegisterObject", false);
         cake.Initialize();
         toppings.ApplyTopping(eToppingsType.CANDLE);
         Assert.Equal("APPLE", toppings.Save()["SavedToppingType"]);
@@ -111,8 +102,8 @@ public class CookingToolsTests : EngineTest
         Program.Fill(entry, entry.transform, 0);
         entry.EntryLimitsData.TopAnchor.localPosition = Vector3.up;
         entry.EntryLimitsData.BottomAnchor.localPosition = Vector3.down;
-        ((List<ScrollerEntry>)Field(scroller, "m_BoundsEntries")).Add(entry);
-        UIButton entryButton = (UIButton)Field(entry, "m_RecipeScrollerEntryButton");
+        ((List<ScrollerEntry>)Get(scroller, "m_BoundsEntries")).Add(entry);
+        UIButton entryButton = (UIButton)Get(entry, "m_RecipeScrollerEntryButton");
         bool fired = false;
         entryButton.ButtonFiredResponse += () => fired = true;
         TouchEvent touch = new TouchEvent { position = new Vector2(Screen.width / 2f, Screen.height / 2f), deltaPosition = Vector2.up, phase = TouchPhase.Ended };

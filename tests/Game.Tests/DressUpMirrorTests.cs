@@ -1,19 +1,11 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class DressUpMirrorTests : EngineTest
 {
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-    }
-
     private static float DragTo(TouchPhase phase, float x, float deltaX, Transform anchor)
     {
         Input.SetTouches(new Touch { phase = phase, position = new Vector2(x, 540f), deltaPosition = new Vector2(deltaX, 0f) });
@@ -34,15 +26,15 @@ public class DressUpMirrorTests : EngineTest
         max.localPosition = new Vector3(10f, 0f, 0f);
         slider.m_MinValue = 360f;
         slider.m_MaxValue = 0f;
-        Set(slider, "m_MinBound", min);
-        Set(slider, "m_MaxBound", max);
-        Set(slider, "m_InitialRatio", 0.5f);
-        Set(slider, "m_Camera", new GameObject("GUICamera").AddComponent<Camera>());
+        SetDeclared(slider, "m_MinBound", min);
+        SetDeclared(slider, "m_MaxBound", max);
+        SetDeclared(slider, "m_InitialRatio", 0.5f);
+        SetDeclared(slider, "m_Camera", new GameObject("GUICamera").AddComponent<Camera>());
         Transform anchor = new GameObject("CharacterAnchor").transform;
         VirtualMirrorRotationSlider rotation = new GameObject("VirtualMirrorRotationSlider").AddComponent<VirtualMirrorRotationSlider>();
-        Set(rotation, "m_CharacterRotationSlider", slider);
-        Set(rotation, "m_CharacterRotationTouchHandler", rotation.gameObject.AddComponent<UITouchHandler>());
-        Set(rotation, "m_RotationAnchor", anchor);
+        SetDeclared(rotation, "m_CharacterRotationSlider", slider);
+        SetDeclared(rotation, "m_CharacterRotationTouchHandler", rotation.gameObject.AddComponent<UITouchHandler>());
+        SetDeclared(rotation, "m_RotationAnchor", anchor);
 
         rotation.Initialize();
         Assert.Equal(180f, anchor.localEulerAngles.y, 2);
@@ -62,14 +54,14 @@ public class DressUpMirrorTests : EngineTest
         PetVirtualMirrorCharacterController controller = new GameObject("PetVirtualMirror").AddComponent<PetVirtualMirrorCharacterController>();
         Transform anchor = new GameObject("PetCharacterAnchor").transform;
         anchor.position = new Vector3(5f, 1f, 0f);
-        Set(controller, "m_PetCharacterAnchor", anchor);
+        SetDeclared(controller, "m_PetCharacterAnchor", anchor);
         InteractiveObject cat = new GameObject("Blissa").AddComponent<InteractiveObject>();
         cat.transform.position = new Vector3(-3f, 2f, 7f);
         cat.Attributes.Add(GameEnums.eAttributes.CAT);
         AnimalCharacterComponent character = cat.gameObject.AddComponent<AnimalCharacterComponent>();
-        Set(character, "m_WishReceiver", cat.gameObject.AddComponent<WishReceiver>());
+        SetDeclared(character, "m_WishReceiver", cat.gameObject.AddComponent<WishReceiver>());
         cat.InteractiveComponents.Add(character);
-        Set(controller, "m_Character", cat);
+        SetDeclared(controller, "m_Character", cat);
 
         typeof(PetVirtualMirrorCharacterController).GetMethod("InitializeCharacterAnchor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controller, null);
 

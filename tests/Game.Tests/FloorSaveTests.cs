@@ -25,13 +25,8 @@ public class FloorSaveTests : EngineTest
         Set(room, "m_ItemsDefaultLoader", null);
         room.Init(roomData);
         floor.Rooms.Add(room);
-        // The game scene's services as the engine's loader fills them (see GameServicesTests), with one elevator stop
-        // and the contextual tray's own scroll controller.
-        GameServices services = new GameObject("GameServices").AddComponent<GameServices>();
-        Program.Fill(services, services.transform, 0);
-        CameraInteractiveObjectService cameraService = services.CameraInteractiveObjectService;
-        cameraService.InteractiveComponents.Add(cameraService.gameObject.AddComponent<CameraInteractiveComponent>());
-        Set(services.StainsProviderService, "m_MaxStains", 0);
+        // The game scene's services, with one elevator stop and the contextual tray's own scroll controller.
+        GameServices services = InitialisableGameServices();
         Set(services.ElevatorService, "m_ElevatorAnchors", new List<Transform> { services.ElevatorService.transform });
         Set(services.UIService.TrayHandler.CurrentContextualTray, "m_ScrollItemController", new GameObject("Scroll").AddComponent<ContextualTrayScrollItemController>());
 

@@ -16,7 +16,7 @@ public class MoreAppsTests : EngineTest
         // The game scene's view, without its flow controller (the house is scene content).
         GameSceneView view = new GameObject("GameSceneView").AddComponent<GameSceneView>();
         Program.Fill(view, view.transform, 0);
-        typeof(GameSceneView).GetField("m_FlowController", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, null);
+        TestScene.Set(view, "m_FlowController", null);
         view.OnViewLoaded(new Dictionary<string, object>());
         // A voice line playing on the voiceover manager's source.
         VoiceoverManager.Instance.Resume();

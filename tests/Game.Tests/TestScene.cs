@@ -24,14 +24,24 @@ public static class TestScene
         return type.GetField(name, Fields);
     }
 
-    // Sets the field on the type that declares it, the target's own or a base (a base's private field too).
-    public static void SetDeclared(object target, string field, object value)
+    // The field on the type that declares it, the target's own or a base (a base's private field too).
+    public static FieldInfo DeclaredField(object target, string field)
     {
         for (System.Type type = target.GetType(); ; type = type.BaseType)
         {
-            FieldInfo info = type.GetField(field, Fields | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
+            FieldInfo info = type.GetField(field, Fields | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (info != null) return info;
         }
+    }
+
+    public static void SetDeclared(object target, string field, object value)
+    {
+        DeclaredField(target, field).SetValue(target, value);
+    }
+
+    public static object GetDeclared(object target, string field)
+    {
+        return DeclaredField(target, field).GetValue(target);
     }
 
     // Fills a component's serialized fields as the engine's loader does (the launch scene's way).
@@ -60,6 +70,18 @@ public static class TestScene
     {
         GameServices services = Services();
         Fill(services);
+        return services;
+    }
+
+    // The game scene's services as the engine's loader fills them, ready to initialise: the camera service holds its
+    // interactive component, and the stain prefabs (house content) do not ship, so the stain pool stays empty.
+    public static GameServices InitialisableGameServices()
+    {
+        GameServices services = new GameObject("GameServices").AddComponent<GameServices>();
+        Program.Fill(services, services.transform, 0);
+        CameraInteractiveObjectService cameraService = services.CameraInteractiveObjectService;
+        cameraService.InteractiveComponents.Add(cameraService.gameObject.AddComponent<CameraInteractiveComponent>());
+        Set(services.StainsProviderService, "m_MaxStains", 0);
         return services;
     }
 

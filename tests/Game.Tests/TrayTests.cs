@@ -11,20 +11,6 @@ using static TestScene;
 [Collection("Engine")]
 public class TrayTests : EngineTest
 {
-    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-    private static FieldInfo Field(object target, string field)
-    {
-        Type type = target.GetType();
-        while (type.GetField(field, Fields) == null)
-            type = type.BaseType;
-        return type.GetField(field, Fields);
-    }
-
-    private static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
-
-    private static object Get(object target, string field) { return Field(target, field).GetValue(target); }
-
     // The game scene's services as the engine's loader fills them, the camera on an empty floor 0, and a room of
     // x from -5 to 5 closed to the given gender.
     private static Room GameSceneRoom(eGender closedTo)
@@ -32,16 +18,16 @@ public class TrayTests : EngineTest
         GameScene();
         Floor floor = new GameObject("Floor").AddComponent<Floor>();
         floor.Init(floor.gameObject.AddComponent<FloorData>());
-        Set(GameServices.Instance.CameraInteractiveObjectService, "m_CurrentFloor", floor);
+        SetDeclared(GameServices.Instance.CameraInteractiveObjectService, "m_CurrentFloor", floor);
         Room room = new GameObject("Room").AddComponent<Room>();
         Program.Fill(room, room.transform, 0);
         RoomData data = new RoomData();
-        Set(data, "m_RoomId", "RoomBathroom");
-        Set(room, "m_RoomData", data);
-        Set(room, "m_CurrentlyRestrictedGender", closedTo);
-        ((Transform)Get(room, "m_LeftLimit")).position = Vector3.left * 5f;
-        ((Transform)Get(room, "m_RightLimit")).position = Vector3.right * 5f;
-        ((Transform)Get(room, "m_TopLimit")).position = Vector3.up * 5f;
+        SetDeclared(data, "m_RoomId", "RoomBathroom");
+        SetDeclared(room, "m_RoomData", data);
+        SetDeclared(room, "m_CurrentlyRestrictedGender", closedTo);
+        ((Transform)GetDeclared(room, "m_LeftLimit")).position = Vector3.left * 5f;
+        ((Transform)GetDeclared(room, "m_RightLimit")).position = Vector3.right * 5f;
+        ((Transform)GetDeclared(room, "m_TopLimit")).position = Vector3.up * 5f;
         return room;
     }
 
@@ -51,12 +37,12 @@ public class TrayTests : EngineTest
         InteractiveObject characterObject = new GameObject(name.ToString()).AddComponent<InteractiveObject>();
         CharacterComponent character = characterObject.gameObject.AddComponent<CharacterComponent>();
         Program.Fill(character, characterObject.transform, 0);
-        Set(character, "m_InteractiveObject", characterObject);
-        Set(character, "m_CharacterName", name);
+        SetDeclared(character, "m_InteractiveObject", characterObject);
+        SetDeclared(character, "m_CharacterName", name);
         characterObject.InteractiveComponents.Add(character);
-        object data = ((IDictionary)Get(ApplicationServices.Instance.CharactersService, "m_CharactersData"))[name];
-        Set(data, "m_CharacterComponent", character);
-        Set(data, "m_CurrentFloorIndex", floor);
+        object data = ((IDictionary)GetDeclared(ApplicationServices.Instance.CharactersService, "m_CharactersData"))[name];
+        SetDeclared(data, "m_CharacterComponent", character);
+        SetDeclared(data, "m_CurrentFloorIndex", floor);
         return character;
     }
 
@@ -65,11 +51,11 @@ public class TrayTests : EngineTest
     {
         Room bathroom = GameSceneRoom(eGender.MALE);
         GameServices.Instance.CameraInteractiveObjectService.CurrentlySeenRooms.Add(bathroom);
-        ((List<Room>)Get(GameServices.Instance.HouseService, "m_Rooms")).Add(bathroom);
-        IList openViews = (IList)Get(FlowManager.Instance, "m_OpenViews");
+        ((List<Room>)GetDeclared(GameServices.Instance.HouseService, "m_Rooms")).Add(bathroom);
+        IList openViews = (IList)GetDeclared(FlowManager.Instance, "m_OpenViews");
         object gameScene = Activator.CreateInstance(openViews.GetType().GetGenericArguments()[0]);
-        Set(gameScene, "View", new GameObject("GameScene").AddComponent<View>());
-        ((View)Get(gameScene, "View")).Key = "GAME_SCENE";
+        SetDeclared(gameScene, "View", new GameObject("GameScene").AddComponent<View>());
+        ((View)GetDeclared(gameScene, "View")).Key = "GAME_SCENE";
         openViews.Add(gameScene);
         CharacterComponent ken = Character(eCharacters.KEN, 0);
         CharacterTrayScrollDataItem item = new GameObject("KenItem").AddComponent<CharacterTrayScrollDataItem>();
@@ -90,7 +76,7 @@ public class TrayTests : EngineTest
     public void TheTutorialHostJoinsARoomWithSpaceAsOftenAsItNeedsWithoutPushingOutItsCharacters()
     {
         Room hall = GameSceneRoom(eGender.FEMALE);
-        Set(GameServices.Instance.ItemPerformanceService, "m_MaxCharactersPerFrustrum", 2);
+        SetDeclared(GameServices.Instance.ItemPerformanceService, "m_MaxCharactersPerFrustrum", 2);
         CharacterComponent ken = Character(eCharacters.KEN, 0);
         Character(eCharacters.RALVOVIK, -1);
         HallFtux ftux = new GameObject("HallFtux").AddComponent<HallFtux>();
@@ -106,13 +92,13 @@ public class TrayTests : EngineTest
     public void RefreshingTheCharacterTrayShiftsEveryLaterSlotOverARemovedOne()
     {
         CharacterTrayScrollItemController tray = new GameObject("CharacterTray").AddComponent<CharacterTrayScrollItemController>();
-        Set(tray, "m_ItemContainersParent", tray.gameObject);
+        SetDeclared(tray, "m_ItemContainersParent", tray.gameObject);
         EngineLoop.Step(0f);
         for (int i = 0; i < 4; i++)
             tray.ItemContainers.Add(new GameObject("Container" + i));
         tray.ItemContainers[1].SetActive(false);
-        Set(tray, "m_ScrollItemReferenceIndex", new[] { 0, 1, 2, 3 });
-        Set(tray, "m_ScrollItemContainersOffset", new[] { Vector3.zero, Vector3.right, Vector3.up, Vector3.forward });
+        SetDeclared(tray, "m_ScrollItemReferenceIndex", new[] { 0, 1, 2, 3 });
+        SetDeclared(tray, "m_ScrollItemContainersOffset", new[] { Vector3.zero, Vector3.right, Vector3.up, Vector3.forward });
 
         tray.RefreshTray();
 
@@ -125,13 +111,13 @@ public class TrayTests : EngineTest
     {
         InteractiveObject umbrella = new GameObject("Umbrella").AddComponent<InteractiveObject>();
         InHandSpecificationsComponent inHand = umbrella.gameObject.AddComponent<InHandSpecificationsComponent>();
-        Set(inHand, "m_InHandVisualShape", eVisualComponentShape.OPENED);
+        SetDeclared(inHand, "m_InHandVisualShape", eVisualComponentShape.OPENED);
         ShapedVisualBehaviourComponent shape = umbrella.gameObject.AddComponent<ShapedVisualBehaviourComponent>();
-        Set(shape, "m_InteractiveObject", umbrella);
-        Set(shape, "m_VisualBehaviourDatas", new List<VisualBehaviourData> { new VisualBehaviourData { m_VisualComponentShape = eVisualComponentShape.OPENED } });
+        SetDeclared(shape, "m_InteractiveObject", umbrella);
+        SetDeclared(shape, "m_VisualBehaviourDatas", new List<VisualBehaviourData> { new VisualBehaviourData { m_VisualComponentShape = eVisualComponentShape.OPENED } });
         umbrella.InteractiveComponents.AddRange(new BaseInteractiveComponent[] { inHand, shape });
         CharacterHandsManager hands = new GameObject("Hands").AddComponent<CharacterHandsManager>();
-        Set(hands, "m_InteractiveObjectInLeftHand", umbrella);
+        SetDeclared(hands, "m_InteractiveObjectInLeftHand", umbrella);
 
         hands.ReassignObjectToHand();
 
