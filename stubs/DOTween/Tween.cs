@@ -198,6 +198,8 @@ namespace DG.Tweening
                 var c = i.tween;
                 float ct = to - i.at - c.delay;
                 if (!c.started && (ct < 0 || !forward)) continue;
+                // At the sequence's end every child whose end lies there completes, though float may fall short of it.
+                if (forward && to >= duration && !float.IsInfinity(c.End)) ct = c.End;
                 ct = Mathf.Clamp(ct, 0, c.End);
                 if (c.started && ct == c.position) continue;
                 c.Goto(ct, forward && firing);

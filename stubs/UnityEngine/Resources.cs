@@ -1,8 +1,11 @@
 // Stands in for UnityEngine.Resources and TextAsset: assets read from the Resources folder beside the program
 // (src/Resources copied to the output); text files load as TextAsset, a ScriptableObject from a JSON file of its
 // serialized fields, a prefab from a JSON file naming its tag and components (its fields set as the loader sets them;
-// loaded as a component type, the prefab's component of that type). Art is not written: a sound, an effect, a
-// texture or a material loads as a blank placeholder.
+// loaded as a component type, the prefab's component of that type; "fields" names the concrete components that a
+// field of an abstract or base type holds, one type or a list). Art is not written: a sound, an effect, a texture or a
+// material loads as a blank placeholder, and so does a prefab that doesn't ship: an object holding the component type
+// asked for (a plain object for GameObject or Transform), its fields set as the loader sets them. Data (a TextAsset,
+// a ScriptableObject) and an untyped load stay null when absent; an empty name loads nothing.
 using System;
 using System.IO;
 using System.Linq;
@@ -34,7 +37,8 @@ namespace UnityEngine
             var dir = Path.GetDirectoryName(Path.Combine(Root, path));
             var name = Path.GetFileName(path);
             var file = !Directory.Exists(dir) ? null : Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
-            if (file == null && IsArt(type)) return LoadFile(path, type);
+            if (string.IsNullOrEmpty(name)) return null;
+            if (file == null && (IsArt(type) || IsPrefab(type))) return LoadFile(path, type);
             return file == null ? null : LoadFile(file, type);
         }
 
@@ -61,6 +65,7 @@ namespace UnityEngine
             }
             else if (type == typeof(GameObject) && file.EndsWith(".json")) asset = LoadPrefab(file);
             else if (typeof(Component).IsAssignableFrom(type) && file.EndsWith(".json")) asset = (LoadFile(file, typeof(GameObject)) as GameObject)?.GetComponent(type);
+            else if (IsPrefab(type) && !File.Exists(file)) asset = Placeholder(type);
             // Art is not written: each piece loads as a blank placeholder, a sound as a silent clip of no length, an effect
             // as a prefab holding a particle system, a texture as one clear pixel, a material as a plain one.
             else if (type == typeof(AudioClip)) asset = AudioClip.Create(Path.GetFileName(file), 0, 1, 44100, false);
@@ -81,18 +86,41 @@ namespace UnityEngine
             int first = GameObject.all.Count;
             prefab.SetActiveSilently(false);
             prefab.tag = (string)description["tag"] ?? prefab.tag;
+            var fields = (description["fields"] as JObject)?.Properties().ToDictionary(p => p.Name,
+                p => (p.Value is JArray list ? list.Values<string>() : new[] { (string)p.Value }).Select(FindType).ToArray());
             foreach (var typeName in description["components"].Values<string>())
-                SerializedFieldLoader.Fill(prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null)), prefab.transform, 0);
+                SerializedFieldLoader.Fill(prefab.AddComponent(FindType(typeName)), prefab.transform, 0, fields);
             // The objects that its fields reference belong to the prefab too, outside every scene.
             GameObject.all.RemoveRange(first, GameObject.all.Count - first);
             prefab.SetActiveSilently(true);
             return prefab;
+        }
+        static Type FindType(string typeName)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null);
+        }
+
+        // A prefab that doesn't ship: a blank object holding the component asked for, filled as the loader fills it.
+        static Object Placeholder(Type type)
+        {
+            var prefab = NewPrefab();
+            int first = GameObject.all.Count;
+            prefab.SetActiveSilently(false);
+            var component = type == typeof(GameObject) ? null : type == typeof(Transform) ? prefab.transform : prefab.AddComponent(type);
+            if (component != null && !(component is Transform)) SerializedFieldLoader.Fill(component, prefab.transform, 0);
+            GameObject.all.RemoveRange(first, GameObject.all.Count - first);
+            prefab.SetActiveSilently(true);
+            return component != null ? component : prefab;
         }
         static GameObject NewPrefab()
         {
             var prefab = new GameObject();
             GameObject.all.Remove(prefab);
             return prefab;
+        }
+        static bool IsPrefab(Type type)
+        {
+            return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract;
         }
         static bool IsArt(Type type)
         {

@@ -1,7 +1,8 @@
 // Stands in for the engine's loader of scenes and prefabs as it sets a loaded object's serialized fields: a referenced
 // component or object sits on a child of its own (a prefab field on an inactive object outside the scene), a referenced
 // asset is the one shipped in Resources/ScriptableObjects under its type's name or else an instance of its own,
-// renderers and art get blank placeholders; serializable classes and lists are never null.
+// renderers and art get blank placeholders; serializable classes and lists are never null. A field named in concrete
+// holds components of the types given there (a list field one of each) in place of its declared type.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,12 +13,27 @@ namespace UnityEngine
     {
         const int MaxDepth = 4;
 
-        public static void Fill(object target, Transform parent, int depth)
+        public static void Fill(object target, Transform parent, int depth, IDictionary<string, Type[]> concrete = null)
         {
             for (Type type = target.GetType(); type != null && type.Assembly != typeof(Component).Assembly && type != typeof(object); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.GetValue(target) != null)
+                    if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                        continue;
+                    if (concrete != null && concrete.TryGetValue(field.Name, out Type[] types))
+                    {
+                        if (typeof(System.Collections.IList).IsAssignableFrom(field.FieldType) && !field.FieldType.IsArray)
+                        {
+                            var list = (System.Collections.IList)(field.GetValue(target) ?? Activator.CreateInstance(field.FieldType));
+                            foreach (Type held in types)
+                                list.Add(Create(held, held.Name, parent, depth));
+                            field.SetValue(target, list);
+                        }
+                        else
+                            field.SetValue(target, Create(types[0], field.Name.StartsWith("m_") ? field.Name.Substring(2) : field.Name, parent, depth));
+                        continue;
+                    }
+                    if (field.GetValue(target) != null)
                         continue;
                     object value = Create(field.FieldType, field.Name.StartsWith("m_") ? field.Name.Substring(2) : field.Name, parent, depth);
                     if (value != null)
