@@ -45,7 +45,7 @@ public class BarbieStoreScrollData : ScrollData
 
     private static ScrollDataItem LoadStoreBox(string boxId)
     {
-        return LoadStoreItem<ScrollDataItem>(boxId);
+        return LoadStoreItem<BarbieStoreScrollDataItem>(boxId);
     }
 
     public void Init()
@@ -79,8 +79,6 @@ public class BarbieStoreScrollData : ScrollData
 
         for (int i = 0; i < m_ComponentList.Count; i++)
         {
-            // Every loaded prefab must carry BarbieStoreScrollDataItem; any other ScrollDataItem
-            // makes this cast null and throws.
             RalvovikStoreBox box = (m_ComponentList[i] as BarbieStoreScrollDataItem).BarbieStoreBox;
             if (box != null)
             {

@@ -172,6 +172,7 @@ public class FlowManager : SingletonComponent<FlowManager>, ISubject
             {
                 opened.View.Key = opened.Key;
                 opened.View.OnViewLoaded(parameters);
+                opened.View.GainFocus(parameters);
             }
         }
         else

@@ -49,7 +49,7 @@ public class PetsClothingTrayData : PetsBaseClothingTrayData
         ItemDataHolder dataHolder = genericDataHolder;
         if (dataHolder == null)
         {
-            dataHolder = Resources.Load<ItemDataHolder>(ICON_PATH + itemID);
+            dataHolder = Resources.Load<PetClothingItemDataHolder>(ICON_PATH + itemID);
         }
 
         // Always clones, so the template or loaded asset is never changed by the icon swap.

@@ -242,6 +242,11 @@ public static class VOController
     public static void PlayVoiceOverQueuedOnce(string voName)
     {
         var vor = GetVOResource(voName);
+        if (vor == null)
+        {
+            return;
+        }
+
         // The flag is set on the loaded asset and is cleared again only when playback reports its
         // end.
         vor.IsQueueable = true;

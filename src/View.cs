@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Root of a flow screen. FlowManager sets its Key and calls OnViewLoaded, GainFocus, LoseFocus and
-/// CloseView; each step is passed on to the ViewComponents below it. Loading opens the view and
-/// gives it focus; nothing is animated, so every sequence ends at once.
+/// CloseView; each step is passed on to the ViewComponents below it. Loading opens the view; it gains
+/// focus once its OnViewLoaded has returned. Nothing is animated, so every sequence ends at once.
 /// </summary>
 public class View : SubjectObserver
 {
@@ -41,7 +41,6 @@ public class View : SubjectObserver
 			component.StartOpeningSequence();
 		}
 		OnViewOpened();
-		GainFocus(parameters);
 	}
 
 	public virtual void GainFocus(Dictionary<string, object> parameters)

@@ -2,10 +2,11 @@
 // (src/Resources copied to the output); text files load as TextAsset, a ScriptableObject from a JSON file of its
 // serialized fields, a prefab from a JSON file naming its tag and components (its fields set as the loader sets them;
 // loaded as a component type, the prefab's component of that type; "fields" names the concrete components that a
-// field of an abstract or base type holds, one type or a list). Art is not written: a sound, an effect, a texture or a
-// material loads as a blank placeholder, and so does a prefab that doesn't ship: an object holding the component type
-// asked for (a plain object for GameObject or Transform), its fields set as the loader sets them. Data (a TextAsset,
-// a ScriptableObject) and an untyped load stay null when absent; an empty name loads nothing.
+// field of an abstract or base type holds, one type or a list, at any depth of the prefab). Art is not written: a
+// sound, an effect, a texture or a material loads as a blank placeholder, and so does a prefab that doesn't ship: an
+// object holding the component type asked for (a plain object for GameObject or Transform), its fields set as the
+// loader sets them. Data (a TextAsset, a ScriptableObject) and an untyped load stay null when absent; an empty name
+// loads nothing.
 using System;
 using System.IO;
 using System.Linq;

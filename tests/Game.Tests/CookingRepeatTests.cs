@@ -41,7 +41,7 @@ public class CookingRepeatTests : EngineTest
         SetDeclared(pan, "m_FinalProductAnchor", pan.Anchors[2]);
         SetDeclared(pan, "m_IngredientsAnchorBounds", new List<BoxCollider> { pan.Anchors[0].gameObject.AddComponent<BoxCollider>(), pan.Anchors[1].gameObject.AddComponent<BoxCollider>() });
         CookingInterfaceComponent cooking = Item<CookingInterfaceComponent>("CookingInterface_NoUI", new eAttributes[0]);
-        // The interface's prefab is art and does not ship, so it is joined to the pan as the pan's interface loader joins it.
+        // The pan's overlay, joined to it as the pan's interface loader joins it.
         cooking.LinkReferenceCookingTool(pan.GetComponent<InteractiveObject>(), null);
         pan.LinkCookingInterfaceToStackableComponent(cooking);
         StackableComponent tomato = Item<StackableComponent>("Tomato", new[] { eAttributes.FOOD });

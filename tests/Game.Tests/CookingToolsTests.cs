@@ -127,4 +127,46 @@ public class CookingToolsTests : EngineTest
         SaveManager.Instance.Remove(key + RecipeService.RECIPE_VIEWED_SAVE_KEY);
         Assert.False(category.HasNewRecipe);
     }
+
+    [Fact]
+    public void ASaucepanOnTheStoveGetsItsOverlayAndCooksSpaghettiFromNoodlesAndATomato()
+    {
+        GameScene();
+        InteractiveObject stove = Item("StoveTop", new[] { eAttributes.HEAT_SOURCE }, typeof(StackableComponent));
+        Anchors(stove.GetInteractiveComponent<StackableComponent>(), "PanAnchor")[0].position = Vector3.right;
+        InteractiveObject pan = Item("Saucepan", new eAttributes[0], typeof(CookingAnchorGroupStackableComponent), typeof(CookingInterfaceLoaderComponent), typeof(CookingTransformationComponent), typeof(SaucePanVFXComponent));
+        CookingAnchorGroupStackableComponent slots = pan.GetInteractiveComponent<CookingAnchorGroupStackableComponent>();
+        List<Transform> anchors = Anchors(slots, "Ingredient0", "Ingredient1", "Ingredient2", "FinalProduct");
+        SetDeclared(slots, "m_FinalProductAnchor", anchors[3]);
+        SetDeclared(slots, "m_IngredientsAnchorBounds", anchors.GetRange(0, 3).ConvertAll(anchor => anchor.gameObject.AddComponent<BoxCollider>()));
+        Set(pan.GetInteractiveComponent<CookingTransformationComponent>(), "m_CookingInterfaceLoaderComponent", pan.GetInteractiveComponent<CookingInterfaceLoaderComponent>());
+        stove.Initialize();
+        pan.Initialize();
+        CookingInterfaceComponent overlay = pan.GetInteractiveComponent<CookingInterfaceLoaderComponent>().LoadedCookingInterfaceComponent;
+        Assert.Same(pan, overlay.ReferenceCookingTool);
+        // The dish's prefab is house content; as the house holds it, it stacks.
+        InteractiveObject dish = Resources.Load<InteractiveObject>("Prefabs/Gameplay/Kitchen/Food/Spaghetti");
+        dish.InteractiveComponents.Add(dish.gameObject.AddComponent<StackableComponent>());
+        Fill(dish.InteractiveComponents[0]);
+
+        foreach (string name in new[] { "Noodles", "Tomato" })
+        {
+            InteractiveObject food = Item(name, new[] { eAttributes.FOOD }, typeof(StackableComponent));
+            SetDeclared(food, "m_Collider", food.gameObject.AddComponent<BoxCollider>());
+            food.Initialize();
+            slots.StackChild(food.GetInteractiveComponent<StackableComponent>(), true);
+        }
+        stove.GetInteractiveComponent<StackableComponent>().StackChild(slots, true);
+        EngineLoop.Run(0.1f, 30);
+        InteractiveObject spaghetti = Array.Find(UnityEngine.Object.FindObjectsOfType<InteractiveObject>(), item => item.CachedFormattedName == "Spaghetti");
+        Assert.Equal(Vector3.right, spaghetti.transform.position);
+    }
+
+    private static List<Transform> Anchors(StackableComponent stackable, params string[] names)
+    {
+        List<Transform> anchors = new List<string>(names).ConvertAll(name => new GameObject(name).transform);
+        anchors.ForEach(anchor => anchor.SetParent(stackable.transform, false));
+        SetDeclared(stackable, "m_Anchors", anchors);
+        return anchors;
+    }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using TelraTia.Utilities;
+using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class DailyGiftTests : EngineTest
@@ -36,5 +39,37 @@ public class DailyGiftTests : EngineTest
         DailyGiftManager.InitSaveManager();
 
         Assert.True(DailyGiftManager.ShouldShowDailyGift());
+    }
+
+    [Fact]
+    public void TheDailyGiftPanelOpensOnTodaysBagAndStartsItsPayoffWithIt()
+    {
+        LaunchScene();
+        DailyGiftManager.UseCalendar = false;
+        DailyGiftManager.InitSaveManager();
+        DailyGiftCalendarSaveManager save = DailyGiftManager.DailyGiftCalendarSaveManager;
+        save.ResetCalendarSlotsSavedInfo();
+        save.IsCurrentCalendarStarted = true;
+        save.GetDailyGiftCalendarSlotSaveManager(0).CalendarSlotWinnableObjects = new DailyGiftProgressionHelper.CalendarSlotWinnableObjects();
+        // The main menu's panel and its calendar of slots, as the scene holds them.
+        DailyGiftCalendar calendar = new GameObject("Calendar").AddComponent<DailyGiftCalendar>();
+        Fill(calendar);
+        List<DailyGiftCalendarSlot> slots = (List<DailyGiftCalendarSlot>)Get(calendar, "m_Slots");
+        for (int i = 0; i < save.DailyGiftCalendarSlotSaveManagers.Count; i++)
+        {
+            slots.Add(new GameObject("Slot" + i).AddComponent<DailyGiftCalendarSlot>());
+            Fill(slots[i]);
+        }
+        DailyGiftPanel panel = new GameObject("DailyGiftPanel").AddComponent<DailyGiftPanel>();
+        Set(panel, "m_DailyGiftCalendar", calendar);
+        Fill(panel);
+
+        panel.Initialize(null);
+        panel.Show();
+        EngineLoop.Run(0.1f, 20);
+
+        Assert.True(save.DailyGiftCalendarSlotSaveManagers[0].IsDiscovered);
+        Assert.Same(Get(Get(calendar, "m_DailyGiftCalendarPayoff"), "m_GiftExplosionAnchor"), slots[0].DailyGiftCalendarSlotContentContainer.ItemDataHolder.transform.parent);
+        save.ResetCalendarSlotsSavedInfo();
     }
 }

@@ -1,5 +1,9 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
+using TelraTia.PackDefinitionModule;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static TestScene;
 
@@ -67,5 +71,68 @@ public class DressUpMirrorTests : EngineTest
 
         Assert.Same(anchor, cat.transform.parent);
         Assert.True(Vector3.Distance(new Vector3(0.02f, 0.02f, -0.21f), cat.transform.localPosition) < 1e-4f);
+    }
+
+    [Fact]
+    public void AMirrorOpenedOnACharacterShowsHerTopsTrayPutsOnATappedTopAndKeepsItInHerSave()
+    {
+        LaunchScene();
+        // Ralvovik as the game scene holds her (a face, no phone, one idle, taking women's clothes), and a free top.
+        InteractiveObject ralvovik = new GameObject("BarbieInteractiveObject").AddComponent<InteractiveObject>();
+        Fill(ralvovik);
+        ralvovik.Attributes.Add(GameEnums.eAttributes.HUMAN);
+        CharacterComponent character = ralvovik.gameObject.AddComponent<CharacterComponent>();
+        Fill(character);
+        SetDeclared(character, "m_CharacterName", GameEnums.eCharacters.RALVOVIK);
+        ralvovik.InteractiveComponents.Add(character);
+        MeshRenderer face = ralvovik.gameObject.AddComponent<MeshRenderer>();
+        face.sharedMaterial = new Material(Shader.Find("Standard"));
+        ((List<Renderer>)GetDeclared(character.CharacterCustomizations, "m_CharacterFaceRenderers")).Add(face);
+        SetDeclared(character.CharacterCustomizations, "m_CellPhone", null);
+        ((List<GameEnums.eAttributes>)GetDeclared(character.CharacterCustomizations, "m_AcceptedAttributes")).Add(GameEnums.eAttributes.CLOTHING_FEMALE);
+        CharacterAnimShuffleIntBag idles = new CharacterAnimShuffleIntBag();
+        SetDeclared(idles, "m_Id", "NormalIdleShuffleBag");
+        ((List<int>)GetDeclared(idles, "m_InitialBag")).Add(0);
+        ((List<CharacterAnimShuffleIntBag>)GetDeclared(character.CharacterAnimationController, "m_CharacterAnimShuffleIntBags")).Add(idles);
+        ralvovik.Initialize();
+        SetDeclared(((IDictionary)GetDeclared(ApplicationServices.Instance.CharactersService, "m_CharactersData"))[GameEnums.eCharacters.RALVOVIK], "m_CharacterComponent", character);
+        string topName = VirtualMirrorTopsList.WinnableObjects[0].WinnableObjectName;
+        InteractiveObject top = Resources.Load<InteractiveObject>("Prefabs/Gameplay/Characters/Customizations/" + topName);
+        top.Attributes.Add(GameEnums.eAttributes.CLOTHING_FEMALE);
+        CharacterCustomizationComponent topPart = top.gameObject.AddComponent<CharacterCustomizationComponent>();
+        topPart.BodyParts.Add(GameEnums.eCharacterCustomizationBodyParts.TOP);
+        top.InteractiveComponents.Add(topPart);
+        top.InteractiveComponents.Add(top.gameObject.AddComponent<ShapedVisualBehaviourComponent>());
+        top.InteractiveComponents.ForEach(Fill);
+        List<PackItem> freeItems = PackDefinition.Instance.GetPack("DefaultPack").Items;
+        freeItems.Add(new PackItem { Name = topName });
+        // The mirror's scene holds its view.
+        System.Action<Scene, LoadSceneMode> onLoaded = (scene, mode) =>
+        {
+            GameObject root = new GameObject(scene.name);
+            typeof(GameObject).GetProperty("scene").SetValue(root, scene);
+            Fill(root.AddComponent<VirtualMirrorView>());
+        };
+        SceneManager.sceneLoaded += onLoaded;
+        try
+        {
+            FlowManager.Instance.TriggerAction("GO_TO_VIRTUAL_MIRROR", new Dictionary<string, object> { { "CHARACTER_KEY", GameEnums.eCharacters.RALVOVIK } });
+            EngineLoop.Run(1f / 30f, 60);
+            Tray tops = (Tray)GetDeclared(FlowManager.Instance.CurrentView.GetComponentInChildren<VirtualMirrorTrayHandler>(), "m_TopsTray");
+            Assert.False(tops.IsHidden);
+
+            HouseDraggableItemContainer topItem = tops.BDHScrollItemController.ItemContainers.ConvertAll(c => c.GetComponent<HouseDraggableItemContainer>()).Find(c => c.m_ItemId == topName);
+            topItem.OnTouchBegan(new TouchEvent());
+            topItem.OnTouchEnded(new TouchEvent());
+            Assert.True(character.CharacterCustomizations.IsWearingCustomization(topName));
+            ((VirtualMirrorView)FlowManager.Instance.CurrentView).OnCloseButtonFired();
+            Assert.Contains(topName, Newtonsoft.Json.JsonConvert.SerializeObject(ApplicationServices.Instance.SaveManagerService.LoadCharacterData()["RALVOVIK"]));
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= onLoaded;
+            freeItems.RemoveAt(freeItems.Count - 1);
+            Resources.UnloadAsset(top);
+        }
     }
 }

@@ -11,6 +11,7 @@ public abstract class EngineTest
     {
         foreach (GameObject gameObject in Object.FindObjectsOfType<GameObject>())
             Object.DestroyImmediate(gameObject);
+        ((System.Collections.IDictionary)typeof(Resources).GetField("cache", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
         SceneManager.LoadScene("Test");
         EngineLoop.Step(0f);
     }

@@ -13,7 +13,7 @@ public class GardeningTests : EngineTest
         return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
-    private static T State<T>(string id) where T : PlantState
+    private static T State<T>(string id) where T : GardeningState
     {
         T state = new GameObject(id).AddComponent<T>();
         SetDeclared(state, "m_StateID", id);
@@ -113,5 +113,33 @@ public class GardeningTests : EngineTest
         carrot.Load(new Hashtable { { "PlantCategory", "CROPS" }, { "PlantGrowthData", new Hashtable { { "PlantType", "CARROT" }, { "PlantTotalAdjustedLifetime", "00:01:10" } } } });
         EngineLoop.Run(0.25f, 40);
         Assert.Equal("InGame_HarvestHint_Icon", needs.CurrentSprite);
+    }
+
+    [Fact]
+    public void ACarrotSeedDroppedOnACleanPotLoadsThePlantItsDataNames()
+    {
+        GameScene();
+        GameObject pot = new GameObject("Pot");
+        InteractiveObject potObject = pot.AddComponent<InteractiveObject>();
+        SoilComponent soil = pot.AddComponent<SoilComponent>();
+        Program.Fill(soil, pot.transform, 0);
+        SoilCleanState clean = State<SoilCleanState>("CLEAN");
+        SoilPlantState planted = State<SoilPlantState>("PLANT");
+        Get<List<SoilState.SoilStateTransition>>(clean, "m_PossibleNextStates").Add(new SoilState.SoilStateTransition { m_SoilTriggerType = GameEnums.eGardenSoilType.PLANT, m_DestinationState = planted });
+        SetDeclared(soil.SoilContext, "m_States", new List<GardeningState> { clean, planted });
+        SetDeclared(soil.SoilContext, "m_InitialState", clean);
+        Program.Fill(potObject, pot.transform, 0);
+        SetDeclared(potObject, "m_InteractiveComponents", new List<BaseInteractiveComponent> { soil, pot.AddComponent<StackableComponent>() });
+        potObject.Initialize();
+        InteractiveObject seed = new GameObject("GardenSeed_CARROT").AddComponent<InteractiveObject>();
+        SeedComponent carrot = seed.gameObject.AddComponent<SeedComponent>();
+        SetDeclared(carrot, "m_PlantType", GameEnums.ePlantType.CARROT);
+        SeedTransformationComponent seedTransformation = seed.gameObject.AddComponent<SeedTransformationComponent>();
+        SetDeclared(seed, "m_InteractiveComponents", new List<BaseInteractiveComponent> { carrot, seedTransformation });
+        SetDeclared(seedTransformation, "m_InteractiveObject", seed);
+
+        soil.ProcessTransformation(seedTransformation, GameEnums.eActionType.DROPPED_ON);
+        Assert.Contains(Object.FindObjectsOfType<InteractiveObject>(), plant => plant.name == "Carrot");
+        Assert.Equal("PLANT", soil.SoilContext.CurrentState.StateID);
     }
 }

@@ -109,4 +109,55 @@ public class HeartsWishesGiftsTests : EngineTest
         Assert.Equal(Color.cyan, floor.CurrentPattern.CurrentStep.m_ColorOne);
         Assert.Equal(Color.magenta, floor.CurrentPattern.CurrentStep.m_ColorTwo);
     }
+
+    [Fact]
+    public void AFullHeartMetersGiftTapRunsThePayoffToItsEndAndUnlocksTheGiftsItem()
+    {
+        // A full meter, the progression's first gift still to win, and the game scene on top.
+        SaveManager.Instance.Save("SAVED_HEARTS_KEY", 250);
+        LaunchScene();
+        WinnableObject gift = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject(ProgressionListHelper.FixedProgressionList[0]);
+        gift.IsLocked = true;
+        GameServices services = InitialisableGameServices();
+        IList openViews = (IList)GetDeclared(FlowManager.Instance, "m_OpenViews");
+        object gameScene = Activator.CreateInstance(openViews.GetType().GetGenericArguments()[0]);
+        SetDeclared(gameScene, "View", new GameObject("GameScene").AddComponent<View>());
+        ((View)GetDeclared(gameScene, "View")).Key = "GAME_SCENE";
+        openViews.Add(gameScene);
+        // The contextual tray as the scene holds it: a scroll of house rows, one tab, and its button showing it.
+        TrayHandler trays = services.UIService.TrayHandler;
+        ContextualTray tray = trays.CurrentContextualTray;
+        ContextualTrayScrollItemController scroll = tray.gameObject.AddComponent<ContextualTrayScrollItemController>();
+        SerializedFieldLoader.Fill(scroll, tray.transform, 1, new Dictionary<string, Type[]> { ["m_ScrollData"] = new[] { typeof(HouseScrollData) } });
+        SetDeclared(tray, "m_ScrollItemController", scroll);
+        ContextualTrayTab tab = new GameObject("Tab").AddComponent<ContextualTrayTab>();
+        Fill(tab);
+        ((List<ContextualTrayTab>)GetDeclared(tray, "m_ContextualTabList")).Add(tab);
+        Fill((ContextualTrayUpsellLoader)GetDeclared(tray, "m_UpsellLoader"));
+        Type actionsType = typeof(ButtonToActionUIPanelController).GetNestedType("ButtonToPanelActions", BindingFlags.NonPublic);
+        Type actionType = typeof(ButtonToActionUIPanelController).GetNestedType("PanelAction", BindingFlags.NonPublic);
+        object show = Activator.CreateInstance(actionType), actions = Activator.CreateInstance(actionsType);
+        actionType.GetField("m_Panel").SetValue(show, tray);
+        IList showList = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(actionType));
+        showList.Add(show);
+        actionsType.GetField("m_Button").SetValue(actions, GetDeclared(trays, "m_ContextualTrayButton"));
+        actionsType.GetField("m_PanelActions").SetValue(actions, showList);
+        ((IList)GetDeclared(trays.PanelController, "m_ButtonToPanelActions")).Add(actions);
+        // The wallpapers' tray icon (art) takes one cell of the tray.
+        SetDeclared(new TextureTrayData().GetGenericItemDataHolderResource(), "m_TetrisShape", eTetrisStyleShape.SINGLE);
+        services.Init();
+        services.UIService.Init();
+        HeartMeter meter = services.UIService.HeartMeter;
+        bool done = false;
+        meter.m_OnHeartMeterGiftPayoffDone += () => done = true;
+
+        meter.GiftButton.OnButtonFire();
+        EngineLoop.Run(0.1f, 10);
+        for (int i = 0; i < 4; i++)
+            ((UIButton)GetDeclared(meter.GiftPayOff, "m_TapButton")).OnButtonFire();
+        EngineLoop.Run(0.1f, 80);
+
+        Assert.True(done);
+        Assert.False(gift.IsLocked);
+    }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class LifeEventTests
+public class LifeEventTests : EngineTest
 {
     private class ProbeManager : BaseLifeEventManager
     {
@@ -122,5 +122,35 @@ public class LifeEventTests
             }
         }
         finally { TestScene.MoveClockTo(DateTime.Now); }
+    }
+
+    [Fact]
+    public void TheFifthEggsFlipStartsTheEasterGiftWhichUnlocksItsFirstReward()
+    {
+        TestScene.GameScene();
+        SaveManager.Instance.Remove("NUMBER_OF_EGG_HUNT_EGGS_COLLECTED");
+        SaveManager.Instance.Remove("EASTER_REWARDS_EARNED");
+        WinnableObject ears = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject("BlueBunnyEars");
+        ears.IsLocked = true;
+        EasterLifeEventManager easter = new GameObject("Easter").AddComponent<EasterLifeEventManager>();
+        easter.Init();
+        // The panel's prefab holds an anchor for each of the five eggs.
+        EasterEggHuntPanel panel = easter.GetComponentInChildren<EasterEggHuntPanel>();
+        var anchors = new List<EasterEggHuntPanel.EggAnchor>();
+        for (int i = 0; i < EasterLifeEventManager.TOTAL_EGG_REQUIRED_FOR_REWARD; i++)
+        {
+            anchors.Add(new EasterEggHuntPanel.EggAnchor());
+            Program.Fill(anchors[i], panel.transform, 0);
+        }
+        TestScene.Set(panel, "m_EggAnchors", anchors);
+
+        MethodInfo eggTapped = typeof(EasterLifeEventManager).GetMethod("OnValidEasterEggTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+        for (int i = 0; i < EasterLifeEventManager.TOTAL_EGG_REQUIRED_FOR_REWARD; i++)
+            eggTapped.Invoke(easter, new object[] { "Kitchen", "VIPGreenEasterEgg" });
+        // The fifth egg's flip waits 0.6 s, turns its back 0.2 s and its face 0.2 s; the face's end starts the gift, which
+        // hands the touches back once it reaches the screen's centre.
+        EngineLoop.Run(0.1f, 20);
+        Assert.NotNull(easter.GetComponentInChildren<EasterGiftPayoff>());
+        Assert.False(ears.IsLocked);
     }
 }

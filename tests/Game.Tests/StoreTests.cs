@@ -77,4 +77,16 @@ public class StoreTests : EngineTest
 
         Assert.DoesNotContain(log, m => m.Contains("Timer.IAPFirstServed"));
     }
+
+    [Fact]
+    public void TheStoresScrollHoldsABoxForEachPackItShows()
+    {
+        TestScene.LaunchScene();
+        BarbieStoreScrollData scrollData = new GameObject("StoreScrollData").AddComponent<BarbieStoreScrollData>();
+        TestScene.Fill(scrollData);
+
+        scrollData.Init();
+
+        Assert.Equal(ApplicationServices.Instance.StoreService.GetShownPacksInStore().Count, scrollData.BarbieStoreBoxes.Count);
+    }
 }

@@ -123,4 +123,21 @@ public class TrayTests : EngineTest
 
         Assert.Equal(eVisualComponentShape.OPENED, shape.CurrentVisualComponentShape);
     }
+
+    // A mirror's tray, filled as its scene holds it, shows an icon for each item of its list, in order.
+    [Theory]
+    [InlineData(eTrayType.HAIR_STYLING_MAIN_COLOR_TRAY)]
+    [InlineData(eTrayType.PET_VIRTUAL_MIRROR_CLOTHING_TRAY)]
+    public void AMirrorTrayShowsAnIconForEachOfItsItems(eTrayType trayType)
+    {
+        LaunchScene();
+        HouseScrollItemController tray = new GameObject("Tray").AddComponent<HouseScrollItemController>();
+        Fill(tray);
+        TrayData trayData = TrayData.GetTrayData(trayType);
+
+        tray.PopulateScrollData(trayData);
+
+        Assert.Equal(trayData.GetDataList().ConvertAll(item => item.WinnableObjectName),
+            tray.ScrollData.ComponentList.ConvertAll(entry => ((HouseTrayScrollDataItem)entry).ItemDataHolders[0].WinnableObjectName));
+    }
 }

@@ -61,6 +61,27 @@ public class WishTests
     }
 
     [Fact]
+    public void ASavedWishComesBackOnABubbleFromThePoolWhenItsCharacterArrives()
+    {
+        GameServices services = GameScene();
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable { { "KEN", SavedWish("ActivityWish", "POOL") } });
+        WishManagerService wishes = services.WishManagerService;
+        wishes.Init();
+
+        // Ken as the scene holds him, his wish receiver starting with him.
+        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
+        Set(ken, "m_CharacterName", eCharacters.KEN);
+        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
+        Set(receiver, "m_AttachedCharacterComponent", ken);
+        Fill(receiver);
+        receiver.Init(ken);
+
+        Assert.Same(wishes.GetCharacterWish(eCharacters.KEN), receiver.WishBubble.Wish);
+        Assert.True(receiver.WishBubble.IsBubbleVisible);
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
+    }
+
+    [Fact]
     public void AnActivityWishIsMetOnlyByAnActivityItNamesAndTheCharacterThenRestsBeforeWishingAgain()
     {
         GameServices services = GameScene();
