@@ -93,10 +93,7 @@ public class GameSceneTests : EngineTest
     public void ALoopingSoundInAnotherRoomIsMuffledAndLowersTheMusicNearIt()
     {
         GameScene();
-        Type flowView = typeof(FlowManager).GetNestedType("FlowView", BindingFlags.NonPublic);
-        object gameView = Activator.CreateInstance(flowView);
-        flowView.GetField("View").SetValue(gameView, new GameObject("GameSceneView").AddComponent<GameSceneView>());
-        ((IList)Get(FlowManager.Instance, "m_OpenViews")).Add(gameView);
+        OpenGameSceneView<GameSceneView>();
         AudioService audio = ApplicationServices.Instance.AudioService;
 
         LoopingSFX3DHandler pool = audio.Play3DLoopingSFXAtPosition(null, AudioManager.eSfxType.SFX, new Vector3(7f, 0f, 0f), "BDH_Patio_Pool_Amb", "BDH_Patio_Pool_Amb", "BDH_Patio_Faucet_END", "BathtubAmbienceSFX", AudioService.IN_GAME_3D_SFX_DATA);

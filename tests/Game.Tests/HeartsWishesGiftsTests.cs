@@ -119,11 +119,7 @@ public class HeartsWishesGiftsTests : EngineTest
         WinnableObject gift = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject(ProgressionListHelper.FixedProgressionList[0]);
         gift.IsLocked = true;
         GameServices services = InitialisableGameServices();
-        IList openViews = (IList)GetDeclared(FlowManager.Instance, "m_OpenViews");
-        object gameScene = Activator.CreateInstance(openViews.GetType().GetGenericArguments()[0]);
-        SetDeclared(gameScene, "View", new GameObject("GameScene").AddComponent<View>());
-        ((View)GetDeclared(gameScene, "View")).Key = "GAME_SCENE";
-        openViews.Add(gameScene);
+        OpenGameSceneView<View>();
         // The contextual tray as the scene holds it: a scroll of house rows, one tab, and its button showing it.
         TrayHandler trays = services.UIService.TrayHandler;
         ContextualTray tray = trays.CurrentContextualTray;

@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using GardeTro;
 using TelraTia.UnityIAP;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class StoreTests : EngineTest
@@ -88,5 +91,38 @@ public class StoreTests : EngineTest
         scrollData.Init();
 
         Assert.Equal(ApplicationServices.Instance.StoreService.GetShownPacksInStore().Count, scrollData.BarbieStoreBoxes.Count);
+    }
+
+    [Fact]
+    public void ALockedCharactersTapOpensTheCharacterTrayPopupWhoseJoinButtonOpensTheStoreFromIt()
+    {
+        // The game scene on top, the camera in a room of floor 0, a lane of the loading screen, and Ken's tray entry
+        // (his pack not bought).
+        GameScene();
+        GameServices services = GameServices.Instance;
+        Floor floor = new GameObject("Floor").AddComponent<Floor>();
+        floor.Init(floor.gameObject.AddComponent<FloorData>());
+        Room room = new GameObject("Room").AddComponent<Room>();
+        Fill(room);
+        SetDeclared(room, "m_RoomData", new RoomData());
+        floor.FloorData.RoomDatas.Add(room.RoomData);
+        floor.Rooms.Add(room);
+        services.HouseService.Floors.Add(floor);
+        SetDeclared(services.CameraInteractiveObjectService, "m_CurrentFloor", floor);
+        LoadingScreenService.WallpaperLane lane = new LoadingScreenService.WallpaperLane();
+        Program.Fill(lane, ApplicationServices.Instance.LoadingScreenService.transform, 0);
+        ((List<LoadingScreenService.WallpaperLane>)Get(ApplicationServices.Instance.LoadingScreenService, "m_WallpaperLanes")).Add(lane);
+        OpenGameSceneView<View>();
+        CharacterItemContainer container = new GameObject("KenContainer").AddComponent<CharacterItemContainer>();
+        container.ScrollDataItem = new GameObject("KenItem").AddComponent<CharacterTrayScrollDataItem>();
+        container.ScrollDataItem.ItemId = "KenInteractiveObject";
+        CharacterTrayItemManager tray = new GameObject("CharacterTray").AddComponent<CharacterTrayItemManager>();
+
+        tray.OnItemTouch(container, ItemManager.eItemTouch.TAP);
+        Assert.True(services.UIService.IsShowingUpsellPopup);
+        ((UIButton)GetDeclared(GetDeclared(tray, "m_UpsellPopup"), "m_VIPJoinButton")).OnButtonFire();
+
+        Assert.False(services.UIService.IsShowingUpsellPopup);
+        Assert.Equal(GameEnums.eUpsellType.CHARACTER_TRAY, ((Dictionary<string, object>)Get(ApplicationServices.Instance.StoreService, "m_ParametersForAction"))["FROM_POPUP_TYPE"]);
     }
 }

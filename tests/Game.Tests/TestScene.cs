@@ -85,6 +85,18 @@ public static class TestScene
         return services;
     }
 
+    // The game scene's view opened on top of the flow, as the flow opens GAME_SCENE.
+    public static T OpenGameSceneView<T>() where T : View
+    {
+        System.Collections.IList openViews = (System.Collections.IList)GetDeclared(FlowManager.Instance, "m_OpenViews");
+        object gameScene = System.Activator.CreateInstance(openViews.GetType().GetGenericArguments()[0]);
+        T view = new GameObject("GameScene").AddComponent<T>();
+        view.Key = "GAME_SCENE";
+        SetDeclared(gameScene, "View", view);
+        openViews.Add(gameScene);
+        return view;
+    }
+
     // The time server's answer puts the validated time's trusted clock on the date.
     public static void MoveClockTo(System.DateTime date)
     {

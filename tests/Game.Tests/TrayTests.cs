@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TelraTia.PackDefinitionModule;
 using UnityEngine;
@@ -52,11 +53,7 @@ public class TrayTests : EngineTest
         Room bathroom = GameSceneRoom(eGender.MALE);
         GameServices.Instance.CameraInteractiveObjectService.CurrentlySeenRooms.Add(bathroom);
         ((List<Room>)GetDeclared(GameServices.Instance.HouseService, "m_Rooms")).Add(bathroom);
-        IList openViews = (IList)GetDeclared(FlowManager.Instance, "m_OpenViews");
-        object gameScene = Activator.CreateInstance(openViews.GetType().GetGenericArguments()[0]);
-        SetDeclared(gameScene, "View", new GameObject("GameScene").AddComponent<View>());
-        ((View)GetDeclared(gameScene, "View")).Key = "GAME_SCENE";
-        openViews.Add(gameScene);
+        OpenGameSceneView<View>();
         CharacterComponent ken = Character(eCharacters.KEN, 0);
         CharacterTrayScrollDataItem item = new GameObject("KenItem").AddComponent<CharacterTrayScrollDataItem>();
         item.ItemId = "KenInteractiveObject";
@@ -139,5 +136,24 @@ public class TrayTests : EngineTest
 
         Assert.Equal(trayData.GetDataList().ConvertAll(item => item.WinnableObjectName),
             tray.ScrollData.ComponentList.ConvertAll(entry => ((HouseTrayScrollDataItem)entry).ItemDataHolders[0].WinnableObjectName));
+    }
+
+    // The fridge's tray, filled as its scene holds it, shows an icon for each produce item in stock (the icons'
+    // shapes in the tray are art: here each takes one cell).
+    [Fact]
+    public void TheFridgesTrayShowsAnIconForEachProduceItemInStock()
+    {
+        GameScene();
+        OpenGameSceneView<View>();
+        TrayData produce = TrayData.GetTrayData(eTrayType.PRODUCE);
+        List<string> inStock = produce.GetDataList().FindAll(item => item.AmountAvailableInTray > 0).ConvertAll(item => item.WinnableObjectName);
+        ContextualTrayScrollItemController tray = new GameObject("Tray").AddComponent<ContextualTrayScrollItemController>();
+        SerializedFieldLoader.Fill(tray, tray.transform, 0, new Dictionary<string, Type[]> { ["m_ScrollData"] = new[] { typeof(HouseScrollData) } });
+        foreach (ItemDataHolder icon in inStock.Select(item => Resources.Load<ItemDataHolder>("Prefabs/Gameplay/TrayItems/Food/" + item)))
+            SetDeclared(icon, "m_TetrisShape", eTetrisStyleShape.SINGLE);
+
+        tray.PopulateScrollData(produce);
+
+        Assert.Equal(inStock, tray.ScrollData.ComponentList.SelectMany(entry => ((ContextualTrayScrollDataItem)entry).ItemDataHolders).Select(icon => icon.WinnableObjectName).ToList());
     }
 }
