@@ -78,7 +78,7 @@ public class DressUpMirrorTests : EngineTest
     {
         LaunchScene();
         // Ralvovik as the game scene holds her (a face, no phone, one idle, taking women's clothes), and a free top.
-        InteractiveObject ralvovik = new GameObject("BarbieInteractiveObject").AddComponent<InteractiveObject>();
+        InteractiveObject ralvovik = new GameObject("Ralvovik").AddComponent<InteractiveObject>();
         Fill(ralvovik);
         ralvovik.Attributes.Add(GameEnums.eAttributes.HUMAN);
         CharacterComponent character = ralvovik.gameObject.AddComponent<CharacterComponent>();
