@@ -83,18 +83,14 @@ namespace UnityEngine
         {
             var description = JToken.Parse(File.ReadAllText(file)) as JObject;
             if (description?["components"] == null) return null; // a data file, no prefab
-            var prefab = NewPrefab();
-            int first = GameObject.all.Count;
-            prefab.SetActiveSilently(false);
-            prefab.tag = (string)description["tag"] ?? prefab.tag;
             var fields = (description["fields"] as JObject)?.Properties().ToDictionary(p => p.Name,
                 p => (p.Value is JArray list ? list.Values<string>() : new[] { (string)p.Value }).Select(FindType).ToArray());
-            foreach (var typeName in description["components"].Values<string>())
-                SerializedFieldLoader.Fill(prefab.AddComponent(FindType(typeName)), prefab.transform, 0, fields);
-            // The objects that its fields reference belong to the prefab too, outside every scene.
-            GameObject.all.RemoveRange(first, GameObject.all.Count - first);
-            prefab.SetActiveSilently(true);
-            return prefab;
+            return NewPrefab(prefab =>
+            {
+                prefab.tag = (string)description["tag"] ?? prefab.tag;
+                foreach (var typeName in description["components"].Values<string>())
+                    SerializedFieldLoader.Fill(prefab.AddComponent(FindType(typeName)), prefab.transform, 0, fields);
+            });
         }
         static Type FindType(string typeName)
         {
@@ -104,19 +100,28 @@ namespace UnityEngine
         // A prefab that doesn't ship: a blank object holding the component asked for, filled as the loader fills it.
         static Object Placeholder(Type type)
         {
-            var prefab = NewPrefab();
-            int first = GameObject.all.Count;
-            prefab.SetActiveSilently(false);
-            var component = type == typeof(GameObject) ? null : type == typeof(Transform) ? prefab.transform : prefab.AddComponent(type);
-            if (component != null && !(component is Transform)) SerializedFieldLoader.Fill(component, prefab.transform, 0);
-            GameObject.all.RemoveRange(first, GameObject.all.Count - first);
-            prefab.SetActiveSilently(true);
-            return component != null ? component : prefab;
+            Component component = null;
+            var prefab = NewPrefab(blank =>
+            {
+                if (type == typeof(GameObject) || type == typeof(Transform)) return;
+                component = blank.AddComponent(type);
+                SerializedFieldLoader.Fill(component, blank.transform, 0);
+            });
+            return type == typeof(Transform) ? prefab.transform : component != null ? component : prefab;
         }
-        static GameObject NewPrefab()
+
+        // A prefab is an object outside every scene; built, it is filled asleep, and the objects that its fields
+        // reference belong to it too, outside every scene.
+        static GameObject NewPrefab(Action<GameObject> build = null)
         {
             var prefab = new GameObject();
             GameObject.all.Remove(prefab);
+            if (build == null) return prefab;
+            int first = GameObject.all.Count;
+            prefab.SetActiveSilently(false);
+            build(prefab);
+            GameObject.all.RemoveRange(first, GameObject.all.Count - first);
+            prefab.SetActiveSilently(true);
             return prefab;
         }
         static bool IsPrefab(Type type)
