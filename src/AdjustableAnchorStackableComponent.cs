@@ -98,7 +98,10 @@ public class AdjustableAnchorStackableComponent : StackableComponent
 		// when two entries share a type.
 		AdjustableAnchorData adjustableAnchorData = GetAdjustableAnchorData();
 		// If no entry matches, the data is null here and AddRange is never reached.
-		m_Anchors.AddRange(adjustableAnchorData.SpecificAnchors);
+		if (adjustableAnchorData != null)
+		{
+			m_Anchors.AddRange(adjustableAnchorData.SpecificAnchors);
+		}
 
 		// Recreate the anchor dictionary
 		InitializeAnchorDictionary();
