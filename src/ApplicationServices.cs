@@ -171,8 +171,8 @@ public class ApplicationServices : MonoBehaviour
     }
 
     /// <summary>
-    /// A duplicate destroys itself, but Init still goes on to initialise its services, since
-    /// nothing here stops it.
+    /// A duplicate destroys itself, and Init returns right after this call, so its services are
+    /// not initialised.
     /// </summary>
     void CreateInstance()
     {
@@ -206,6 +206,8 @@ public class ApplicationServices : MonoBehaviour
     public void Init()
     {
         CreateInstance();
+        if (m_Instance != this)
+            return;
         m_LifeEventService.Init();
         m_AudioService.Init();
         m_ThemedItemLoadingService.Init();
