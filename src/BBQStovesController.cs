@@ -112,9 +112,9 @@ public class BBQStovesController : MonoBehaviour
             PlayRangeSFX(i);
           }
 
-          // Checks the requested value, not ctx.IsOn; the stack change path passes false, so
-          // cooking animations are stopped there too.
-          if (!on)
+          // Checks ctx.IsOn, not the requested value, so on a stack change cooking animations are
+          // stopped only on burners that are off.
+          if (!ctx.IsOn)
           {
             ctx.StopTransformationTACs();
           }
