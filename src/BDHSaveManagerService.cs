@@ -366,8 +366,11 @@ public class BDHSaveManagerService : MonoBehaviour {
 	}
 
 	private void DeleteFile(string fileName) {
-		string path = m_DeviceSaveFilesPath;
+		DeleteFile(fileName, m_DeviceSaveFilesPath);
+		DeleteFile(fileName, TryGetLifeEventFolderPath(m_DeviceSaveFilesPath));
+	}
 
+	private void DeleteFile(string fileName, string path) {
 		string finalPath = Path.Combine(path, fileName);
 		finalPath = Path.ChangeExtension(finalPath, JSON_FILE_SUFFIX);
 		string fileContent = string.Empty;
@@ -375,6 +378,12 @@ public class BDHSaveManagerService : MonoBehaviour {
 		bool fileExist = File.Exists(finalPath);
 		if (fileExist) {
 			File.Delete(finalPath);
+		}
+
+		string backupPath = Path.Combine(path, SAVE_BACKUP_SUB_FOLDER_NAME, BDHSaveManagerHelper.FormatObjectName(fileName));
+		backupPath = Path.ChangeExtension(backupPath, JSON_FILE_SUFFIX);
+		if (File.Exists(backupPath)) {
+			File.Delete(backupPath);
 		}
 	}
 
