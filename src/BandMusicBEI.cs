@@ -111,11 +111,15 @@ public class BandMusicBEI : BaseEventInteraction
     {
         base.ProcessObjectInHandsAdded(handModifiedKey, characterObject, objectAdded);
 
-        // The same character can be added again if it was already listed; Remove drops only one
-        // entry, so the event stops only when every copy has been removed.
+        // A character already listed is not added again, so a single Remove takes it off the
+        // list and the event stops when the last listed character leaves.
         if (objectAdded.Attributes.Contains(GameEnums.eAttributes.MUSIC_INSTRUMENT))
         {
-			m_CharactersOnStage.Add(characterObject.GetInteractiveComponent<CharacterComponent>());
+			CharacterComponent addedChar = characterObject.GetInteractiveComponent<CharacterComponent>();
+			if (m_CharactersOnStage.Contains(addedChar) == false)
+			{
+				m_CharactersOnStage.Add(addedChar);
+			}
         }
     }
 
