@@ -453,6 +453,7 @@ public class BaseFurnitureEventController : MonoBehaviour
 				}
 				else {
 					m_RequestedComponentDictionary.Add(type, new List<BaseInteractiveComponent> { component });
+					m_CachedComponents = null;
 				}
 
 				// Try to find another instance of this component if the caller has requested a game object more than once
