@@ -148,7 +148,7 @@ public class BaseInteractionSolver : MonoBehaviour
 
             PlayDraggedInHint(targetInteractiveObject);
         }
-        else if (forceStartHint && m_DraggedInObjects != null)
+        else if (forceStartHint && m_DraggedInHintObject != null)
         {
             PlayDraggedInHint(targetInteractiveObject);
         }
