@@ -67,7 +67,7 @@ public class BaseInterfaceAnchorGroupStackableComponent : AnchorGroupStackableCo
                 UnStackChild(stackOperationList[i], false);
                 // An index beyond the target's anchors, or any forced index, is replaced by the
                 // first free anchor. That can be -1 when every anchor is full.
-                HandleResultToInterfaceIndex(ref index);
+                toStack.HandleResultToInterfaceIndex(ref index, toStack.m_StackToAnchorIndexDictionary.ContainsValue(index));
                 toStack.StackChild(stackOperationList[i], true, 0f, index, true);
             }
         }
