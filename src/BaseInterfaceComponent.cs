@@ -337,6 +337,11 @@ public class BaseInterfaceComponent : BaseInteractiveComponent
         // the panel is no longer in the camera frustum.
         if (m_IsEnabled && GameServices.Instance.InteractiveObjectManagerService.IsInteractiveObjectInCameraFrustrum(m_InteractiveObject, 0f, 0f) == false)
         {
+            if (GameServices.Instance.UIService != null && GameServices.Instance.UIService.CurrentActiveInterface == this)
+            {
+                GameServices.Instance.UIService.CurrentActiveInterface = null;
+            }
+
             TransferObjectsToInteractiveObject();
             EnableInterface(false);
         }
@@ -348,6 +353,11 @@ public class BaseInterfaceComponent : BaseInteractiveComponent
 
     protected virtual void OpenInterface()
     {
+        if (m_SpawnBufferDoneLoading == false || InCharacterHandCheck() == true)
+        {
+            return;
+        }
+
         // Only one interface is open at a time; the previous one is closed and its items are
         // returned before this one takes over.
         if (!GameServices.IsInstanceNull && GameServices.Instance.UIService != null)
