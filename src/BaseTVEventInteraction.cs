@@ -237,6 +237,7 @@ public class BaseTVEventInteraction : BaseEventInteraction
         if (characterComponent != null && m_Listeners.Contains(characterComponent) && InteractiveObjectHelper.HasAttribute(characterComponent.InteractiveObject, GameEnums.eAttributes.HUMAN))
         {
             m_Listeners.Remove(characterComponent);
+            characterComponent.StopLookAtTransform();
         }
 
         // The session ends once the last listener leaves, even if the removed object was not a
