@@ -33,8 +33,9 @@ public abstract class BaseUISolvable : MonoBehaviour
 		Vector3 vector3 = vector2 - vector;
 		Vector3 vector4 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.center);
 		vector4 = new Vector3(vector4.x, vector4.y, 0f);
-		// The UI box uses the collider's world size straight, with no projection.
-		Bounds bounds = new Bounds(vector4, componentUICollider.bounds.size);
+		Vector3 vector5 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.max) - vector4;
+		// The UI box is projected the same way, doubling its offset into a full size.
+		Bounds bounds = new Bounds(vector4, vector5 * 2f);
 		// Doubling the offset turns a half-extent into a full size.
 		Bounds bounds2 = new Bounds(vector, vector3 * 2f);
 		return bounds.Intersects(bounds2);

@@ -69,7 +69,8 @@ public class CharacterTrayUISolvable : BaseUISolvable
 		Vector3 vector3 = vector2 - vector;
 		Vector3 vector4 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.center);
 		vector4 = new Vector3(vector4.x, vector4.y, 0f);
-		Bounds bounds = new Bounds(vector4, componentUICollider.bounds.size);
+		Vector3 vector5 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.max) - vector4;
+		Bounds bounds = new Bounds(vector4, vector5 * 2f);
 		Bounds bounds2 = new Bounds(vector, vector3 * 2f);
 		// On top of the base overlap test, the last touch point must be inside the tray box.
 		return bounds.Intersects(bounds2) && bounds.Contains(m_TouchPosition);
