@@ -406,14 +406,16 @@ public class BaseVirtualRoomCharacterController : MonoBehaviour
                 m_ShaderSwapHelper.SwapRendererMaterials(renderers, "Ralvovik/InGame/CharacterUV2", "Ralvovik/UI/VirtualMirrorCharacterUV2UISets");
                 m_ShaderSwapHelper.SwapRendererMaterials(renderers, "Ralvovik/InGame/ArrayLightShadowsColoredHair", "Ralvovik/Custom3Lights/VirtualMirror3LightsCharacterHair");
 
-                // Each tray owns one paused sequence with auto-kill off, so it can be rewound and
-                // reused on every swap. A tray type missing from InitializeDictionaries throws a
+                // Each tray owns one paused sequence with auto-kill off, which is replaced with a
+                // fresh one on every swap. A tray type missing from InitializeDictionaries throws a
                 // KeyNotFoundException here.
                 DG.Tweening.Sequence clothingTween = m_ClothingVFXSequenceDictionary[associatedTray];
-                // Rewinding resets any half-played white flash before new tweens and the callback
-                // are inserted. Inserts add to what the sequence already holds, so each swap on
-                // the same tray adds another callback and another set of flash tweens.
+                // Rewinding resets any half-played white flash before the old sequence is killed
+                // and a new one receives the tweens and the callback for this swap.
                 clothingTween.Rewind(true);
+                clothingTween.Kill();
+                clothingTween = DG.Tweening.DOTween.Sequence().SetAutoKill(false).Pause();
+                m_ClothingVFXSequenceDictionary[associatedTray] = clothingTween;
                 clothingTween.InsertCallback(CLOTHING_SWAP_WHITE_EFFECT_DURATION, () =>
                 {
                     if (m_TriggerAnimationPostClothingChange)
@@ -519,6 +521,9 @@ public class BaseVirtualRoomCharacterController : MonoBehaviour
 
                         DG.Tweening.Sequence clothingTween = m_ClothingVFXSequenceDictionary[associatedTray];
                         clothingTween.Rewind(true);
+                        clothingTween.Kill();
+                        clothingTween = DG.Tweening.DOTween.Sequence().SetAutoKill(false).Pause();
+                        m_ClothingVFXSequenceDictionary[associatedTray] = clothingTween;
                         clothingTween.InsertCallback(CLOTHING_SWAP_WHITE_EFFECT_DURATION, () =>
                         {
                             if (m_TriggerAnimationPostClothingChange)
