@@ -28,6 +28,7 @@ public class BathroomMirrorReflection : MonoBehaviour
     private Vector3 m_PreviousMainCameraPosition;
     
     private Material m_MaterialToUse = null;
+    private RenderTexture m_RenderTexture = null;
 
     private void Awake()
     {
@@ -95,6 +96,17 @@ public class BathroomMirrorReflection : MonoBehaviour
             Destroy(m_MaterialToUse);
             m_MaterialToUse = null;
         }
+
+        if (m_RenderTexture != null)
+        {
+            // The camera render texture is made with new as well, so it is released here.
+            if (m_MirrorCamera != null && m_MirrorCamera.targetTexture == m_RenderTexture)
+            {
+                m_MirrorCamera.targetTexture = null;
+            }
+            Destroy(m_RenderTexture);
+            m_RenderTexture = null;
+        }
     }
 
     private void Init()
@@ -125,6 +137,7 @@ public class BathroomMirrorReflection : MonoBehaviour
 
         // Create Texture
         RenderTexture tempTexture = new RenderTexture(resolution, resolution, 24);
+        m_RenderTexture = tempTexture;
 
         // Assign texture as target on camera, apply material
         m_MirrorCamera.targetTexture = tempTexture;
