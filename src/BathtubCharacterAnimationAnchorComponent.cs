@@ -383,7 +383,9 @@ public class BathtubCharacterAnimationAnchorComponent : CharacterAnimationAnchor
     private void UpdateSitAnimationIndex() {
         // Writing the float each tween step blends between sit poses inside one animator state.
         // Firing a trigger would restart the animation.
-        m_CharacterAnimationController.SetAnimatorFloat(GameEnums.eCharacterAnimationFloats.SIT_TYPE_INDEX, m_SitAnimationIndex);
+        if (m_CharacterAnimationController != null) {
+            m_CharacterAnimationController.SetAnimatorFloat(GameEnums.eCharacterAnimationFloats.SIT_TYPE_INDEX, m_SitAnimationIndex);
+        }
     }
 
     private void OnHandStatusChanged(bool isHoldingItem, InteractiveObject targetObject) {
@@ -411,6 +413,7 @@ public class BathtubCharacterAnimationAnchorComponent : CharacterAnimationAnchor
             // Re-checks for soap on every pickup, so grabbing soap in a filled tub starts washing
             // at once.
             TrySoapWashing();
+            m_BathBombExplosionDelayTimer.Start();
 
             //Stop Idle switching
             m_SitAnimationSwitchTimer.Stop();
