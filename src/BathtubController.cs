@@ -242,7 +242,7 @@ public class BathtubController : MonoBehaviour
     /// </summary>
     private void TryStartWaterDrainProcess()
     {
-        if (!this.m_Faucet.IsPouring && this.m_Surface.AttachedObjects.Count == 0 && this.m_HumanCharacterAnimationAnchor.Character == null && this.m_AnimalCharacterAnimationAnchor.Character == null)
+        if ((this.m_BathtubState == eBathtubState.FILLED || this.m_BathtubState == eBathtubState.FILLING) && !this.m_Faucet.IsPouring && this.m_Surface.AttachedObjects.Count == 0 && this.m_HumanCharacterAnimationAnchor.Character == null && this.m_AnimalCharacterAnimationAnchor.Character == null)
             this.m_BeforeDrainingTimer.Start();
     }
 
