@@ -70,7 +70,7 @@ public class BathtubSurfaceComponent : SurfaceComponent
 
 		// Check if item actually attached/added.
 		bool isAttached = base.AttachObject(attachingObject, out intendedLocalPosition, snap);
-		if(isAttached)
+		if(isAttached && m_WaterHandler != null)
 		{
 			// Add into handler.
 			m_WaterHandler.AddFloatingObject(attachingObject);
@@ -86,7 +86,10 @@ public class BathtubSurfaceComponent : SurfaceComponent
 	public override void DetachObject(InteractiveObject detachingObject)
 	{
 		// Remove from handler.
-		m_WaterHandler.RemoveFloatingObject(detachingObject);
+		if(m_WaterHandler != null)
+		{
+			m_WaterHandler.RemoveFloatingObject(detachingObject);
+		}
 
 		base.DetachObject(detachingObject);
 	}
@@ -98,7 +101,7 @@ public class BathtubSurfaceComponent : SurfaceComponent
 	{
 		base.StartPreDestruction(detachGameplayDependencies);
 
-		// Dropped here so later attach or detach calls during destruction hit a null handler.
+		// Dropped here so later attach or detach calls during destruction skip the handler.
 		m_WaterHandler = null;
 	}
 
