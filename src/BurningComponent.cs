@@ -222,6 +222,15 @@ public class BurningComponent : BaseInteractiveComponent
             ResetMaterials();
             m_BurningSequence.Kill();
 			m_PanicLoopTimer.Stop();
+            if (m_FireParticles != null)
+            {
+                m_FireParticles.Stop();
+                GameServices.Instance.BurningParticlesProviderService.ReturnParticleSystemToPool(m_FireParticles);
+                m_FireParticles = null;
+            }
+            InteractiveObject.Attributes.Remove(GameEnums.eAttributes.BURNING);
+            m_InteractiveObject.IsInteractable = true;
+            m_InteractiveObject.SetComponentIsReceivingItemFlag(true);
             m_CurrentState = BurningState.IDLE;
         }
     }
