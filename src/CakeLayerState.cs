@@ -80,13 +80,33 @@ public abstract class CakeLayerState : ProcessorBaseState
     }
 
     /// <summary>
-    /// Entering a stage clears the spawned flag and unlocks taps and plate input.
+    /// Entering a stage clears the spawned flag and unlocks taps and plate input once any earlier print has finished.
     /// </summary>
     public override void OnBegin()
     {
         base.OnBegin();
         m_CakeLayerSpawned = false;
-        IsAnimating = false;
+        if (IsOtherPrintRunning())
+        {
+            m_IsAnimating = false;
+        }
+        else
+        {
+            IsAnimating = false;
+        }
+    }
+
+    private bool IsOtherPrintRunning()
+    {
+        foreach (CakeLayerState state in CakeStackerContext.GetComponentsInChildren<CakeLayerState>(true))
+        {
+            if (state != this && state.m_IsAnimating)
+            {
+                return true;
+            }
+        }
+
+        return false;
     }
 
     /// <summary>
@@ -95,7 +115,7 @@ public abstract class CakeLayerState : ProcessorBaseState
     public virtual void OnTap()
     {
         // Early out when we're not able to process taps
-        if (IsAnimating)
+        if (IsAnimating || IsOtherPrintRunning())
         {
             return;
         }
