@@ -168,14 +168,15 @@ public class CameraInteractiveObjectService : InteractiveObject
         }
         else if (m_IsAutoCameraMove)
         {
+            m_IsAutoCameraMove = false;
+
             if (m_OnAutoScrollComplete != null)
             {
-                m_OnAutoScrollComplete();
-                // Cleared after the call so the callback runs once per auto-scroll.
+                Action onAutoScrollComplete = m_OnAutoScrollComplete;
+                // Cleared before the call so the callback runs once per auto-scroll and may start another.
                 m_OnAutoScrollComplete = null;
+                onAutoScrollComplete();
             }
-
-            m_IsAutoCameraMove = false;
         }
 
         ReduceDistanceMultiplier();
