@@ -968,10 +968,11 @@ public class CharacterAnimationAnchorComponent : BaseInteractiveComponent
 
 
                 // if Chelsea stool was created, add it to the correct place
-                if (m_CharacterStool != null)
+                if (m_CharacterStool != null && CharacterStoolExistsCheck(m_AnimationAnchorDatas[i], characterName))
                 {
                     Transform characterStoolParentTransform = m_AnimationAnchorDatas[i].m_ChelseaStandAnchor;
                     m_CharacterStool.Initialize(characterStoolParentTransform);
+                    break;
                 }
             }
         }
