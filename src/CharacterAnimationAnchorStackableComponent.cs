@@ -21,9 +21,9 @@ public class CharacterAnimationAnchorStackableComponent : StackableComponent
 			if (HasValidAnimationAnchorComponent)
 			{
 				bool isAnchorAvailable = m_AssociatedAnimationAnchorComponent.Character == null;
-				// A requested value is applied only when it agrees with occupancy, so receiving
-				// cannot be turned on while a character sits here.
-				if (value == isAnchorAvailable)
+				// Turning receiving off is always applied; turning it on is applied only when the
+				// anchor is free, so receiving cannot be turned on while a character sits here.
+				if (!value || isAnchorAvailable)
 				{
 					base.IsReceivingItems = value;
 				}
