@@ -515,6 +515,8 @@ public class CharacterComponent : BaseInteractiveComponent
 	{
 		base.OnDestroy();
 
+		UnregisterFromSolvers();
+
 		m_CharacterAnimationAnchorComponent = null;
 		if (m_WishReceiver != null)
 		{
@@ -1340,11 +1342,11 @@ public class CharacterComponent : BaseInteractiveComponent
 			return false;
 		}
 
-		if (newHeadsUpDisplayType == GameEnums.eCharacterHeadsUpDisplayType.WISH)
+		if (WishReceiver != null && newHeadsUpDisplayType == GameEnums.eCharacterHeadsUpDisplayType.WISH)
 		{
 			WishReceiver.TryResumeOngoingWish();
 		}
-		else
+		else if (WishReceiver != null)
 		{
 			WishReceiver.TryPauseOngoingWish();
 		}
@@ -1405,8 +1407,7 @@ public class CharacterComponent : BaseInteractiveComponent
 
 			if (Mathf.Abs(signedAngle) > 180)
 			{
-				signedAngle = signedAngle % 180;
-				signedAngle *= -1f;
+				signedAngle -= 360f;
 			}
 
 			signedAngle = Mathf.Clamp(signedAngle, -BODY_ROTATION_LIMITED_FORWARD_MAX_ANGLE, BODY_ROTATION_LIMITED_FORWARD_MAX_ANGLE);
@@ -1731,7 +1732,7 @@ public class CharacterComponent : BaseInteractiveComponent
 			m_CharacterHandsManager.RaiseArmContainingObject(interactiveObject);
 		}
 
-		if(m_StaticOnFoodConsumptionDone != null)
+		if(m_StaticOnFoodConsumptionDone != null && WishReceiver != null)
 		{
 			m_StaticOnFoodConsumptionDone(WishReceiver.transform.position);
 		}
@@ -1894,6 +1895,8 @@ public class CharacterComponent : BaseInteractiveComponent
 
 	protected void RegisterToSolvers()
 	{
+		UnregisterFromSolvers();
+
 		if (!GameServices.IsInstanceNull && GameServices.Instance.InteractionManagerService != null)
 		{
 			SurfaceInteractionSolver surfaceInteractionSolver = GameServices.Instance.InteractionManagerService.GetSolverByType<SurfaceInteractionSolver>();
