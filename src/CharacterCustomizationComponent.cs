@@ -307,12 +307,17 @@ public class CharacterCustomizationComponent : BaseInteractiveComponent
         // attribute matches wins, but later entries sharing that same priority are still tried;
         // e.g. priorities 1,1,2 with the first matching applies both 1s and stops before 2. With
         // priority off, every matching entry is applied in order.
+        int? matchedPriority = null;
         for (int i = 0; i < m_OrderedVisualTransformDataList.Count(); i++)
         {
+            if (matchedPriority.HasValue && m_OrderedVisualTransformDataList[i].Priority != matchedPriority.Value)
+                break;
+
             if (m_OrderedVisualTransformDataList[i].TryApplyData(characterComponent.InteractiveObject))
             {
                 if (m_UsePriority)
                 {
+                    matchedPriority = m_OrderedVisualTransformDataList[i].Priority;
                     int nextIndex = i + 1;
                     if (nextIndex < m_OrderedVisualTransformDataList.Count)
                     {
