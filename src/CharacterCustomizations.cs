@@ -1684,8 +1684,6 @@ public class CharacterCustomizations : MonoBehaviour
 
     protected void SaveCustomizationsDictionary(Dictionary<GameEnums.eCharacterCustomizationBodyParts, CharacterCustomizationComponent> customizations)
     {
-        RemoveActivityCustomizations();
-
         CharacterCustomizationComponent cCustomizationComponent = null;
         foreach (KeyValuePair<GameEnums.eCharacterCustomizationBodyParts, CharacterCustomizationComponent> kvp in customizations)
         {
