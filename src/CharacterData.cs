@@ -328,6 +328,7 @@ public class CharacterData
         && characterComponent.InteractiveObject != null)
         {
             m_CharacterPosition = characterComponent.InteractiveObject.transform.position;
+            m_IsSavedInElevator = false;
         }
         Transform elevatorTransform = null;
         if (!GameServices.IsInstanceNull
