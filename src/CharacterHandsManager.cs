@@ -862,8 +862,8 @@ public class CharacterHandsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The left object's layer is set only when it is the same object as the right one, so a
-    /// separate left-hand object keeps its layer.
+    /// The left object's layer is set only when it differs from the right one, since a shared
+    /// object already got its layer through the right hand.
     /// </summary>
     public virtual void SetToLayer(int layer)
     {
@@ -877,7 +877,7 @@ public class CharacterHandsManager : MonoBehaviour
             }
         }
 
-        if (m_InteractiveObjectInLeftHand != null && m_InteractiveObjectInLeftHand == m_InteractiveObjectInRightHand)
+        if (m_InteractiveObjectInLeftHand != null && m_InteractiveObjectInLeftHand != m_InteractiveObjectInRightHand)
         {
             VisualBehaviourComponent visualBehaviourComponent = m_InteractiveObjectInLeftHand.GetInteractiveComponent<VisualBehaviourComponent>();
 
