@@ -133,9 +133,9 @@ public class CharacterRadiusHandler
     public List<InteractiveObject> InteractionDatasWithinRadius(eCharacterNotificationRadiusType noticeType)
     {
         Vector3 radiusNotice = GetNoticeRadius(noticeType);
-        // The sphere uses the largest axis (15 for all three types) so it encloses the whole
-        // rectangle; the finer rectangular and angle tests follow.
-        float radiusCheck = Mathf.Max(new float[] { radiusNotice.x, radiusNotice.y, radiusNotice.z });
+        // The sphere uses the rectangle's half-diagonal so it encloses the whole
+        // rectangle, corners included; the finer rectangular and angle tests follow.
+        float radiusCheck = radiusNotice.magnitude;
         // Fills the shared buffers in place; results depend on the previous contents being
         // overwritten by the helper.
         GeneralRaycastHelper.StationarySphereCastAtPosition(RadiusCenter, m_RaycastExcludedObjects, ref m_RaycastResultColliders, radiusCheck, false, m_RaycastResultObjects);
