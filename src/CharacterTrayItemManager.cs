@@ -564,10 +564,10 @@ public class CharacterTrayItemManager : ItemManager
 
 				// Hide the clone.
 				DraggableItemContainer draggableItemContainer = itemContainer as DraggableItemContainer;
-				// TrayPair is dereferenced without a check. The guard above accepts a cloned
-				// container with no tray pair, so that combination reaches this line with a null
-				// pair.
-				draggableItemContainer.TrayPair.SetActive(false);
+				// TrayPair is checked before use. The guard above accepts a cloned container with
+				// no tray pair, so that combination reaches this line with a null pair.
+				if (draggableItemContainer.TrayPair != null)
+					draggableItemContainer.TrayPair.SetActive(false);
 
 				// The item counts as dragged out only on the frame it leaves the tray collider, so
 				// OnItemDraggedOut fires once per exit rather than every frame it is outside.
@@ -1009,10 +1009,9 @@ public class CharacterTrayItemManager : ItemManager
 
 		// After
 		m_ContainersAfter = m_ScrollItemController.GetItemContainersAfter(position);
-		// Only the "before" list is re-sorted here; the "after" ids keep the order
-		// GetItemContainersAfter returned them in, and the dragged id is placed between the two
-		// groups.
-		m_ContainersBefore.Sort(m_ScrollItemController.IsVertical ? s_SortPositionVerticalAscendingComparison : s_SortPositionHorizontalAscendingComparison);
+		// The "after" list is sorted the same way as the "before" list, and the dragged id is
+		// placed between the two groups.
+		m_ContainersAfter.Sort(m_ScrollItemController.IsVertical ? s_SortPositionVerticalAscendingComparison : s_SortPositionHorizontalAscendingComparison);
 		m_ContainersAfterString = m_ContainersAfter.ConvertAll(
 			itemContainer =>
 			{
