@@ -136,6 +136,10 @@ public class CharacterWishCompletionTracker
 	/// </summary>
 	public void Init()
 	{
+		if (m_WishCompletionDataDictionary == null)
+		{
+			m_WishCompletionDataDictionary = new Dictionary<GameEnums.eWishType, WishCompletionDataPerType>();
+		}
 		m_WishCompletionDataDictionary.Clear();
 		for(int i = 0; i < WISH_TYPES_TO_RECORD.Count; ++i)
 		{
