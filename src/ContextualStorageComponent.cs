@@ -123,6 +123,11 @@ public class ContextualStorageComponent : BaseTapOpenComponent
             m_TapRotateOpenComponents[i].SetOpenState(true, snap);
         }
 
+        if (m_TotalAnimationCount == 0)
+        {
+            m_OpenComponentState = eOpenComponentState.OPENED;
+        }
+
         PlayOnOpenGlowParticles();
     }
 
@@ -145,6 +150,11 @@ public class ContextualStorageComponent : BaseTapOpenComponent
         for (int i = 0; i < m_TapRotateOpenComponents.Count; i++)
         {
             m_TapRotateOpenComponents[i].SetOpenState(false, snap);
+        }
+
+        if (m_TotalAnimationCount == 0)
+        {
+            m_OpenComponentState = eOpenComponentState.CLOSED;
         }
 
         // Closing drops all voice-over and shed telemetry handlers, whatever tray type subscribed
@@ -291,9 +301,8 @@ public class ContextualStorageComponent : BaseTapOpenComponent
             }
         }
 
-        // When no child has a slide or rotate component the total is 0. The done counter starts at
-        // 1 after its first increment, so it can never match, and the state stays at OPENING or
-        // CLOSING.
+        // When no child has a slide or rotate component the total is 0, so no callback arrives and
+        // the open and close animations set OPENED or CLOSED directly.
         m_TotalAnimationCount = m_TapSlideOpenComponents.Count + m_TapRotateOpenComponents.Count;
     }
 
