@@ -460,6 +460,12 @@ public class ContextualTray : Tray
             CheckPayoffStatus();
 
             SnapToLastKnownItemIndex();
+            if (m_IsInPayoff)
+            {
+                m_IsInPayoff = false;
+
+                TriggerTrayPayoff();
+            }
             SaveCurrentlySelectedTab();
             m_LabelLocalizedText.SetKey((m_TrayData as TabTrayData).GetTabNameLocalizedKey());
 
