@@ -128,6 +128,7 @@ public class ContextualTrayItemContainer : BDHItemContainer
     public override bool OnTouchBegan(TouchEvent evt)
     {
         m_TouchMovedDistance = 0;
+        m_InteractiveObjectReleased = false;
         // Besides returning whether the hit item can be cloned, this stores the touched row's item
         // ID in m_ItemId, which CreateInteractiveObject later uses. It is false for a miss or for
         // a locked or unavailable item.
@@ -199,6 +200,7 @@ public class ContextualTrayItemContainer : BDHItemContainer
             m_InteractiveObject.OnObjectDragEnded(evt);
             m_InteractiveObject.OnObjectTouchEnd(evt, true);
             UpdateInteractableComponentTouchEvent(evt);
+            m_InteractiveObject = null;
         }
 
         // The flags are cleared after the object has received its end events, because those calls
@@ -303,8 +305,8 @@ public class ContextualTrayItemContainer : BDHItemContainer
             UpdateInteractableComponentTouchEvent(evt);
             m_InteractiveObjectOnDragBegan = false;
             m_InteractiveObjectOnTouchBegan = false;
-            // Once set, OnTouchMoved and OnTouchEnded no longer drive the object. Nothing in this
-            // class clears this flag.
+            // Once set, OnTouchMoved and OnTouchEnded no longer drive the object. OnTouchBegan
+            // clears this flag when the next touch starts.
             m_InteractiveObjectReleased = true;
             m_InteractiveObject = null;
         }
