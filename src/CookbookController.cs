@@ -307,6 +307,11 @@ public class CookbookController : MonoBehaviour
             m_PageStack.Peek().Page.OnPageClose();
         }
 
+        if (m_OpenCookbookTweener != null)
+        {
+            m_OpenCookbookTweener.Kill();
+        }
+
         m_OpenCookbookTweener = transform.DOMove(m_CachedCookbookInitialPos, COOKBOOK_OPEN_CLOSE_DURATION, false)
             .SetEase(Ease.OutCirc)
             .OnComplete(() => OnCookBookHidden(true, openStore));
