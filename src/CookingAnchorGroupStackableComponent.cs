@@ -383,7 +383,7 @@ public class CookingAnchorGroupStackableComponent : AnchorGroupStackableComponen
 				
 				UnStackChild(copyListOfStack[i]);
 				
-				HandleResultToInterfaceIndex(ref anchorIndex);
+				toStack.HandleResultToInterfaceIndex(ref anchorIndex, toStack.m_StackToAnchorIndexDictionary.ContainsValue(anchorIndex));
 
 				toStack.StackChild(copyListOfStack[i], true, forcedAnchorIndex: anchorIndex);
 			}
@@ -408,7 +408,9 @@ public class CookingAnchorGroupStackableComponent : AnchorGroupStackableComponen
 		if (m_FinalProductAnchorIndex <= m_Anchors.Count && m_StackToAnchorIndexDictionary.ContainsKey(childStackable) &&
 		    m_StackToAnchorIndexDictionary[childStackable] == m_FinalProductAnchorIndex)
 		{
-			StackChild(childStackable, true, forcedAnchorIndex: m_FinalProductAnchorIndex);
+			UnStackChild(childStackable);
+
+			StackChild(childStackable, true, forcedAnchorIndex: GetFreeAnchorIndex());
 		}
 	}
 
