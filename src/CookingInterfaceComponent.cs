@@ -988,15 +988,15 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
             {
                 for (int i = 0; i < charactersInFloor.Count; ++i)
                 {
-                    charactersInFloor[i].RegisterToOnItemDragOverAction(ToggleCookingInterface);
+                    charactersInFloor[i].RegisterToOnItemDragOverAction(CloseCookingInterface);
                 }
             }
         }
 
         if (!GameServices.IsInstanceNull)
         {
-            GameServices.Instance.UIService.TrayHandler.CharacterTrayButton.ButtonFiredResponse += ToggleCookingInterface;
-            GameServices.Instance.UIService.TrayHandler.GlobalAccessTrayButton.ButtonFiredResponse += ToggleCookingInterface;
+            GameServices.Instance.UIService.TrayHandler.CharacterTrayButton.ButtonFiredResponse += CloseCookingInterface;
+            GameServices.Instance.UIService.TrayHandler.GlobalAccessTrayButton.ButtonFiredResponse += CloseCookingInterface;
         }
     }
 
@@ -1013,15 +1013,15 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
             {
                 for (int i = 0; i < charactersInFloor.Count; ++i)
                 {
-                    charactersInFloor[i].UnregisterToOnItemDragOverAction(ToggleCookingInterface);
+                    charactersInFloor[i].UnregisterToOnItemDragOverAction(CloseCookingInterface);
                 }
             }
         }
 
         if (!GameServices.IsInstanceNull)
         {
-            GameServices.Instance.UIService.TrayHandler.CharacterTrayButton.ButtonFiredResponse -= ToggleCookingInterface;
-            GameServices.Instance.UIService.TrayHandler.GlobalAccessTrayButton.ButtonFiredResponse -= ToggleCookingInterface;
+            GameServices.Instance.UIService.TrayHandler.CharacterTrayButton.ButtonFiredResponse -= CloseCookingInterface;
+            GameServices.Instance.UIService.TrayHandler.GlobalAccessTrayButton.ButtonFiredResponse -= CloseCookingInterface;
         }
     }
 
