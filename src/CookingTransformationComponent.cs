@@ -184,6 +184,15 @@ public class CookingTransformationComponent : TransformationComponent
                 m_CookingInterfaceLoaderComponent.LoadedCookingInterfaceComponent.CookingProcessDone = true;
             }
 
+            // Ingredients staged on the interface are moved onto the tool
+            // first, so they cook with the rest of the batch.
+            if (CookingInterfaceComponent.COOKING_UI_ENABLED
+                && cookingToolAnchorGroup.ParentStackableComponent != null
+                && cookingToolAnchorGroup.ParentStackableComponent.InteractiveObject.GetInteractiveComponent<ContainerTransformationComponent>() != null)
+            {
+                cookingInterfaceAnchorGroup.TransferIngredientsTo(cookingToolAnchorGroup);
+            }
+
             // Iterates backwards because SpitOutIngredients unstacks the child, which can shrink
             // ChildStackableComponents while looping.
             for (int i = cookingToolAnchorGroup.ChildStackableComponents.Count - 1; i > -1; i--)
@@ -209,10 +218,6 @@ public class CookingTransformationComponent : TransformationComponent
 
                             if(CookingInterfaceComponent.COOKING_UI_ENABLED)
                             {
-                                // Ingredients staged on the interface are moved onto the tool
-                                // first, so they cook with the rest of the batch.
-                                cookingInterfaceAnchorGroup.TransferIngredientsTo(cookingToolAnchorGroup);
-
                                 // Cooking ui, if we cook something in a container, open the interface
                                 if (childTransformationComponent.GetTransformationData(m_ContainerTransformationComponent, GameEnums.eActionType.COOKING, false, false) != null)
                                 {
@@ -233,6 +238,10 @@ public class CookingTransformationComponent : TransformationComponent
                     }
                 }
             }
+        }
+        else
+        {
+            base.ProcessTransformation(otherTransformationComponent, actionType, outputAnchor);
         }
     }
 
@@ -339,7 +348,7 @@ public class CookingTransformationComponent : TransformationComponent
 
             if (cookingInterfaceAnchorGroupStackable != null)
             {
-                for (int i = 0; i < cookingInterfaceAnchorGroupStackable.ChildStackableComponents.Count; i++)
+                for (int i = cookingInterfaceAnchorGroupStackable.ChildStackableComponents.Count - 1; i > -1; i--)
                 {
                     BurningComponent recipeIngredientBurningComponent = cookingInterfaceAnchorGroupStackable.ChildStackableComponents[i].InteractiveObject.GetInteractiveComponent<BurningComponent>();
 
