@@ -92,9 +92,12 @@ public class CustomizationButtonAnimationHandler : MonoBehaviour
     public void StopButtonAnimation()
     {
         StopAnimationSequence();
-        // This snaps the button to the initial scale even if it was at the disabled scale, which
-        // makes it count as activated afterwards.
-        m_ButtonTransform.localScale = m_InitialScale;
+        // This snaps the button to the initial scale unless it is at the disabled scale, so a
+        // disabled button stays inactive.
+        if (m_ButtonTransform.localScale != m_DisabledScale)
+        {
+            m_ButtonTransform.localScale = m_InitialScale;
+        }
     }
 
     private void StopAnimationSequence()

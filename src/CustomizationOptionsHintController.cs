@@ -50,7 +50,7 @@ public class CustomizationOptionsHintController : MonoBehaviour
     }
 
     /// <summary>
-    /// This resets every button to the default scale passed to Initialize.
+    /// This resets every button not at its disabled scale to the default scale passed to Initialize.
     /// </summary>
     public void StopHintSequence()
     {
