@@ -288,7 +288,7 @@ public class DVDPlayerController : DiscRotater
     {
         if (IsLowEndDevice)
         {
-            m_SlideshowTimer = null;
+            m_SlideshowTimer.Stop();
             m_StillIndex = 0;
 
             PlaySlideshow(GameEnums.eVideoType.WEATHER);
