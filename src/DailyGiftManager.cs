@@ -136,7 +136,8 @@ public class DailyGiftManager: MonoBehaviour
 			return TimeSpan.Zero;
 		}
 
-		return (DailyGiftTimeSpan - (ValidatedTimeHelper.CurrentTime - lastGiftWonTime)).Duration();
+		TimeSpan timeLeft = DailyGiftTimeSpan - (ValidatedTimeHelper.CurrentTime - lastGiftWonTime);
+		return timeLeft > TimeSpan.Zero ? timeLeft : TimeSpan.Zero;
 	}
 
 	public static void InitSaveManager()
