@@ -22,9 +22,8 @@ public class DailyGiftProgressionHelper : MonoBehaviour
         public List<string> m_ConsumableNames;
 
         /// <summary>
-        /// Clears the lists before dropping them. A list handed out by GetNextAnimalOutfit is an
-        /// entry of ORDERED_EXCLUSIVE_ANIMAL_OUTFITS_LIST itself, so clearing it also empties that
-        /// shared entry.
+        /// Clears the lists before dropping them. The outfit list is a copy of an entry of
+        /// ORDERED_EXCLUSIVE_ANIMAL_OUTFITS_LIST, so clearing it leaves that shared entry intact.
         /// </summary>
         public void Reset()
         {
@@ -487,8 +486,8 @@ public class DailyGiftProgressionHelper : MonoBehaviour
 
             if (nextAnimalOutfit != null && nextAnimalOutfit.Count > 0)
             {
-                // Stores a reference to the shared outfit group, not a copy of it.
-                returnValue.m_AnimalOutfitObjectNames = nextAnimalOutfit;
+                // Stores a copy of the shared outfit group, not a reference to it.
+                returnValue.m_AnimalOutfitObjectNames = new List<string>(nextAnimalOutfit);
 
                 m_AllCalendarContentNames.AddRange(nextAnimalOutfit);
             }
@@ -530,7 +529,7 @@ public class DailyGiftProgressionHelper : MonoBehaviour
 
 
         // The basic and VIP seeds are skipped when the service is missing. The consumable loop
-        // below still dereferences the service in that case.
+        // below is skipped in that case too.
         if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.SeedSpotlightService != null)
         {
             // Retrieve BasicSeed
@@ -580,10 +579,15 @@ public class DailyGiftProgressionHelper : MonoBehaviour
         // Retrieve Consumable
         returnValue.m_ConsumableNames = new List<string>(2);
 
-        // Two produce items are drawn with the same VIP rule as the seeds. seedData is used
-        // without a null check.
+        // Two produce items are drawn with the same VIP rule as the seeds. A missing pick is
+        // skipped.
         for (int i = 0; i < 2; i++)
         {
+            if (ApplicationServices.IsInstanceNull || ApplicationServices.Instance.SeedSpotlightService == null)
+            {
+                break;
+            }
+
             SeedData.SeedTypeToSeedData seedData;
             if (BDHHelper.IsUserVIP())
             {
@@ -592,6 +596,11 @@ public class DailyGiftProgressionHelper : MonoBehaviour
             else
             {
                 seedData = ApplicationServices.Instance.SeedSpotlightService.GetSeedFromVIPPool();
+            }
+
+            if (seedData == null)
+            {
+                continue;
             }
 
             string produceName = seedData.ProduceObjectId;
