@@ -62,10 +62,12 @@ public class DanceFloorSpotlightPathController : MonoBehaviour
 	/// </summary>
 	public void Initialize()
 	{
-		// Initialize adds handlers each time it runs, so a second call would fire every callback
+		// Handlers are removed before being added, so a second call does not attach them
 		// twice.
 		m_PathChangingTimer.IsHandlingPauseManager = true;
+		m_PathChangingTimer.m_OnUpdate -= OnPathChangingTimerUpdate;
 		m_PathChangingTimer.m_OnUpdate += OnPathChangingTimerUpdate;
+		m_PathChangingTimer.m_OnDone -= OnPathChangingTimerDone;
 		m_PathChangingTimer.m_OnDone += OnPathChangingTimerDone;
 	}
 
