@@ -147,9 +147,9 @@ public class DistributorComponent : TransformationComponent {
 						continue;
 
 					Hashtable childObjectHash = childrenStackable[j].InteractiveObject.Save(transform);
-					// Each child's key suffix is its list position j, while the count only counts
-					// entries that were written. LoadContent reads suffixes 0 up to count-1.
-					interactiveObjectHash.Add(STACKED_OBJECT_SAVE_KEY + j, childObjectHash);
+					// Each child's key suffix is the number of entries written before it, so the
+					// suffixes run 0 up to count-1, as LoadContent reads them.
+					interactiveObjectHash.Add(STACKED_OBJECT_SAVE_KEY + stackedObjectCount, childObjectHash);
 					stackedObjectCount++;
 				}
 
