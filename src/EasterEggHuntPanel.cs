@@ -129,11 +129,14 @@ public class EasterEggHuntPanel : MonoBehaviour
 
     public void EggFound(string name)
     {
+        // Eggs still waiting in the queue already own the slots after the assigned ones
+        int slotIndex = m_NumberOfCollectedEggsAssigned + m_EggsCollectedQueue.Count;
+
         // Save the name to the save string
-        SaveManager.Instance.Save(NameOfEggCollectedSaveKey(m_NumberOfCollectedEggsAssigned), name);
+        SaveManager.Instance.Save(NameOfEggCollectedSaveKey(slotIndex), name);
 
         // Start Reward Sequence if the 5th egg has popped
-        if (((m_NumberOfCollectedEggsAssigned + 1) % EasterLifeEventManager.TOTAL_EGG_REQUIRED_FOR_REWARD) == 0)
+        if (((slotIndex + 1) % EasterLifeEventManager.TOTAL_EGG_REQUIRED_FOR_REWARD) == 0)
         {
             ApplicationServices.Instance.AndroidBackButtonService.SetBackButtonType(AndroidBackButtonService.eBackButtonType.PAYOFF_SEQUENCE, null);
             // Touch input stays off until the gift reaches the centre of the screen in the payoff.
