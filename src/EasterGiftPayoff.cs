@@ -200,7 +200,7 @@ public class EasterGiftPayoff : GiftPayoff
 
         if (m_ItemDataHolderToReveal.VisualSprite != null && m_ItemDataHolderToReveal.Renderers.Count > 0)
         {
-            Material iconHolderMaterial = m_ItemDataHolderToReveal.Renderers[0].sharedMaterial;
+            Material iconHolderMaterial = m_ItemDataHolderToReveal.Renderers[0].material;
             if(iconHolderMaterial != null)
             {
                 m_MoveItemToDestinationSequence.Insert(0.75f, iconHolderMaterial.DOFade(0f, 0.25f).SetEase(Ease.InCirc))
