@@ -107,7 +107,8 @@ public class EasterLifeEventManager : BaseLifeEventManager
                 m_EggHuntPanel.Init(this);
             }
         }
-        // Not removed in CleanUp, so a second Init adds another handler.
+        // Removed before adding so repeated Init calls leave a single subscription; removed again in CleanUp.
+        GameServices.Instance.FloorChangeService.OnFinishedChangingFloor -= OnFloorChange;
         GameServices.Instance.FloorChangeService.OnFinishedChangingFloor += OnFloorChange;
     }
 
@@ -119,6 +120,11 @@ public class EasterLifeEventManager : BaseLifeEventManager
         {
             GameServices.Instance.UIService.HeartMeter.OnGiftPayoffInitialized -= OnHeartGiftPayoffStarted;
             GameServices.Instance.UIService.HeartMeter.m_OnHeartMeterGiftPayoffDone -= OnHeartGiftPayoffCompleted;
+        }
+
+        if (!GameServices.IsInstanceNull && GameServices.Instance.FloorChangeService != null)
+        {
+            GameServices.Instance.FloorChangeService.OnFinishedChangingFloor -= OnFloorChange;
         }
 
         foreach (EasterRoomEggData roomEgg in m_RoomEggData.Values)
