@@ -57,8 +57,6 @@ public class EffectConsoleLaserLeverComponent : BaseTapComponent
         {
             if (m_StageLaserComponents[i] != null)
             {
-                // The null check applies only here; OnTapped and AreAllLasersActive index every
-                // entry, so a null slot would throw there.
                 m_StageLaserComponents[i].m_OnAnimationDoneAction += OnSingleLaserAnimationDone;
                 m_StageLaserComponents[i].m_OnAnimationBeganByTouch += OnLaserBeganByTapOnCannon;
             }
@@ -76,7 +74,10 @@ public class EffectConsoleLaserLeverComponent : BaseTapComponent
             SetLeverStatus(true);
             for (int i = 0; i < m_StageLaserComponents.Count; i++)
             {
-                m_StageLaserComponents[i].PlayAnimation();
+                if (m_StageLaserComponents[i] != null)
+                {
+                    m_StageLaserComponents[i].PlayAnimation();
+                }
             }
         }
     }
@@ -133,7 +134,7 @@ public class EffectConsoleLaserLeverComponent : BaseTapComponent
     {
         for (int i = 0; i < m_StageLaserComponents.Count; i++)
         {
-            if (!m_StageLaserComponents[i].IsRotating)
+            if (m_StageLaserComponents[i] != null && !m_StageLaserComponents[i].IsRotating)
             {
                 return false;
             }
