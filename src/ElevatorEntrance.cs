@@ -168,6 +168,11 @@ public class ElevatorEntrance : MonoBehaviour
         m_ElevatorButtons = null;
 
         m_DoorOpenedTimer.m_OnDone = null;
+
+        for ( int i = 0; i < m_InteractionBlockersThatOpenDoors.Count; ++i )
+        {
+            m_InteractionBlockersThatOpenDoors[i].m_OnBlockAction -= OnBlockerBlockingObject;
+        }
     }
 
     protected void Update ()
@@ -340,9 +345,9 @@ public class ElevatorEntrance : MonoBehaviour
         {
             m_PuppyDoorsState = eDoorsState.OPENED;
 
-            // The snapped open places the pet door on its closed anchor in world space, while the
-            // animated path uses the opened anchor's local position.
-            m_PuppyDoor.transform.position = m_PuppyDoorClosedAnchor.position;
+            // The snapped open places the pet door on its opened anchor's local position, as the
+            // animated path does.
+            m_PuppyDoor.transform.localPosition = m_PuppyDoorOpenedAnchor.localPosition;
         }
         else
         {
