@@ -356,7 +356,7 @@ public class ElevatorService : MonoBehaviour
             if (triggeredAnimation)
             {
                 // add delay for waving characters.
-                m_CloseDoorDelayTimer.m_OnDone += () =>
+                m_CloseDoorDelayTimer.m_OnDone = () =>
                 {
                     // Closing must come before UpdateCurrentFloor, since CloseDoors works on the
                     // entrance of the floor being left.
