@@ -243,7 +243,12 @@ public class EliteUIPanel : SubjectObserver
             {
                 // Jumps the tween to its end; the flag controls whether its OnComplete, and so the
                 // callback, runs.
+                bool wasHidding = m_IsHidding;
                 m_Tweener.Complete(triggerCallback);
+                if (!triggerCallback)
+                {
+                    OnAnimationComplete(wasHidding, false);
+                }
             }
         }
     }

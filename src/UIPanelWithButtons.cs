@@ -190,9 +190,14 @@ public class UIPanelWithButtons : SubjectObserver
         {
             if (m_Tweener != null)
             {
-                // With false, DOTween jumps to the end without OnComplete, so the status stays
-                // SHOWING or HIDING and the buttons keep their state.
+                // With false, DOTween jumps to the end without OnComplete, so the status and the
+                // buttons are set here without the callback.
+                bool isHiding = m_PanelStatus == ePanelStatus.HIDING;
                 m_Tweener.Complete(triggerCallback);
+                if (!triggerCallback)
+                {
+                    OnAnimationComplete(isHiding, false);
+                }
             }
         }
     }
