@@ -105,6 +105,10 @@ public class EliteUIPanelController : SubjectObserver
 				m_ActivePanel = eliteUIPanel;
 				m_ActivePanel.Show(false, true);
 			}
+			else
+			{
+				SetButtonsActive(true);
+			}
 		}
 	}
 
@@ -117,8 +121,12 @@ public class EliteUIPanelController : SubjectObserver
 			// lock.
 			if (m_ActivePanel.IsHidden)
 			{
-				m_ActivePanel = GetPanel(button);
-				m_ActivePanel.Show(false, true);
+				EliteUIPanel panel = GetPanel(button);
+				if (panel != null)
+				{
+					m_ActivePanel = panel;
+					m_ActivePanel.Show(false, true);
+				}
 				return;
 			}
 			m_LastButtonFired = button;
