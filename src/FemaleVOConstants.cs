@@ -194,15 +194,15 @@ public static class FemaleVOConstants
     {
         public static readonly Dictionary<eCharacterReactionType, string> STACIE_TO_EMOTION_SFX = new Dictionary<eCharacterReactionType, string>()
         {
-            { eCharacterReactionType.JOY,           "BDH_Emo_Joy_Chelsea" },
-            { eCharacterReactionType.LAUGHTER,      "BDH_Emo_Laugh_Chelsea" },
-            { eCharacterReactionType.SURPRISE,      "BDH_Emo_Surprise_Chelsea" },
-            { eCharacterReactionType.EXCITEMENT,    "BDH_Emo_Excite_Chelsea" },
-            { eCharacterReactionType.CONFUSION,     "BDH_Emo_Confu_Chelsea" },
-            { eCharacterReactionType.FRUSTRATION,   "BDH_Emo_Frustration_Chelsea" },
-            { eCharacterReactionType.LOVE,          "BDH_Emo_Love_Chelsea" },
-            { eCharacterReactionType.PANIC,         "BDH_Emo_Panic_Chelsea" },
-            { eCharacterReactionType.SPEAK,         "BDH_Emo_Speak_Chelsea" }
+            { eCharacterReactionType.JOY,           "BDH_Emo_Joy_Stacie" },
+            { eCharacterReactionType.LAUGHTER,      "BDH_Emo_Laugh_Stacie" },
+            { eCharacterReactionType.SURPRISE,      "BDH_Emo_Surprise_Stacie" },
+            { eCharacterReactionType.EXCITEMENT,    "BDH_Emo_Excite_Stacie" },
+            { eCharacterReactionType.CONFUSION,     "BDH_Emo_Confu_Stacie" },
+            { eCharacterReactionType.FRUSTRATION,   "BDH_Emo_Frustration_Stacie" },
+            { eCharacterReactionType.LOVE,          "BDH_Emo_Love_Stacie" },
+            { eCharacterReactionType.PANIC,         "BDH_Emo_Panic_Stacie" },
+            { eCharacterReactionType.SPEAK,         "BDH_Emo_Speak_Stacie" }
         };
     }
     public static class TaffyVOConstants
