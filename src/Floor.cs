@@ -326,10 +326,15 @@ public class Floor : MonoBehaviour
 			OrganizeRooms();
 
 			// Detaching happens only after OrganizeRooms so a detached room keeps its snapped
-			// position. This loop looks rooms up by id over all RoomDatas, including null entries
-			// skipped above, and assumes ids are unique on the floor.
+			// position. This loop looks rooms up by id over all RoomDatas, skipping null entries
+			// as above, and assumes ids are unique on the floor.
 			for (int roomDataIndex = 0; roomDataIndex < m_FloorData.RoomDatas.Count; roomDataIndex++)
 			{
+				if (m_FloorData.RoomDatas[roomDataIndex] == null)
+				{
+					continue;
+				}
+
 				Room roomToAdd = GetRoom(m_FloorData.RoomDatas[roomDataIndex].RoomId);
 
 				// Move out the room if needed
