@@ -88,7 +88,11 @@ public class FloorTransitionTapComponent : BaseTapComponent
 			m_AnimationSequence.AppendInterval(POST_ANIMATION_DELAY);
 			// The floor change runs only once the move and the delay are done, about
 			// m_AnimationDuration + 0.5 seconds, so 1.5 seconds with the default.
-			m_AnimationSequence.OnComplete(() => TryInitiateFloorTransition());
+			m_AnimationSequence.OnComplete(() =>
+			{
+				SingletonComponent<TouchManager>.Instance.IsHandlingTouches = true;
+				TryInitiateFloorTransition();
+			});
 		}
 		else
 		{
@@ -98,6 +102,10 @@ public class FloorTransitionTapComponent : BaseTapComponent
 
 	protected void CleanUp()
 	{
+		if (m_AnimationSequence != null && m_AnimationSequence.IsActive())
+		{
+			SingletonComponent<TouchManager>.Instance.IsHandlingTouches = true;
+		}
 		ZalviMex.Destroy(m_AnimationSequence);
 	}
 
