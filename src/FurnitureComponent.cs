@@ -258,12 +258,18 @@ public class FurnitureComponent : BaseInteractiveComponent
         furnitureComponentFromTray.IsPreviewing = false;
         for (int i = 0; i < m_Renderers.Count; i++)
         {
-            m_Renderers[i].gameObject.SetActive(true);
+            if (m_Renderers[i] != null)
+            {
+                m_Renderers[i].gameObject.SetActive(true);
+            }
         }
 
         for (int i = 0; i < furnitureComponentFromTray.m_Renderers.Count; i++)
         {
-            furnitureComponentFromTray.m_Renderers[i].gameObject.layer = GameConstants.LayerInfo.Layers.HIGHLIGHT_LAYER;
+            if (furnitureComponentFromTray.m_Renderers[i] != null)
+            {
+                furnitureComponentFromTray.m_Renderers[i].gameObject.layer = GameConstants.LayerInfo.Layers.HIGHLIGHT_LAYER;
+            }
         }
 
         SwapCharacter(furnitureComponentFromTray, this);
@@ -336,12 +342,18 @@ public class FurnitureComponent : BaseInteractiveComponent
         {
             // This piece's renderers are only hidden, so RevertFurniturePreview can show them
             // again. Nothing is destroyed until a drop.
-            m_Renderers[i].gameObject.SetActive(false);
+            if (m_Renderers[i] != null)
+            {
+                m_Renderers[i].gameObject.SetActive(false);
+            }
         }
 
         for (int i = 0; i < furnitureComponentFromTray.m_Renderers.Count; i++)
         {
-            furnitureComponentFromTray.m_Renderers[i].gameObject.layer = LayerMask.NameToLayer("Default");
+            if (furnitureComponentFromTray.m_Renderers[i] != null)
+            {
+                furnitureComponentFromTray.m_Renderers[i].gameObject.layer = LayerMask.NameToLayer("Default");
+            }
         }
 
         // Seats the character on the preview. RevertFurniturePreview calls SwapCharacter with the
@@ -364,7 +376,10 @@ public class FurnitureComponent : BaseInteractiveComponent
         {
             // The new piece takes over this object's layer, leaving the highlight and default
             // layers used while dragging.
-            furnitureComponentFromTray.m_Renderers[i].gameObject.layer = gameObject.layer;
+            if (furnitureComponentFromTray.m_Renderers[i] != null)
+            {
+                furnitureComponentFromTray.m_Renderers[i].gameObject.layer = gameObject.layer;
+            }
         }
 
         if (furnitureComponentFromTray.m_InteractiveObjectHolderComponent != null)
