@@ -84,7 +84,7 @@ public class FurnitureSolver : BaseInteractionSolver
     /// </summary>
     protected virtual bool ProcessFurnitureInteraction(FurnitureComponent furnitureComponentFromTray, InteractionData nearbyObjectData, GameEnums.eActionType actionType)
     {
-        FurnitureComponent furnitureInteractiveObject = nearbyObjectData.m_InteractiveObject.GetInteractiveComponent<FurnitureComponent>();
+        FurnitureComponent furnitureInteractiveObject = GetFurnitureComponentFromObject(nearbyObjectData.m_InteractiveObject);
         if (furnitureInteractiveObject != null && furnitureComponentFromTray.DraggableFromTray)
         {
             if (furnitureInteractiveObject.IsInteractiveObjectAcceptable(furnitureComponentFromTray.InteractiveObject, false))
