@@ -493,7 +493,8 @@ public class GameConstants
             GameEnums.eCharacters.SKIPPER,
             GameEnums.eCharacters.RENEE,
             GameEnums.eCharacters.DAISY,
-            GameEnums.eCharacters.CHELSEA
+            GameEnums.eCharacters.CHELSEA,
+            GameEnums.eCharacters.STACIE
         };
 
         public static readonly List<string> HUMAN_CHARACTERS_FORMATTED_NAMES = new List<string>()
