@@ -186,6 +186,12 @@ public class GardenFtux : BaseRoomFTUX
         {
             m_SelectedSoil.RemoveOnHarvestedAction(OnSoilHarvested);
             m_SelectedSoil.RemoveOnItemTappedAction(OnSoilTapped);
+            var exitSoilTransformation = m_SelectedSoil.InteractiveObject.GetInteractiveComponent<TransformationComponent>();
+            if (exitSoilTransformation != null)
+            {
+                exitSoilTransformation.UnregisterFromNotifier(this, ProcessNotification);
+            }
+            m_SelectedSoil = null;
         }
 
         GameServices.Instance.CameraInteractiveObjectService.IsCameraLocked = false;
