@@ -277,7 +277,7 @@ public class GardenToolTransformationComponent : TransformationComponent
             // hold on the object first.
             GameServices.Instance.ArrowGameHintService.OnDragEnd(m_InteractiveObject);
 
-            if (!m_InteractiveObject.IsDragged)
+            if (m_InteractiveObject.IsDragged)
             {
                 m_InteractiveObject.OnObjectDragEnded(new TouchEvent());
             }
