@@ -160,12 +160,12 @@ public class GardeningContext : MonoBehaviour
     /// <param name="stateID">The ID of the state to change to.</param>
     public void SetState(string stateID)
     {
-        // GetStateByID returns null for an unknown ID. In that case the check below dereferences
-        // null whenever a current state exists.
+        // GetStateByID returns null for an unknown ID. In that case null is passed on to SetState.
         GardeningState newState = GetStateByID(stateID);
 
         // Don't change to the same state
         if (m_CurrentState != null
+            && newState != null
             && m_CurrentState.StateID == newState.StateID)
         {
             return;
