@@ -138,9 +138,9 @@ public class GardeningState : MonoBehaviour
 
         if (m_GardeningContext != null)
         {
-            // The context switches to the serialized next state, not to the GetNextState result.
-            // So an override of GetNextState does not change where the context goes.
-            m_GardeningContext.SetState(m_NextState);
+            // The context switches to the GetNextState result.
+            // So an override of GetNextState changes where the context goes.
+            m_GardeningContext.SetState(nextState);
         }
     }
 
