@@ -47,9 +47,12 @@ public class GroupConversationEventInteraction : BaseConversationEventInteractio
 					InteractiveObject interactiveObject = surfaceComponent.AttachedObjects[j];
 					if (IsInteractiveObjectEligible(interactiveObject))
 					{
-						// A character found on both an anchor and a surface would be added twice,
-						// since no duplicate check happens at this point.
-						m_Listeners.Add(interactiveObject.GetInteractiveComponent<CharacterComponent>());
+						// A character found on both an anchor and a surface is listed only once.
+						CharacterComponent character = interactiveObject.GetInteractiveComponent<CharacterComponent>();
+						if (!m_Listeners.Contains(character))
+						{
+							m_Listeners.Add(character);
+						}
 					}
 				}
 			}
