@@ -308,13 +308,20 @@ public class GrowthData
         DateTime validatedDateTime = (currentValidatedDateTime < m_WateringEndDateTime) ? currentValidatedDateTime : m_WateringEndDateTime;
         
         TimeSpan passedTime = validatedDateTime - m_WateringLastUpdatedDateTime;
-        int timeIntervalInSeconds = (int)passedTime.TotalSeconds;
+        double passedSeconds = passedTime.TotalSeconds;
 
         float multiplier = ApplicationServices.Instance.PlantEvolutionService.PlantStatsDataHandler.WaterTimeMultiplier;
         // Only the extra part of the multiplier is returned, because the caller already counts
         // real time. A multiplier of 1 or less adds nothing.
         float additionalMultiers = Mathf.Max(multiplier - 1, 0);
-        timeIntervalInSeconds = (int)(timeIntervalInSeconds * additionalMultiers);
+        int timeIntervalInSeconds = (int)(passedSeconds * additionalMultiers);
+
+        // Before the end is reached, only the real time matching the whole boosted seconds is
+        // consumed, so the fractional remainder carries over to the next call.
+        if (additionalMultiers > 0 && validatedDateTime < m_WateringEndDateTime)
+        {
+            validatedDateTime = m_WateringLastUpdatedDateTime + TimeSpan.FromTicks((long)(TimeSpan.TicksPerSecond * (timeIntervalInSeconds / (double)additionalMultiers)));
+        }
 
         // Advancing this timestamp consumes the boosted time, so a repeated call with the same
         // time returns 0.
