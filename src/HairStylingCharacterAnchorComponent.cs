@@ -177,10 +177,11 @@ public class HairStylingCharacterAnchorComponent : BaseSceneTransitionCharacterA
 		// Example: a female character leaves at 2.5 + 3.0 = 5.5 seconds and a male at 3.3 + 3.0 =
 		// 6.3; a character with no gender found keeps 5.5.
 		float gotoMirrorAnimTime = OUTRO_DELAY_CHARACTER_STAND_UP_DEFAULT;
+		float offChairAnimDuration;
 		if(GameConstants.CHARACTER_TO_GENDER.TryGetValue(characterComp.CharacterName, out characterGender)
-			&& OFF_CHAIR_ANIM_DURATION_BY_GENDER_DICTIONARY.TryGetValue(characterGender, out gotoMirrorAnimTime))
+			&& OFF_CHAIR_ANIM_DURATION_BY_GENDER_DICTIONARY.TryGetValue(characterGender, out offChairAnimDuration))
 		{
-			gotoMirrorAnimTime += OUTRO_DELAY_CHARACTER_STAND_UP_ANIM;
+			gotoMirrorAnimTime = offChairAnimDuration + OUTRO_DELAY_CHARACTER_STAND_UP_ANIM;
 		}
 
 
