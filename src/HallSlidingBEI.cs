@@ -237,6 +237,10 @@ public class HallSlidingBEI : BaseEventInteraction
 	{
 		base.ProcessEventCleanUp();
 
+		if (m_SlideSequence != null)
+		{
+			m_SlideSequence.Kill();
+		}
 		if (m_SlidingObjects != null)
 		{
 			m_SlidingObjects.Clear();
