@@ -134,7 +134,7 @@ public class CookingGiftPayoff : GiftPayoff
 		}
 		if (m_ItemDataHolderToReveal.VisualSprite != null && m_ItemDataHolderToReveal.Renderers.Count > 0)
 		{
-			Material sharedMaterial = m_ItemDataHolderToReveal.Renderers[0].sharedMaterial;
+			Material sharedMaterial = m_ItemDataHolderToReveal.Renderers[0].material;
 			if (sharedMaterial != null)
 			{
 				// The flying item's material fades out between 0.75 and 1.0 s, and its icon holder

@@ -206,12 +206,12 @@ public class HeartGiftPayoff : GiftPayoff
         {
             if (m_ItemDataHolderToReveal.Renderers.Count > 0)
             {
-                Material currentMaterial = m_ItemDataHolderToReveal.Renderers[0].sharedMaterial;
+                Material currentMaterial = m_ItemDataHolderToReveal.Renderers[0].material;
                 if (currentMaterial != null)
                 {
                     // The revealed item's material fades at 0.75s while its icon holder fades at
                     // 1.25s, so the flown item disappears as the tray's numbered icon flips. The
-                    // material is shared, so every renderer using it fades too.
+                    // material is a per-renderer instance, so other objects keep their alpha.
                     m_MoveItemToDestinationSequence
                         .Insert(0.75f, currentMaterial.DOFade(0f, FLIP_ICON_DURATION / 2).SetEase(Ease.InCirc))
                         .Insert(FLIP_ICON_DURATION * 2.5f, DOTween.ToAlpha(() => m_ItemDataHolderToReveal.IconHolderSprite.color, x => m_ItemDataHolderToReveal.IconHolderSprite.color = x, 0, FLIP_ICON_DURATION / 2f));
