@@ -19,12 +19,16 @@ public class HighlightManagerService : MonoBehaviour
 
     public void Init()
     {
+        if (m_TransformationHighlightedObjects == null)
+        {
+            m_TransformationHighlightedObjects = new List<InteractiveObject>();
+        }
     }
 
     public void CleanUp()
     {
         m_TransformationHighlightedObjects.Clear();
-        // Any highlight call after this throws, since the list is null.
+        // Any highlight call after this throws until Init is called again, since the list is null.
         m_TransformationHighlightedObjects = null;
     }
 
