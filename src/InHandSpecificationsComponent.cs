@@ -467,16 +467,17 @@ public class InHandSpecificationsComponent : BaseInteractiveComponent
     /// </summary>
     private void SetObjectToCharacterLayer(InteractiveObject interactiveObject)
     {
-        if(m_VisualBehaviourComponent != null)
+        var visualBehaviourComponent = interactiveObject.GetInteractiveComponent<VisualBehaviourComponent>();
+        if(visualBehaviourComponent != null)
         {
             if(ApplicationServices.Instance.StoreService.IsCurrentlyInStore())
             {
-                m_VisualBehaviourComponent.SetLayer(GameConstants.LayerInfo.Layers.STORE_LAYER);
+                visualBehaviourComponent.SetLayer(GameConstants.LayerInfo.Layers.STORE_LAYER);
             }
 
             else
             {
-                m_VisualBehaviourComponent.SetLayer(GameConstants.LayerInfo.Layers.CHARACTER_LAYER);
+                visualBehaviourComponent.SetLayer(GameConstants.LayerInfo.Layers.CHARACTER_LAYER);
             }
 
         }
@@ -484,9 +485,10 @@ public class InHandSpecificationsComponent : BaseInteractiveComponent
 
     private void SetObjectToDefaultLayer(InteractiveObject interactiveObject)
     {
-        if(m_VisualBehaviourComponent != null)
+        var visualBehaviourComponent = interactiveObject.GetInteractiveComponent<VisualBehaviourComponent>();
+        if(visualBehaviourComponent != null)
         {
-            m_VisualBehaviourComponent.SetLayer(GameConstants.LayerInfo.Layers.DEFAULT_LAYER);
+            visualBehaviourComponent.SetLayer(GameConstants.LayerInfo.Layers.DEFAULT_LAYER);
         }
     }
 
