@@ -69,6 +69,11 @@ public class InfoLoadingScreenManager : MonoBehaviour
     private int m_DataTypeEnumCount = Enum.GetValues(typeof(InfoLoadingScreenData.eInfoLoadingScreenType)).Length;
 
     /// <summary>
+    /// Count of consecutive empty pools met while looking for the next data.
+    /// </summary>
+    private int m_EmptyPoolSkipCount = 0;
+
+    /// <summary>
     /// Called when current Loading Screen finishes running its Intro.
     /// </summary>
     private Action m_OnLoadingScreenIntroDoneAction;
@@ -402,10 +407,16 @@ public class InfoLoadingScreenManager : MonoBehaviour
             if (infoLoadingScreenDataList.Count == 0)
             {
                 // When a type's pool stays empty after refilling, this recurses to the next type.
-                // If every pool is empty after filtering, the recursion never ends, so callers
-                // rely on IsFeatureEnabled being checked first.
+                // If every reachable pool is empty after filtering, no data is returned.
+                if (++m_EmptyPoolSkipCount >= m_DataTypeEnumCount)
+                {
+                    m_EmptyPoolSkipCount = 0;
+                    return null;
+                }
                 return GetRandomLoadingScreenData();
             }
+
+            m_EmptyPoolSkipCount = 0;
 
             // Get Loading Screen Data.
             resultInfoLoadingScreenData = infoLoadingScreenDataList[UnityEngine.Random.Range(0, infoLoadingScreenDataList.Count)];
