@@ -437,7 +437,7 @@ public class InformationNode : MonoBehaviour
             VoiceoverSequence sequence = resource as VoiceoverSequence;
             // For a sequence, only the last clip finishes the node. Stopping all voiceovers also
             // counts as finished, so the heart is still rewarded.
-            if ((sequence != null && sequence.IsCurrentLast) || VOController.StopAllVoiceOversTriggered)
+            if ((sequence == null || sequence.IsCurrentLast) || VOController.StopAllVoiceOversTriggered)
             {
                 // Give one heart to WhisperBubble
                 if (!GameServices.IsInstanceNull && GameServices.Instance.UIService != null && GameServices.Instance.UIService.HeartMeter != null && transform != null)
