@@ -81,9 +81,9 @@ public class InteractableComponent : BaseInteractiveComponent, ITouchable
         // when no end event arrives.
         if (m_IsTouched && m_IsMoved && Input.touchCount == 0)
         {
-            // The default event is passed because it has to match the tracked finger id for the
+            // The last stored event is passed because it has to match the tracked finger id for the
             // end to be handled.
-            OnTouchEnded(default(TouchEvent));
+            OnTouchEnded(m_CurrentTouchEvent);
         }
     }
 
