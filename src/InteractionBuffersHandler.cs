@@ -38,7 +38,7 @@ public class InteractionBuffersHandler : MonoBehaviour
         {
             m_HasInitialized = true;
 
-            m_ReceivingBuffers.Clear();
+            m_ReceivingBuffers = new Dictionary<int, List<InteractionData>>();
             m_ReceivingBuffers.Add((int)GameEnums.eInteractionBufferType.TOUCH_BEGIN, new List<InteractionData>());
             m_ReceivingBuffers.Add((int)GameEnums.eInteractionBufferType.TOUCH_END, new List<InteractionData>());
             m_ReceivingBuffers.Add((int)GameEnums.eInteractionBufferType.DRAG_BEGIN, new List<InteractionData>());
@@ -48,7 +48,7 @@ public class InteractionBuffersHandler : MonoBehaviour
             m_ReceivingBuffers.Add((int)GameEnums.eInteractionBufferType.CAMERA, new List<InteractionData>());
             m_ReceivingBuffers.Add((int)GameEnums.eInteractionBufferType.SPAWN_OBJECT, new List<InteractionData>());
 
-            m_ProcessingBuffers.Clear();
+            m_ProcessingBuffers = new Dictionary<int, List<InteractionData>>();
             m_ProcessingBuffers.Add((int)GameEnums.eInteractionBufferType.TOUCH_BEGIN, new List<InteractionData>());
             m_ProcessingBuffers.Add((int)GameEnums.eInteractionBufferType.TOUCH_END, new List<InteractionData>());
             m_ProcessingBuffers.Add((int)GameEnums.eInteractionBufferType.DRAG_BEGIN, new List<InteractionData>());
@@ -66,7 +66,7 @@ public class InteractionBuffersHandler : MonoBehaviour
 
     /// <summary>
     /// The dictionaries are set to null, so every buffer call until the next Initialize will throw.
-    /// Initialize will not rebuild them either, as it only calls Clear on the null fields.
+    /// Initialize rebuilds them.
     /// </summary>
     public void CleanUp()
     {
