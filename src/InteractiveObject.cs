@@ -119,6 +119,7 @@ public class InteractiveObject : MonoBehaviour
 
     protected bool m_DidPlayerInitiateDestruction;
     private bool m_HasStartedDestruction;
+    private bool m_IsRunningPreDestruction;
     private bool m_IsInitiallyDraggable;
 
     // The EnvironmentSurface on which this object is attached to (i.e. moving the EnvironmentSurface should also move this interactive object)
@@ -906,7 +907,7 @@ public class InteractiveObject : MonoBehaviour
         // Guards against re-entry: a pre-destruction subscriber or a component may call
         // StartDestruction again on this object, and the winnable count and unregister must run
         // only once.
-        if (m_HasStartedDestruction)
+        if (m_HasStartedDestruction || m_IsRunningPreDestruction)
         {
             return;
         }
@@ -916,7 +917,9 @@ public class InteractiveObject : MonoBehaviour
         // during their callbacks.
         if (m_OnPreDestruction != null)
         {
+            m_IsRunningPreDestruction = true;
             m_OnPreDestruction(this);
+            m_IsRunningPreDestruction = false;
         }
 
         m_HasStartedDestruction = true;
