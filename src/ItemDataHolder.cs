@@ -63,6 +63,7 @@ public class ItemDataHolder : MonoBehaviour
     protected BDHScrollDataItem.RowItemInfo m_RowItemInfo;
 
     private bool m_UseVIP;
+    private bool m_IsGrayedOut;
 	private const float FULLY_OPAQUE = 1f;
     private const float SEMI_TRANSPARENCY_VALUE = 0.3f;
     private static readonly Color SPRITE_SHADOW_COLOR = new Color(0f, 0f, 0f, 0.5f);
@@ -258,6 +259,7 @@ public class ItemDataHolder : MonoBehaviour
                 if( m_LockSprite != null )
                 {
                     m_VIPSprite.transform.localPosition = m_LockSprite.transform.localPosition;
+                    m_LockSprite.gameObject.SetActive( false );
                 }
             }
             else if( m_LockPrefab != null && m_LockSprite == null  )
@@ -320,9 +322,9 @@ public class ItemDataHolder : MonoBehaviour
                 SetRendereringStyle(GameEnums.eTrayRenderingStyle.NORMAL);
             }
 
-            // Sprites are restored only for numbered items; an unnumbered item that was grayed
-            // earlier keeps its shadow color until locked state changes it.
-            if (winnableObject.IsNumbered)
+            // Sprites are restored for numbered items and for any item grayed earlier; an unnumbered
+            // item never grayed keeps its own sprite color, such as a color item's tint.
+            if (winnableObject.IsNumbered || m_IsGrayedOut)
             {
                 GrayOutSprites(false);
             }
@@ -451,6 +453,7 @@ public class ItemDataHolder : MonoBehaviour
     /// </summary>
     public void GrayOutSprites(bool setGray)
     {
+        m_IsGrayedOut = setGray;
         if (GreyOutAlriLixs != null && GreyOutAlriLixs.Count > 0)
         {
             GreyOutAlriLixs.ForEach(vis => { vis.color = setGray ? SPRITE_SHADOW_COLOR : SPRITE_NORMAL_COLOR; });
