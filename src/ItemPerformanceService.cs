@@ -137,7 +137,7 @@ public class ItemPerformanceService : MonoBehaviour
 	/// </summary>
 	public void Pause(bool manualLock = false)
 	{
-		m_IsLocked = manualLock;
+		m_IsLocked = m_IsLocked || manualLock;
 		m_IsPaused = true;
 
 		if (m_Timer != null)
