@@ -130,12 +130,13 @@ public class KitchenFtux : BaseRoomFTUX
         }
 
         // Cleanup also runs from OnDestroy, where the game services may already be torn down, so
-        // both gift handlers are detached only while the instance exists. Removing a handler that
+        // the gift handlers are detached only while the instance exists. Removing a handler that
         // was never added has no effect.
         if (!GameServices.IsInstanceNull)
         {
             GameServices.Instance.UIService.HeartMeter.OnGiftPayoffInitialized -= ForceAssignFridgeAsNextWinnableGift;
             GameServices.Instance.UIService.HeartMeter.OnGiftPayoffInitialized -= ForceAssignMixerAsNextWinnableGift;
+            GameServices.Instance.UIService.HeartMeter.m_OnHeartMeterGiftPayoffDone -= ScrollToFridgePosition;
         }
 
         if (m_FridgeContextualStorageComponent != null)
@@ -847,7 +848,10 @@ public class KitchenFtux : BaseRoomFTUX
         {
             BDHScrollDataItem item = visibleDataItems[i];
             itemDataHolder = item.GetItemDataHolder("ChocolateBar");
-            break;
+            if (itemDataHolder != null)
+            {
+                break;
+            }
         }
 
         return itemDataHolder;
