@@ -111,6 +111,6 @@ public class KitchenSinkCharacterAnchorComponent : CharacterAnimationAnchorCompo
     {
         // The character is removed only after the turn to the exit anchor, which takes 1.5s,
         // finishes.
-        m_Character.transform.DORotate(m_CharacterExitAnchor.eulerAngles, ROTATION_TIME, RotateMode.Fast).SetEase(Ease.OutQuint).OnComplete(TryRemoveExistingCharacter);
+        m_RotateTweener = m_Character.transform.DORotate(m_CharacterExitAnchor.eulerAngles, ROTATION_TIME, RotateMode.Fast).SetEase(Ease.OutQuint).OnComplete(TryRemoveExistingCharacter);
     }
 }
