@@ -405,6 +405,8 @@ public class KitchenSinkComponent : TransformationComponent
         }
         else
         {
+            m_IsWashing = false;
+            m_LiquidPourerComponent.Stop();
             if (m_OnDishWashingDone != null)
             {
                 m_OnDishWashingDone();
