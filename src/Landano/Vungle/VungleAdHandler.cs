@@ -17,6 +17,7 @@ namespace Landano.Vungle
 		protected override void CallService()
 		{
 			base.CallService();
+			m_AdStarted = false;
 			if (global::Vungle.isAdvertAvailable(m_AdBeingProcessed.Id))
 			{
 				global::Vungle.playAd(m_AdBeingProcessed.Id);
@@ -34,6 +35,7 @@ namespace Landano.Vungle
 		protected override void PreLoadAdService(string id)
 		{
 			base.PreLoadAdService(id);
+			m_AdStarted = false;
 			if (!global::Vungle.isAdvertAvailable(id))
 			{
 				global::Vungle.loadAd(id);
@@ -87,7 +89,7 @@ namespace Landano.Vungle
 		/// <param name="placementID">placement ID.</param>
 		private void onPlayAdEvent(string placementID)
 		{
-			// Set here so that later playable callbacks are ignored by onVungleAdReady.
+			// Set here so that later playable callbacks are ignored by onVungleAdReady until the next request.
 			m_AdStarted = true;
 			AdvertisementStatusHandler.CurrentAdvertisementService.SendServiceStatus(AdvertisementService.eAdvertisementServiceStatus.AD_DISPLAYED);
 		}
