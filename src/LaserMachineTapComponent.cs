@@ -123,10 +123,10 @@ public class LaserMachineTapComponent : BaseTapComponent
 				vector2 = lineRenderer.transform.position + vector * hitInfo.distance;
 			}
 			// Points are spaced evenly from the origin; with 4 points and a 20 unit beam they sit
-			// at 0, 5, 10 and 15, so the last point stops one step short of the endpoint.
+			// at 0, 6.67, 13.33 and 20, so the last point lands on the endpoint.
 			for (int j = 0; j < lineRenderer.positionCount; j++)
 			{
-				Vector3 position = lineRenderer.transform.position + vector * ((vector2 - lineRenderer.transform.position).magnitude / (float)lineRenderer.positionCount * (float)j);
+				Vector3 position = lineRenderer.transform.position + vector * ((vector2 - lineRenderer.transform.position).magnitude / (float)Mathf.Max(1, lineRenderer.positionCount - 1) * (float)j);
 				lineRenderer.SetPosition(j, position);
 			}
 		}
@@ -244,11 +244,11 @@ public class LaserMachineTapComponent : BaseTapComponent
 		m_RotationTweener = m_LineRenderersParent.DOLocalRotate(m_FullZRotation / 6f, m_CurrentSequenceData.m_Duration / 6f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear).OnComplete(delegate
 		{
 			m_FullZRotation *= -1f;
-			m_LineRenderersParent.DOLocalRotate(m_FullZRotation / 6f * 4f, m_CurrentSequenceData.m_Duration / 6f * 4f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear)
+			m_RotationTweener = m_LineRenderersParent.DOLocalRotate(m_FullZRotation / 6f * 4f, m_CurrentSequenceData.m_Duration / 6f * 4f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear)
 				.OnComplete(delegate
 				{
 					m_FullZRotation *= -1f;
-					m_LineRenderersParent.DOLocalRotate(m_FullZRotation / 6f, m_CurrentSequenceData.m_Duration / 6f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear);
+					m_RotationTweener = m_LineRenderersParent.DOLocalRotate(m_FullZRotation / 6f, m_CurrentSequenceData.m_Duration / 6f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear);
 				});
 		});
 		// Runs right after the first tween is created, before its callbacks, which keeps the sign
@@ -260,7 +260,7 @@ public class LaserMachineTapComponent : BaseTapComponent
 	{
 		if (m_RotationTweener != null)
 		{
-			m_RotationTweener.Kill(true);
+			CompleteAndKill(ref m_RotationTweener);
 		}
 	}
 
@@ -318,15 +318,28 @@ public class LaserMachineTapComponent : BaseTapComponent
 	{
 		if (m_RotationTweener != null)
 		{
-			m_RotationTweener.Kill(true);
+			CompleteAndKill(ref m_RotationTweener);
 		}
 		if (m_FocalPointTweener != null)
 		{
-			m_FocalPointTweener.Kill(true);
+			CompleteAndKill(ref m_FocalPointTweener);
 		}
 		if (m_BloomTweener != null)
 		{
 			m_BloomTweener.Kill(true);
+		}
+	}
+
+	/// <summary>
+	/// Completes a tween and any tween its callbacks chain into the same field, then kills it.
+	/// </summary>
+	private static void CompleteAndKill(ref Tweener tweener)
+	{
+		Tweener killed = null;
+		while (tweener != null && tweener != killed)
+		{
+			killed = tweener;
+			killed.Kill(true);
 		}
 	}
 }
