@@ -23,6 +23,9 @@ public class LifeEventRoomItemLoader : RoomItemLoader
     /// </summary>
     [SerializeField] protected List<RoomItemLoaderLifeEventData> m_LifeEventDatas = new List<RoomItemLoaderLifeEventData>();
 
+    private List<AnchorByResolutionData> m_BaseAnchorByResolutionDatas = null;
+    private bool m_BaseAnchorDatasStored = false;
+
     //--------------------------------------------------------------------------
     // FUNCTION DEFINITIONS
 
@@ -47,11 +50,21 @@ public class LifeEventRoomItemLoader : RoomItemLoader
     {
         RoomItemLoaderLifeEventData lifeEventRILData = GetCurrentLifeEventData();
 
-        // Replaces the base anchor list for this instance and does not restore it, so the override
-        // stays in place after the active life event changes to one with no overrides.
+        // Replaces the base anchor list for this instance, and puts the loader's own list back
+        // when the active life event has no overrides.
+        if (!m_BaseAnchorDatasStored)
+        {
+            m_BaseAnchorByResolutionDatas = m_AnchorByResolutionDatas;
+            m_BaseAnchorDatasStored = true;
+        }
+
         if (lifeEventRILData != null && lifeEventRILData.AnchorDataOverrides != null && lifeEventRILData.AnchorDataOverrides.Count > 0)
         {
             m_AnchorByResolutionDatas = lifeEventRILData.AnchorDataOverrides;
+        }
+        else
+        {
+            m_AnchorByResolutionDatas = m_BaseAnchorByResolutionDatas;
         }
 
         Transform stageAnchorTransform = base.GetLoadAnchorTransform();
