@@ -50,10 +50,16 @@ public class LiquidContainerTransformationAnimationComponent : BaseLiquidTransfo
         // Reset interactable state.
         if(m_TAData != null)
         {
-            // This assumes both initiator and triggered components are set whenever m_TAData is.
-            // Play only null-checks them before locking.
-            m_TAData.InitiatorTransformationComponent.InteractiveObject.IsInteractable = true;
-            m_TAData.TriggeredTransformationComponent.InteractiveObject.IsInteractable = true;
+            // Either initiator or triggered component may be unset, as Play null-checks them
+            // before locking.
+            if (m_TAData.InitiatorTransformationComponent != null)
+            {
+                m_TAData.InitiatorTransformationComponent.InteractiveObject.IsInteractable = true;
+            }
+            if (m_TAData.TriggeredTransformationComponent != null)
+            {
+                m_TAData.TriggeredTransformationComponent.InteractiveObject.IsInteractable = true;
+            }
         }
 
         // Handle type-specific event overrides.
