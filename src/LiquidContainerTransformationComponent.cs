@@ -277,10 +277,10 @@ public class LiquidContainerTransformationComponent : TransformationComponent
 
 		if (m_SlicedFruitAnchor != null && (InteractiveObjectHelper.IsAttributeContainedInList(otherTransformationComponent.InteractiveObject.Attributes, GameEnums.eAttributes.LIQUID_CONTAINER_ATTACHABLE) && SLICED_FRUIT_DICTIONARY.ContainsKey(otherTransformationComponent.InteractiveObject.CachedFormattedName)))
 		{
-			m_AttachedSlicedFruitKey = otherTransformationComponent.InteractiveObject.CachedFormattedName;
-			string prefabPath = SLICED_FRUIT_DICTIONARY[m_AttachedSlicedFruitKey];
+			string prefabPath = SLICED_FRUIT_DICTIONARY[otherTransformationComponent.InteractiveObject.CachedFormattedName];
 
 			CreateAndAttachSlicedFruit(prefabPath);
+			m_AttachedSlicedFruitKey = otherTransformationComponent.InteractiveObject.CachedFormattedName;
 		}
 	}
 
