@@ -381,6 +381,8 @@ public class LoadingScreenService : MonoBehaviour
     m_FakeLoadingScreenRenderer.enabled = true;
     if (snap)
     {
+      if (m_FakeRendererTweener != null)
+        m_FakeRendererTweener.Kill();
       var color = m_FakeLoadingScreenRenderer.material.color;
       color.a = 1f;
       m_FakeLoadingScreenRenderer.material.color = color;
@@ -403,6 +405,8 @@ public class LoadingScreenService : MonoBehaviour
     // A snapped fade-out leaves the status and the touch state as they were and fires no callback.
     if (snap)
     {
+      if (m_FakeRendererTweener != null)
+        m_FakeRendererTweener.Kill();
       var color = m_FakeLoadingScreenRenderer.material.color;
       color.a = 0f;
       m_FakeLoadingScreenRenderer.material.color = color;
