@@ -62,9 +62,15 @@ public class MainMenuFontDisplayHelper : MonoBehaviour
         // value of 0.25 gives a font alpha of 0.75.
         float refAlpha = 1.0f - GetReferenceRendererAlpha();
         fontColor.a = refAlpha;
-        // The alpha is always written to the main color, even when a custom color property name
-        // was used to read the color.
-        m_FontMeshRenderer.material.color = fontColor;
+        // The alpha is written back to the same color property the color was read from.
+        if (!String.IsNullOrEmpty(m_FontMeshColorCustomName))
+        {
+            m_FontMeshRenderer.material.SetColor(m_FontMeshColorCustomName, fontColor);
+        }
+        else
+        {
+            m_FontMeshRenderer.material.color = fontColor;
+        }
     }
 
     /// <summary>
