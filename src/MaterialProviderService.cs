@@ -241,7 +241,7 @@ public class MaterialProviderService : MonoBehaviour
     {
         string materialName = material.name;
 
-        if (cleanRendererReferences)
+        if (cleanRendererReferences && !(m_MaterialDictionary.ContainsKey(materialName) && m_MaterialDictionary[materialName].m_RendererReferences.Contains(requestingRenderer)))
         {
             CleanRendererReferences(requestingRenderer);
         }
