@@ -22,9 +22,9 @@ public class MaterialTierSwapComponent : MonoBehaviour
                 {
                     Texture texture = m_Renderer.sharedMaterial.mainTexture;
                     m_Renderer.sharedMaterial = m_NewMidRangeMaterial;
-                    // The texture is written to the shared tier material, so all renderers using
-                    // it show the last texture assigned.
-                    m_Renderer.sharedMaterial.mainTexture = texture;
+                    // The texture is written to this renderer's own copy of the tier material,
+                    // so other renderers using it keep their own textures.
+                    m_Renderer.material.mainTexture = texture;
                 }
                 break;
             case BDHTierSystemService.eMemoryTier.LOW:
@@ -32,7 +32,7 @@ public class MaterialTierSwapComponent : MonoBehaviour
                 {
                     Texture texture = m_Renderer.sharedMaterial.mainTexture;
                     m_Renderer.sharedMaterial = m_NewLowRangeMaterial;
-                    m_Renderer.sharedMaterial.mainTexture = texture;
+                    m_Renderer.material.mainTexture = texture;
                 }
                 break;
         }
