@@ -101,8 +101,8 @@ public static class MeshExtensions
     private const int VERTEX_POOL_SIZE = 10000; // Max is 65535 for 16-bit meshes
     private const int VERTEX_COORD_POOL_SIZE = VERTEX_POOL_SIZE;
     /// <summary>
-    /// Each triangle adds three corner records, so this pool wraps around on meshes with more than
-    /// 11666 triangles and reuses records that are still in use.
+    /// Each triangle adds three corner records; the pool grows when a mesh needs more records than
+    /// this.
     /// </summary>
     private const int VERTEX_DATA_POOL_SIZE = 35000; // Based on 65535 vertices, probably approximately 3.5 average number of triangles per vertex.
     private const int VERTEX_DATA_LIST_POOL_SIZE = VERTEX_POOL_SIZE;
@@ -122,6 +122,9 @@ public static class MeshExtensions
     private static List<Vector3> m_Normals = null;
     private static List<List<Vector3>> m_TriangleNormals = null;
     private static bool m_IsUsingPoolingSystem = true;
+    private static VertexCoord m_LookupVertexCoordA = new VertexCoord(Vector3.zero);
+    private static VertexCoord m_LookupVertexCoordB = new VertexCoord(Vector3.zero);
+    private static VertexCoord m_LookupVertexCoordC = new VertexCoord(Vector3.zero);
     #endregion // Static Variables
 
     #region Functions
@@ -194,6 +197,7 @@ public static class MeshExtensions
         // Pooled keys and lists from the previous call are reused in place, so the dictionary has
         // to be emptied before any of them are handed out again.
         m_VertexDataDictionary.Clear();
+        m_NextAvailableVertexDataIndex = 0;
 
         for(int subMeshIter = 0; subMeshIter < m_SubMeshTriangles.Count; subMeshIter++)
         {
@@ -243,12 +247,11 @@ public static class MeshExtensions
                 int iV2 = subMeshTriangle[triIter + 1];
                 int iV3 = subMeshTriangle[triIter + 2];
 
-                // Every corner takes a fresh key from the ring pool, even if its position is
-                // already in the dictionary. A mesh with more than 10000 corners wraps the pool
-                // and overwrites keys that the dictionary still holds.
+                // Lookups use scratch keys; a key is taken from the ring pool only when a new
+                // position is added to the dictionary.
                 if (m_IsUsingPoolingSystem)
                 {
-                    currentVertexCoord = GetNextAvailableVertexCoord();
+                    currentVertexCoord = m_LookupVertexCoordA;
                 }
                 else
                 {
@@ -259,7 +262,7 @@ public static class MeshExtensions
                 VertexCoord vB;
                 if (m_IsUsingPoolingSystem)
                 {
-                    vB = GetNextAvailableVertexCoord();
+                    vB = m_LookupVertexCoordB;
                 }
                 else
                 {
@@ -270,7 +273,7 @@ public static class MeshExtensions
                 VertexCoord vC;
                 if(m_IsUsingPoolingSystem)
                 {
-                    vC = GetNextAvailableVertexCoord();
+                    vC = m_LookupVertexCoordC;
                 }
                 else
                 {
@@ -296,6 +299,8 @@ public static class MeshExtensions
                     if(m_IsUsingPoolingSystem)
                     {
                         vertexDataList = GetNextAvailableVertextDataList();
+                        currentVertexCoord = GetNextAvailableVertexCoord();
+                        currentVertexCoord.UpdateVertex(m_Vertices[iV1]);
                     }
                     else
                     {
@@ -320,6 +325,8 @@ public static class MeshExtensions
                     if(m_IsUsingPoolingSystem)
                     {
                         vertexDataList = GetNextAvailableVertextDataList();
+                        vB = GetNextAvailableVertexCoord();
+                        vB.UpdateVertex(m_Vertices[iV2]);
                     }
                     else
                     {
@@ -344,6 +351,8 @@ public static class MeshExtensions
                     if(m_IsUsingPoolingSystem)
                     {
                         vertexDataList = GetNextAvailableVertextDataList();
+                        vC = GetNextAvailableVertexCoord();
+                        vC.UpdateVertex(m_Vertices[iV3]);
                     }
                     else
                     {
@@ -444,12 +453,12 @@ public static class MeshExtensions
 
     private static VertexData GetNextAvailableVertexData()
     {
-        VertexData vertexData = m_VertexDataPool[m_NextAvailableVertexDataIndex];
-        m_NextAvailableVertexDataIndex++;
         if (m_NextAvailableVertexDataIndex >= m_VertexDataPool.Count)
         {
-            m_NextAvailableVertexDataIndex = 0;
+            m_VertexDataPool.Add(new VertexData(0, 0, 0));
         }
+        VertexData vertexData = m_VertexDataPool[m_NextAvailableVertexDataIndex];
+        m_NextAvailableVertexDataIndex++;
         return vertexData;
     }
 
