@@ -33,6 +33,11 @@ public class MeshStainComponent : BaseInteractiveComponent
 	{
 		base.OnDestroy();
 		KillTweens();
+		if (m_AssignedMesh != null)
+		{
+			Destroy(m_AssignedMesh);
+			m_AssignedMesh = null;
+		}
 		m_Meshes.Clear();
 		m_Meshes = null;
 		m_MeshFilter = null;
