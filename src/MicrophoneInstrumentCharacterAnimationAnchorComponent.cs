@@ -31,6 +31,7 @@ public class MicrophoneInstrumentCharacterAnimationAnchorComponent : InstrumentC
         m_IsPlayingGuitar = m_CharacterHandsManager.IsPlayingGuitar;
 
         Transform handsConnectorAnchor = m_AnchorToDropObjectFromCharacterHands;
+        bool dropObjectsFromHand = m_DropObjectsFromHand;
         // While the character plays guitar, the anchor is cleared so the base class drops nothing
         // from the hands and the guitar stays held.
         if (m_IsPlayingGuitar)
@@ -46,6 +47,7 @@ public class MicrophoneInstrumentCharacterAnimationAnchorComponent : InstrumentC
         {
             // The anchor is restored after the base call because other methods rely on it.
             m_AnchorToDropObjectFromCharacterHands = handsConnectorAnchor;
+            m_DropObjectsFromHand = dropObjectsFromHand;
         }
     }
 
