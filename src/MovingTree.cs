@@ -57,8 +57,8 @@ public class MovingTree : MonoBehaviour
     /// <param name="colorRatio">0 - 1 ratio of the distance from the left edge of the world to the right.</param>
     public void UpdateGreenColorChannel(float colorRatio)
     {
-        // The list is rebuilt on each call, so calling again before CleanUp drops the earlier
-        // records and their copies are never restored.
+        // Earlier copies are released and the originals restored before the list is rebuilt.
+        CleanUp();
         m_MeshDatas = new List<TreeMeshData>();
         for (int a = 0; a < m_MeshFilters.Count; a++)
         {
