@@ -4,8 +4,6 @@ namespace Newtonsoft.Json.Converters
 {
     public class TimeSpanJsonConverter : JsonConverter
     {
-        private const string TIME_SPAN_FORMAT_STRING = @"d\.hh\:mm\:ss\:FFF";
-
         public override bool CanRead
         {
             get { return true; }
@@ -47,7 +45,7 @@ namespace Newtonsoft.Json.Converters
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            string timeSpanString = string.Format(TIME_SPAN_FORMAT_STRING, value.ToString());
+            string timeSpanString = value.ToString();
             writer.WriteValue(timeSpanString);
         }
     }
