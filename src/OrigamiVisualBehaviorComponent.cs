@@ -21,6 +21,7 @@ public class OrigamiVisualBehaviorComponent : VisualBehaviourComponent
     protected int m_ColorIndex = -1;
 
     private Mesh m_Mesh;
+    private Vector2[] m_BaseUVs;
 
     public int ColorIndex { get { return m_ColorIndex; } }
 
@@ -71,12 +72,15 @@ public class OrigamiVisualBehaviorComponent : VisualBehaviourComponent
         // Reading MeshFilter.mesh gives this object its own mesh instance, which OnDestroy then
         // destroys.
         m_Mesh = m_OrigamiMeshFilter.mesh;
-        Vector2[] meshUVs = m_Mesh.uv;
+        if (m_BaseUVs == null)
+        {
+            m_BaseUVs = m_Mesh.uv;
+        }
+        Vector2[] meshUVs = (Vector2[])m_BaseUVs.Clone();
 
         for (int i = 0; i < meshUVs.Length; i++)
         {
-            // Offsets are added to the current UVs, so each call shifts again from wherever the
-            // previous call left them.
+            // Offsets are added to the mesh's original UVs, so each call starts from the same base.
             meshUVs[i] = new Vector2(meshUVs[i].x + verticalOffset, meshUVs[i].y + horizontalOffset);
         }
 
