@@ -309,7 +309,6 @@ public class PackConfiguration
         {
             // Combines values as hash = hash * 31 + next, starting from 11.
             int hash = ARBITRARY_PRIME_1;
-            hash = hash * ARBITRARY_PRIME_2 + base.GetHashCode();
             hash = hash * ARBITRARY_PRIME_2 + m_PacksEnabled.GetHashCode();
             hash = hash * ARBITRARY_PRIME_2 + m_UnlockAllEnabled.GetHashCode();
             hash = hash * ARBITRARY_PRIME_2 + m_SubscriptionEnabled.GetHashCode();
