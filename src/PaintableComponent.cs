@@ -220,7 +220,7 @@ public class PaintableComponent : BaseInteractiveComponent
                 {
                     if (m_OriginalTexture != null)
                     {
-                        m_SaveHashTable.Add(SAVE_ORIGINAL_TEXTURE_NAME_KEY, m_OriginalTextureName);
+                        m_SaveHashTable.Add(SAVE_ORIGINAL_TEXTURE_NAME_KEY, m_OriginalTextureName ?? m_OriginalTexture.name);
                     }
 
                     m_SaveOriginalColorHashTable.Clear();
@@ -447,6 +447,11 @@ public class PaintableComponent : BaseInteractiveComponent
                         if (m_IsReflective && GameServices.Instance.MirrorReflectionService != null)
                         {
                             GameServices.Instance.MirrorReflectionService.RegisterMaterial(m_Renderers[i].sharedMaterial);
+
+                            if (!m_ReflectiveMaterials.Contains(m_Renderers[i].sharedMaterial))
+                            {
+                                m_ReflectiveMaterials.Add(m_Renderers[i].sharedMaterial);
+                            }
                         }
                     }
                     else
