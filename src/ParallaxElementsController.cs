@@ -71,11 +71,11 @@ public class ParallaxElementsController : RoomBoundObject
 
     public ParallaxElement GetAvailableParallaxElement(ParallaxElement.ElementType elementType)
     {
-        // Returns any inactive element whatever its type, so the type requested affects only newly
-        // created instances.
+        // Returns an inactive element of the requested type, if one exists.
         for(int i = 0;i < m_ParallaxElements.Count; ++i)
         {
-            if(!m_ParallaxElements[i].IsElementActive)
+            if(!m_ParallaxElements[i].IsElementActive
+            && m_ParallaxElements[i].ParallaxElementType == elementType)
             {
                 return m_ParallaxElements[i];
             }
