@@ -163,7 +163,7 @@ namespace Pelsavia.LifeEvents
         {
             m_LifeEvents.Clear();
 
-            if (m_Configration.Data.Entries != null)
+            if (m_Configration.Data != null && m_Configration.Data.Entries != null)
             {
                 for (int i = 0; i < m_Configration.Data.Entries.Count; i++)
                 {
