@@ -102,10 +102,17 @@ public static class PhysicsHelper
                 }
                 else
                 {
-                    // The last pair never goes to compareEqualDistantColliders, because the sort
-                    // ends here before the tie check.
+                    // The last pair goes to compareEqualDistantColliders here, before the sort
+                    // can end.
                     if (i == effectiveLength - 2)
                     {
+                        if (Mathf.Approximately(distanceNext - distance, float.Epsilon) && compareEqualDistantColliders != null && compareEqualDistantColliders(colliderResults[i], colliderResults[i + 1]) == -1)
+                        {
+                            Collider temp = colliderResults[i];
+                            colliderResults[i] = colliderResults[i + 1];
+                            colliderResults[i + 1] = temp;
+                            break;
+                        }
                         // nothing is found to be unsorted, we are finished
                         bSortComplete = true;
                     }
