@@ -91,8 +91,9 @@ public class PlantStatsConfiguration : SwrveDynamicConfiguration
     /// </summary>
     private bool PlantStatsConfigDataValidityCheck(PlantStatsConfigData configData)
     {
-        // A null configData throws here before any field is read.
-        if (configData.CropsBirthToRipeDuration == TimeSpan.MinValue ||
+        // A null configData is treated as invalid before any field is read.
+        if (configData == null ||
+            configData.CropsBirthToRipeDuration == TimeSpan.MinValue ||
             configData.CropsRipeToRottenDuration == TimeSpan.MinValue ||
             configData.FlowersBirthToRipeDuration == TimeSpan.MinValue ||
             configData.FlowersRipeToRottenDuration == TimeSpan.MinValue ||
