@@ -127,7 +127,19 @@ public class PopcornMachineTransformationComponent : TransformationComponent
     {
         base.Reset();
 
+        KillAllTweens();
+        if (m_FillTimer != null)
+        {
+            m_FillTimer.Stop();
+        }
+        if (m_IsFilling)
+        {
+            m_ParticlesComponent.StopVFX();
+            m_IsFilling = false;
+        }
+
         EmptyPopcornMachine();
+        m_PopcornPile.localScale = m_EffectByStage[m_CurrentState].PopcornPileScale;
     }
 
     /// <summary>
