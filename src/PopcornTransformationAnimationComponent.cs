@@ -95,8 +95,7 @@ public class PopcornTransformationAnimationComponent : BaseTransformationAnimati
     protected float GetAnimationLength()
     {
         var clips = m_Animator.runtimeAnimatorController;
-        // Only the first clip of the controller is used, and its length is floored to whole
-        // seconds. A 0.8 s clip therefore gives 0, which would make the speed factor above 0.
-        return Mathf.Floor(clips.animationClips[0].length);
+        // Only the first clip of the controller is used, and its exact length is returned.
+        return clips.animationClips[0].length;
     }
 }
