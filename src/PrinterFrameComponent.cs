@@ -142,8 +142,7 @@ public class PrinterFrameComponent : BaseInteractiveComponent
     {
         if (NeedsSave)
         {
-            // The directory is always overwritten, but an existing file name is kept; a new
-            // SavedImageName only takes effect on a table without one.
+            // The directory and the file name are always overwritten.
             if (m_SavedHashtable.ContainsKey(SAVED_DIRECTORY_KEY))
             {
                 m_SavedHashtable[SAVED_DIRECTORY_KEY] = SavedImagePath;
@@ -153,7 +152,11 @@ public class PrinterFrameComponent : BaseInteractiveComponent
                 m_SavedHashtable.Add(SAVED_DIRECTORY_KEY, SavedImagePath);
             }
 
-            if (!m_SavedHashtable.ContainsKey(m_SaveFileKey))
+            if (m_SavedHashtable.ContainsKey(m_SaveFileKey))
+            {
+                m_SavedHashtable[m_SaveFileKey] = SavedImageName;
+            }
+            else
             {
                 m_SavedHashtable.Add(m_SaveFileKey, SavedImageName);
             }
