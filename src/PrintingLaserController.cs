@@ -278,7 +278,7 @@ public class PrintingLaserController : MonoBehaviour
 
                     // The timer lasts as long as the animator state started by Play(0) above, so
                     // the sweep follows the animation.
-                    m_Timer = new Timer(m_Animator.GetCurrentAnimatorStateInfo(0).length, false);
+                    m_Timer = new Timer(m_Animator != null ? m_Animator.GetCurrentAnimatorStateInfo(0).length : 0f, false);
 
                     m_Timer.m_OnUpdate = delegate ()
                     {
