@@ -998,14 +998,17 @@ public class RalvovikStoreBox : MonoBehaviour
 #pragma warning restore 618
         m_MainCharactersAnimationFallback.Start();
 
-        m_MainCharacterComponents[0].CharacterAnimationController.m_OnStoreBuyReactionAnimDone += () =>
+        if (m_MainCharacterComponents.Count > 0)
         {
+            m_MainCharacterComponents[0].CharacterAnimationController.m_OnStoreBuyReactionAnimDone += () =>
+            {
 #pragma warning disable 618
-            m_MainCharactersAnimationFallback.m_OnDone = null;
+                m_MainCharactersAnimationFallback.m_OnDone = null;
 #pragma warning restore 618
-            m_MainCharactersAnimationFallback.Stop();
-            onSequenceDone.SafeInvoke();
-        };
+                m_MainCharactersAnimationFallback.Stop();
+                onSequenceDone.SafeInvoke();
+            };
+        }
 
         for (int i = 0; i < m_MainCharacterComponents.Count; i++)
         {
