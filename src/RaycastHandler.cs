@@ -221,6 +221,10 @@ public class RaycastHandler : MonoBehaviour
 
             // Get the room of the camera position
             Room currentRoom = GameServices.Instance.HouseService.GetRoomContainingPosition(cameraPosition);
+            if (currentRoom == null)
+            {
+                return true;
+            }
 
             // Get the top and bottom limits of the room
             float currentTopHeight = currentRoom.TopLimitPosition.y;
