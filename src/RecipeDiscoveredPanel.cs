@@ -337,6 +337,7 @@ public class RecipeDiscoveredPanel : MonoBehaviour
                                                  .SetLoops(-1)
                                                  .SetEase(Ease.Linear);
 
+        m_PanelButton.ButtonFiredResponse -= CloseRecipeDiscoveredPanel;
         m_PanelButton.ButtonFiredResponse += CloseRecipeDiscoveredPanel;
     }
 
