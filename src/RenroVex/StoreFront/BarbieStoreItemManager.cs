@@ -165,8 +165,10 @@ namespace RenroVex.StoreFront
 
         private void StopCurrentlyPlayingStoreVO()
         {
-            // If nothing is current, nothing is stopped, and any queued voiceover is also left in
-            // place.
+            // Any queued voiceover is always cancelled; the current one is stopped only if one is
+            // set.
+            TryStopQueuedVO();
+
             if (!string.IsNullOrEmpty(m_CurrentlyPlayingVOItemId))
             {
                 m_CurrentlyPlayingVOItemId = string.Empty;
