@@ -199,7 +199,8 @@ public class RipePlantState : PlantState
 
             // The granted amount is read again from the stats here; the visual fruit count is
             // capped by the slot count but the grant is not.
-            int winnableYield = ApplicationServices.Instance.PlantEvolutionService.PlantStatsDataHandler.GetPlantStatsData(plantType).GetYields(m_StateID);
+            PlantStatsData winnableStats = ApplicationServices.Instance.PlantEvolutionService.PlantStatsDataHandler.GetPlantStatsData(plantType);
+            int winnableYield = winnableStats != null ? winnableStats.GetYields(m_StateID) : 0;
             string assetName = string.Empty;
 
             if(seedTypeToData.PlantCategory != GameEnums.ePlantCategory.FLOWERS)
