@@ -118,9 +118,9 @@ public partial class Room : MonoBehaviour
     {
         if (m_InteractiveObjectsContainer != null)
         {
-            for (int i = 0; i < initialContent.transform.childCount; ++i)
+            while (initialContent.transform.childCount > 0)
             {
-                initialContent.transform.GetChild(i).parent = m_InteractiveObjectsContainer.transform;
+                initialContent.transform.GetChild(0).parent = m_InteractiveObjectsContainer.transform;
             }
         }
     }
