@@ -126,6 +126,8 @@ public class SSPAnimatedIconController : MonoBehaviour
         // tweens from the same start whatever the previous run left behind.
         m_IconSprite.transform.position = m_InitialAnchor.position;
         m_IconSprite.transform.localScale = m_InitialAnchor.localScale;
+        m_IconSpriteTransparency = ICON_INITIAL_TRANSPARENCY;
+        UpdateIconTransparency();
 
         // Glow and rays are reset here because their tweens loop forever and can be stopped
         // mid-cycle.
