@@ -188,8 +188,8 @@ public class SSPAnimatedPack : MonoBehaviour
                 // Each loaded object becomes a child of the visual root, so moving that root moves
                 // the whole pack.
                 visualObject.transform.parent = m_PackVisualTransform;
-                visualObject.transform.localPosition = Vector3.one;
-                visualObject.transform.localEulerAngles = Vector3.one;
+                visualObject.transform.localPosition = Vector3.zero;
+                visualObject.transform.localEulerAngles = Vector3.zero;
             }
             // The root goes back under this object only when a list exists; with a null list it
             // stays unparented.
