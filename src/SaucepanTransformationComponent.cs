@@ -47,7 +47,7 @@ public class SaucepanTransformationComponent : ScalableOneLayerLiquidContainerTr
         {
             if (m_QueuedItems.Count > 0)
             {
-                return true;
+                return false;
             }
 
             return base.IsEmpty;
@@ -132,8 +132,8 @@ public class SaucepanTransformationComponent : ScalableOneLayerLiquidContainerTr
         {
             if (m_QueuedItems[i] != null)
             {
-                // Null entries are left out, so no key is written for that index.
-                queueHashTable.Add(i.ToString(), m_QueuedItems[i].PrefabPath);
+                // Null entries are left out, and the written keys stay consecutive.
+                queueHashTable.Add(queueHashTable.Count.ToString(), m_QueuedItems[i].PrefabPath);
             }
         }
 
