@@ -110,7 +110,7 @@ public class ScriptManager
             switch( param.Tag.ToLower() )
             {
                 case "int": parentNode.m_Parameters.Add( int.Parse(param.Text) ); break;
-                case "float": parentNode.m_Parameters.Add( float.Parse(param.Text) ); break;
+                case "float": parentNode.m_Parameters.Add( float.Parse(param.Text, System.Globalization.CultureInfo.InvariantCulture) ); break;
                 case "bool": parentNode.m_Parameters.Add( param.Text.ToLower().Equals("true") || param.Text.ToLower().Equals("yes")); break;
                 case "string": parentNode.m_Parameters.Add( param.Text ); break;
             }
