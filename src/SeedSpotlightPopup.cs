@@ -312,7 +312,7 @@ public class SeedSpotlightPopup : MonoBehaviour
                 {
                     var objectSize = itemDataHolder.BoxCollider.size;
                     var targetSize = m_SeedRecipeVisuals[i].Collider.size;
-                    // Dividing by the smallest size ratio makes the axis that overflows the most
+                    // Dividing by the largest size ratio makes the axis that overflows the most
                     // fit exactly. For example, an object of size (2, 4, 2) in a (1, 1, 1) slot
                     // gives a ratio of 4, so the object shrinks to a quarter of its size.
                     instantiatedStaticObject.transform.localScale /= ScaleObjectToBounds(objectSize, targetSize);
@@ -330,13 +330,12 @@ public class SeedSpotlightPopup : MonoBehaviour
     /// <param name="targetScale">The target boundary size.</param>
     private float ScaleObjectToBounds(Vector3 objToScale, Vector3 targetScale)
     {
-        // A zero target axis divides by zero, which gives Infinity and drops that axis out of
-        // Mathf.Min. If every axis is zero, the result is Infinity and the scale collapses to
-        // zero.
+        // A zero target axis divides by zero, which gives Infinity, so Mathf.Max returns
+        // Infinity and the scale collapses to zero.
         var xTransform = objToScale.x / targetScale.x;
         var yTransform = objToScale.y / targetScale.y;
         var zTransform = objToScale.z / targetScale.z;
-        return Mathf.Min(xTransform, yTransform, zTransform);
+        return Mathf.Max(xTransform, yTransform, zTransform);
     }
 
 
@@ -424,6 +423,11 @@ public class SeedSpotlightPopup : MonoBehaviour
     /// </summary>
     private void OnCollectButtonFired()
     {
+        if (m_IsInPayoff)
+        {
+            return;
+        }
+
         // This builds a voice-over key from the recipe item name in upper case, for example
         // SEED_RELEASE_TOMATO.
         var randomFlavor = SEED_RELEASE_KEY + m_ActiveRecipeItem.ItemName.ToUpper();
