@@ -74,7 +74,7 @@ public class ShowcaseCameraHandler : MonoBehaviour
 	#region UNITY FUNCTIONS
 	private void Update()
 	{
-		if (!m_IsInitialized)
+		if (!m_IsInitialized || m_CurrentBezierPath == null)
 		{
 			return;
 		}
@@ -185,6 +185,7 @@ public class ShowcaseCameraHandler : MonoBehaviour
 			m_CameraContainerTransform.position = m_CurrentBezierPath.GetPointOnPath(m_CurrentBezierRatio);
 			m_CameraContainerTransform.LookAt(m_LookAtTarget);
 			m_IsPaused = false;
+			m_IsTransitionning = false;
 		}             
 	}
 
@@ -297,8 +298,8 @@ public class ShowcaseCameraHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After this, m_CurrentBezierPath is null, so Update, PlayIdle and TransitionToPosition must
-	/// not run until Initialize or SetBezierPath is called again.
+	/// After this, m_CurrentBezierPath is null, so PlayIdle and TransitionToPosition must not run,
+	/// and Update skips, until Initialize or SetBezierPath is called again.
 	/// </summary>
 	public void CleanUp()
 	{
