@@ -52,13 +52,14 @@ public class ShowcaseIdleMode : ShowcaseMode
         m_ShowcaseHouse.MainMenuView.ShowAllUI();
         m_UITouchHandler.ActivateTouch();
 
-        // Any earlier sequence is killed first so two tweens never drive the same buttons.
+        // Any earlier sequence is rewound and killed first so two tweens never drive the same
+        // buttons and a bob cut short leaves them at their rest points.
+        if (m_UIButtonsSequence != null) m_UIButtonsSequence.Rewind();
         KillButtonTween();
         m_UIButtonsSequence = DOTween.Sequence();
         for (int i = 0; i < m_RoomButtonUI.Count; ++i)
         {
-            // Each button's current position is its rest point; if enabled mid-bob, the bob
-            // centres on wherever it currently sits.
+            // Each button's current position is its rest point.
             Vector3 finalPos = m_RoomButtonUI[i].position;
             Vector3 upPos = finalPos + new Vector3(0f, BUTTON_UP_DOWN);
             m_UIButtonsSequence.Insert(0f, m_RoomButtonUI[i].DOMoveY(upPos.y, TRANSITION_DURATION));
@@ -128,6 +129,8 @@ public class ShowcaseIdleMode : ShowcaseMode
             }
 
 
+            // Return the buttons to their rest points so the next bob starts from there.
+            if (m_UIButtonsSequence != null) m_UIButtonsSequence.Rewind();
             KillButtonTween();
             m_UIButtonsSequence = DOTween.Sequence();
             for (int i = 0; i < m_RoomButtonUI.Count; ++i)
