@@ -273,7 +273,7 @@ public class ShowcaseRoom : MonoBehaviour
             {
                 // The list is iterated in serialized order; the Priority value is not consulted
                 // here.
-                forceDisable = m_ButtonSpriteDatas[i].TryChangeSpriteNames(m_RoomButtonSprite, forceDisable);
+                forceDisable |= m_ButtonSpriteDatas[i].TryChangeSpriteNames(m_RoomButtonSprite, forceDisable);
             }
         }
 
