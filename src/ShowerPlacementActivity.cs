@@ -403,6 +403,7 @@ public class ShowerPlacementActivity : MonoBehaviour
     // with the default duration.
     if (stopImmediate)
     {
+      KillSteamTweener();
       RemoveSteam(0);
     }
     else
