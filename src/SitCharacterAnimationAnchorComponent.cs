@@ -107,13 +107,13 @@ public class SitCharacterAnimationAnchorComponent : CharacterAnimationAnchorComp
 			Room containingPosition = GameServices.Instance.HouseService.GetRoomContainingPosition(this.transform.position);
 			Room roomById = GameServices.Instance.HouseService.GetRoomById(this.m_LastKnownRoomName);
 			Room roomById2 = GameServices.Instance.HouseService.GetRoomById("RoomBathroom");
-			if (containingPosition != null && roomById != null)
+			if (containingPosition != null && (roomById != null || this.m_LastKnownRoomName == string.Empty))
 			{
 				string lastKnownRoomName = this.m_LastKnownRoomName;
 				// Updated before the checks so the next move compares with this room.
 				this.m_LastKnownRoomName = containingPosition.RoomData.RoomId;
 				// A move into or out of a gender restricted room counts as a restricted move.
-				bool flag = containingPosition.IsGenderRestricted || roomById.IsGenderRestricted;
+				bool flag = containingPosition.IsGenderRestricted || (roomById != null && roomById.IsGenderRestricted);
 				if (lastKnownRoomName == string.Empty || flag)
 				{
 					roomById2.UpdateObjectsInRoomList(this.m_CharacterComponent.InteractiveObject, false);
