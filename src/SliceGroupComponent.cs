@@ -132,7 +132,7 @@ public class SliceGroupComponent : BaseInteractiveComponent
 			}
 		}
 
-		if(m_CurrentAutoLoaderCompletionCount == m_SliceAutoLoaders.Count - 1)
+		if(m_CurrentAutoLoaderCompletionCount == m_SliceAutoLoaders.Count)
 		{
 			if(m_OnAutoLoadComplete != null)
 			{
