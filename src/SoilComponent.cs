@@ -309,7 +309,10 @@ public class SoilComponent : BaseInteractiveComponent
             // The plant must exist before its growth data is applied; InstantiateNewPlant can
             // leave m_PlantComponent null if the prefab or stacking fails.
             InstantiateNewPlant(growthData.PlantGrowthData.PlantType);
-            m_PlantComponent.ApplyGrowthDataAfterInitialization(growthData);
+            if (m_PlantComponent != null)
+            {
+                m_PlantComponent.ApplyGrowthDataAfterInitialization(growthData);
+            }
 
             if (m_SoilContext.CurrentState is SoilPlantState)
             {
@@ -426,6 +429,7 @@ public class SoilComponent : BaseInteractiveComponent
             {
                 plantObject.StartDestruction(false);
                 plantObject = null;
+                m_PlantComponent = null;
             }
         }
 
@@ -771,6 +775,7 @@ public class SoilComponent : BaseInteractiveComponent
     {
         // Lets shears use the plant's own anchor, looked up through
         // GetToolAnimationAdjustmentAnchor.
+        m_ToolAnimationAdjustments.RemoveAll(a => a == null || a.m_AdjustmentAnchor == null);
         if (m_PlantComponent != null && m_PlantComponent.ShearsAdjustmentAnchor != null)
         {
             m_ToolAnimationAdjustments.Add(new ToolAnimationAdjustment(GameEnums.eGardenToolType.SHEARS, m_PlantComponent.ShearsAdjustmentAnchor));
