@@ -30,6 +30,8 @@ public class SoilContext : GardeningContext
     /// material.
     /// </summary>
     protected static Material                   s_SoilWetCacheMaterial;
+    private static int                          s_SoilWetCacheMaterialUserCount = 0;
+    private bool                                m_IsUsingSoilWetCacheMaterial = false;
 
     protected Material                          m_SoilHumidtyTransitionCacheMaterial;
 
@@ -96,8 +98,14 @@ public class SoilContext : GardeningContext
             m_InitialState = GetStateByID(initialSoilState);
         }
 
-        // Any soil's Cleanup destroys and nulls this shared material, so the next Initialize
+        // The last initialised soil's Cleanup destroys and nulls this shared material, so the next Initialize
         // rebuilds it.
+        if (!m_IsUsingSoilWetCacheMaterial)
+        {
+            m_IsUsingSoilWetCacheMaterial = true;
+            s_SoilWetCacheMaterialUserCount++;
+        }
+
         if (s_SoilWetCacheMaterial == null)
         {
             s_SoilWetCacheMaterial = new Material(m_SoilDryMaterial);
@@ -378,9 +386,14 @@ public class SoilContext : GardeningContext
             m_SoilHumidtyTransitionCacheMaterial = null;
         }
 
-        // Destroys the static wet material shared by all soils; the remaining soils keep a
-        // destroyed material until one of them is initialised again.
-        if (s_SoilWetCacheMaterial != null)
+        // Destroys the static wet material shared by all soils once no initialised soil uses it.
+        if (m_IsUsingSoilWetCacheMaterial)
+        {
+            m_IsUsingSoilWetCacheMaterial = false;
+            s_SoilWetCacheMaterialUserCount--;
+        }
+
+        if (s_SoilWetCacheMaterialUserCount <= 0 && s_SoilWetCacheMaterial != null)
         {
             Destroy(s_SoilWetCacheMaterial);
             s_SoilWetCacheMaterial = null;
