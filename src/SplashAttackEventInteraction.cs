@@ -229,6 +229,7 @@ public class SplashAttackEventInteraction : BaseEventInteraction
 		CharacterComponent aCharacterComponent = objectAdded.GetInteractiveComponent<CharacterComponent>();
 
 		if(aCharacterComponent != null
+			&& !(aCharacterComponent is AnimalCharacterComponent)
 			&& !m_AttachedCharacters.Contains(aCharacterComponent))
 		{
 			m_AttachedCharacters.Add(aCharacterComponent);
