@@ -66,8 +66,11 @@ public class SpotLightTapComponent : BaseTapComponent
     public void DeactivateLight()
     {
         m_StageSpotLight.DeactivateLight();
-        // Unlike ActivateLight, this call has no AudioManager null or CanPlayAudio check.
-        AudioManager.Instance.PlaySFX("BDH_Band_LightOff");
+        // Like ActivateLight, this call checks the AudioManager instance and CanPlayAudio.
+        if (!AudioManager.IsInstanceNull && AudioManager.Instance.CanPlayAudio())
+        {
+            AudioManager.Instance.PlaySFX("BDH_Band_LightOff");
+        }
     }
 
     #endregion
