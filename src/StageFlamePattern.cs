@@ -212,6 +212,10 @@ public class StageFlamePattern : MonoBehaviour
             List<ParticleSystem> particleSystems = m_FlamePatternUnits[i].m_FlameParticleSystems;
             for (int j = 0; j < particleSystems.Count; j++)
             {
+                if (particleSystems[j] == null)
+                {
+                    continue;
+                }
                 ParticleSystem.MainModule mainModule = particleSystems[j].main;
                 // Takes each system's own alpha; only RGB follows the chosen colour.
                 color = new Color(color.r, color.g, color.b, mainModule.startColor.color.a);
