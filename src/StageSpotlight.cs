@@ -82,6 +82,8 @@ public class StageSpotlight : MonoBehaviour
 
 	protected bool m_IsActivated = false;
 
+	private bool m_MeshesInstantiated = false;
+
 	public float Ratio
 	{
 		get
@@ -163,6 +165,7 @@ public class StageSpotlight : MonoBehaviour
 				m_ColorableMeshFilters[i].sharedMesh = Object.Instantiate(m_ColorableMeshFilters[i].sharedMesh);
 			}
 		}
+		m_MeshesInstantiated = true;
 
 		if (m_Colors == null || m_Colors.Count == 0)
 		{
@@ -432,7 +435,10 @@ public class StageSpotlight : MonoBehaviour
 			for (int i = 0; i < m_ColorableMeshFilters.Count; ++i)
 			{
 				// Destroys the per-instance mesh copies made in Init.
-				Destroy(m_ColorableMeshFilters[i].sharedMesh);
+				if (m_MeshesInstantiated && m_ColorableMeshFilters[i] != null)
+				{
+					Destroy(m_ColorableMeshFilters[i].sharedMesh);
+				}
 			}
 
 			m_ColorableMeshFilters.Clear();
