@@ -24,6 +24,8 @@ public class StainGroupComponent : BaseInteractiveComponent
 	#endregion
 	protected override void OnDestroy()
 	{
+		CancelDelay();
+
 		base.OnDestroy();
 
 		m_StainAnchors.Clear();
@@ -31,6 +33,12 @@ public class StainGroupComponent : BaseInteractiveComponent
 
 		m_LinkedStains.Clear();
 		m_LinkedStains = null;
+	}
+
+	public override void StartPreDestruction(bool detachGameplayDependencies = false)
+	{
+		base.StartPreDestruction(detachGameplayDependencies);
+		RemoveAllStains();
 	}
 	public override void Initialize(InteractiveObject interactiveObject)
 	{
