@@ -128,32 +128,36 @@ public class StoveTopVisualController : MonoBehaviour
     /// </summary>
     private void OnStoveTopStackChanged()
     {
+        bool t_AnyContextActive = false;
+
         for (int i = 0; i < m_ConnectedStoveTopContexts.Count; i++)
         {
             StoveTopProcessorContext t_CurrentContext = m_ConnectedStoveTopContexts[i];
 
-            // Only the first connected context is checked, because both branches break out of the
-            // loop.
+            // Every connected context is checked; the stove stays on if any of them is active.
             if (t_CurrentContext.ContainerTransformationComponent != null && t_CurrentContext.ContainerTransformationComponent.AcceptedItemOnTop() && t_CurrentContext.ShouldAnimate())
             {
                 t_CurrentContext.TryPlaySteamEffect();
 
                 t_CurrentContext.TryPlaySizzleEffect();
 
-                TurnOnStoveTop();
-
-                break;
+                t_AnyContextActive = true;
             }
             else
             {
                 t_CurrentContext.TryStopSteamEffect();
 
                 t_CurrentContext.StopCookingSizzleEffect();
-
-                TurnOffStoveTop();
-
-                break;
             }
+        }
+
+        if (t_AnyContextActive)
+        {
+            TurnOnStoveTop();
+        }
+        else
+        {
+            TurnOffStoveTop();
         }
     }
 
