@@ -389,7 +389,12 @@ public class SurfaceComponent : BaseInteractiveComponent
             if (attachingObjectGridSpace != null)
             {
                 // We have to find the closest cell to the center cell of the object GridSpace
-                Cell testCenterCell = m_SurfaceGridSpace.FindClosestCellToPoint(attachingObjectGridSpace.CenterCell.GetCenterWorldSpacePosition(true, true));
+                UnityEngine.Vector3 centerCellPosition = attachingObjectGridSpace.CenterCell.GetCenterWorldSpacePosition(true, true);
+                if (m_IsCustomRotatedSurface)
+                {
+                    centerCellPosition = GridSpaceHelper.RotatePointAroundPivot(centerCellPosition, CurrentRotationPivotPosition, -m_CustomRotation);
+                }
+                Cell testCenterCell = m_SurfaceGridSpace.FindClosestCellToPoint(centerCellPosition);
                 m_SurfaceGridSpace.SetAttachGridSpaceAtCell(attachingObjectGridSpace, testCenterCell, false);
 
                 if (attachingObjectGridSpace.IsFromPool)
@@ -751,7 +756,7 @@ public class SurfaceComponent : BaseInteractiveComponent
             UnityEngine.Bounds objectInitialVisualBounds = BoundsHelper.GetInitialVisualBoundsFromInteractiveObject(attachingObject);
             fromInitialBoundsAdjustedScale = BoundsHelper.GetScaleFactorToFitIntoBounds(initialSurfaceBounds, objectInitialVisualBounds, -1f);
         }
-        else if (!m_IsReceivingItem && m_IsNotReceivingItemsHeightAnchor != null)
+        else if (!isReceivingItemStatus && m_IsNotReceivingItemsHeightAnchor != null)
         {
             UnityEngine.Bounds initialSurfaceBounds = GetInitialSurfaceBounds(false);
             UnityEngine.Bounds objectInitialVisualBounds = BoundsHelper.GetInitialVisualBoundsFromInteractiveObject(attachingObject);
