@@ -79,9 +79,9 @@ public class TapToRotateComponent : BaseTapComponent
             // taps bring it back to default.
             m_TargetRotation *= m_TapRotation;
             // RotateMode.Fast takes the shortest path. A step over 180 degrees turns the other
-            // way, and DORotate sets world rotation while m_DefaultRotation is local, so the two
-            // agree only when the parent is unrotated.
-            m_Tweener = m_RotationAnchor.DORotate(m_TargetRotation.eulerAngles, m_AnimationTime, RotateMode.Fast);
+            // way, and DOLocalRotate sets local rotation, matching m_DefaultRotation whatever the
+            // parent's rotation.
+            m_Tweener = m_RotationAnchor.DOLocalRotate(m_TargetRotation.eulerAngles, m_AnimationTime, RotateMode.Fast);
             m_Tweener.SetEase(m_EaseType);
         }
     }
