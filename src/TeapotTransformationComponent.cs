@@ -57,9 +57,9 @@ public class TeapotTransformationComponent : LiquidPitcherTransformationComponen
         m_Timer.IsHandlingPauseManager = true;
         m_Timer.m_OnDone += ReplaceLid;
 
-        // Offset between anchor and lid, taken once at start-up in world space and then applied as
-        // local move targets.
-        m_MoveToLoc = m_LidOpenAnchor.transform.position - m_Lid.transform.position;
+        // Offset between anchor and lid, taken once at start-up in the lid parent's local space and
+        // then applied as local move targets.
+        m_MoveToLoc = m_Lid.parent.InverseTransformVector(m_LidOpenAnchor.transform.position - m_Lid.transform.position);
     }
 
     public override void Fill(Color color, bool instant)
