@@ -20,6 +20,7 @@ namespace TelraTia.Settings.Views
         [SerializeField] private GameObject m_Content = default;
 
         private Sections.SettingsSection[] m_Sections = default;
+        private bool m_CustomButtonsApplied = false;
 
         public override void OnViewLoaded(Dictionary<string, object> parameters)
         {
@@ -136,7 +137,11 @@ namespace TelraTia.Settings.Views
                 m_Configuration = config;
                 // Buttons are added before the configuration is pushed to the children, so new
                 // buttons that implement ISettingsConfigurable also receive it.
-                ApplyCustomButtons(m_Configuration);
+                if (!m_CustomButtonsApplied)
+                {
+                    ApplyCustomButtons(m_Configuration);
+                    m_CustomButtonsApplied = true;
+                }
                 ApplyConfigToChildren(gameObject, m_Configuration);
             }
         }
