@@ -55,7 +55,7 @@ public class TestLightSetup : ArtistSceneSetup
 			houseUnits[i] = 1.0f;
 
 		Shader.SetGlobalFloat("_UnitSize", 4.0f);
-		Shader.SetGlobalVector("_HouseSize", new Vector4(0, 0, 0, 0));
+		InitHouseSize();
 		Shader.SetGlobalVector("_HouseAnchor", new Vector4(0, 0, 0, 0));
 		Shader.SetGlobalFloatArray("_HouseUnits", houseUnits);
 	}
