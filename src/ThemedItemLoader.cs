@@ -92,9 +92,6 @@ public class ThemedItemLoader : MonoBehaviour
         }
 
         m_LoadedSaveLoadHandler = null;
-        // Clearing the default prefab means a later LoadItem without saved data instantiates
-        // nothing.
-        m_DefaultPrefabToLoad = null;
     }
 
     /// <summary>
