@@ -213,14 +213,15 @@ public class TransformAnimationSequencingComponent : BaseInteractiveComponent
     }
 
     /// <summary>
-    /// The callback is cleared after the call, so it runs at most once for each started animation.
+    /// The callback is cleared before the call, so it runs at most once for each started animation.
     /// </summary>
     private void OnAnimationSequenceCompleted()
     {
         if (m_OnAnimationComplete != null)
         {
-            m_OnAnimationComplete(m_CurrentState);
+            Action<eAnimationState> onComplete = m_OnAnimationComplete;
             m_OnAnimationComplete = null;
+            onComplete(m_CurrentState);
         }
     }
 
