@@ -609,9 +609,9 @@ public class TransformationComponent : BaseInteractiveComponent
             }
         }
 
-        // The lookup passes no role filters, so it can resolve a different entry from the one
-        // ProcessTransformation chose.
-        TransformationData data = GetTransformationData(transformationAnimationData);
+        // The initiator side looks up with the initiator filter, matching the entry that
+        // ProcessTransformation chose; the reflected side passes no role filters.
+        TransformationData data = isReflectedCall ? GetTransformationData(transformationAnimationData) : GetTransformationData(transformationAnimationData.TriggeredTransformationComponent, transformationAnimationData.ActionType, true);
 
         InteractiveObject createdObject = null;
 
