@@ -171,11 +171,10 @@ public class TrashCanComponent : TransformationComponent
             m_GarbageSequence.Pause();
 
         Sequence destroySequence = DOTween.Sequence();
-        // The tweens run on local position but target world anchor positions, so they only line up
-        // when those spaces match.
-        destroySequence.Append(otherTransformationComponent.InteractiveObject.transform.DOLocalMove(m_FirstAnimationAnchor.position, DESTROY_ANIMATION_DURATION).
+        // The tweens run on world position and target the world anchor positions.
+        destroySequence.Append(otherTransformationComponent.InteractiveObject.transform.DOMove(m_FirstAnimationAnchor.position, DESTROY_ANIMATION_DURATION).
             SetEase(Ease.OutQuad)).
-            Append(otherTransformationComponent.InteractiveObject.transform.DOLocalMove(m_SecondAnimationAnchor.position, DESTROY_ANIMATION_DURATION).
+            Append(otherTransformationComponent.InteractiveObject.transform.DOMove(m_SecondAnimationAnchor.position, DESTROY_ANIMATION_DURATION).
             SetEase(Ease.OutQuad)).
             Insert(SCALE_DOWN_AT_TIME_POSITION, otherTransformationComponent.InteractiveObject.transform.DOScale(0, DESTROY_ANIMATION_DURATION)).
             OnComplete(() =>
