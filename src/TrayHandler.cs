@@ -491,6 +491,7 @@ public class TrayHandler : SubjectObserver
     public void TriggerPhoneWiggle()
     {
         Transform accessButtomTransform = m_GlobalAccessTrayButton.transform;
+        StopPhoneWiggle();
         m_PhoneWiggleSequence = DOTween.Sequence();
         // One cycle is four 0.1 s rotations plus a 0.4 s pause, 0.8 s in all. It loops until
         // StopPhoneWiggle or destroy kills it.
