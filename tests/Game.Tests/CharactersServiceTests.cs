@@ -77,4 +77,27 @@ public class CharactersServiceTests : EngineTest
         for (int i = 0; i < 20; i++) { EngineLoop.Step(0.1f); reaction.UpdateEvent(); }
         Assert.Equal(BaseEventInteraction.eStatus.STOPPED, reaction.Status);
     }
+
+    [Fact]
+    public void ACharacterSavedDuringAYogaActivityKeepsTheTopSheWoreBeforeInHerSave()
+    {
+        // Ralvovik putting on a top before a yoga spot gives her its outfit.
+        LaunchScene();
+        CharacterComponent character = Ralvovik();
+        string topName = VirtualMirrorTopsList.WinnableObjects[0].WinnableObjectName;
+        InteractiveObject top = Top(topName);
+        top.Initialize();
+        try
+        {
+            Assert.True(character.TryCustomizeCharacter(top, false, true));
+
+            character.CharacterCustomizations.TrySetActivityOutfit(GameEnums.eCharacterActivityOutfitType.YOGA);
+
+            Assert.Contains(topName, Newtonsoft.Json.JsonConvert.SerializeObject(character.CharacterCustomizations.Save()));
+        }
+        finally
+        {
+            Resources.UnloadAsset(top);
+        }
+    }
 }

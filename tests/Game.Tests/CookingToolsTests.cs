@@ -162,6 +162,39 @@ public class CookingToolsTests : EngineTest
         Assert.Equal(Vector3.right, spaghetti.transform.position);
     }
 
+    [Fact]
+    public void ADropSpawnsTheResultOfTheEntryThatStartedItAndAGlassSavesItsLatestSlicedFruit()
+    {
+        GameScene().GameVFXService.Init();
+        InteractiveObject dough = Item("Dough", new eAttributes[0], typeof(TransformationComponent));
+        TransformationComponent doughTransformation = dough.GetInteractiveComponent<TransformationComponent>();
+        // A reactor-only entry for the same drop sits before the entry the dough starts with.
+        TransformationData reactorOnly = Dropped();
+        Set(reactorOnly, "m_ActivateAsInitiator", false);
+        Set(reactorOnly, "m_PrefabToInstantiateOnInteractionSuccess", "Prefabs/Gameplay/Kitchen/Food/PieCrust");
+        TransformationData rolled = Dropped();
+        Set(rolled, "m_PrefabToInstantiateOnInteractionSuccess", "Prefabs/Gameplay/Kitchen/Food/FlatDough");
+        ((List<TransformationData>)Get(doughTransformation, "m_TransformationDatas")).AddRange(new[] { reactorOnly, rolled });
+        dough.Initialize();
+        InteractiveObject bowl = Item("Bowl", new eAttributes[0], typeof(TransformationComponent));
+        bowl.Initialize();
+        InteractiveObject created = null;
+        doughTransformation.m_OnTransformationComplete = result => created = result;
+        doughTransformation.ProcessTransformation(bowl.GetInteractiveComponent<TransformationComponent>(), eActionType.DROPPED_ON);
+        Assert.Equal("FlatDough", created.CachedFormattedName);
+
+        InteractiveObject glass = Item("Glass", new eAttributes[0], typeof(LiquidContainerTransformationComponent), typeof(VisualBehaviourComponent));
+        glass.Initialize();
+        LiquidContainerTransformationComponent drink = glass.GetInteractiveComponent<LiquidContainerTransformationComponent>();
+        foreach (string fruit in new[] { "LemonHalf", "OrangeHalf" })
+        {
+            InteractiveObject slice = Item(fruit, new[] { eAttributes.LIQUID_CONTAINER_ATTACHABLE }, typeof(TransformationComponent));
+            slice.Initialize();
+            drink.ProcessTransformation(slice.GetInteractiveComponent<TransformationComponent>(), eActionType.DROPPED_ON, null);
+        }
+        Assert.Equal("OrangeHalf", drink.Save()["HAS_SLICED_FRUIT_SAVE_KEY"]);
+    }
+
     private static List<Transform> Anchors(StackableComponent stackable, params string[] names)
     {
         List<Transform> anchors = new List<string>(names).ConvertAll(name => new GameObject(name).transform);

@@ -42,6 +42,15 @@ public class DailyGiftTests : EngineTest
     }
 
     [Fact]
+    public void AGiftWonMoreThanADayAgoLeavesNoTimeToWait()
+    {
+        SaveManager.Instance.Save(DailyGiftManager.SaveManagerKeys.LAST_GIFT_WON_TIME, DateTime.Now.AddHours(-30).ToString());
+
+        Assert.Equal(TimeSpan.Zero, DailyGiftManager.GetTimeLeftToNextGift());
+        SaveManager.Instance.Remove(DailyGiftManager.SaveManagerKeys.LAST_GIFT_WON_TIME);
+    }
+
+    [Fact]
     public void TheDailyGiftPanelOpensOnTodaysBagAndStartsItsPayoffWithIt()
     {
         LaunchScene();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -30,5 +31,23 @@ public class DanceMusicTests : EngineTest
         state.OnEnd();
         LoopingSFX3DHandler music = floor.DanceFloorController.GetComponentInChildren<LoopingSFX3DHandler>();
         Assert.Equal("BDH_DJ_Scratch_End", music.EndAudioSource.clip.name);
+    }
+
+    [Fact]
+    public void ALaserShowStoppedDuringItsFanLeavesTheFocalPointAtItsStartHeight()
+    {
+        LaserMachineTapComponent lasers = new GameObject("LaserMachine").AddComponent<LaserMachineTapComponent>();
+        Transform focalPoint = new GameObject("FocalPoint").transform;
+        SetDeclared(lasers, "m_FocalPointAnchor", focalPoint);
+        SetDeclared(lasers, "m_LineRenderersParent", lasers.transform);
+        ((List<LaserMachineTapComponent.LaserSequenceData>)GetDeclared(lasers, "m_LaserSequences")).Add(new LaserMachineTapComponent.LaserSequenceData
+            { m_Rotate = false, m_FocalPointSequence = LaserMachineTapComponent.eFocalPointSequence.VerticalFan, m_Duration = 4f });
+        lasers.Initialize(lasers.gameObject.AddComponent<InteractiveObject>());
+
+        lasers.OnTapped();
+        EngineLoop.Run(0.1f, 5);
+        lasers.OnTapped();
+        EngineLoop.Run(0.1f, 5);
+        Assert.Equal(0f, focalPoint.position.y, 3);
     }
 }

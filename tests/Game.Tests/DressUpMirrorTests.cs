@@ -77,33 +77,10 @@ public class DressUpMirrorTests : EngineTest
     public void AMirrorOpenedOnACharacterShowsHerTopsTrayPutsOnATappedTopAndKeepsItInHerSave()
     {
         LaunchScene();
-        // Ralvovik as the game scene holds her (a face, no phone, one idle, taking women's clothes), and a free top.
-        InteractiveObject ralvovik = new GameObject("Ralvovik").AddComponent<InteractiveObject>();
-        Fill(ralvovik);
-        ralvovik.Attributes.Add(GameEnums.eAttributes.HUMAN);
-        CharacterComponent character = ralvovik.gameObject.AddComponent<CharacterComponent>();
-        Fill(character);
-        SetDeclared(character, "m_CharacterName", GameEnums.eCharacters.RALVOVIK);
-        ralvovik.InteractiveComponents.Add(character);
-        MeshRenderer face = ralvovik.gameObject.AddComponent<MeshRenderer>();
-        face.sharedMaterial = new Material(Shader.Find("Standard"));
-        ((List<Renderer>)GetDeclared(character.CharacterCustomizations, "m_CharacterFaceRenderers")).Add(face);
-        SetDeclared(character.CharacterCustomizations, "m_CellPhone", null);
-        ((List<GameEnums.eAttributes>)GetDeclared(character.CharacterCustomizations, "m_AcceptedAttributes")).Add(GameEnums.eAttributes.CLOTHING_FEMALE);
-        CharacterAnimShuffleIntBag idles = new CharacterAnimShuffleIntBag();
-        SetDeclared(idles, "m_Id", "NormalIdleShuffleBag");
-        ((List<int>)GetDeclared(idles, "m_InitialBag")).Add(0);
-        ((List<CharacterAnimShuffleIntBag>)GetDeclared(character.CharacterAnimationController, "m_CharacterAnimShuffleIntBags")).Add(idles);
-        ralvovik.Initialize();
+        CharacterComponent character = Ralvovik();
         SetDeclared(((IDictionary)GetDeclared(ApplicationServices.Instance.CharactersService, "m_CharactersData"))[GameEnums.eCharacters.RALVOVIK], "m_CharacterComponent", character);
         string topName = VirtualMirrorTopsList.WinnableObjects[0].WinnableObjectName;
-        InteractiveObject top = Resources.Load<InteractiveObject>("Prefabs/Gameplay/Characters/Customizations/" + topName);
-        top.Attributes.Add(GameEnums.eAttributes.CLOTHING_FEMALE);
-        CharacterCustomizationComponent topPart = top.gameObject.AddComponent<CharacterCustomizationComponent>();
-        topPart.BodyParts.Add(GameEnums.eCharacterCustomizationBodyParts.TOP);
-        top.InteractiveComponents.Add(topPart);
-        top.InteractiveComponents.Add(top.gameObject.AddComponent<ShapedVisualBehaviourComponent>());
-        top.InteractiveComponents.ForEach(Fill);
+        InteractiveObject top = Top(topName);
         List<PackItem> freeItems = PackDefinition.Instance.GetPack("DefaultPack").Items;
         freeItems.Add(new PackItem { Name = topName });
         // The mirror's scene holds its view.

@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using Pelsavia.LifeEvents;
 using UnityEngine;
 using Xunit;
 using static TestScene;
@@ -36,5 +38,31 @@ public class FloorSaveTests : EngineTest
         EngineLoop.Pause(true);
 
         Assert.NotEmpty(save.LoadRoomData(room));
+    }
+
+    [Fact]
+    public void ElevatorDataDeletedDuringALifeEventNoLongerLoads()
+    {
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        LifeEventService events = ApplicationServices.Instance.LifeEventService;
+        BDHSaveManagerService save = ApplicationServices.Instance.SaveManagerService;
+        try
+        {
+            MoveClockTo(new DateTime(2026, 12, 20));
+            events.Init();
+            Assert.Equal(LifeEvent.LifeEventID.CANDLE_NIGHT, events.ActiveLifeEventID);
+            save.SaveElevatorData(new Hashtable { { "Floor", 3 } });
+            save.LoadElevatorData();
+
+            save.DeleteElevatorData();
+
+            Assert.False(save.LoadElevatorData().ContainsKey("Floor"));
+        }
+        finally
+        {
+            MoveClockTo(DateTime.Now);
+            events.Init();
+        }
     }
 }

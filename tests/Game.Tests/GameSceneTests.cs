@@ -100,4 +100,21 @@ public class GameSceneTests : EngineTest
         Assert.Equal(2000f, pool.LoopingAudioSource.GetComponent<AudioLowPassFilter>().cutoffFrequency);
         Assert.Equal(0.1f, AudioManager.Instance.MusicVolume, 3);
     }
+
+    [Fact]
+    public void AnAutoScrollStartedWhenAnotherEndsAlsoReportsItsEnd()
+    {
+        GameServices services = GameScene();
+        CameraInteractiveObjectService camera = services.CameraInteractiveObjectService;
+        camera.InteractiveComponents.Add(new GameObject("CameraTouchArea").AddComponent<CameraInteractiveComponent>());
+        camera.InitService();
+        Set(camera, "m_LeftLimitPosition", new Vector3(-20f, 0f, -10f));
+        Set(camera, "m_RightLimitPosition", new Vector3(20f, 0f, -10f));
+        bool secondDone = false;
+
+        camera.AutoScrollToPosition(new Vector3(10f, 0f, 0f), () => camera.AutoScrollToPosition(Vector3.zero, () => secondDone = true, true), true);
+        EngineLoop.Run(1f / 30f, 300);
+
+        Assert.True(secondDone);
+    }
 }

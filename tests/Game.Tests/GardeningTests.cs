@@ -116,6 +116,36 @@ public class GardeningTests : EngineTest
     }
 
     [Fact]
+    public void AWetPotKeepsItsWetSoilWhenAnotherPotIsThrownAway()
+    {
+        GameScene();
+        MeshRenderer wetSoil = null;
+        SoilContext[] pots = new SoilContext[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject pot = new GameObject("Pot");
+            InteractiveObject potObject = pot.AddComponent<InteractiveObject>();
+            SoilComponent soil = pot.AddComponent<SoilComponent>();
+            Program.Fill(soil, pot.transform, 0);
+            SoilCleanState clean = State<SoilCleanState>("CLEAN");
+            wetSoil = pot.AddComponent<MeshRenderer>();
+            Get<List<MeshRenderer>>(clean, "m_SoilMeshRenderers").Add(wetSoil);
+            SetDeclared(soil.SoilContext, "m_States", new List<GardeningState> { clean });
+            SetDeclared(soil.SoilContext, "m_InitialState", clean);
+            Program.Fill(potObject, pot.transform, 0);
+            SetDeclared(potObject, "m_InteractiveComponents", new List<BaseInteractiveComponent> { soil });
+            potObject.Initialize();
+            pots[i] = soil.SoilContext;
+        }
+
+        pots[1].SetWetSoilState(true, false, false);
+        EngineLoop.Run(0.25f, 8);
+        Object.Destroy(pots[0].gameObject);
+        EngineLoop.Step(0.1f);
+        Assert.True(wetSoil.sharedMaterial != null);
+    }
+
+    [Fact]
     public void ACarrotSeedDroppedOnACleanPotLoadsThePlantItsDataNames()
     {
         GameScene();

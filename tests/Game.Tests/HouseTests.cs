@@ -119,4 +119,64 @@ public class HouseTests : EngineTest
         Assert.False(services.ItemPerformanceService.IsPaused);
         Assert.False(FlowManager.Instance.IsIgnoringTouches);
     }
+
+    [Fact]
+    public void AnAnimatedFloorDoorTappedWhereThereIsNoFloorToChangeToGivesTouchesBack()
+    {
+        GameScene();
+        OpenGameSceneView<GameSceneView>();
+        InteractiveObject door = new GameObject("PatioDoor").AddComponent<InteractiveObject>();
+        FloorTransitionTapComponent tap = door.gameObject.AddComponent<FloorTransitionTapComponent>();
+        Fill(tap);
+        Set(tap, "m_AnimateBeforeTransition", true);
+        door.InteractiveComponents.Add(tap);
+        Set(door, "m_PrefabPath", "");
+        door.Initialize();
+
+        tap.OnTapped();
+        Assert.False(TouchManager.Instance.IsHandlingTouches);
+        EngineLoop.Run(0.1f, 20);
+        Assert.True(TouchManager.Instance.IsHandlingTouches);
+    }
+
+    // A paintable item with one plain renderer and the given authored original texture.
+    private static PaintableComponent Paintable(Texture original)
+    {
+        InteractiveObject item = new GameObject("Sofa").AddComponent<InteractiveObject>();
+        PaintableComponent paintable = item.gameObject.AddComponent<PaintableComponent>();
+        Fill(paintable);
+        MeshRenderer renderer = item.gameObject.AddComponent<MeshRenderer>();
+        renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+        ((List<Renderer>)Get(paintable, "m_Renderers")).Add(renderer);
+        Set(paintable, "m_OriginalTexture", original);
+        return paintable;
+    }
+
+    [Fact]
+    public void APaintableItemSavedBeforeItWasEverLoadedLoadsBackItsOriginalTexture()
+    {
+        GameScene();
+        Texture wallpaper = new Texture2D(1, 1, TextureFormat.RGBA32, false) { name = "WallpaperStripes" };
+        ((List<Texture>)Get(ApplicationServices.Instance.ColorationService, "m_WallpaperTextures")).Add(wallpaper);
+        PaintableComponent saved = Paintable(wallpaper), loaded = Paintable(null);
+
+        loaded.Load(saved.Save());
+        Assert.Same(wallpaper, Get(loaded, "m_OriginalTexture"));
+    }
+
+    [Fact]
+    public void ALampTappedWhileTheCameraIsInNoRoomTurnsOff()
+    {
+        GameServices services = GameScene();
+        InteractionSolversHandler solvers = services.InteractionManagerService.GetComponentInChildren<InteractionSolversHandler>();
+        Set(solvers, "m_TapSolver", solvers.gameObject.AddComponent<TapSolver>());
+        // Reached through GameServices.Instance, as the game does, so the raycast handler finds the services.
+        GameServices.Instance.InteractionManagerService.Init();
+        BaseTapLightingComponent lamp = Lamp();
+        lamp.GetComponent<InteractiveObject>().Initialize();
+
+        services.InteractionManagerService.RegisterToBuffer(GameEnums.eInteractionBufferType.TAP, new InteractionData(lamp.InteractiveObject));
+        EngineLoop.Run(1f / 30f, 3);
+        Assert.False(lamp.IsLightOn);
+    }
 }

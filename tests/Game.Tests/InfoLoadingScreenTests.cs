@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 [Collection("Engine")]
 public class InfoLoadingScreenTests : EngineTest
@@ -35,5 +37,22 @@ public class InfoLoadingScreenTests : EngineTest
             SaveManager.Instance.Remove(GameConstants.ANDROID_BENCHMARK_KEY);
             ApplicationServices.Instance.BDHTierSystem.Initialize();
         }
+    }
+
+    [Fact]
+    public void WithEveryPoolEmptyTheIntroIsDoneAtOnceWithNoScreen()
+    {
+        LaunchScene();
+        InfoLoadingScreenManager screens = new GameObject("InfoLoadingScreenManager").AddComponent<InfoLoadingScreenManager>();
+        screens.Init();
+        foreach (string list in new[] { "m_InitialTipsAndTricksDataList", "m_InitialUpcomingFeaturesDataList", "m_InitialUpsellDataList",
+                                        "m_TipsAndTricksDataPool", "m_UpcomingFeaturesDataPool", "m_UpsellDataPool" })
+            ((List<InfoLoadingScreenData>)Get(screens, list)).Clear();
+        int intros = 0;
+        screens.OnLoadingScreenIntroDoneAction += () => intros++;
+
+        screens.ShowLoadingScreenIntro();
+
+        Assert.True(intros == 1 && !screens.IsCurrentlyActive);
     }
 }

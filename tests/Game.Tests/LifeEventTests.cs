@@ -125,6 +125,28 @@ public class LifeEventTests : EngineTest
     }
 
     [Fact]
+    public void EggsFoundBeforeThePanelShowsAreEachSavedInTheirOwnSlot()
+    {
+        TestScene.GameScene();
+        SaveManager.Instance.Remove("NUMBER_OF_EGG_HUNT_EGGS_COLLECTED");
+        EasterLifeEventManager easter = new GameObject("Easter").AddComponent<EasterLifeEventManager>();
+        easter.Init();
+        EasterEggHuntPanel panel = easter.GetComponentInChildren<EasterEggHuntPanel>();
+        var anchor = new EasterEggHuntPanel.EggAnchor();
+        Program.Fill(anchor, panel.transform, 0);
+        TestScene.Set(panel, "m_EggAnchors", new List<EasterEggHuntPanel.EggAnchor> { anchor });
+        ((EliteUIPanel)TestScene.Get(panel, "m_EasterPanel")).Hide(0f);
+
+        // The first egg shows the hidden panel; the second comes while it slides in and flips the first.
+        MethodInfo eggTapped = typeof(EasterLifeEventManager).GetMethod("OnValidEasterEggTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+        eggTapped.Invoke(easter, new object[] { "Kitchen", "VIPGreenEasterEgg" });
+        eggTapped.Invoke(easter, new object[] { "Kitchen", "VIPRedEasterEgg" });
+
+        Assert.Equal("VIPGreenEasterEgg", SaveManager.Instance.Load("NAME_OF_EGG_COLLECTED_0", string.Empty));
+        Assert.Equal("VIPRedEasterEgg", SaveManager.Instance.Load("NAME_OF_EGG_COLLECTED_1", string.Empty));
+    }
+
+    [Fact]
     public void TheFifthEggsFlipStartsTheEasterGiftWhichUnlocksItsFirstReward()
     {
         TestScene.GameScene();

@@ -56,4 +56,21 @@ public class LoadingScreenTests : EngineTest
         EngineLoop.Run(0.1f, 15);
         Assert.True(AudioManager.Instance.IsPlayingMusic);
     }
+
+    [Fact]
+    public void ASnappedWhiteScreenCuttingAFadeOutShortStaysUp()
+    {
+        LaunchScene();
+        LoadingScreenService loading = ApplicationServices.Instance.LoadingScreenService;
+        Renderer white = (Renderer)Get(loading, "m_FakeLoadingScreenRenderer");
+
+        loading.PlayWhiteScreenFadeOut(false);
+        EngineLoop.Run(0.1f, 3);
+        loading.PlayWhiteScreenFadeIn(true);
+        EngineLoop.Run(0.1f, 15);
+
+        Assert.True(white.enabled);
+        Assert.Equal(1f, white.material.color.a);
+        Assert.Equal(LoadingScreenService.eLoadingStatus.WHITE_SCREEN_LOADING, loading.CurrentLoadingStatus);
+    }
 }

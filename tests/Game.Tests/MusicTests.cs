@@ -124,4 +124,29 @@ public class MusicTests : EngineTest
         }
         Assert.Contains(GameEnums.eColour.DARK_BLUE, picked);
     }
+
+    [Fact]
+    public void AMusicianWhoIsHandedASecondInstrumentEndsTheBandEventWhenHeLeavesTheStage()
+    {
+        Services();
+        MusicBandFurnitureEventController stage = new GameObject("Stage").AddComponent<MusicBandFurnitureEventController>();
+        SetDeclared(stage, "m_SoftDanceBEIPositionAnchor", stage.transform);
+        InteractiveObject ken = new GameObject("Ken").AddComponent<InteractiveObject>();
+        ken.InteractiveComponents.Add(ken.gameObject.AddComponent<CharacterComponent>());
+        CharacterAnimationAnchorComponent drumSeat = new GameObject("DrumSeat").AddComponent<CharacterAnimationAnchorComponent>();
+        SetDeclared(drumSeat, "m_Character", ken);
+        BandMusicBEI band = new BandMusicBEI();
+        Assert.True(band.TryInitializeEventInteraction(
+            new KeyValuePair<string, object>(BaseEventInteraction.INIT_FEC_CHARACTER_ANIMATION_ANCHOR_COMPONENT_LIST_KEY, new List<BaseInteractiveComponent> { drumSeat }),
+            new KeyValuePair<string, object>(BaseEventInteraction.INIT_FEC_FLOOR_SURFACE_COMPONENT_LIST_KEY, new List<BaseInteractiveComponent>()),
+            new KeyValuePair<string, object>(BaseEventInteraction.INIT_FEC_OBJECT, stage)));
+        band.StartEvent();
+
+        // Ken, at the drum, is handed a guitar, then leaves the stage.
+        InteractiveObject guitar = new GameObject("Guitar").AddComponent<InteractiveObject>();
+        guitar.Attributes.Add(GameEnums.eAttributes.MUSIC_INSTRUMENT);
+        band.ProcessObjectInHandsAdded("BOTH", ken, guitar);
+        band.ProcessObjectRemoved(ken);
+        Assert.Equal(BaseEventInteraction.eStatus.STOPPED, band.Status);
+    }
 }

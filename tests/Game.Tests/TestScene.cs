@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -98,6 +99,42 @@ public static class TestScene
     }
 
     // The time server's answer puts the validated time's trusted clock on the date.
+    // Ralvovik as the game scene holds her: a face, no phone, one idle, taking women's clothes.
+    public static CharacterComponent Ralvovik()
+    {
+        InteractiveObject ralvovik = new GameObject("Ralvovik").AddComponent<InteractiveObject>();
+        Fill(ralvovik);
+        ralvovik.Attributes.Add(GameEnums.eAttributes.HUMAN);
+        CharacterComponent character = ralvovik.gameObject.AddComponent<CharacterComponent>();
+        Fill(character);
+        SetDeclared(character, "m_CharacterName", GameEnums.eCharacters.RALVOVIK);
+        ralvovik.InteractiveComponents.Add(character);
+        MeshRenderer face = ralvovik.gameObject.AddComponent<MeshRenderer>();
+        face.sharedMaterial = new Material(Shader.Find("Standard"));
+        ((List<Renderer>)GetDeclared(character.CharacterCustomizations, "m_CharacterFaceRenderers")).Add(face);
+        SetDeclared(character.CharacterCustomizations, "m_CellPhone", null);
+        ((List<GameEnums.eAttributes>)GetDeclared(character.CharacterCustomizations, "m_AcceptedAttributes")).Add(GameEnums.eAttributes.CLOTHING_FEMALE);
+        CharacterAnimShuffleIntBag idles = new CharacterAnimShuffleIntBag();
+        SetDeclared(idles, "m_Id", "NormalIdleShuffleBag");
+        ((List<int>)GetDeclared(idles, "m_InitialBag")).Add(0);
+        ((List<CharacterAnimShuffleIntBag>)GetDeclared(character.CharacterAnimationController, "m_CharacterAnimShuffleIntBags")).Add(idles);
+        ralvovik.Initialize();
+        return character;
+    }
+
+    // A top as its prefab would hold it: a women's top with its visual; unload it when done.
+    public static InteractiveObject Top(string topName)
+    {
+        InteractiveObject top = Resources.Load<InteractiveObject>("Prefabs/Gameplay/Characters/Customizations/" + topName);
+        top.Attributes.Add(GameEnums.eAttributes.CLOTHING_FEMALE);
+        CharacterCustomizationComponent topPart = top.gameObject.AddComponent<CharacterCustomizationComponent>();
+        topPart.BodyParts.Add(GameEnums.eCharacterCustomizationBodyParts.TOP);
+        top.InteractiveComponents.Add(topPart);
+        top.InteractiveComponents.Add(top.gameObject.AddComponent<ShapedVisualBehaviourComponent>());
+        top.InteractiveComponents.ForEach(Fill);
+        return top;
+    }
+
     public static void MoveClockTo(System.DateTime date)
     {
         Field(typeof(TelraTia.Utilities.ValidatedTime), "m_ServerOffset").SetValue(TelraTia.Utilities.ValidatedTime.Instance, date - System.DateTime.Now);

@@ -81,4 +81,21 @@ public class TouchTests : EngineTest
         }
         Assert.True(Vector3.Distance(lamp.transform.position, wall.transform.position) < lampToWall - 1f);
     }
+
+    [Fact]
+    public void AnItemDraggedOnASecondFingerIsDroppedWhenEveryFingerLifts()
+    {
+        GameScene();
+        InteractiveObject lamp = Item("Lamp", Vector3.zero, typeof(InteractableComponent));
+        InteractableComponent touch = lamp.GetInteractiveComponent<InteractableComponent>();
+        touch.OnTouchBegan(new TouchEvent { fingerId = 1, position = new Vector2(100f, 100f) });
+        touch.OnTouchMoved(new TouchEvent { fingerId = 1, position = new Vector2(200f, 100f) });
+        Assert.True(lamp.IsDragged);
+
+        // The finger lifts without an end event reaching the item.
+        Input.SetTouches();
+        EngineLoop.Step(1f / 30f);
+
+        Assert.False(lamp.IsDragged);
+    }
 }

@@ -55,4 +55,23 @@ public class WinnableObjectTests : EngineTest
         lamp.IsAdvertisedAsDailyGift = false;
         Assert.True(lampAfterRestart.IsAdvertisedAsDailyGift);
     }
+
+    [Fact]
+    public void AnIconUnlockedInItsTrayLosesTheLockedShadowWhileAColoursIconKeepsItsTint()
+    {
+        LaunchScene(5);
+        ItemDataHolder lampIcon = new GameObject("LampIcon").AddComponent<ItemDataHolder>();
+        Program.Fill(lampIcon, lampIcon.transform, 0);
+        WinnableObject lamp = new WinnableObject("DeskLamp", true);
+        lampIcon.TryUpdateItemVisuals(lamp);
+        lamp.IsLocked = false;
+        lampIcon.TryUpdateItemVisuals(lamp);
+        Assert.Equal(Color.white, lampIcon.VisualSprite.color);
+
+        ItemDataHolder colourIcon = new GameObject("ColourIcon").AddComponent<ItemDataHolder>();
+        Program.Fill(colourIcon, colourIcon.transform, 0);
+        colourIcon.VisualSprite.color = Color.red;
+        colourIcon.TryUpdateItemVisuals(new WinnableObject("FF0000", false));
+        Assert.Equal(Color.red, colourIcon.VisualSprite.color);
+    }
 }
