@@ -287,6 +287,10 @@ public class TrayHintGenerator : MonoBehaviour
                 {
                     hintInteractiveObject.transform.parent = this.transform;
                 }
+                if (hintInteractiveObject == null)
+                {
+                    continue;
+                }
                 bool succeededToSetPreview = false;
                 // Wall-attachable items are tried against wall surfaces, and all other items
                 // against horizontal X_Z surfaces. The first visible item that finds an accepting
@@ -440,8 +444,12 @@ public class TrayHintGenerator : MonoBehaviour
                         hintInteractiveObject.transform.parent = this.transform;
                     }
                 }
+                if (hintInteractiveObject == null)
+                {
+                    continue;
+                }
                 // Reparented to the current view whether it was created or loaded. If both
-                // creation and loading returned null, this line throws.
+                // creation and loading returned null, the item is skipped above.
                 hintInteractiveObject.transform.parent = FlowManager.Instance.CurrentView.transform;
 
                 validSurfaces.Sort((s1, s2) => (!s1.Attributes.Contains(GameEnums.eAttributes.FLOOR) ?
@@ -512,6 +520,10 @@ public class TrayHintGenerator : MonoBehaviour
                 if (hintInteractiveObject != null)
                 {
                     hintInteractiveObject.transform.parent = this.transform;
+                }
+                if (hintInteractiveObject == null)
+                {
+                    continue;
                 }
 
                 validSurfaces.Sort((s1, s2) => (s1.transform.position - worldSpaceTarget).sqrMagnitude.CompareTo((s2.transform.position - worldSpaceTarget).sqrMagnitude));
