@@ -25,9 +25,9 @@ public class UIButtonScaleEffect : UIButtonEffect
 	{
 		if (m_ScaleInitialized == false) 
 		{
-			// Reads this object's scale, not the target's; the two differ when
+			// Reads the target's own scale, which may differ from this object's when
 			// m_GameObjectToEffect points elsewhere.
-			m_InitialScale = transform.localScale;
+			m_InitialScale = m_GameObjectToEffect.transform.localScale;
 			m_ScaleInitialized = true;
 		}
 		// Set the local scale of the game object to the down scale values
