@@ -54,8 +54,7 @@ public class UITouchHandler : MonoBehaviour, ITouchable
     #region ITouchable Functions
     public void Initialize(bool activateImmediately = false)
     {
-        // CleanUp is called on the old component before it is replaced, so Initialize needs
-        // m_TouchableComponent to be set already.
+        // CleanUp is called on the old component, if there is one, before it is replaced.
         m_TouchableComponent.CleanUp();
         m_TouchableComponent = new TouchableComponent(this, true);
         
