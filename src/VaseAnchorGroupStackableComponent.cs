@@ -103,7 +103,7 @@ public class VaseAnchorGroupStackableComponent : BaseInterfaceAnchorGroupStackab
         {
             // activeInHierarchy keeps the grow tween from restarting while foliage is already
             // showing.
-            if(m_AnchorIndexToFlowerNameDictionary.Count > 0 && !m_VaseFoliageOnStack.activeInHierarchy)
+            if(m_AnchorIndexToFlowerNameDictionary.Count > 0 && (!m_VaseFoliageOnStack.activeInHierarchy || (m_DOTweenHandler != null && m_DOTweenHandler.IsActive() && m_DOTweenHandler.onComplete != null)))
             {
                 m_VaseFoliageOnStack.gameObject.SetActive(true);
                 m_VaseFoliageOnStack.transform.localScale = Vector3.zero;
