@@ -153,6 +153,7 @@ public class VisualBehaviourComponent : BaseInteractiveComponent
 
         if (m_ObjectHighlights != null)
         {
+            ReturnObjectHighlights();
             m_ObjectHighlights.Clear();
             m_ObjectHighlights = null;
         }
@@ -248,6 +249,7 @@ public class VisualBehaviourComponent : BaseInteractiveComponent
     public override void StartDestruction(bool detachGameplayDependencies = false)
     {
         base.StartDestruction(detachGameplayDependencies);
+        ReturnObjectHighlights();
         Destroy(m_CachedVisualContainerGameObject);
 
         // The steam timer is stopped and its callback dropped, so StopPlaySteamEffect does not run
