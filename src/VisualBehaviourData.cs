@@ -136,7 +136,9 @@ public class VisualBehaviourData
                     {
                         Material copyMaterial = new Material(m_Renderers[i].sharedMaterials[j]);
 
-                        m_Renderers[i].materials[j] = copyMaterial;
+                        Material[] rendererMaterials = m_Renderers[i].sharedMaterials;
+                        rendererMaterials[j] = copyMaterial;
+                        m_Renderers[i].sharedMaterials = rendererMaterials;
 
                         m_MaterialCopies.Add(copyMaterial);
                     }
@@ -174,7 +176,9 @@ public class VisualBehaviourData
                     {
                         Material copyMaterial = new Material(m_Renderers[i].sharedMaterials[j]);
 
-                        m_Renderers[i].materials[j] = copyMaterial;
+                        Material[] rendererMaterials = m_Renderers[i].sharedMaterials;
+                        rendererMaterials[j] = copyMaterial;
+                        m_Renderers[i].sharedMaterials = rendererMaterials;
 
                         m_MaterialCopies.Add(copyMaterial);
                     }
