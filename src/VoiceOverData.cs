@@ -501,11 +501,7 @@ public static class VOConstants
     public const string SEED_RELEASE_FIRST_TIME_ALT = "SEED_RELEASE_FIRST_TIME_ALT";
     public const string SEED_RELEASE_FIRST_TIME_RANDOM = "SEED_RELEASE_FIRST_TIME_RANDOM";
     public const string SEED_RELEASE_FREE_HINT = "SEED_RELEASE_FREE_HINT";
-    /// <summary>
-    /// The value is set apart by its quoted text, not by the field name. Match the full quoted
-    /// value when the key is stored or compared anywhere.
-    /// </summary>
-    public const string SEED_RELEASE_FREE_LAST_DAY_A = "SEED_RELEASE_FREE_LAST_DAY_A ";
+    public const string SEED_RELEASE_FREE_LAST_DAY_A = "SEED_RELEASE_FREE_LAST_DAY_A";
     public const string SEED_RELEASE_FREE_LAST_DAY_A_ALT = "SEED_RELEASE_FREE_LAST_DAY_A_ALT";
     public const string SEED_RELEASE_FREE_LAST_DAY_B = "SEED_RELEASE_FREE_LAST_DAY_B";
     public const string SEED_RELEASE_FREE_LAST_DAY_RANDOM = "SEED_RELEASE_FREE_LAST_DAY_RANDOM";
