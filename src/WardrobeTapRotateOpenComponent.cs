@@ -28,6 +28,8 @@ public class WardrobeTapRotateOpenComponent : TapRotateOpenComponent
             {
                 // Both handlers are subscribed so whichever drawer event comes first cancels the
                 // pending close; each handler removes both subscriptions.
+                m_SecretDrawerTapRotateOpenComponent.m_OnClosed -= OnSecretDrawerClosed;
+                m_SecretDrawerTapRotateOpenComponent.m_OnOpenStarted -= OnSecretDrawerStartOpen;
                 m_SecretDrawerTapRotateOpenComponent.m_OnClosed += OnSecretDrawerClosed;
                 m_SecretDrawerTapRotateOpenComponent.m_OnOpenStarted += OnSecretDrawerStartOpen;
             }
