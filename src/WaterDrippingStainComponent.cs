@@ -84,12 +84,6 @@ public class WaterDrippingStainComponent : StainComponent
         // the default head anchor.
         m_HeadWaterDroppingAnchor.parent = headCustomizationAnchor;
       }
-
-      var bodyCustomizationAnchor = m_CharacterComponent.CharacterCustomizations.BodyPartAnchorOverrideDictionary[GameEnums.eCharacterCustomizationBodyParts.HAT];
-      if (bodyCustomizationAnchor != null)
-      {
-        m_BodyWaterDroppingAnchor.parent = bodyCustomizationAnchor;
-      }
     }
   }
 
