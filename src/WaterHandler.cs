@@ -133,7 +133,7 @@ public class WaterHandler : RoomBoundObject
     protected void OnDestroy()
     {
         m_FloatingObjects.Clear();
-        m_FloatingObjects = null;
+        m_YRotationSpeed.Clear();
 
         if(m_WaterMaterial != null)
         {
@@ -347,7 +347,8 @@ public class WaterHandler : RoomBoundObject
             List<ParticleSystem> systems = m_VFXPool[key];
             for(int i = systems.Count - 1; i >= 0; --i)
             {
-                Destroy(systems[i]);
+                if(systems[i] != null)
+                    Destroy(systems[i].gameObject);
             }
             systems.Clear();
             systems = null;
