@@ -206,6 +206,7 @@ public class WishManagerService : MonoBehaviour
         m_CurrentlyWishingCharacters.Remove(wishReceiver.CharacterComponent.CharacterName);
         GameServices.Instance.UIService.TrayHandler.CharacterButtonPanel.UpdateWishesDotIcons(m_CurrentlyWishingCharacters);
         TryClearWishInTray(wishReceiver.CharacterComponent.CharacterName);
+        m_CharacterWishDictionary[wishReceiver.CharacterComponent.CharacterName].m_Wish = null;
 
         if (!GameServices.Instance.FTUXService.IsInLockedFTUX && !GameServices.Instance.FTUXService.RoomFTUXController.IsFtuxActive)
         {
@@ -583,6 +584,10 @@ public class WishManagerService : MonoBehaviour
         {
             localWishTimer.m_Timer.Start(WISH_DURATION);
             localWishTimer.m_TimeElapsed = 0f;
+        }
+        else
+        {
+            localWishTimer.m_Timer.Stop();
         }
 
         GameServices.Instance.UIService.TrayHandler.CharacterButtonPanel.UpdateWishesDotIcons(m_CurrentlyWishingCharacters);
