@@ -138,7 +138,7 @@ public class WishReceiver : MonoBehaviour
         }
         
         idle = m_Pause;
-        m_WishBubble.Activate(m_AttachedCharacterComponent.CharacterName, idle, animateTransition);
+        m_WishBubble.Activate(m_AttachedCharacterComponent != null ? m_AttachedCharacterComponent.CharacterName : default, idle, animateTransition);
         if (animateTransition)
         {
             if (m_OnNewWishAdded != null)
