@@ -100,4 +100,17 @@ public class CharactersServiceTests : EngineTest
             Resources.UnloadAsset(top);
         }
     }
+
+    [Fact]
+    public void AWetCharacterDripsFromHerBodyAnchorAndNotUnderHerHat()
+    {
+        LaunchScene();
+        CharacterComponent character = Ralvovik();
+        WaterDrippingStainComponent dripping = character.gameObject.AddComponent<WaterDrippingStainComponent>();
+        Fill(dripping);
+        Transform body = (Transform)GetDeclared(dripping, "m_BodyWaterDroppingAnchor");
+        Transform bodyParent = body.parent;
+        dripping.Initialize(character.InteractiveObject);
+        Assert.Same(bodyParent, body.parent);
+    }
 }

@@ -195,6 +195,26 @@ public class CookingToolsTests : EngineTest
         Assert.Equal("OrangeHalf", drink.Save()["HAS_SLICED_FRUIT_SAVE_KEY"]);
     }
 
+    [Fact]
+    public void AGlassDestroyedWhileOutlinedGivesItsOutlineBackToThePool()
+    {
+        HighlightProviderService highlights = GameScene().HighlightProviderService;
+        highlights.Init();
+        MeshExtensions.Init();
+        List<InteractiveObjectHighlight> pool = (List<InteractiveObjectHighlight>)Get(highlights, "m_InteractiveObjectHighlights");
+        int pooled = pool.Count;
+        InteractiveObject glass = Item("Glass", new eAttributes[0], typeof(VisualBehaviourComponent));
+        VisualBehaviourComponent visual = glass.GetInteractiveComponent<VisualBehaviourComponent>();
+        visual.MeshFilters.Add(visual.VisualContainer.gameObject.AddComponent<MeshFilter>());
+        visual.MeshFilters[0].sharedMesh = new Mesh();
+        glass.Initialize();
+
+        visual.SetHighLightMode(true, eVisualHighlightType.MESH_OUTLINE);
+        glass.StartDestruction();
+        EngineLoop.Step(0f);
+        Assert.Equal(pooled, pool.Count);
+    }
+
     private static List<Transform> Anchors(StackableComponent stackable, params string[] names)
     {
         List<Transform> anchors = new List<string>(names).ConvertAll(name => new GameObject(name).transform);

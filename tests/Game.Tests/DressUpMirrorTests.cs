@@ -112,4 +112,17 @@ public class DressUpMirrorTests : EngineTest
             Resources.UnloadAsset(top);
         }
     }
+
+    [Fact]
+    public void ASkinTextureGivenToATopBeforeItsVisualIsInitialisedShowsOnItsRenderer()
+    {
+        MeshRenderer top = new GameObject("Top").AddComponent<MeshRenderer>();
+        VisualBehaviourData visual = new VisualBehaviourData { m_Renderers = { top } };
+        // The first of the data's own skin shaders, with a main texture slot.
+        top.sharedMaterial = new Material(Shader.Find(((List<string>)GetDeclared(visual, "CHARACTER_SHADERS_WITH_SKIN"))[0])) { mainTexture = null };
+        Texture skin = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+
+        visual.SetCharacterSkinTexture(skin);
+        Assert.Same(skin, top.sharedMaterial.mainTexture);
+    }
 }

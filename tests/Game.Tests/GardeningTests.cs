@@ -172,4 +172,33 @@ public class GardeningTests : EngineTest
         Assert.Contains(Object.FindObjectsOfType<InteractiveObject>(), plant => plant.name == "Carrot");
         Assert.Equal("PLANT", soil.SoilContext.CurrentState.StateID);
     }
+
+    [Fact]
+    public void AFlowerPutBackInAVaseWhileItsFoliageShrinksKeepsTheFoliage()
+    {
+        LaunchScene();
+        VaseAnchorGroupStackableComponent vase = new GameObject("Vase").AddComponent<VaseAnchorGroupStackableComponent>();
+        SetDeclared(vase, "m_Anchors", new List<Transform> { vase.transform });
+        SetDeclared(vase, "m_AnchorBounds", new List<BoxCollider> { vase.gameObject.AddComponent<BoxCollider>() });
+        SetDeclared(vase, "m_IsInterfaceAnchorGroupStackable", false);
+        StackableComponent flower = new GameObject("Rose").AddComponent<StackableComponent>();
+        foreach (StackableComponent stackable in new[] { vase, flower })
+        {
+            InteractiveObject item = stackable.gameObject.AddComponent<InteractiveObject>();
+            SetDeclared(item, "m_Collider", stackable.gameObject.AddComponent<BoxCollider>());
+            Fill(stackable);
+            Fill(item);
+            item.InteractiveComponents.Add(stackable);
+            item.Initialize();
+        }
+
+        vase.StackChild(flower, true, 0f, 0);
+        EngineLoop.Run(0.1f, 15);
+        vase.UnStackChild(flower);
+        EngineLoop.Run(0.1f, 2);
+        vase.StackChild(flower, true, 0f, 0);
+        EngineLoop.Run(0.1f, 15);
+
+        Assert.True(((GameObject)GetDeclared(vase, "m_VaseFoliageOnStack")).activeSelf);
+    }
 }

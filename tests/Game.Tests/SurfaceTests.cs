@@ -25,4 +25,15 @@ public class SurfaceTests : EngineTest
         finally { InteractiveObject.RETURN_LIMITED_WINNABLE_OBJECT_ON_DESTROY = false; }
         Assert.Equal(inTray + 3, lamp.AmountAvailableInTray);
     }
+
+    [Fact]
+    public void AnItemFloatingOnWaterThatIsGoneIsStillDestroyedCleanly()
+    {
+        WaterHandler water = new GameObject("WaterHandler").AddComponent<WaterHandler>();
+        InteractiveObject duck = new GameObject("RubberDuck").AddComponent<InteractiveObject>();
+        water.AddFloatingObject(duck);
+        Object.DestroyImmediate(water.gameObject);
+        duck.StartDestruction();
+        Assert.False(water.ContainsInteractiveObject(duck));
+    }
 }

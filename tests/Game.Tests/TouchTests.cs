@@ -45,6 +45,23 @@ public class TouchTests : EngineTest
     }
 
     [Fact]
+    public void AnOpenWardrobeTappedTwiceWhileItsSecretDrawerClosesClosesOnce()
+    {
+        GameScene();
+        TapRotateOpenComponent drawer = Item("Drawer", Vector3.zero, typeof(TapRotateOpenComponent)).GetInteractiveComponent<TapRotateOpenComponent>();
+        WardrobeTapRotateOpenComponent wardrobe = Item("Wardrobe", Vector3.zero, typeof(WardrobeTapRotateOpenComponent)).GetInteractiveComponent<WardrobeTapRotateOpenComponent>();
+        Set(wardrobe, "m_SecretDrawerTapRotateOpenComponent", drawer);
+        wardrobe.SetOpenState(true, true);
+        drawer.SetOpenState(true, true);
+
+        wardrobe.OnTapped();
+        wardrobe.OnTapped();
+        EngineLoop.Run(1f / 30f, 75);
+
+        Assert.Equal(BaseTapOpenComponent.eOpenComponentState.CLOSED, wardrobe.OpenComponentState);
+    }
+
+    [Fact]
     public void AnItemDraggedOnOneFingerFollowsItWhileFurnitureOnAnotherIsPreviewedOnADresser()
     {
         GameServices services = GameScene();
@@ -97,5 +114,21 @@ public class TouchTests : EngineTest
         EngineLoop.Step(1f / 30f);
 
         Assert.False(lamp.IsDragged);
+    }
+
+    // A button's scale effect aimed at its icon scales the icon from the icon's own scale: (2, 2, 1) pressed gives (1.8, 1.8, 1).
+    [Fact]
+    public void AButtonsScaleEffectOnItsIconShrinksTheIconFromItsOwnScale()
+    {
+        UIButton button = new GameObject("Button").AddComponent<UIButton>();
+        UIButtonScaleEffect effect = button.gameObject.AddComponent<UIButtonScaleEffect>();
+        effect.m_GameObjectToEffect = new GameObject("Icon");
+        effect.m_GameObjectToEffect.transform.localScale = new Vector3(2f, 2f, 1f);
+        effect.m_DownScale = new Vector3(0.9f, 0.9f, 1f);
+        EngineLoop.Step(0f);
+
+        button.OnButtonDown();
+
+        Assert.Equal(new Vector3(1.8f, 1.8f, 1f), effect.m_GameObjectToEffect.transform.localScale);
     }
 }

@@ -29,6 +29,17 @@ public class WishTests
         return new Hashtable { { "WishTypeNameKey", type }, { "WishedForObjectKey", wishedFor } };
     }
 
+    // Ken as the scene holds him, with his wish receiver.
+    private static WishReceiver Ken()
+    {
+        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
+        Set(ken, "m_CharacterName", eCharacters.KEN);
+        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
+        Set(receiver, "m_AttachedCharacterComponent", ken);
+        Fill(receiver);
+        return receiver;
+    }
+
     [Fact]
     public void SavedWishesComeBackOpenAtInitExceptTheTutorialCharactersAndAClearedWishLeavesTheSave()
     {
@@ -61,6 +72,25 @@ public class WishTests
     }
 
     [Fact]
+    public void AWishMetDuringTheTutorialIsNoLongerTheCharactersWish()
+    {
+        GameServices services = GameScene();
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable { { "KEN", SavedWish("ActivityWish", "POOL") } });
+        WishManagerService wishes = new GameObject("WishManagerService").AddComponent<WishManagerService>();
+        Set(services, "m_WishManagerService", wishes);
+        wishes.Init();
+        WishReceiver receiver = Ken();
+        receiver.Init(receiver.CharacterComponent);
+
+        Set(services.FTUXService, "m_IsInLockedFTUX", true);
+        try { Assert.True(receiver.ForceValidateActivityWish(eActivityType.POOL_SLIDE)); }
+        finally { Set(services.FTUXService, "m_IsInLockedFTUX", false); }
+
+        Assert.Null(wishes.GetCharacterWish(eCharacters.KEN));
+        ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
+    }
+
+    [Fact]
     public void ASavedWishComesBackOnABubbleFromThePoolWhenItsCharacterArrives()
     {
         GameServices services = GameScene();
@@ -68,13 +98,9 @@ public class WishTests
         WishManagerService wishes = services.WishManagerService;
         wishes.Init();
 
-        // Ken as the scene holds him, his wish receiver starting with him.
-        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
-        Set(ken, "m_CharacterName", eCharacters.KEN);
-        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
-        Set(receiver, "m_AttachedCharacterComponent", ken);
-        Fill(receiver);
-        receiver.Init(ken);
+        // His wish receiver starting with him.
+        WishReceiver receiver = Ken();
+        receiver.Init(receiver.CharacterComponent);
 
         Assert.Same(wishes.GetCharacterWish(eCharacters.KEN), receiver.WishBubble.Wish);
         Assert.True(receiver.WishBubble.IsBubbleVisible);
@@ -91,12 +117,8 @@ public class WishTests
         Set(services, "m_WishManagerService", wishes);
         wishes.Init();
 
-        CharacterComponent ken = new GameObject("Ken").AddComponent<CharacterComponent>();
-        Set(ken, "m_CharacterName", eCharacters.KEN);
-        WishReceiver receiver = ken.gameObject.AddComponent<WishReceiver>();
-        Set(receiver, "m_AttachedCharacterComponent", ken);
+        WishReceiver receiver = Ken();
         WishBubble bubble = new GameObject("WishBubble").AddComponent<WishBubble>();
-        Fill(receiver);
         Fill(bubble);
         bubble.Init();
         bubble.Wish = wishes.GetCharacterWish(eCharacters.KEN);
