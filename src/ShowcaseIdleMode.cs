@@ -54,7 +54,6 @@ public class ShowcaseIdleMode : ShowcaseMode
 
         // Any earlier sequence is rewound and killed first so two tweens never drive the same
         // buttons and a bob cut short leaves them at their rest points.
-        if (m_UIButtonsSequence != null) m_UIButtonsSequence.Rewind();
         KillButtonTween();
         m_UIButtonsSequence = DOTween.Sequence();
         for (int i = 0; i < m_RoomButtonUI.Count; ++i)
@@ -130,7 +129,6 @@ public class ShowcaseIdleMode : ShowcaseMode
 
 
             // Return the buttons to their rest points so the next bob starts from there.
-            if (m_UIButtonsSequence != null) m_UIButtonsSequence.Rewind();
             KillButtonTween();
             m_UIButtonsSequence = DOTween.Sequence();
             for (int i = 0; i < m_RoomButtonUI.Count; ++i)
@@ -176,6 +174,7 @@ public class ShowcaseIdleMode : ShowcaseMode
     {
         if (m_UIButtonsSequence != null)
         {
+            m_UIButtonsSequence.Rewind();
             m_UIButtonsSequence.Kill(false);
             m_UIButtonsSequence = null;
         }
