@@ -216,7 +216,6 @@ public class WishManagerService : MonoBehaviour
             // wishing list, so nothing is recorded as failed.
             localWishTimer.m_Timer.Start(WISH_COMPLETED_DELAY);
             localWishTimer.m_TimeElapsed = 0;
-            localWishTimer.m_Wish = null;
 
             TryStartWishGenerationTimer();
         }
