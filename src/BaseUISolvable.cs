@@ -25,20 +25,20 @@ public abstract class BaseUISolvable : MonoBehaviour
 	/// </summary>
 	public virtual bool IsWithinBounds(Collider componentUICollider, Collider objectCollider)
 	{
-		Camera gUICamera = CameraManager.Instance.GUICamera;
-		Camera camera = CameraManager.Instance["GameSceneCamera"];
-		Vector3 vector = camera.WorldToScreenPoint(objectCollider.bounds.center);
-		vector = new Vector3(vector.x, vector.y, 0f);
-		Vector3 vector2 = camera.WorldToScreenPoint(new Vector3(objectCollider.bounds.max.x, objectCollider.bounds.max.y, objectCollider.bounds.max.z));
-		Vector3 vector3 = vector2 - vector;
-		Vector3 vector4 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.center);
-		vector4 = new Vector3(vector4.x, vector4.y, 0f);
-		Vector3 vector5 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.max) - vector4;
+		Camera guiCamera = CameraManager.Instance.GUICamera;
+		Camera gameSceneCamera = CameraManager.Instance["GameSceneCamera"];
+		Vector3 objectScreenCenter = gameSceneCamera.WorldToScreenPoint(objectCollider.bounds.center);
+		objectScreenCenter = new Vector3(objectScreenCenter.x, objectScreenCenter.y, 0f);
+		Vector3 objectScreenMax = gameSceneCamera.WorldToScreenPoint(new Vector3(objectCollider.bounds.max.x, objectCollider.bounds.max.y, objectCollider.bounds.max.z));
+		Vector3 objectScreenHalfSize = objectScreenMax - objectScreenCenter;
+		Vector3 uiScreenCenter = guiCamera.WorldToScreenPoint(componentUICollider.bounds.center);
+		uiScreenCenter = new Vector3(uiScreenCenter.x, uiScreenCenter.y, 0f);
+		Vector3 uiScreenHalfSize = guiCamera.WorldToScreenPoint(componentUICollider.bounds.max) - uiScreenCenter;
 		// The UI box is projected the same way, doubling its offset into a full size.
-		Bounds bounds = new Bounds(vector4, vector5 * 2f);
+		Bounds uiScreenBounds = new Bounds(uiScreenCenter, uiScreenHalfSize * 2f);
 		// Doubling the offset turns a half-extent into a full size.
-		Bounds bounds2 = new Bounds(vector, vector3 * 2f);
-		return bounds.Intersects(bounds2);
+		Bounds objectScreenBounds = new Bounds(objectScreenCenter, objectScreenHalfSize * 2f);
+		return uiScreenBounds.Intersects(objectScreenBounds);
 	}
 
 	public virtual bool IsInteractiveObjectAcceptable(InteractiveObject interactiveObject)
