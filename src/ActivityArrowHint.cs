@@ -50,9 +50,9 @@ public class ActivityArrowHint : BaseArrowHint
 		}
 		
 		this.m_IsHintPlaying = true;
-		Transform transform = this.m_AnimationAnchorComponent.GetCharacterAnchor(characterType);
+		Transform characterAnchor = this.m_AnimationAnchorComponent.GetCharacterAnchor(characterType);
 		// Anchor position plus offset, per axis, in world space.
-		this.transform.position = new Vector3(transform.position.x + offsetFromAnimationAnchor.x, transform.position.y + offsetFromAnimationAnchor.y, transform.position.z + offsetFromAnimationAnchor.z);
+		this.transform.position = new Vector3(characterAnchor.position.x + offsetFromAnimationAnchor.x, characterAnchor.position.y + offsetFromAnimationAnchor.y, characterAnchor.position.z + offsetFromAnimationAnchor.z);
 		this.PlayHintAnimation();
 		return;
 	}
