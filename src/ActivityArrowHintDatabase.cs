@@ -24,13 +24,13 @@ public static class ActivityArrowHintDatabase
 	
 	static ActivityArrowHintDatabase ()
 	{
-		List<ActivityHintGroupData> activity_HINT_GROUP_DATAS = new List<ActivityHintGroupData>();
+		List<ActivityHintGroupData> activityGroupDatas = new List<ActivityHintGroupData>();
 		// A name in more than one group would only ever match the first of them.
-		activity_HINT_GROUP_DATAS.Add(new ActivityHintGroupData(new string[]{"YogaMatCharacterAnchorInteractiveObject", "YogaMatCharacterAnchorInteractiveObject02"}));
-		activity_HINT_GROUP_DATAS.Add(new ActivityHintGroupData(new string[]{"CharacterPoseStand3", "CharacterPoseStand1", "CharacterPoseStand2"}));
-		activity_HINT_GROUP_DATAS.Add(new ActivityHintGroupData(new string[]{"BedCharacterAnchorInteractiveObject02", "BedCharacterAnchorInteractiveObject"}));
-		activity_HINT_GROUP_DATAS.Add(new ActivityHintGroupData(new string[]{"PuppyFeederAnchorInteractiveObject0", "PuppyFeederAnchorInteractiveObject1", "PuppyFeederAnchorInteractiveObject2", "PuppyFeederAnchorInteractiveObject3", "PuppyFeederAnchorInteractiveObject4"}));
-		ActivityArrowHintDatabase.ACTIVITY_GROUP_DATAS = activity_HINT_GROUP_DATAS;
+		activityGroupDatas.Add(new ActivityHintGroupData(new string[]{"YogaMatCharacterAnchorInteractiveObject", "YogaMatCharacterAnchorInteractiveObject02"}));
+		activityGroupDatas.Add(new ActivityHintGroupData(new string[]{"CharacterPoseStand3", "CharacterPoseStand1", "CharacterPoseStand2"}));
+		activityGroupDatas.Add(new ActivityHintGroupData(new string[]{"BedCharacterAnchorInteractiveObject02", "BedCharacterAnchorInteractiveObject"}));
+		activityGroupDatas.Add(new ActivityHintGroupData(new string[]{"PuppyFeederAnchorInteractiveObject0", "PuppyFeederAnchorInteractiveObject1", "PuppyFeederAnchorInteractiveObject2", "PuppyFeederAnchorInteractiveObject3", "PuppyFeederAnchorInteractiveObject4"}));
+		ActivityArrowHintDatabase.ACTIVITY_GROUP_DATAS = activityGroupDatas;
 		return;
 	}
 	
