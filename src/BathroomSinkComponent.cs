@@ -9,7 +9,7 @@ public class BathroomSinkComponent : TransformationComponent
 {
 	[SerializeField] protected Color m_FillGlassColor;
 	
-	protected const float HAND_WASH_DURATION = (float)5;
+	protected const float HAND_WASH_DURATION = 5f;
 	protected Timer m_HandWashTimer;
 	protected Action m_OnHandWashDone;
 	[SerializeField] protected LavatoryFaucetLiquidPourerComponent m_Faucet;
