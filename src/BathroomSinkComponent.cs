@@ -19,7 +19,7 @@ public class BathroomSinkComponent : TransformationComponent
 	public BathroomSinkComponent ()
 	{
 		// Matches HAND_WASH_DURATION, 5 seconds.
-		this.m_HandWashTimer = new Timer(5f, false);
+		this.m_HandWashTimer = new Timer(HAND_WASH_DURATION, false);
 		return;
 	}
 	
