@@ -48,8 +48,8 @@ public class BaseArrowHint : MonoBehaviour
     #region Private Fields
     protected Sequence m_HintAnimationSequence = null;
 
-    protected float m_HintAnimationYAmplitude = 0.2f;
-    protected float m_HintAnimationDurationPerLoop = 1.5f;
+    protected float m_HintAnimationYAmplitude = DEFAULT_HINT_ANIMATION_Y_AMPLITUDE;
+    protected float m_HintAnimationDurationPerLoop = DEFAULT_HINT_ANIMATION_DURATION_PER_LOOP;
 
     protected bool m_IsHintPlaying = false;
 
