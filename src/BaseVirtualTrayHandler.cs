@@ -861,7 +861,7 @@ public class BaseVirtualTrayHandler : MonoBehaviour
 					// it overshoots slightly before it settles.
 					selectedItem.Icon.transform.localScale = Vector3.zero;
 					selectedItem.ItemWasChanged = false;
-					selectedItem.Tweener = selectedItem.Icon.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack);
+					selectedItem.Tweener = selectedItem.Icon.transform.DOScale(Vector3.one, SelectedItem.TWEENER_DURATION).SetEase(Ease.OutBack);
 				}
 				
 				selectedItemsIndex++;
