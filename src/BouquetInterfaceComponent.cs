@@ -77,9 +77,9 @@ public class BouquetInterfaceComponent : BaseInterfaceComponent
 		else
 		{
 			//Default to 1
-			m_CurrentBouquetIndex = 1;
-			SetCurrentFlowerObject(1);
-			SetCurrentBouquetAnchorGroup(1);
+			m_CurrentBouquetIndex = ONE_FLOWER;
+			SetCurrentFlowerObject(ONE_FLOWER);
+			SetCurrentBouquetAnchorGroup(ONE_FLOWER);
 		}
 
 		//Listen to specific events
