@@ -498,11 +498,10 @@ public class BlackBoardCanvasComponent : CanvasComponent
         return Resources.Load<Texture2D>(path);
     }
 
-    protected void LoadTextureToCanvas(Texture2D texture2D)
+    protected void LoadTextureToCanvas(Texture2D texture)
     {
-        RenderTexture current = m_Canvas.RenderTexture;
         // This overwrites the whole render texture, scaling the source to the canvas size.
-        Graphics.Blit(texture2D, current);
+        Graphics.Blit(texture, m_Canvas.RenderTexture);
     }
     #endregion Virtual Methods
 }
