@@ -223,12 +223,12 @@ public class BathtubController : MonoBehaviour
     {
         // This is the surface's own list, not a copy; iterating backwards keeps the remaining
         // indices valid while DetachObject removes entries.
-        System.Collections.Generic.List<InteractiveObject> attachedObjectsCopy = this.m_Surface.AttachedObjects;
-        if (attachedObjectsCopy != null)
+        System.Collections.Generic.List<InteractiveObject> attachedObjects = this.m_Surface.AttachedObjects;
+        if (attachedObjects != null)
         {
-            for (int i = attachedObjectsCopy.Count - 1; i >= 0; i--)
+            for (int i = attachedObjects.Count - 1; i >= 0; i--)
             {
-                InteractiveObject objectToDetach = attachedObjectsCopy[i];
+                InteractiveObject objectToDetach = attachedObjects[i];
                 this.m_Surface.DetachObject(objectToDetach);
                 // Each detached item is spawned again so it leaves the draining tub.
                 objectToDetach.Spawn(-1, true);
