@@ -53,9 +53,9 @@ public class BaseInterfaceAnchorGroupStackableComponent : AnchorGroupStackableCo
     {
         // This holds the same list, not a copy. Stacking and unstacking change that list, so the
         // loop iterates over the snapshot taken in stackOperationList.
-        var childCopy = m_ChildStackableComponents;
+        var childStackableComponents = m_ChildStackableComponents;
         var stackOperationList = new List<StackableComponent>();
-        stackOperationList.AddRange(childCopy);
+        stackOperationList.AddRange(childStackableComponents);
 
         for (int i = 0; i < stackOperationList.Count; i++)
         {
@@ -91,14 +91,14 @@ public class BaseInterfaceAnchorGroupStackableComponent : AnchorGroupStackableCo
 
     public void ResizeToFitBounds()
     {
-        var childCopy = m_ChildStackableComponents;
-        for (int i = 0; i < childCopy.Count; i++)
+        var childStackableComponents = m_ChildStackableComponents;
+        for (int i = 0; i < childStackableComponents.Count; i++)
         {
-            if (childCopy[i] != null && m_StackToAnchorIndexDictionary.ContainsKey(childCopy[i]))
+            if (childStackableComponents[i] != null && m_StackToAnchorIndexDictionary.ContainsKey(childStackableComponents[i]))
             {
-                int index = m_StackToAnchorIndexDictionary[childCopy[i]];
+                int index = m_StackToAnchorIndexDictionary[childStackableComponents[i]];
 
-                Vector3 itemBounds = ((BoxCollider)childCopy[i].InteractiveObject.Collider).size;
+                Vector3 itemBounds = ((BoxCollider)childStackableComponents[i].InteractiveObject.Collider).size;
                 Vector3 anchorBounds = m_AnchorBounds[index].size;
 
                 float maxItemScale = Mathf.Max(itemBounds.x, itemBounds.y, itemBounds.z);
@@ -109,7 +109,7 @@ public class BaseInterfaceAnchorGroupStackableComponent : AnchorGroupStackableCo
                 // zero size would divide by zero.
                 float scaleMultiplier = maxAnchorScale / maxItemScale;
 
-                childCopy[i].InteractiveObject.SetLocalScale(new Vector3(scaleMultiplier, scaleMultiplier, scaleMultiplier), -1f, false);
+                childStackableComponents[i].InteractiveObject.SetLocalScale(new Vector3(scaleMultiplier, scaleMultiplier, scaleMultiplier), -1f, false);
             }
         }
     }
