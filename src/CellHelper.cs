@@ -109,19 +109,19 @@ public static class CellHelper
 	public static Cell GetAvailableCell()
 	{
 		Cell cell = null;
-		bool flag = false;
+		bool foundAvailableCell = false;
 		if (s_NextAvailableCellIndex < s_CellPool.Count)
 		{
 			// Reset-locked cells are skipped. The index still moves past them, so they are never
 			// handed out again until the next reset.
-			while (!flag && s_NextAvailableCellIndex < s_CellPool.Count)
+			while (!foundAvailableCell && s_NextAvailableCellIndex < s_CellPool.Count)
 			{
 				cell = s_CellPool[s_NextAvailableCellIndex];
 				s_NextAvailableCellIndex++;
-				flag = !cell.IsResetLocked;
+				foundAvailableCell = !cell.IsResetLocked;
 			}
 		}
-		if (flag && cell != null)
+		if (foundAvailableCell && cell != null)
 		{
 			return cell;
 		}
@@ -148,12 +148,12 @@ public static class CellHelper
 		{
 			status = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.GRID_SPACE_UNIT);
 		}
-		int num = 35000;
+		int cellPoolSize = 35000;
 		if (CELL_POOL_CAPACITY_TIERS.ContainsKey(status))
 		{
-			num = CELL_POOL_CAPACITY_TIERS[status];
+			cellPoolSize = CELL_POOL_CAPACITY_TIERS[status];
 		}
-		return num;
+		return cellPoolSize;
 	}
 
 	private static void PopulateCellPool()
