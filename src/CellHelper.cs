@@ -75,8 +75,8 @@ public static class CellHelper
 			}
 			if (s_PlaceholderCellList == null)
 			{
-				s_PlaceholderCellList = new List<Cell>(50);
-				for (int i = 0; i < 50; i++)
+				s_PlaceholderCellList = new List<Cell>(PLACEHOLDER_CELL_LIST_COUNT);
+				for (int i = 0; i < PLACEHOLDER_CELL_LIST_COUNT; i++)
 				{
 					s_PlaceholderCellList.Add(new Cell());
 				}
@@ -128,7 +128,7 @@ public static class CellHelper
 		// When the pool is exhausted, grow it by 500 and hand out the first new cell. For example,
 		// with Count 35000 the result is index 35000.
 		s_NextAvailableCellIndex = s_CellPool.Count;
-		AppendEmptyCellsToCellPool(500);
+		AppendEmptyCellsToCellPool(NEW_CELLS_TO_CREATE_ON_POOL_FULL);
 		cell = s_CellPool[s_NextAvailableCellIndex];
 		if (cell != null && !cell.IsResetLocked)
 		{
@@ -148,7 +148,7 @@ public static class CellHelper
 		{
 			status = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.GRID_SPACE_UNIT);
 		}
-		int cellPoolSize = 35000;
+		int cellPoolSize = LOW_END_CELL_POOL_CAPACITY;
 		if (CELL_POOL_CAPACITY_TIERS.ContainsKey(status))
 		{
 			cellPoolSize = CELL_POOL_CAPACITY_TIERS[status];
