@@ -63,17 +63,17 @@ public class CharacterTrayUISolvable : BaseUISolvable
 	{
 		Camera gUICamera = CameraManager.Instance.GUICamera;
 		Camera camera = CameraManager.Instance["GameSceneCamera"];
-		Vector3 vector = camera.WorldToScreenPoint(objectCollider.bounds.center);
-		vector = new Vector3(vector.x, vector.y, 0f);
-		Vector3 vector2 = camera.WorldToScreenPoint(new Vector3(objectCollider.bounds.max.x, objectCollider.bounds.max.y, objectCollider.bounds.max.z));
-		Vector3 vector3 = vector2 - vector;
-		Vector3 vector4 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.center);
-		vector4 = new Vector3(vector4.x, vector4.y, 0f);
-		Vector3 vector5 = gUICamera.WorldToScreenPoint(componentUICollider.bounds.max) - vector4;
-		Bounds bounds = new Bounds(vector4, vector5 * 2f);
-		Bounds bounds2 = new Bounds(vector, vector3 * 2f);
+		Vector3 objectColliderScreenCenter = camera.WorldToScreenPoint(objectCollider.bounds.center);
+		objectColliderScreenCenter = new Vector3(objectColliderScreenCenter.x, objectColliderScreenCenter.y, 0f);
+		Vector3 objectColliderScreenMax = camera.WorldToScreenPoint(new Vector3(objectCollider.bounds.max.x, objectCollider.bounds.max.y, objectCollider.bounds.max.z));
+		Vector3 objectColliderScreenExtents = objectColliderScreenMax - objectColliderScreenCenter;
+		Vector3 uiColliderScreenCenter = gUICamera.WorldToScreenPoint(componentUICollider.bounds.center);
+		uiColliderScreenCenter = new Vector3(uiColliderScreenCenter.x, uiColliderScreenCenter.y, 0f);
+		Vector3 uiColliderScreenExtents = gUICamera.WorldToScreenPoint(componentUICollider.bounds.max) - uiColliderScreenCenter;
+		Bounds uiColliderScreenBounds = new Bounds(uiColliderScreenCenter, uiColliderScreenExtents * 2f);
+		Bounds objectColliderScreenBounds = new Bounds(objectColliderScreenCenter, objectColliderScreenExtents * 2f);
 		// On top of the base overlap test, the last touch point must be inside the tray box.
-		return bounds.Intersects(bounds2) && bounds.Contains(m_TouchPosition);
+		return uiColliderScreenBounds.Intersects(objectColliderScreenBounds) && uiColliderScreenBounds.Contains(m_TouchPosition);
 	}
 
 	public override void OnObjectDragOver(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
