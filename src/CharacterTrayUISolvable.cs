@@ -161,7 +161,7 @@ public class CharacterTrayUISolvable : BaseUISolvable
 			m_UISolvableComponent.SetActive(false);
 			// Moves the panel by -384 plus the absolute world y of the collapsed anchor; if that
 			// anchor's y is -500, the panel moves up by 116 from where it is.
-			float y = m_CharacterPanelAnchor.localPosition.y + (-384f + Mathf.Abs(m_CollapsedTrayPositionAnchor.position.y));
+			float y = m_CharacterPanelAnchor.localPosition.y + (BOTTOM_OF_SCREEN_IPAD + Mathf.Abs(m_CollapsedTrayPositionAnchor.position.y));
 			m_CollapseTweener = m_CharacterPanelAnchor.DOLocalMoveY(y, COLLAPSE_DURATION).SetEase(Ease.OutBack);
 		}
 	}
