@@ -26,14 +26,14 @@ public class ComputerCharacterAnimationAnchorComponent : SitCharacterAnimationAn
 	
 	protected override bool OnCharacterDropped (InteractiveObject interactiveObject)
 	{
-		bool flag = base.OnCharacterDropped(interactiveObject);
-		if (flag)
+		bool isDropAccepted = base.OnCharacterDropped(interactiveObject);
+		if (isDropAccepted)
 		{
 			// Turned on only when the base accepted the drop.
 			this.m_Computer.TurnOn();
 		}
 		
-		return flag;
+		return isDropAccepted;
 	}
 	
 	protected override void PlayAnimation (CharacterComponent characterComponent)

@@ -19,8 +19,8 @@ public class CouchSitCharacterAnimationAnchorComponent : SitCharacterAnimationAn
 	public override bool IsInteractiveObjectAcceptable (InteractiveObject interactiveObject, bool ignoreReceivingItemStatus = false)
 	{
 		// Side effect: an acceptable object also switches the anchor used next.
-		bool flag = base.IsInteractiveObjectAcceptable(interactiveObject, ignoreReceivingItemStatus) && this.AnimationAnchorEnabled;
-		if (flag)
+		bool isAcceptable = base.IsInteractiveObjectAcceptable(interactiveObject, ignoreReceivingItemStatus) && this.AnimationAnchorEnabled;
+		if (isAcceptable)
 		{
 			if (InteractiveObjectHelper.IsAttributeContainedInList(interactiveObject.Attributes, GameEnums.eAttributes.ANIMAL))
 			{
@@ -32,6 +32,6 @@ public class CouchSitCharacterAnimationAnchorComponent : SitCharacterAnimationAn
 			}
 		}
 		
-		return flag;
+		return isAcceptable;
 	}
 }
