@@ -336,7 +336,7 @@ public class ContextualTrayItemContainer : BDHItemContainer
 
         ContextualTrayScrollItemController scrollController = m_ScrollController as ContextualTrayScrollItemController;
         // IndexOf returns -1 when the data item is not in the list, and that counts as not first.
-        int scrollDataItemIndex = (int)scrollController.ScrollData.ComponentList.IndexOf(dataItem);
+        int scrollDataItemIndex = scrollController.ScrollData.ComponentList.IndexOf(dataItem);
 
         bool isFirstContainer = (scrollDataItemIndex == 0);
 
