@@ -243,8 +243,8 @@ public class ContextualTrayItemContainer : BDHItemContainer
         // m_LastTouchedPosition. Example: a difference of (-0.6, 0.1, 0) gives a dot of 0.6
         // against Vector3.left, which passes. A purely vertical move gives 0 and a rightward move
         // is negative, so both leave scrolling to the tray.
-        var diff2 = m_CurrentTouchedPosition - m_LastTouchedPosition;
-        var dot = Vector3.Dot(Vector3.left, diff2);
+        var touchDelta = m_CurrentTouchedPosition - m_LastTouchedPosition;
+        var dot = Vector3.Dot(Vector3.left, touchDelta);
 
         // The 0.5 threshold is in world units because the difference is not normalized, so how far
         // the finger must move depends on the GUI camera's scale.
