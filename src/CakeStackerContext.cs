@@ -240,7 +240,7 @@ public class CakeStackerContext : ProcessorBaseContext
                 // we need to revert box collider size for cakes
                 BoxCollider boxCollider = (BoxCollider)stackable.InteractiveObject.Collider;
                 // Undoes the growth from OnCakeAttached: x and z by 2, y by 4.
-                boxCollider.size = new Vector3(boxCollider.size.x / 2f, boxCollider.size.y / 4f, boxCollider.size.z / 2f);
+                boxCollider.size = new Vector3(boxCollider.size.x / CAKE_COLLIDER_SCALE_UP, boxCollider.size.y / CAKE_COLLIDER_SCALE_UP_Y, boxCollider.size.z / CAKE_COLLIDER_SCALE_UP);
             }
         }
 
