@@ -60,7 +60,7 @@ public class Computer : MonoBehaviour
 		// Index advances after playing, so it names the game that plays on the next turn-on: 0, 1,
 		// 2, then 0 again.
 		this.m_CurrentGameIndex++;
-		if (this.m_CurrentGameIndex > 2)
+		if (this.m_CurrentGameIndex > MAX_INDEX)
 		{
 			this.m_CurrentGameIndex = 0;
 		}
