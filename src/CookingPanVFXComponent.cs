@@ -65,8 +65,8 @@ public class CookingPanVFXComponent : CookingVFXComponent
 			Append(m_InteractiveObject.transform.DOScaleX(SQUASH_SCALING_X_DOWN, SQUASH_SCALING_DURATION).SetEase(Ease.OutQuad)).
 			Join(m_InteractiveObject.transform.DOScaleY(SQUASH_SCALING_Y_DOWN, SQUASH_SCALING_DURATION).SetEase(Ease.OutQuad).
 			OnStepComplete(PlayFinalPoof)).
-			Append(m_InteractiveObject.transform.DOScaleX(1f, SQUASH_SCALING_DURATION)).
-			Join(m_InteractiveObject.transform.DOScaleY(1f, SQUASH_SCALING_DURATION)).OnComplete(OnVFXAnimationDone);
+			Append(m_InteractiveObject.transform.DOScaleX(SQUASH_SCALING_X_ORIGINAL, SQUASH_SCALING_DURATION)).
+			Join(m_InteractiveObject.transform.DOScaleY(SQUASH_SCALING_Y_ORIGINAL, SQUASH_SCALING_DURATION)).OnComplete(OnVFXAnimationDone);
 
 
 		// Rotate the parent of the anchors.
