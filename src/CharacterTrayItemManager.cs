@@ -918,11 +918,11 @@ public class CharacterTrayItemManager : ItemManager
 							UpdateCharacterTrayStatus (characterComponent, false);
 
 							//generic house transformation effect
-							Room room2 = GameServices.Instance.HouseService.GetRoomContainingPosition(characterComponent.transform.position);
+							Room destinationRoom = GameServices.Instance.HouseService.GetRoomContainingPosition(characterComponent.transform.position);
 							// The effect plays only when the destination room's restricted gender
 							// differs from the character's gender, and sits 1.5 units higher for
 							// non-animals.
-							if (room2 != null && room2.CurrentlyRestrictedGender != GameConstants.CHARACTER_TO_GENDER[characterComponent.CharacterName])
+							if (destinationRoom != null && destinationRoom.CurrentlyRestrictedGender != GameConstants.CHARACTER_TO_GENDER[characterComponent.CharacterName])
 							{
 								ParticleSystem gHTfx = GameServices.Instance.GameVFXService.GetVFX("GenericTransformation");
 								gHTfx.transform.position = characterObject.transform.position + ( characterComponent is AnimalCharacterComponent? Vector3.zero : Vector3.up * 1.5f);
