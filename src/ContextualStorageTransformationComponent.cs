@@ -131,18 +131,18 @@ public class ContextualStorageTransformationComponent : TransformationComponent
 
                     // If a character is anchored on the dropped item, it is stood up and sent out
                     // first so it is not stored or destroyed along with the item.
-                    CharacterAnimationAnchorComponent interactiveComponent = otherTransformationComponent.InteractiveObject.GetInteractiveComponent<CharacterAnimationAnchorComponent>();
-                    if (interactiveComponent != null && interactiveComponent.Character != null)
+                    CharacterAnimationAnchorComponent animationAnchorComponent = otherTransformationComponent.InteractiveObject.GetInteractiveComponent<CharacterAnimationAnchorComponent>();
+                    if (animationAnchorComponent != null && animationAnchorComponent.Character != null)
                     {
-                        CharacterComponent interactiveComponent2 = interactiveComponent.Character.GetInteractiveComponent<CharacterComponent>();
-                        if (interactiveComponent2 != null)
+                        CharacterComponent characterComponent = animationAnchorComponent.Character.GetInteractiveComponent<CharacterComponent>();
+                        if (characterComponent != null)
                         {
                             // Stops new items from being attached to the anchor before the
                             // character leaves.
-                            interactiveComponent.IsReceivingItems = false;
-                            interactiveComponent2.CharacterAnimationController.StandUpImmediately();
-                            interactiveComponent2.CharacterAnimationAnchorComponent.OnCharacterRemoved();
-                            interactiveComponent.ExitCharacterThroughSpawnBuffer(interactiveComponent2.InteractiveObject);
+                            animationAnchorComponent.IsReceivingItems = false;
+                            characterComponent.CharacterAnimationController.StandUpImmediately();
+                            characterComponent.CharacterAnimationAnchorComponent.OnCharacterRemoved();
+                            animationAnchorComponent.ExitCharacterThroughSpawnBuffer(characterComponent.InteractiveObject);
                         }
                     }
 
