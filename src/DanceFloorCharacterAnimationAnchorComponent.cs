@@ -18,10 +18,10 @@ public class DanceFloorCharacterAnimationAnchorComponent : CharacterAnimationAnc
 			CharacterHandsManager characterHandsManager = characterComponent.CharacterHandsManager;
 			if (characterHandsManager != null)
 			{
-				InteractiveObject interactiveObjectInHand = characterHandsManager.GetInteractiveObjectInHand(GameEnums.eCharacterHand.LEFT);
-				InteractiveObject interactiveObjectInHand2 = characterHandsManager.GetInteractiveObjectInHand(GameEnums.eCharacterHand.RIGHT);
+				InteractiveObject objectInLeftHand = characterHandsManager.GetInteractiveObjectInHand(GameEnums.eCharacterHand.LEFT);
+				InteractiveObject objectInRightHand = characterHandsManager.GetInteractiveObjectInHand(GameEnums.eCharacterHand.RIGHT);
 				// Drops both hands whenever either hand holds a listed object.
-				if (interactiveObjectInHand != null && DanceFloorCharacterAnimationAnchorComponent.OBJECTS_TO_DROP.Contains(interactiveObjectInHand.CachedFormattedName) || interactiveObjectInHand2 != null && DanceFloorCharacterAnimationAnchorComponent.OBJECTS_TO_DROP.Contains(interactiveObjectInHand2.CachedFormattedName))
+				if (objectInLeftHand != null && DanceFloorCharacterAnimationAnchorComponent.OBJECTS_TO_DROP.Contains(objectInLeftHand.CachedFormattedName) || objectInRightHand != null && DanceFloorCharacterAnimationAnchorComponent.OBJECTS_TO_DROP.Contains(objectInRightHand.CachedFormattedName))
 				{
 					characterComponent.DropObjects(this.m_AnchorToDropObjectFromCharacterHands, false);
 				}
@@ -36,8 +36,8 @@ public class DanceFloorCharacterAnimationAnchorComponent : CharacterAnimationAnc
 		if (characterComponent != null)
 		{
 			// Integer range excludes the upper bound, so the value is 0 or 1.
-			int value = UnityEngine.Random.Range(0, 2);
-			characterComponent.CharacterAnimationController.SetAnimatorFloat(GameEnums.eCharacterAnimationFloats.DANCE_INDEX, value);
+			int danceIndex = UnityEngine.Random.Range(0, 2);
+			characterComponent.CharacterAnimationController.SetAnimatorFloat(GameEnums.eCharacterAnimationFloats.DANCE_INDEX, danceIndex);
 			// Reset first so an earlier pending trigger does not override the dance.
 			characterComponent.CharacterAnimationController.ResetLastTrigger();
 			characterComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.DANCE, true);
@@ -49,24 +49,24 @@ public class DanceFloorCharacterAnimationAnchorComponent : CharacterAnimationAnc
 	static DanceFloorCharacterAnimationAnchorComponent ()
 	{
 		// Names are matched against CachedFormattedName.
-		List<string> oBJECTS_TO_DROP;
-		oBJECTS_TO_DROP = new List<string>();
-		oBJECTS_TO_DROP.Add("AcousticGuitar");
-		oBJECTS_TO_DROP.Add("Bass");
-		oBJECTS_TO_DROP.Add("ElectricGuitar");
-		oBJECTS_TO_DROP.Add("Book01");
-		oBJECTS_TO_DROP.Add("Book02");
-		oBJECTS_TO_DROP.Add("Book03");
-		oBJECTS_TO_DROP.Add("Book04");
-		oBJECTS_TO_DROP.Add("Book05");
-		oBJECTS_TO_DROP.Add("Book06");
-		oBJECTS_TO_DROP.Add("Book07");
-		oBJECTS_TO_DROP.Add("Book08");
-		oBJECTS_TO_DROP.Add("Book09");
-		oBJECTS_TO_DROP.Add("Book10");
-		oBJECTS_TO_DROP.Add("Book11");
-		oBJECTS_TO_DROP.Add("Book12");
-		DanceFloorCharacterAnimationAnchorComponent.OBJECTS_TO_DROP = oBJECTS_TO_DROP;
+		List<string> objectsToDrop;
+		objectsToDrop = new List<string>();
+		objectsToDrop.Add("AcousticGuitar");
+		objectsToDrop.Add("Bass");
+		objectsToDrop.Add("ElectricGuitar");
+		objectsToDrop.Add("Book01");
+		objectsToDrop.Add("Book02");
+		objectsToDrop.Add("Book03");
+		objectsToDrop.Add("Book04");
+		objectsToDrop.Add("Book05");
+		objectsToDrop.Add("Book06");
+		objectsToDrop.Add("Book07");
+		objectsToDrop.Add("Book08");
+		objectsToDrop.Add("Book09");
+		objectsToDrop.Add("Book10");
+		objectsToDrop.Add("Book11");
+		objectsToDrop.Add("Book12");
+		DanceFloorCharacterAnimationAnchorComponent.OBJECTS_TO_DROP = objectsToDrop;
 		return;
 	}
 }
