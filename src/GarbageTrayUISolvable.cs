@@ -46,20 +46,20 @@ public class GarbageTrayUISolvable : BaseUISolvable
 	{
 		if (toTrash.Attributes.Contains(GameEnums.eAttributes.DESTRUCTIBLE))
 		{
-			CharacterAnimationAnchorComponent interactiveComponent = toTrash.GetInteractiveComponent<CharacterAnimationAnchorComponent>();
-			if (interactiveComponent == null || interactiveComponent.Character == null)
+			CharacterAnimationAnchorComponent characterAnchor = toTrash.GetInteractiveComponent<CharacterAnimationAnchorComponent>();
+			if (characterAnchor == null || characterAnchor.Character == null)
 			{
-				InteractiveObjectHolderComponent interactiveComponent2 = toTrash.GetInteractiveComponent<InteractiveObjectHolderComponent>();
-				if (interactiveComponent2 != null && interactiveComponent2.InteractiveObjectsHeld.Count > 0)
+				InteractiveObjectHolderComponent holderComponent = toTrash.GetInteractiveComponent<InteractiveObjectHolderComponent>();
+				if (holderComponent != null && holderComponent.InteractiveObjectsHeld.Count > 0)
 				{
-					for (int i = 0; i < interactiveComponent2.InteractiveObjectsHeld.Count; i++)
+					for (int i = 0; i < holderComponent.InteractiveObjectsHeld.Count; i++)
 					{
-						if (!(interactiveComponent2.InteractiveObjectsHeld[i] != null))
+						if (!(holderComponent.InteractiveObjectsHeld[i] != null))
 						{
 							continue;
 						}
-						CharacterAnimationAnchorComponent interactiveComponent3 = interactiveComponent2.InteractiveObjectsHeld[i].GetInteractiveComponent<CharacterAnimationAnchorComponent>();
-						if (interactiveComponent3 != null && interactiveComponent3.Character != null)
+						CharacterAnimationAnchorComponent heldCharacterAnchor = holderComponent.InteractiveObjectsHeld[i].GetInteractiveComponent<CharacterAnimationAnchorComponent>();
+						if (heldCharacterAnchor != null && heldCharacterAnchor.Character != null)
 						{
 							return false;
 						}
