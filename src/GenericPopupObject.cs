@@ -85,8 +85,8 @@ public class GenericPopupObject : MonoBehaviour
 		// The store's VIP popup is forced only when this popup itself was shown.
 		StoreService.eStoreForcedPopupType forcedPopupType = ((!m_ShowUpsellPopup) ? StoreService.eStoreForcedPopupType.NONE : StoreService.eStoreForcedPopupType.POPUP);
 		// With no item id, or no pack containing the item, the store opens with no target pack.
-		string text = ((!string.IsNullOrEmpty(m_UpsellItemId)) ? ApplicationServices.Instance.StoreService.GetBiggestPackIncludingItem(m_UpsellItemId) : string.Empty);
-		if (!string.IsNullOrEmpty(text))
+		string packName = ((!string.IsNullOrEmpty(m_UpsellItemId)) ? ApplicationServices.Instance.StoreService.GetBiggestPackIncludingItem(m_UpsellItemId) : string.Empty);
+		if (!string.IsNullOrEmpty(packName))
 		{
 			Pack packForItem = Singleton<PackDefinition>.Instance.GetPackForItem(m_UpsellItemId);
 			if (packForItem != null)
@@ -94,7 +94,7 @@ public class GenericPopupObject : MonoBehaviour
 				Telemetry.Store_Tapped_Clothing(packForItem.Name);
 				Telemetry.Store_Opened("CLOTHING_UPSELL");
 			}
-			ApplicationServices.Instance.StoreService.OpenStoreToPack(text, text, forcedPopupType, GetCustomParams());
+			ApplicationServices.Instance.StoreService.OpenStoreToPack(packName, packName, forcedPopupType, GetCustomParams());
 		}
 		else
 		{
