@@ -922,8 +922,7 @@ public class DailyGiftCalendar : MonoBehaviour
                         // it.
                         if (result.BoxCollider == null)
                         {
-                            BoxCollider newBoxCollider = result.VisualSprite.gameObject.AddComponent<BoxCollider>();
-                            result.BoxCollider = newBoxCollider;
+                            result.BoxCollider = result.VisualSprite.gameObject.AddComponent<BoxCollider>();
                         }
 
                         bool needsToRefreshRendereres = false;

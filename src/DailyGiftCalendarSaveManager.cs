@@ -364,8 +364,7 @@ public class DailyGiftCalendarSaveManager
 		{
 			if (m_DailyGiftCalendarSlotSaveManagers.Count <= i)
 			{
-				DailyGiftCalendarSlotSaveManager tmpSlotSaver = new DailyGiftCalendarSlotSaveManager();
-				m_DailyGiftCalendarSlotSaveManagers.Add(tmpSlotSaver);
+				m_DailyGiftCalendarSlotSaveManagers.Add(new DailyGiftCalendarSlotSaveManager());
 			}
 			m_DailyGiftCalendarSlotSaveManagers[i].Init(i, m_CurrentCalendarStarted);
 		}

@@ -353,8 +353,7 @@ public class EasterRoomEggData : MonoBehaviour
 	/// </summary>
 	protected string GetAnchorCollectedSaveKey(int anchorIndex)
 	{
-		string stringified = m_RoomID + STARTING_ANCHOR_COLLECTED_SAVE_KEY + anchorIndex;
-		return stringified;
+		return m_RoomID + STARTING_ANCHOR_COLLECTED_SAVE_KEY + anchorIndex;
 	}
 
 	#endregion

@@ -313,8 +313,7 @@ public class FTUXService : MonoBehaviour
 
     public static bool CanShowAdStatic()
     {
-        var result = SaveManager.Instance.Load("FTUX_CAN_SHOW_AD", false);
-        return result;
+        return SaveManager.Instance.Load("FTUX_CAN_SHOW_AD", false);
     }
 
 	/// <summary>

@@ -252,8 +252,7 @@ public static class GridSpaceHelper
             }
         }
 
-        Bounds newBounds = new Bounds(originalBounds.center, newBoundsSize);
-        return newBounds;
+        return new Bounds(originalBounds.center, newBoundsSize);
     }
 
     private static GridSpaceCollection GenerateGridSpaceCollectionFromStack(InteractiveObject targetInteractiveObject, GameEnums.eGridSpaceAxisType axisType)

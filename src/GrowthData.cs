@@ -86,8 +86,7 @@ public class GrowthData
         {
             if (IsInWateringState)
             {
-                TimeSpan leftTime = m_WateringEndDateTime - m_WateringLastUpdatedDateTime;
-                return leftTime;
+                return m_WateringEndDateTime - m_WateringLastUpdatedDateTime;
             }
 
             return TimeSpan.Zero;
@@ -285,8 +284,7 @@ public class GrowthData
             }
         }
 
-        PlantStatusInfo retrievedInfo = new PlantStatusInfo(plantType, plantNeedsType, m_PlantGrowthData.PlantTotalAdjustedLifetime);
-        return retrievedInfo;
+        return new PlantStatusInfo(plantType, plantNeedsType, m_PlantGrowthData.PlantTotalAdjustedLifetime);
     }
 
     protected void OnDataStatusChanged()
