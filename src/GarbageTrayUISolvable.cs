@@ -121,15 +121,15 @@ public class GarbageTrayUISolvable : BaseUISolvable
 			else
 			{
 				m_ShaderSwaper.SwapRendererMaterials(allVisualComponents[i].Renderers, "Ralvovik/InGame/ArrayLight3Lights", "Ralvovik/UI/CharacterSingleUVUI");
-				List<Renderer> list = allVisualComponents[i].Renderers;
-				LiquidContainerTransformationComponent interactiveComponent = allVisualComponents[i].InteractiveObject.GetInteractiveComponent<LiquidContainerTransformationComponent>();
-				if (interactiveComponent != null)
+				List<Renderer> renderers = allVisualComponents[i].Renderers;
+				LiquidContainerTransformationComponent liquidContainer = allVisualComponents[i].InteractiveObject.GetInteractiveComponent<LiquidContainerTransformationComponent>();
+				if (liquidContainer != null)
 				{
 					// This list is the component's own Renderers list, so liquid renderers are
 					// appended to it and stay there on later calls.
-					list.AddRange(interactiveComponent.LiquidRenderers);
+					renderers.AddRange(liquidContainer.LiquidRenderers);
 				}
-				m_ShaderSwaper.SwapRendererMaterials(list, "Ralvovik/InGame/ArrayLightTransparent", "Ralvovik/UI/ArrayLightShaderTransparentUI");
+				m_ShaderSwaper.SwapRendererMaterials(renderers, "Ralvovik/InGame/ArrayLightTransparent", "Ralvovik/UI/ArrayLightShaderTransparentUI");
 			}
 			// Visuals sit 200 units in front of the tray on the UI layer.
 			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, -200f);
@@ -188,11 +188,11 @@ public class GarbageTrayUISolvable : BaseUISolvable
 	private void StartInteractiveObjectShake(VisualBehaviourComponent visualComponent)
 	{
 		// Loops forever with no fade; killing it restores zero local rotation.
-		Tweener item = visualComponent.VisualContainer.DOShakeRotation(1f, 5f, 15, 0f, false).SetLoops(-1).OnKill(delegate
+		Tweener shakeTween = visualComponent.VisualContainer.DOShakeRotation(1f, 5f, 15, 0f, false).SetLoops(-1).OnKill(delegate
 		{
 			visualComponent.VisualContainer.localEulerAngles = Vector3.zero;
 		});
-		m_ShakeTweens.Add(item);
+		m_ShakeTweens.Add(shakeTween);
 	}
 
 	private void StopInteractiveObjectShake()
@@ -256,19 +256,19 @@ public class GarbageTrayUISolvable : BaseUISolvable
 
 	private List<InteractiveObject> GetAllInteractiveObject(InteractiveObject interactiveObject)
 	{
-		List<InteractiveObject> list = new List<InteractiveObject>();
-		StackableComponent interactiveComponent = interactiveObject.GetInteractiveComponent<StackableComponent>();
-		if (interactiveComponent != null)
+		List<InteractiveObject> interactiveObjects = new List<InteractiveObject>();
+		StackableComponent stackableComponent = interactiveObject.GetInteractiveComponent<StackableComponent>();
+		if (stackableComponent != null)
 		{
-			list.AddRange(from stack in interactiveComponent.GetAllItemsInStack(false)
+			interactiveObjects.AddRange(from stack in stackableComponent.GetAllItemsInStack(false)
 				select stack.InteractiveObject into io
 				select io);
 		}
 		else
 		{
-			list.Add(interactiveObject);
+			interactiveObjects.Add(interactiveObject);
 		}
-		return list;
+		return interactiveObjects;
 	}
 
 	private List<VisualBehaviourComponent> GetAllVisualComponents(List<InteractiveObject> interactiveObjects)
