@@ -132,7 +132,7 @@ public class GarbageTrayUISolvable : BaseUISolvable
 				m_ShaderSwaper.SwapRendererMaterials(renderers, "Ralvovik/InGame/ArrayLightTransparent", "Ralvovik/UI/ArrayLightShaderTransparentUI");
 			}
 			// Visuals sit 200 units in front of the tray on the UI layer.
-			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, -200f);
+			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, OBJECT_TO_UI_Z_OFFSET);
 			StartInteractiveObjectShake(allVisualComponents[i]);
 		}
 	}
@@ -142,7 +142,7 @@ public class GarbageTrayUISolvable : BaseUISolvable
 		List<VisualBehaviourComponent> allVisualComponents = GetAllVisualComponents(GetAllInteractiveObject(interactiveObject));
 		for (int i = 0; i < allVisualComponents.Count; i++)
 		{
-			InteractiveObjectHelper.SetVisualToUIPosition(allVisualComponents[i], base.transform, -200f);
+			InteractiveObjectHelper.SetVisualToUIPosition(allVisualComponents[i], base.transform, OBJECT_TO_UI_Z_OFFSET);
 		}
 		// FIXED_Z keeps the dragged item at its UI depth while it is over the tray.
 		return new SolverOutput(true, null, GameEnums.eSolverOutputMovementType.FIXED_Z);
@@ -177,12 +177,12 @@ public class GarbageTrayUISolvable : BaseUISolvable
 
 	private void SetGarbageCanOnDragOverVisuals(VisualBehaviourComponent visualComponent)
 	{
-		m_ScaleTweener = visualComponent.VisualContainer.DOScale(1f, 0.3f);
+		m_ScaleTweener = visualComponent.VisualContainer.DOScale(SCALE_UP_VALUE, SCALE_DURATION);
 	}
 
 	private void ResetGarbageCanVisuals(VisualBehaviourComponent visualComponent)
 	{
-		m_ScaleTweener = visualComponent.VisualContainer.DOScale(0.6f, 0.3f);
+		m_ScaleTweener = visualComponent.VisualContainer.DOScale(SCALE_DOWN_VALUE, SCALE_DURATION);
 	}
 
 	private void StartInteractiveObjectShake(VisualBehaviourComponent visualComponent)
@@ -216,7 +216,7 @@ public class GarbageTrayUISolvable : BaseUISolvable
 		List<VisualBehaviourComponent> allVisualComponents = GetAllVisualComponents(GetAllInteractiveObject(interactiveObject));
 		for (int i = 0; i < allVisualComponents.Count; i++)
 		{
-			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, -200f);
+			InteractiveObjectHelper.SetVisualsToUILayer(allVisualComponents[i], base.transform, OBJECT_TO_UI_Z_OFFSET);
 			if (i > 0)
 			{
 				// Stacked visuals are parented to the first one so they move along with it.
@@ -228,7 +228,7 @@ public class GarbageTrayUISolvable : BaseUISolvable
 		Sequence destroySequence = DOTween.Sequence();
 		// Moves to the first anchor, then to the second while scaling to zero: 0.5 s plus 0.5 s, 1
 		// s in all.
-		destroySequence.Append(allVisualComponents[0].VisualContainer.DOMove(m_FirstAnimationAnchor.position, 0.5f).SetEase(Ease.OutQuad)).Append(allVisualComponents[0].VisualContainer.DOMove(m_SecondAnimationAnchor.position, 0.5f).SetEase(Ease.OutQuad)).Join(interactiveObject.transform.DOScale(0f, 0.5f)).OnComplete(delegate
+		destroySequence.Append(allVisualComponents[0].VisualContainer.DOMove(m_FirstAnimationAnchor.position, DESTROY_ANIMATION_DURATION).SetEase(Ease.OutQuad)).Append(allVisualComponents[0].VisualContainer.DOMove(m_SecondAnimationAnchor.position, DESTROY_ANIMATION_DURATION).SetEase(Ease.OutQuad)).Join(interactiveObject.transform.DOScale(0f, DESTROY_ANIMATION_DURATION)).OnComplete(delegate
 		{
 			OnDestroyAnimationComplete(interactiveObject, uiSolvableComponent, destroySequence);
 		});
