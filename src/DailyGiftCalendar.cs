@@ -1150,7 +1150,7 @@ public class DailyGiftCalendar : MonoBehaviour
         {
             // If every slot is already discovered, slotsToChoose is empty and Random.Range(0, 0)
             // returns 0, so the indexer throws.
-            List<int> slotsToChoose = new List<int>(9);
+            List<int> slotsToChoose = new List<int>(GameConstants.DailyGift.DAILY_GIFT_DAYS_COUNT);
             for (int i = 0; i < m_Slots.Count; i++)
             {
                 if (!DailyGiftManager.DailyGiftCalendarSaveManager.DailyGiftCalendarSlotSaveManagers[i].IsDiscovered)

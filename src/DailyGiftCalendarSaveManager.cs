@@ -322,7 +322,7 @@ public class DailyGiftCalendarSaveManager
 
 	protected bool m_CurrentCalendarStarted;
 	protected int m_CurrentCalendarDayIndex;
-	protected List<DailyGiftCalendarSlotSaveManager> m_DailyGiftCalendarSlotSaveManagers = new List<DailyGiftCalendarSlotSaveManager>(9);
+	protected List<DailyGiftCalendarSlotSaveManager> m_DailyGiftCalendarSlotSaveManagers = new List<DailyGiftCalendarSlotSaveManager>(GameConstants.DailyGift.DAILY_GIFT_DAYS_COUNT);
 
 	public bool IsCurrentCalendarStarted
 	{
@@ -346,7 +346,7 @@ public class DailyGiftCalendarSaveManager
 	{
 		get { return m_CurrentCalendarDayIndex; }
 		set { 
-			if (value >= 9) value = 0;
+			if (value >= GameConstants.DailyGift.DAILY_GIFT_DAYS_COUNT) value = 0;
 			m_CurrentCalendarDayIndex = value;
 			SaveManager.Instance.Save(CALENDAR_DAY_INDEX_SAVE_KEY, value);
 		}
@@ -360,7 +360,7 @@ public class DailyGiftCalendarSaveManager
 	{
 		m_CurrentCalendarStarted = SaveManager.Instance.Load(CALENDAR_STARTED_SAVE_KEY, false);
 		m_CurrentCalendarDayIndex = SaveManager.Instance.Load(CALENDAR_DAY_INDEX_SAVE_KEY, 0);
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < GameConstants.DailyGift.DAILY_GIFT_DAYS_COUNT; i++)
 		{
 			if (m_DailyGiftCalendarSlotSaveManagers.Count <= i)
 			{

@@ -450,14 +450,14 @@ public class DailyGiftProgressionHelper : MonoBehaviour
 
         List<CalendarSlotWinnableObjects> returnValue = new List<CalendarSlotWinnableObjects>();
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < GameConstants.DailyGift.DAILY_GIFT_DAYS_COUNT; i++)
         {
             bool tryGetAnimalOutfit = false;
             bool tryGetExclusiveObject = false;
 
             // For example, i = 3 gives 3 % 3 == 0, so slot 3 is an outfit slot, while i = 4 gives
             // an object slot.
-            if (i % 3 == 0)
+            if (i % GameConstants.DailyGift.DAILY_GIFT_ANIMAL_OUTFIT_DAYS_MODULO == 0)
             {
                 tryGetAnimalOutfit = true;
             }
