@@ -163,7 +163,7 @@ public class DailyGiftCalendarSaveManager
 					bool isATreeSeed = GameConstants.Garden.SEED_BAG_ID_TO_PLANT_TYPE.TryGetValue(m_CalendarSlotWinnableObjects.m_BasicSeedName, out plant)
 						&& GameConstants.Garden.PLANT_TYPE_TO_CATEGORY.TryGetValue(plant, out category) && category == GameEnums.ePlantCategory.TREES;
 					// Tree seeds give 1 bag and any other basic seed gives 2.
-					int count = isATreeSeed ? 1 : 2;
+					int count = isATreeSeed ? GameConstants.DailyGift.DAILY_GIFT_BASIC_SEEDS_COUNT_TREE : GameConstants.DailyGift.DAILY_GIFT_BASIC_SEEDS_COUNT;
 
 					GainWinnableObject(m_CalendarSlotWinnableObjects.m_BasicSeedName, count);
 
@@ -199,13 +199,13 @@ public class DailyGiftCalendarSaveManager
 				}
 				if (!string.IsNullOrEmpty(m_CalendarSlotWinnableObjects.m_Fertilizer))
 				{
-					GainWinnableObject(m_CalendarSlotWinnableObjects.m_Fertilizer, 3);
+					GainWinnableObject(m_CalendarSlotWinnableObjects.m_Fertilizer, GameConstants.DailyGift.DAILY_GIFT_FERTILIZER_COUNT);
 				}
 				if (m_CalendarSlotWinnableObjects.m_VIPSeedNames != null)
 				{
 					for (int i = 0; i < m_CalendarSlotWinnableObjects.m_VIPSeedNames.Count; i++)
 					{
-						GainWinnableObject(m_CalendarSlotWinnableObjects.m_VIPSeedNames[i], 3);
+						GainWinnableObject(m_CalendarSlotWinnableObjects.m_VIPSeedNames[i], GameConstants.DailyGift.DAILY_GIFT_VIP_SEEDS_COUNT);
 					}
 					LandanoTelemetry.SetUserProperty("SeedsInventoryVIP", ApplicationServices.Instance.WinnableObjectManagerService.GetTotalSeedCount().ToString());
 					LandanoTelemetry.UpdateUserProperties();
@@ -214,7 +214,7 @@ public class DailyGiftCalendarSaveManager
 				{
 					for (int i = 0; i < m_CalendarSlotWinnableObjects.m_ConsumableNames.Count; i++)
 					{
-						GainWinnableObject(m_CalendarSlotWinnableObjects.m_ConsumableNames[i], 3);
+						GainWinnableObject(m_CalendarSlotWinnableObjects.m_ConsumableNames[i], GameConstants.DailyGift.DAILY_GIFT_CONSUMMABLES_COUNT);
 					}
 				}
 				m_VIPItemsClaimed = true;
