@@ -176,11 +176,11 @@ public class FurnitureComponent : BaseInteractiveComponent
                     // why transparent ones must also be listed in m_Renderers.
                     if (m_TransparentRenderers.Contains(m_Renderers[i]))
                     {
-                        meshHighlightData = new MeshHighlightData(m_Renderers[i], meshFilter, 3000);
+                        meshHighlightData = new MeshHighlightData(m_Renderers[i], meshFilter, GameConstants.RENDER_QUEUES.TRANPARENT_QUEUE_DEFAULT);
                     }
                     else
                     {
-                        meshHighlightData = new MeshHighlightData(m_Renderers[i], meshFilter, 2000);
+                        meshHighlightData = new MeshHighlightData(m_Renderers[i], meshFilter, GameConstants.RENDER_QUEUES.DEFAULT);
                     }
                     if (meshHighlightData != null)
                     {
@@ -295,7 +295,7 @@ public class FurnitureComponent : BaseInteractiveComponent
             for (int i = 0; i < m_ObjectHighlights.Count; i++)
             {
                 m_ObjectHighlights[i].Show(InteractiveObjectHighlight.eHighlightType.FURNITURE,
-                    m_CustomHighlightThicknessRatio, 3000,
+                    m_CustomHighlightThicknessRatio, GameConstants.RENDER_QUEUES.FURNITURE_HIGHLIGHT,
                     GameConstants.LayerInfo.Layers.DEFAULT_LAYER);
             }
         }
@@ -306,7 +306,7 @@ public class FurnitureComponent : BaseInteractiveComponent
             // one this object did not make.
             m_MeshHighlightDatas[i].VerifyCreatedMaterialIntegrity();
             // Queue 3001 puts the mesh just after the 3000 highlight queue passed to Show.
-            m_MeshHighlightDatas[i].SetMaterialRenderQueue(3001);
+            m_MeshHighlightDatas[i].SetMaterialRenderQueue(GameConstants.RENDER_QUEUES.FURNITURE_RENDERER_DURING_HIGHLIGHT);
         }
     }
 
