@@ -32,7 +32,7 @@ public class DailyGiftPayoff : GiftPayoff
     protected override void StartGiftReveal()
     {
         AudioManager.Instance.StopLoopingSFX("GiftPayoffloopingSFX");
-        AudioManager.Instance.PlaySFX("BDH_Jingle_GiftPayoff", false, 0f, 0.65f);
+        AudioManager.Instance.PlaySFX("BDH_Jingle_GiftPayoff", false, 0f, GameConstants.AudioVolumes.GIFT_PAYOFF_SFX_VOLUME);
         m_InactivityTimer.Stop();
         m_TapButton.SetActive(false);
 

@@ -125,7 +125,7 @@ public class EasterGiftPayoff : GiftPayoff
     protected void StartVirtualMirrorGiftReveal()
     {
         AudioManager.Instance.StopLoopingSFX("GiftPayoffloopingSFX", isFading: true);
-        AudioManager.Instance.PlaySFX("BDH_Jingle_GiftPayoff", false, unduckDelay: 0, volume: 0.65f);
+        AudioManager.Instance.PlaySFX("BDH_Jingle_GiftPayoff", false, unduckDelay: 0, volume: GameConstants.AudioVolumes.GIFT_PAYOFF_SFX_VOLUME);
 
         // Only the first reward of a stage decides which full-outfit visual is shown, so every
         // entry in one stage should map to the same prefab.

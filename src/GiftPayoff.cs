@@ -257,7 +257,7 @@ public abstract class GiftPayoff : MonoBehaviour
 			// The volume is cached before pausing, so FadeMusicBack can return to it.
 			m_CachedMusicVolume = AudioManager.Instance.MusicVolume;
 			AudioManager.Instance.PauseMusic();
-			if(!AudioManager.Instance.IsMusicMuted) AudioManager.Instance.PlayLoopingSFX("GiftPayoffloopingSFX", "BDH_Jingle_GiftLoop_Intro", "BDH_Jingle_GiftLoop", string.Empty, 0.65f, false );
+			if(!AudioManager.Instance.IsMusicMuted) AudioManager.Instance.PlayLoopingSFX("GiftPayoffloopingSFX", "BDH_Jingle_GiftLoop_Intro", "BDH_Jingle_GiftLoop", string.Empty, GameConstants.AudioVolumes.GIFT_PAYOFF_SFX_VOLUME, false );
 
 			MoveGiftToCenterOfScreen();
 		}
@@ -482,7 +482,7 @@ public abstract class GiftPayoff : MonoBehaviour
 	protected virtual void StartGiftReveal()
 	{
 		AudioManager.Instance.StopLoopingSFX( "GiftPayoffloopingSFX", true );
-		AudioManager.Instance.PlaySFX("BDH_Jingle_GiftPayoff", false, 0.0f, 0.65f);
+		AudioManager.Instance.PlaySFX("BDH_Jingle_GiftPayoff", false, 0.0f, GameConstants.AudioVolumes.GIFT_PAYOFF_SFX_VOLUME);
 
 		m_InactivityTimer.Stop();
 
