@@ -164,12 +164,6 @@ public class DishwasherContainerTransformationEndState : ContainerTransformation
 
     {
 
-        // Get the needed values
-
-        Vector3 defaultDoorRotation = this.m_Door.localEulerAngles;
-
-
-
         // Kill the current sequence if already exist
 
         this.KillTweens();

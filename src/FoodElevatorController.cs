@@ -362,7 +362,6 @@ public class FoodElevatorController : MonoBehaviour
         // Moves the object to the start of the receive path before GetScaleFactor copies its
         // position onto the anchor.
         interactiveObject.transform.position = m_ReceivePath[0];
-        Transform originalParent = interactiveObject.transform.parent;
 
         FoodElevatorAnchor anchor = GetNextAvailableAnchor(true);
         Transform movingItemAnchor = anchor.Transform;
