@@ -110,23 +110,23 @@ public class LaserMachineTapComponent : BaseTapComponent
 		for (int i = 0; i < m_LineRenderers.Count; i++)
 		{
 			LineRenderer lineRenderer = m_LineRenderers[i];
-			Vector3 vector = (m_FocalPointAnchor.position - lineRenderer.transform.position).normalized;
-			Vector3 vector2 = lineRenderer.transform.position + vector * 25f;
-			Vector3 normalized = (lineRenderer.transform.position - m_LineRenderersParent.position).normalized;
+			Vector3 direction = (m_FocalPointAnchor.position - lineRenderer.transform.position).normalized;
+			Vector3 endPoint = lineRenderer.transform.position + direction * MAX_LASER_DISTANCE;
+			Vector3 outward = (lineRenderer.transform.position - m_LineRenderersParent.position).normalized;
 			// Bloom offsets the endpoint radially away from the parent centre, so at 2.5 every
 			// beam tip spreads 2.5 units outward.
-			vector2 += normalized * m_BloomAmount;
-			vector = (vector2 - lineRenderer.transform.position).normalized;
+			endPoint += outward * m_BloomAmount;
+			direction = (endPoint - lineRenderer.transform.position).normalized;
 			RaycastHit hitInfo;
-			if (Physics.Raycast(lineRenderer.transform.position, vector, out hitInfo, 25f, m_LayerMask))
+			if (Physics.Raycast(lineRenderer.transform.position, direction, out hitInfo, MAX_LASER_DISTANCE, m_LayerMask))
 			{
-				vector2 = lineRenderer.transform.position + vector * hitInfo.distance;
+				endPoint = lineRenderer.transform.position + direction * hitInfo.distance;
 			}
 			// Points are spaced evenly from the origin; with 4 points and a 20 unit beam they sit
 			// at 0, 6.67, 13.33 and 20, so the last point lands on the endpoint.
 			for (int j = 0; j < lineRenderer.positionCount; j++)
 			{
-				Vector3 position = lineRenderer.transform.position + vector * ((vector2 - lineRenderer.transform.position).magnitude / (float)Mathf.Max(1, lineRenderer.positionCount - 1) * (float)j);
+				Vector3 position = lineRenderer.transform.position + direction * ((endPoint - lineRenderer.transform.position).magnitude / (float)Mathf.Max(1, lineRenderer.positionCount - 1) * (float)j);
 				lineRenderer.SetPosition(j, position);
 			}
 		}
@@ -156,12 +156,12 @@ public class LaserMachineTapComponent : BaseTapComponent
 		Vector3 position = Vector3.zero;
 		for (int i = 0; i < m_LineRenderers.Count; i++)
 		{
-			float f = (m_LineRendererRadiusAnchor.position - m_LineRenderersParent.position).magnitude;
+			float radius = (m_LineRendererRadiusAnchor.position - m_LineRenderersParent.position).magnitude;
 			// Angle in radians for beam i; with 4 beams that gives 0, 90, 180 and 270 degrees.
-			float f2 = Mathf.PI / 180f * (360f / (float)m_LineRenderers.Count * (float)i);
+			float angle = Mathf.PI / 180f * (360f / (float)m_LineRenderers.Count * (float)i);
 			m_LineRenderers[i].transform.position = m_LineRenderersParent.position;
-			position.x = m_LineRenderers[i].transform.position.x + Mathf.Cos(f2) * f;
-			position.y = m_LineRenderers[i].transform.position.y + Mathf.Sin(f2) * f;
+			position.x = m_LineRenderers[i].transform.position.x + Mathf.Cos(angle) * radius;
+			position.y = m_LineRenderers[i].transform.position.y + Mathf.Sin(angle) * radius;
 			position.z = m_LineRenderersParent.position.z;
 			m_LineRenderers[i].transform.position = position;
 		}
@@ -275,7 +275,7 @@ public class LaserMachineTapComponent : BaseTapComponent
 		m_BloomTweener = DOTween.To(() => m_BloomAmount, delegate(float x)
 		{
 			m_BloomAmount = x;
-		}, 2.5f, m_CurrentSequenceData.m_Duration / 2f).SetLoops(2, LoopType.Yoyo);
+		}, MAX_BLOOM_AMOUNT, m_CurrentSequenceData.m_Duration / 2f).SetLoops(2, LoopType.Yoyo);
 	}
 
 	protected void StartFanSequence()
@@ -288,7 +288,7 @@ public class LaserMachineTapComponent : BaseTapComponent
 		// height over the full duration.
 		m_FocalPointTweener = m_FocalPointAnchor.DOMoveY(0.75f, m_CurrentSequenceData.m_Duration / 4f).SetRelative().OnComplete(delegate
 		{
-			m_FocalPointTweener = m_FocalPointAnchor.DOMoveY(-1.5f, m_CurrentSequenceData.m_Duration / 2f).SetRelative().OnComplete(delegate
+			m_FocalPointTweener = m_FocalPointAnchor.DOMoveY(-MAX_FAN_HEIGHT, m_CurrentSequenceData.m_Duration / 2f).SetRelative().OnComplete(delegate
 			{
 				m_FocalPointTweener = m_FocalPointAnchor.DOMoveY(0.75f, m_CurrentSequenceData.m_Duration / 4f).SetRelative();
 			});
