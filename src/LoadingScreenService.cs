@@ -392,8 +392,8 @@ public class LoadingScreenService : MonoBehaviour
       if (m_FakeRendererTweener != null)
         m_FakeRendererTweener.Kill();
       // Any duration that is not positive, including the default -1, falls back to 1 second.
-      var num = customDuration > 0f ? customDuration : 1f;
-      m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(1f, num).SetEase(Ease.InOutQuad).OnComplete(OnWhiteScreenFadeInDone);
+      var fadeDuration = customDuration > 0f ? customDuration : 1f;
+      m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(1f, fadeDuration).SetEase(Ease.InOutQuad).OnComplete(OnWhiteScreenFadeInDone);
     }
     // A snapped fade-in sets its status but never invokes m_OnWhiteScreenFadeInDone, so callers
     // that snap must not wait for that callback.
@@ -416,8 +416,8 @@ public class LoadingScreenService : MonoBehaviour
     {
       if (m_FakeRendererTweener != null)
         m_FakeRendererTweener.Kill();
-      var num = customDuration > 0f ? customDuration : 1f;
-      m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(0f, num).SetEase(Ease.InOutQuad).OnComplete(OnWhiteScreenFadeOutDone);
+      var fadeDuration = customDuration > 0f ? customDuration : 1f;
+      m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(0f, fadeDuration).SetEase(Ease.InOutQuad).OnComplete(OnWhiteScreenFadeOutDone);
     }
   }
 
@@ -619,8 +619,7 @@ public class LoadingScreenService : MonoBehaviour
       m_WallpaperSequence.Append(m_PaintRollerTransform.DOMove(wallpaperLane.EndAnchor.position, 0.35f).SetEase(Ease.InOutQuad).OnComplete(SetupNextRollLane));
       // Even-indexed lanes scroll the roller texture by +4 and odd ones by -4, so the roller looks
       // like it turns the other way as it moves back along alternating lanes.
-      int num = i;
-      m_WallpaperSequence.Join(m_RollerBrushRenderer.sharedMaterial.DOOffset(new Vector2(0f, num % 2 == 0 ? 4f : -4f), 0.35f).SetEase(Ease.InOutQuad));
+      m_WallpaperSequence.Join(m_RollerBrushRenderer.sharedMaterial.DOOffset(new Vector2(0f, i % 2 == 0 ? 4f : -4f), 0.35f).SetEase(Ease.InOutQuad));
     }
     m_WallpaperSequence.Append(m_PaintRollerTransform.DOMove(m_WallpaperLanes[m_WallpaperLanes.Count - 1].EndAnchor.position, 0.35f).SetEase(Ease.InOutQuad));
     // The last lane always scrolls by -4, the odd-lane direction, whatever its index.
@@ -756,10 +755,10 @@ public class LoadingScreenService : MonoBehaviour
     // Progress is the roller's distance from the lane start over the lane's length, from 0 to 1. A
     // positive customRatio overrides it, and 1 reveals the whole lane. Example: 3 units travelled
     // on a 4-unit lane gives 0.75.
-    var num = customRatio > 0f ? customRatio : Vector3.Distance(m_CurrentWallpaperLane.StartAnchor.position, m_PaintRollerTransform.position) / Vector3.Distance(m_CurrentWallpaperLane.StartAnchor.position, m_CurrentWallpaperLane.EndAnchor.position);
+    var completionRatio = customRatio > 0f ? customRatio : Vector3.Distance(m_CurrentWallpaperLane.StartAnchor.position, m_PaintRollerTransform.position) / Vector3.Distance(m_CurrentWallpaperLane.StartAnchor.position, m_CurrentWallpaperLane.EndAnchor.position);
     // Even lanes move the cutout offset from 0 to 100 and odd lanes from -100 to 0, matching the
     // start offsets set in SetNextWallpaperLane. At 0.75 this gives 75 or -25.
-    var y = m_WallpaperLanes.IndexOf(m_CurrentWallpaperLane) % 2 == 0 ? Mathf.Lerp(0f, 100f, num) : Mathf.Lerp(-100f, 0f, num);
+    var y = m_WallpaperLanes.IndexOf(m_CurrentWallpaperLane) % 2 == 0 ? Mathf.Lerp(0f, 100f, completionRatio) : Mathf.Lerp(-100f, 0f, completionRatio);
     m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureOffset("_CutoutTex", new Vector2(0.017f, y));
   }
 
@@ -780,8 +779,8 @@ public class LoadingScreenService : MonoBehaviour
       }
       m_CurrentBigIconIndex++;
       m_CurrentBigIconIndex %= m_LoadingIconDots.Count;
-      var loadingIconDot1 = m_LoadingIconDots[m_CurrentBigIconIndex];
-      loadingIconDot1.transform.localScale = DOT_FULL_SCALE;
+      var bigIconDot = m_LoadingIconDots[m_CurrentBigIconIndex];
+      bigIconDot.transform.localScale = DOT_FULL_SCALE;
     }
   }
 
@@ -799,28 +798,28 @@ public class LoadingScreenService : MonoBehaviour
 
   private string GetRandomTextureName(int floorID)
   {
-    List<string> stringList;
+    List<string> textureNames;
     // Any active life event that has a texture list takes priority over the per-floor choice.
-    if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.LifeEventService != null && ApplicationServices.Instance.LifeEventService.ActiveLifeEventID != LifeEvent.LifeEventID.NONE && LIFE_EVENT_TO_WALLPAPER_TEXTURE_LIST.TryGetValue(ApplicationServices.Instance.LifeEventService.ActiveLifeEventID, out stringList))
+    if (!ApplicationServices.IsInstanceNull && ApplicationServices.Instance.LifeEventService != null && ApplicationServices.Instance.LifeEventService.ActiveLifeEventID != LifeEvent.LifeEventID.NONE && LIFE_EVENT_TO_WALLPAPER_TEXTURE_LIST.TryGetValue(ApplicationServices.Instance.LifeEventService.ActiveLifeEventID, out textureNames))
     {
       // This re-fills the list from the same dictionary entry it was just read from. The event
       // pick never removes names, so this list does not run out.
-      if (stringList.Count == 0)
-        stringList.AddRange(LIFE_EVENT_TO_WALLPAPER_TEXTURE_LIST[ApplicationServices.Instance.LifeEventService.ActiveLifeEventID]);
-      var index = UnityEngine.Random.Range(0, stringList.Count);
-      return stringList.Count == 0 ? "LoadingScreenTile_Restocking" : stringList[index];
+      if (textureNames.Count == 0)
+        textureNames.AddRange(LIFE_EVENT_TO_WALLPAPER_TEXTURE_LIST[ApplicationServices.Instance.LifeEventService.ActiveLifeEventID]);
+      var index = UnityEngine.Random.Range(0, textureNames.Count);
+      return textureNames.Count == 0 ? "LoadingScreenTile_Restocking" : textureNames[index];
     }
     // Per-floor picks come from a working copy and are removed once used, so every wallpaper on a
     // floor shows once before any repeats. An empty copy is refilled from the original list.
     // Unknown floor IDs, including the default -1, fall back to the restocking tile.
-    if (FLOOR_ID_TO_RANDOMIZED_WALLPAPER_TEXTURE_LIST.TryGetValue(floorID, out stringList))
+    if (FLOOR_ID_TO_RANDOMIZED_WALLPAPER_TEXTURE_LIST.TryGetValue(floorID, out textureNames))
     {
-      if (stringList.Count == 0)
-        stringList.AddRange(FLOOR_ID_TO_ORIGINAL_WALLPAPER_TEXTURE_LIST[floorID]);
-      var index = UnityEngine.Random.Range(0, stringList.Count);
-      var item = stringList.Count == 0 ? "LoadingScreenTile_Restocking" : stringList[index];
-      stringList.Remove(item);
-      return item;
+      if (textureNames.Count == 0)
+        textureNames.AddRange(FLOOR_ID_TO_ORIGINAL_WALLPAPER_TEXTURE_LIST[floorID]);
+      var index = UnityEngine.Random.Range(0, textureNames.Count);
+      var textureName = textureNames.Count == 0 ? "LoadingScreenTile_Restocking" : textureNames[index];
+      textureNames.Remove(textureName);
+      return textureName;
     }
     return "LoadingScreenTile_Restocking";
   }
@@ -860,27 +859,27 @@ public class LoadingScreenService : MonoBehaviour
 
   private void DropOffRestockItem(Transform objectToMove)
   {
-    var position1 = objectToMove.position;
-    var position2 = m_FridgeIcon.transform.position;
-    var midPoint = GetMidPoint(position1, position2);
+    var startPosition = objectToMove.position;
+    var targetPosition = m_FridgeIcon.transform.position;
+    var midPoint = GetMidPoint(startPosition, targetPosition);
     // Flight time grows with distance, at 750 world units per second. Example: 1500 units apart
     // gives 2 seconds.
-    var num = Vector3.Distance(position1, position2) / 750f;
+    var flightDuration = Vector3.Distance(startPosition, targetPosition) / 750f;
     objectToMove.transform.parent = m_DroppedOffParentAnchor.transform;
     // Joins onto m_DropOffSequence, which nothing in this class ever assigns, so this call needs
     // that sequence to exist first.
     m_DropOffSequence.Join(objectToMove.DOPath(new Vector3[3]
     {
-      position1,
+      startPosition,
       midPoint,
-      position2
-    }, num, PathType.CatmullRom, PathMode.Sidescroller2D).SetLookAt(0.01f));
+      targetPosition
+    }, flightDuration, PathType.CatmullRom, PathMode.Sidescroller2D).SetLookAt(0.01f));
     // Scale-up runs for the first half of the flight and the scale-down starts at that half-way
     // delay, so the item grows to 8 and then shrinks to 0 over the next 0.3 of the flight.
-    // Example: a 1500-unit hop gives num = 2 s, growing for 1 s and shrinking from 1 s to 1.6 s.
-    m_DropOffSequence.Join(objectToMove.DOScale(8f, num * 0.5f).SetEase(Ease.Linear));
+    // Example: a 1500-unit hop gives flightDuration = 2 s, growing for 1 s and shrinking from 1 s to 1.6 s.
+    m_DropOffSequence.Join(objectToMove.DOScale(8f, flightDuration * 0.5f).SetEase(Ease.Linear));
     // Each finished shrink fires one impact particle, so every dropped item gives one impact.
-    m_DropOffSequence.Join(objectToMove.DOScale(0f, num * 0.3f).SetDelay(num * 0.5f).SetEase(Ease.Linear).OnComplete(PlayHouseImpactParticle));
+    m_DropOffSequence.Join(objectToMove.DOScale(0f, flightDuration * 0.3f).SetDelay(flightDuration * 0.5f).SetEase(Ease.Linear).OnComplete(PlayHouseImpactParticle));
   }
 
   private Vector3 GetMidPoint(Vector3 startPos, Vector3 endPos)
@@ -903,41 +902,41 @@ public class LoadingScreenService : MonoBehaviour
 
   static LoadingScreenService()
   {
-    var strList1 = new List<string>();
-    strList1.Add("LoadingScreenTile_Kitchen");
-    strList1.Add("LoadingScreenTile_LivingRoom");
-    FIRST_FLOOR_TEXTURE_LIST = strList1;
-    var strList2 = new List<string>();
-    strList2.Add("LoadingScreenTile_Bedroom");
-    strList2.Add("LoadingScreenTile_Bathroom");
-    SECOND_FLOOR_TEXTURE_LIST = strList2;
-    var strList3 = new List<string>();
-    strList3.Add("LoadingScreenTile_Terrace");
-    strList3.Add("LoadingScreenTile_Pets");
-    THIRD_FLOOR_TEXTURE_LIST = strList3;
-    var strList4 = new List<string>();
-    strList4.Add("LoadingScreenTile_Holidays_01");
-    strList4.Add("LoadingScreenTile_Holidays_02");
-    CANDLE_NIGHT_TEXTURE_LIST = strList4;
+    var firstFloorTextureList = new List<string>();
+    firstFloorTextureList.Add("LoadingScreenTile_Kitchen");
+    firstFloorTextureList.Add("LoadingScreenTile_LivingRoom");
+    FIRST_FLOOR_TEXTURE_LIST = firstFloorTextureList;
+    var secondFloorTextureList = new List<string>();
+    secondFloorTextureList.Add("LoadingScreenTile_Bedroom");
+    secondFloorTextureList.Add("LoadingScreenTile_Bathroom");
+    SECOND_FLOOR_TEXTURE_LIST = secondFloorTextureList;
+    var thirdFloorTextureList = new List<string>();
+    thirdFloorTextureList.Add("LoadingScreenTile_Terrace");
+    thirdFloorTextureList.Add("LoadingScreenTile_Pets");
+    THIRD_FLOOR_TEXTURE_LIST = thirdFloorTextureList;
+    var candleNightTextureList = new List<string>();
+    candleNightTextureList.Add("LoadingScreenTile_Holidays_01");
+    candleNightTextureList.Add("LoadingScreenTile_Holidays_02");
+    CANDLE_NIGHT_TEXTURE_LIST = candleNightTextureList;
     DOT_FULL_SCALE = new Vector3(1f, 1f, 1f);
     DOT_MEDIUM_SCALE = new Vector3(0.75f, 0.75f, 0.75f);
     DOT_SMALL_SCALE = new Vector3(0.5f, 0.5f, 0.5f);
     DOT_ZERO_SCALE = new Vector3(0f, 0f, 0f);
     DROPOFF_OBJECT_DEFAULT_LOCAL_POS = new Vector3(-0.388f, 0f, 0f);
-    var dictionary1 = new Dictionary<int, List<string>>();
-    dictionary1.Add(0, FIRST_FLOOR_TEXTURE_LIST);
-    dictionary1.Add(1, SECOND_FLOOR_TEXTURE_LIST);
-    dictionary1.Add(2, THIRD_FLOOR_TEXTURE_LIST);
-    FLOOR_ID_TO_ORIGINAL_WALLPAPER_TEXTURE_LIST = dictionary1;
-    var dictionary2 = new Dictionary<int, List<string>>();
+    var originalTextureListByFloor = new Dictionary<int, List<string>>();
+    originalTextureListByFloor.Add(0, FIRST_FLOOR_TEXTURE_LIST);
+    originalTextureListByFloor.Add(1, SECOND_FLOOR_TEXTURE_LIST);
+    originalTextureListByFloor.Add(2, THIRD_FLOOR_TEXTURE_LIST);
+    FLOOR_ID_TO_ORIGINAL_WALLPAPER_TEXTURE_LIST = originalTextureListByFloor;
+    var randomizedTextureListByFloor = new Dictionary<int, List<string>>();
     // The randomized lists are copies, so removing picks never changes the original lists used for
     // refilling.
-    dictionary2.Add(0, new List<string>(FIRST_FLOOR_TEXTURE_LIST));
-    dictionary2.Add(1, new List<string>(SECOND_FLOOR_TEXTURE_LIST));
-    dictionary2.Add(2, new List<string>(THIRD_FLOOR_TEXTURE_LIST));
-    FLOOR_ID_TO_RANDOMIZED_WALLPAPER_TEXTURE_LIST = dictionary2;
-    var dictionary3 = new Dictionary<LifeEvent.LifeEventID, List<string>>();
-    dictionary3.Add(LifeEvent.LifeEventID.CANDLE_NIGHT, CANDLE_NIGHT_TEXTURE_LIST);
-    LIFE_EVENT_TO_WALLPAPER_TEXTURE_LIST = dictionary3;
+    randomizedTextureListByFloor.Add(0, new List<string>(FIRST_FLOOR_TEXTURE_LIST));
+    randomizedTextureListByFloor.Add(1, new List<string>(SECOND_FLOOR_TEXTURE_LIST));
+    randomizedTextureListByFloor.Add(2, new List<string>(THIRD_FLOOR_TEXTURE_LIST));
+    FLOOR_ID_TO_RANDOMIZED_WALLPAPER_TEXTURE_LIST = randomizedTextureListByFloor;
+    var textureListByLifeEvent = new Dictionary<LifeEvent.LifeEventID, List<string>>();
+    textureListByLifeEvent.Add(LifeEvent.LifeEventID.CANDLE_NIGHT, CANDLE_NIGHT_TEXTURE_LIST);
+    LIFE_EVENT_TO_WALLPAPER_TEXTURE_LIST = textureListByLifeEvent;
   }
 }
