@@ -364,7 +364,7 @@ public class LoadingScreenService : MonoBehaviour
       m_FakeRendererTweener.Kill();
     // Killing the earlier tween stops its OnComplete from firing, so an interrupted fade never
     // reports that it finished.
-    m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(1f, 1f).SetEase(Ease.InOutQuad).OnComplete(OnLoadingScreenIntroDone);
+    m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(1f, DEFAULT_SCREEN_FADE_DURATION).SetEase(Ease.InOutQuad).OnComplete(OnLoadingScreenIntroDone);
   }
 
   public void PlayLoadingScreenOutro()
@@ -372,7 +372,7 @@ public class LoadingScreenService : MonoBehaviour
     DisableAllTouches();
     if (m_FakeRendererTweener != null)
       m_FakeRendererTweener.Kill();
-    m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(0f, 1f).SetEase(Ease.InOutQuad).OnComplete(OnLoadingScreenOutroDone);
+    m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(0f, DEFAULT_SCREEN_FADE_DURATION).SetEase(Ease.InOutQuad).OnComplete(OnLoadingScreenOutroDone);
   }
 
   public void PlayWhiteScreenFadeIn(bool snap, float customDuration = -1f)
@@ -392,7 +392,7 @@ public class LoadingScreenService : MonoBehaviour
       if (m_FakeRendererTweener != null)
         m_FakeRendererTweener.Kill();
       // Any duration that is not positive, including the default -1, falls back to 1 second.
-      var fadeDuration = customDuration > 0f ? customDuration : 1f;
+      var fadeDuration = customDuration > 0f ? customDuration : DEFAULT_SCREEN_FADE_DURATION;
       m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(1f, fadeDuration).SetEase(Ease.InOutQuad).OnComplete(OnWhiteScreenFadeInDone);
     }
     // A snapped fade-in sets its status but never invokes m_OnWhiteScreenFadeInDone, so callers
@@ -416,7 +416,7 @@ public class LoadingScreenService : MonoBehaviour
     {
       if (m_FakeRendererTweener != null)
         m_FakeRendererTweener.Kill();
-      var fadeDuration = customDuration > 0f ? customDuration : 1f;
+      var fadeDuration = customDuration > 0f ? customDuration : DEFAULT_SCREEN_FADE_DURATION;
       m_FakeRendererTweener = m_FakeLoadingScreenRenderer.material.DOFade(0f, fadeDuration).SetEase(Ease.InOutQuad).OnComplete(OnWhiteScreenFadeOutDone);
     }
   }
@@ -616,14 +616,14 @@ public class LoadingScreenService : MonoBehaviour
     for (var i = 0; i < m_WallpaperLanes.Count - 1; i++)
     {
       var wallpaperLane = m_WallpaperLanes[i];
-      m_WallpaperSequence.Append(m_PaintRollerTransform.DOMove(wallpaperLane.EndAnchor.position, 0.35f).SetEase(Ease.InOutQuad).OnComplete(SetupNextRollLane));
+      m_WallpaperSequence.Append(m_PaintRollerTransform.DOMove(wallpaperLane.EndAnchor.position, LANE_ROLL_DURATION).SetEase(Ease.InOutQuad).OnComplete(SetupNextRollLane));
       // Even-indexed lanes scroll the roller texture by +4 and odd ones by -4, so the roller looks
       // like it turns the other way as it moves back along alternating lanes.
-      m_WallpaperSequence.Join(m_RollerBrushRenderer.sharedMaterial.DOOffset(new Vector2(0f, i % 2 == 0 ? 4f : -4f), 0.35f).SetEase(Ease.InOutQuad));
+      m_WallpaperSequence.Join(m_RollerBrushRenderer.sharedMaterial.DOOffset(new Vector2(0f, i % 2 == 0 ? EVEN_LANE_ROLLER_TARGET_OFFSET_Y : ODD_LANE_ROLLER_TARGET_OFFSET_Y), LANE_ROLL_DURATION).SetEase(Ease.InOutQuad));
     }
-    m_WallpaperSequence.Append(m_PaintRollerTransform.DOMove(m_WallpaperLanes[m_WallpaperLanes.Count - 1].EndAnchor.position, 0.35f).SetEase(Ease.InOutQuad));
+    m_WallpaperSequence.Append(m_PaintRollerTransform.DOMove(m_WallpaperLanes[m_WallpaperLanes.Count - 1].EndAnchor.position, LANE_ROLL_DURATION).SetEase(Ease.InOutQuad));
     // The last lane always scrolls by -4, the odd-lane direction, whatever its index.
-    m_WallpaperSequence.Join(m_RollerBrushRenderer.sharedMaterial.DOOffset(new Vector2(0f, -4f), 0.35f).SetEase(Ease.InOutQuad));
+    m_WallpaperSequence.Join(m_RollerBrushRenderer.sharedMaterial.DOOffset(new Vector2(0f, ODD_LANE_ROLLER_TARGET_OFFSET_Y), LANE_ROLL_DURATION).SetEase(Ease.InOutQuad));
     // OnUpdate runs on every sequence tick to reveal the current lane in step with the roller's
     // position.
     m_WallpaperSequence.OnUpdate(UpdateLaneCompletionOnRollerMove);
@@ -661,16 +661,16 @@ public class LoadingScreenService : MonoBehaviour
     ResetDropOffInfo();
     m_FridgeIcon.gameObject.SetActive(true);
     m_IsPlayingRestockAnim = true;
-    MoveTruck(destinationX, onCompleteAction, movementEase, 4f, 12);
+    MoveTruck(destinationX, onCompleteAction, movementEase, RESTOCK_TRUCK_MOVE_DURATION, RESTOCK_WHEEL_SPIN_LOOPS);
   }
 
-  private void MoveTruck(float destinationX, TweenCallback onCompleteAction, Ease movementEase, float moveDuration = 1f, int wheelLoops = 3)
+  private void MoveTruck(float destinationX, TweenCallback onCompleteAction, Ease movementEase, float moveDuration = DEFAULT_TRUCK_MOVE_DURATION, int wheelLoops = DEFAULT_WHEEL_SPIN_LOOPS)
   {
     m_TruckSequence = DOTween.Sequence();
     // Truck speed, shake and wheel spin all use the same ease and duration. Each wheel spin takes
     // 0.33 s, so 12 loops make about 4 s of spin for a restock and 3 loops about 1 s by default.
     m_TruckSequence.OnComplete(onCompleteAction);
-    m_TruckSequence.Append(m_RestockingTruck.DOMoveX(destinationX, moveDuration).SetEase(movementEase)).Join(m_TruckSprite.DOShakePosition(moveDuration, Vector3.up * 15f, 200, 90f, false).SetEase(movementEase)).Join(m_FrontTruckWheel.DOLocalRotate(Vector3.back * 360f, 0.33f, RotateMode.FastBeyond360).SetLoops(wheelLoops, LoopType.Restart).SetEase(movementEase)).Join(m_BackTruckWheel.DOLocalRotate(Vector3.back * 360f, 0.33f, RotateMode.FastBeyond360).SetLoops(wheelLoops, LoopType.Restart).SetEase(movementEase));
+    m_TruckSequence.Append(m_RestockingTruck.DOMoveX(destinationX, moveDuration).SetEase(movementEase)).Join(m_TruckSprite.DOShakePosition(moveDuration, Vector3.up * TRUCK_SHAKE_STRENGTH_Y, TRUCK_VIBRATION, 90f, false).SetEase(movementEase)).Join(m_FrontTruckWheel.DOLocalRotate(Vector3.back * WHEEL_SPIN_VALUE, WHEEL_SPIN_DURATION, RotateMode.FastBeyond360).SetLoops(wheelLoops, LoopType.Restart).SetEase(movementEase)).Join(m_BackTruckWheel.DOLocalRotate(Vector3.back * WHEEL_SPIN_VALUE, WHEEL_SPIN_DURATION, RotateMode.FastBeyond360).SetLoops(wheelLoops, LoopType.Restart).SetEase(movementEase));
   }
 
   private void ResetDropOffInfo()
@@ -700,11 +700,11 @@ public class LoadingScreenService : MonoBehaviour
     m_LoadingIconSequence = DOTween.Sequence();
     if (onCompleteAction != null)
       m_LoadingIconSequence.OnComplete(onCompleteAction);
-    m_LoadingIconSequence.Append(m_LoadingIcon.transform.DOScale(scaleDestination, 0.5f).SetEase(Ease.OutBounce));
+    m_LoadingIconSequence.Append(m_LoadingIcon.transform.DOScale(scaleDestination, ICON_SCALE_DURATION).SetEase(Ease.OutBounce));
     for (var i = 0; i < m_LoadingIconDots.Count; i++)
     {
       var loadingIconDot = m_LoadingIconDots[i];
-      m_LoadingIconSequence.Join(loadingIconDot.transform.DOScale(scaleDestination, 0.5f).SetEase(Ease.OutBounce));
+      m_LoadingIconSequence.Join(loadingIconDot.transform.DOScale(scaleDestination, ICON_SCALE_DURATION).SetEase(Ease.OutBounce));
     }
   }
 
@@ -744,8 +744,8 @@ public class LoadingScreenService : MonoBehaviour
         // Even and odd lanes flip the cutout's vertical scale (-100 against +100) and start from a
         // different offset, so the paint is revealed in the direction the roller travels on that
         // lane.
-        m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureScale("_CutoutTex", new Vector2(1f, index % 2 == 0 ? -100f : 100f));
-        m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureOffset("_CutoutTex", new Vector2(0.017f, index % 2 == 0 ? 0f : -100f));
+        m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureScale("_CutoutTex", new Vector2(1f, index % 2 == 0 ? EVEN_LANE_TEXTURE_SCALE_Y : ODD_LANE_TEXTURE_SCALE_Y));
+        m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureOffset("_CutoutTex", new Vector2(DEFAULT_CUTOUT_OFFSET_X, index % 2 == 0 ? EVEN_LANE_TEXTURE_OFFSET_Y : ODD_LANE_TEXTURE_OFFSET_Y));
       }
     }
   }
@@ -758,14 +758,14 @@ public class LoadingScreenService : MonoBehaviour
     var completionRatio = customRatio > 0f ? customRatio : Vector3.Distance(m_CurrentWallpaperLane.StartAnchor.position, m_PaintRollerTransform.position) / Vector3.Distance(m_CurrentWallpaperLane.StartAnchor.position, m_CurrentWallpaperLane.EndAnchor.position);
     // Even lanes move the cutout offset from 0 to 100 and odd lanes from -100 to 0, matching the
     // start offsets set in SetNextWallpaperLane. At 0.75 this gives 75 or -25.
-    var y = m_WallpaperLanes.IndexOf(m_CurrentWallpaperLane) % 2 == 0 ? Mathf.Lerp(0f, 100f, completionRatio) : Mathf.Lerp(-100f, 0f, completionRatio);
-    m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureOffset("_CutoutTex", new Vector2(0.017f, y));
+    var y = m_WallpaperLanes.IndexOf(m_CurrentWallpaperLane) % 2 == 0 ? Mathf.Lerp(EVEN_LANE_TEXTURE_OFFSET_Y, EVEN_LANE_TEXTURE_TARGET_OFFSET_Y, completionRatio) : Mathf.Lerp(ODD_LANE_TEXTURE_OFFSET_Y, ODD_LANE_TEXTURE_TARGET_OFFSET_Y, completionRatio);
+    m_CurrentWallpaperLane.Renderer.sharedMaterial.SetTextureOffset("_CutoutTex", new Vector2(DEFAULT_CUTOUT_OFFSET_X, y));
   }
 
   private void TryUpdateLoadingIcons()
   {
     m_LoadingIconsTimeElapsed += Time.deltaTime;
-    if (m_LoadingIconsTimeElapsed >= 0.15f)
+    if (m_LoadingIconsTimeElapsed >= TIME_ELAPSED_BETWEEN_ICON_SWITCH)
     {
       m_LoadingIconsTimeElapsed = 0f;
       ResetSmallIcons();
@@ -840,7 +840,7 @@ public class LoadingScreenService : MonoBehaviour
     for (var i = 0; i < m_WallpaperLanes.Count; i++)
     {
       var sharedMaterial = m_WallpaperLanes[i].Renderer.sharedMaterial;
-      m_WallpaperSequence.Join(sharedMaterial.DOFade(0f, 1f));
+      m_WallpaperSequence.Join(sharedMaterial.DOFade(0f, WALLPAPER_FADE_DURATION));
     }
   }
 
@@ -864,7 +864,7 @@ public class LoadingScreenService : MonoBehaviour
     var midPoint = GetMidPoint(startPosition, targetPosition);
     // Flight time grows with distance, at 750 world units per second. Example: 1500 units apart
     // gives 2 seconds.
-    var flightDuration = Vector3.Distance(startPosition, targetPosition) / 750f;
+    var flightDuration = Vector3.Distance(startPosition, targetPosition) / MOVE_TIME_REDUCTION;
     objectToMove.transform.parent = m_DroppedOffParentAnchor.transform;
     // Joins onto m_DropOffSequence, which nothing in this class ever assigns, so this call needs
     // that sequence to exist first.
@@ -873,13 +873,13 @@ public class LoadingScreenService : MonoBehaviour
       startPosition,
       midPoint,
       targetPosition
-    }, flightDuration, PathType.CatmullRom, PathMode.Sidescroller2D).SetLookAt(0.01f));
+    }, flightDuration, PathType.CatmullRom, PathMode.Sidescroller2D).SetLookAt(LOOK_AT_VALUE));
     // Scale-up runs for the first half of the flight and the scale-down starts at that half-way
     // delay, so the item grows to 8 and then shrinks to 0 over the next 0.3 of the flight.
     // Example: a 1500-unit hop gives flightDuration = 2 s, growing for 1 s and shrinking from 1 s to 1.6 s.
-    m_DropOffSequence.Join(objectToMove.DOScale(8f, flightDuration * 0.5f).SetEase(Ease.Linear));
+    m_DropOffSequence.Join(objectToMove.DOScale(MAX_SCALE, flightDuration * HALF_TIME).SetEase(Ease.Linear));
     // Each finished shrink fires one impact particle, so every dropped item gives one impact.
-    m_DropOffSequence.Join(objectToMove.DOScale(0f, flightDuration * 0.3f).SetDelay(flightDuration * 0.5f).SetEase(Ease.Linear).OnComplete(PlayHouseImpactParticle));
+    m_DropOffSequence.Join(objectToMove.DOScale(MIN_SCALE, flightDuration * DOWN_SCALE_TIME_MULTIPLIER).SetDelay(flightDuration * HALF_TIME).SetEase(Ease.Linear).OnComplete(PlayHouseImpactParticle));
   }
 
   private Vector3 GetMidPoint(Vector3 startPos, Vector3 endPos)
