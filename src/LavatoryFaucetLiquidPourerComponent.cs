@@ -11,8 +11,8 @@ public class LavatoryFaucetLiquidPourerComponent : FaucetLiquidPourerComponent
 	private const string HANDLES_ON = "HANDLES_ON";
 	private const string HANDLES_OFF = "HANDLES_OFF";
 	
-	protected const float WAIT_BEFORE_CLOSING_DURATION = (float)120;
-	protected Timer m_WaitBeforeClosingTimer = new Timer(120f, false);
+	protected const float WAIT_BEFORE_CLOSING_DURATION = 120f;
+	protected Timer m_WaitBeforeClosingTimer = new Timer(WAIT_BEFORE_CLOSING_DURATION, false);
 	
 	public void Update ()
 	{
