@@ -189,7 +189,7 @@ public class HairStylingCharacterAnchorComponent : BaseSceneTransitionCharacterA
 		SetCharacterHatVisible(false);
 		m_Sequence
 			.Insert(OUTRO_DELAY_ROTATE_CHAIR, m_RotateAnchor.DOLocalRotate(Vector3.zero, DURATION_ROTATE_CHAIR)) // t = 1.0
-			.InsertCallback(0.5f, () =>
+			.InsertCallback(OUTRO_DELAY_START_PARTICLES, () =>
 			{
 				for(int i = 0; i < m_ParticleEffects.Count; ++i)
 				{
@@ -204,7 +204,7 @@ public class HairStylingCharacterAnchorComponent : BaseSceneTransitionCharacterA
 			{
 				m_ChairAnimator.SetTrigger(CHAIR_UP_ANIM_NAME);
 			})
-			.InsertCallback(3.0f, () =>
+			.InsertCallback(OUTRO_DELAY_CHARACTER_STAND_UP_ANIM, () =>
 			{
 				characterComp.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.HAIRCHAIR_MOVINGOUT);
 			})
