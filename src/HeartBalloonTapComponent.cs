@@ -68,7 +68,7 @@ public class HeartBalloonTapComponent : BaseTapComponent
 	/// <summary>
 	/// One second between the pop and the object's destruction, so the pop particles can play.
 	/// </summary>
-	private Timer m_BalloonDestructionTimer = new Timer(1.0f, false);
+	private Timer m_BalloonDestructionTimer = new Timer(EXPLOSION_DURATION, false);
 
 	private Vector3 m_EndPosition;
 
