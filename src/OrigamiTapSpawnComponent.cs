@@ -133,30 +133,30 @@ public class OrigamiTapSpawnComponent : BaseTapComponent
 
         if (prefab != null)
         {
-            InteractiveObject obj = Instantiate(prefab, transform.position, transform.rotation, transform) as InteractiveObject;
+            InteractiveObject spawnedObject = Instantiate(prefab, transform.position, transform.rotation, transform);
             // The index is used only when the prefab loads; on failure it stays first and is tried
             // again next time.
             m_SpawnOrder.RemoveAt(0);
-            obj.Initialize();
+            spawnedObject.Initialize();
 
             StackableComponent parentStackableComponent = m_StackableComponent.ParentStackableComponent;
             SurfaceComponent surfaceComponent = InteractiveObject.SurfaceAnchor != null ? InteractiveObject.SurfaceAnchor : null;
-            StackableComponent myNewCallingCardStack = obj.GetInteractiveComponent<StackableComponent>();
+            StackableComponent spawnedStackable = spawnedObject.GetInteractiveComponent<StackableComponent>();
 
-            if (myNewCallingCardStack != null)
+            if (spawnedStackable != null)
             {
                 // this element is part of a stack
                 if (parentStackableComponent != null)
                 {
                     // The new figure takes this one's place in its parent stack.
                     parentStackableComponent.UnStackChild(m_StackableComponent, false);
-                    parentStackableComponent.StackChild(myNewCallingCardStack, true);
+                    parentStackableComponent.StackChild(spawnedStackable, true);
                 }
                 // this element is lying on a surface, but not part of a stack
                 else if (surfaceComponent != null)
                 {
                     surfaceComponent.DetachObject(InteractiveObject);
-                    surfaceComponent.AttachObject(obj, false);
+                    surfaceComponent.AttachObject(spawnedObject, false);
                 }
                 // this element is in the hand
                 else
@@ -166,23 +166,23 @@ public class OrigamiTapSpawnComponent : BaseTapComponent
                     CharacterHandsManager manager = m_InteractiveObject.GetInteractiveComponent<InHandSpecificationsComponent>().CurrentCharacterHandsManager;
                     if (manager != null)
                     {
-                        manager.ProcessInteraction(obj, GameEnums.eActionType.DROPPED_ON);
+                        manager.ProcessInteraction(spawnedObject, GameEnums.eActionType.DROPPED_ON);
                     }
                 }
             }
 
             ParticleSystem vfx = GameServices.Instance.GameVFXService.GetVFX("GenericTransformation", false);
-            vfx.transform.position = obj.transform.position;
+            vfx.transform.position = spawnedObject.transform.position;
             vfx.Play();
 
-            OrigamiVisualBehaviorComponent newOrigami = obj.GetInteractiveComponent<OrigamiVisualBehaviorComponent>();
+            OrigamiVisualBehaviorComponent newOrigami = spawnedObject.GetInteractiveComponent<OrigamiVisualBehaviorComponent>();
             if (newOrigami != null)
             {
                 // The new figure keeps this one's colour.
                 newOrigami.ChangeUV(m_OrigamiVisualComponent.ColorIndex);
             }
 
-            AudioManager.Instance.TryPlay3DSFXUnderTransform(obj.gameObject, AudioManager.eSfxType.SFX, obj.transform, "BDH_BRoom_Origami", null);
+            AudioManager.Instance.TryPlay3DSFXUnderTransform(spawnedObject.gameObject, AudioManager.eSfxType.SFX, spawnedObject.transform, "BDH_BRoom_Origami", null);
         }
 
         // Runs even when the prefab failed to load, so the tapped figure is removed either way.
