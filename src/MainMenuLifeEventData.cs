@@ -58,7 +58,7 @@ public class MainMenuLifeEventData
 
 		if (loadedTransform != null)
 		{
-			newInstance = Transform.Instantiate(loadedTransform) as Transform;
+			newInstance = Transform.Instantiate(loadedTransform);
 
 			if (newInstance != null)
 			{

@@ -13,7 +13,7 @@ public class MixerBowlCookingTransformationComponent : CookingTransformationComp
             // The prefab is loaded from Resources by the recipe's path, so the asset must live
             // under a Resources folder.
             InteractiveObject prefabItem = Resources.Load<InteractiveObject>(m_ResultRecipe.FinalProduct.InteractiveObjectPath);
-            InteractiveObject newItem = GameObject.Instantiate(prefabItem) as InteractiveObject;
+            InteractiveObject newItem = GameObject.Instantiate(prefabItem);
 
             if (newItem != null)
             {

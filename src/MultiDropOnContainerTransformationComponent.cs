@@ -19,7 +19,7 @@ public class MultiDropOnContainerTransformationComponent : ContainerTransformati
                 while (HasAvailableAnchor && attempt < 100)
                 {
                     attempt++;
-                    InteractiveObject copiedNewObject = Instantiate(Resources.Load<InteractiveObject>(newObject.PrefabPath) as InteractiveObject);
+                    InteractiveObject copiedNewObject = Instantiate(Resources.Load<InteractiveObject>(newObject.PrefabPath));
                     copiedNewObject.Initialize();
                     m_StackableComponent.StackChild(copiedNewObject.GetInteractiveComponent<StackableComponent>());
                 }
