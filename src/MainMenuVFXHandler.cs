@@ -204,8 +204,8 @@ public class MainMenuVFXHandler : MonoBehaviour
     /// <param name="light">Light.</param>
     protected Vector4 GetLightDirection(Light light)
     {
-        Vector4 encodedPos = LightEncoderHelper.EncodeLightDirection(light);
-        return encodedPos;
+        Vector4 encodedDirection = LightEncoderHelper.EncodeLightDirection(light);
+        return encodedDirection;
     }
 
     /// <summary>
@@ -215,8 +215,8 @@ public class MainMenuVFXHandler : MonoBehaviour
     /// <param name="light">Light.</param>
     protected Vector4 GetLightColor(Light light)
     {
-        Vector4 encodedPos = LightEncoderHelper.EncodeLightColor(light);
-        return encodedPos;
+        Vector4 encodedColor = LightEncoderHelper.EncodeLightColor(light);
+        return encodedColor;
     }
 
     [ContextMenu("Generate Material List")]
