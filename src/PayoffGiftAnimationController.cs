@@ -23,8 +23,8 @@ public class PayoffGiftAnimationController : MonoBehaviour
 	/// </summary>
 	public void PlayAnimation(eGiftAnimation giftAnimation)
 	{
-		bool flag = giftAnimation == eGiftAnimation.SHAKE04;
-		m_TopAnimator.Play(giftAnimation.ToString(), -1, (!flag) ? 0f : 0.65f);
-		m_BottomAnimator.Play(giftAnimation.ToString(), -1, (!flag) ? 0f : 0.65f);
+		bool isShake04 = giftAnimation == eGiftAnimation.SHAKE04;
+		m_TopAnimator.Play(giftAnimation.ToString(), -1, (!isShake04) ? 0f : 0.65f);
+		m_BottomAnimator.Play(giftAnimation.ToString(), -1, (!isShake04) ? 0f : 0.65f);
 	}
 }
