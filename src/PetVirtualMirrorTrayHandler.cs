@@ -395,12 +395,12 @@ public class PetVirtualMirrorTrayHandler : BaseVirtualTrayHandler
 
     private void SetWinnableToNotNew(string itemId)
     {
-        var obj = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject(itemId);
+        var winnableObject = ApplicationServices.Instance.WinnableObjectManagerService.GetWinnableObject(itemId);
 
         // The item is only written when it is still marked new.
-        if (obj != null && obj.IsNewItem)
+        if (winnableObject != null && winnableObject.IsNewItem)
         {
-            obj.IsNewItem = false;
+            winnableObject.IsNewItem = false;
         }
     }
 
