@@ -381,8 +381,8 @@ public class PoolResurfaceController : RoomBoundObject
         {
             if (m_AnimationAnchors[i].Character != null)
             {
-                CharacterComponent temp = m_AnimationAnchors[i].Character.GetInteractiveComponent<CharacterComponent>();
-                if (temp.CurrentHeadsUpDisplayType == GameEnums.eCharacterHeadsUpDisplayType.WISH)
+                CharacterComponent characterComponent = m_AnimationAnchors[i].Character.GetInteractiveComponent<CharacterComponent>();
+                if (characterComponent.CurrentHeadsUpDisplayType == GameEnums.eCharacterHeadsUpDisplayType.WISH)
                 {
                     return m_AnimationAnchors[i];
                 }
