@@ -229,9 +229,9 @@ public class PopcornMachineTransformationComponent : TransformationComponent
                 m_FillingSequence.Append(m_Bucket.DOLocalRotate(new Vector3(0f, 0f, BUCKET_Z_ROT), 0.75f, RotateMode.Fast))
                     .Append(m_BucketPopcorn.DOScale(m_BucketPopcornScale, 0.75f)).OnComplete(BeginTimer);
 
-                AudioManager.AudioSourceData m_POPCORN_SFX = new AudioManager.AudioSourceData(false, 1.0f, 1.0f, 1.0f, 100f, AudioRolloffMode.Linear);
-                m_POPCORN_SFX.m_MaxDistance = 15;
-                AudioManager.Instance.TryPlay3DSFXUnderTransform(gameObject, AudioManager.eSfxType.SFX, transform, "BDH_LR_PopCornMachine", m_POPCORN_SFX);
+                AudioManager.AudioSourceData popcornSfxData = new AudioManager.AudioSourceData(false, 1.0f, 1.0f, 1.0f, 100f, AudioRolloffMode.Linear);
+                popcornSfxData.m_MaxDistance = 15;
+                AudioManager.Instance.TryPlay3DSFXUnderTransform(gameObject, AudioManager.eSfxType.SFX, transform, "BDH_LR_PopCornMachine", popcornSfxData);
             }
             else
             {
