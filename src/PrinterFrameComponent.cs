@@ -118,9 +118,9 @@ public class PrinterFrameComponent : BaseInteractiveComponent
             content.ContainsKey(SAVED_DIRECTORY_KEY) &&
             content.ContainsKey(m_SaveFileKey))
         {
-            var tempText = ImageManager.LoadTextureFromDisk(content[SAVED_DIRECTORY_KEY].ToString(), content[m_SaveFileKey].ToString());
+            var loadedTexture = ImageManager.LoadTextureFromDisk(content[SAVED_DIRECTORY_KEY].ToString(), content[m_SaveFileKey].ToString());
 
-            if (tempText != null && m_WindowRenderer != null)
+            if (loadedTexture != null && m_WindowRenderer != null)
             {
                 // A fresh material is created and kept so OnDestroy can destroy it; the renderer's
                 // shared material is left alone.
@@ -129,8 +129,8 @@ public class PrinterFrameComponent : BaseInteractiveComponent
                 // Top 1 and bottom 0 show the whole image with no clipping.
                 m_WindowRenderer.material.SetFloat(SHADER_POSITION_TOP_KEY, 1.0f);
                 m_WindowRenderer.material.SetFloat(SHADER_POSITION_BOTTOM_KEY, 0.0f);
-                m_WindowRenderer.material.SetTexture(SHADER_PROPERTY_TO_TARGET, tempText);
-                Graphics.Blit(tempText, m_WindowRenderer.material);
+                m_WindowRenderer.material.SetTexture(SHADER_PROPERTY_TO_TARGET, loadedTexture);
+                Graphics.Blit(loadedTexture, m_WindowRenderer.material);
             }
             // Kept even when the texture failed to load, so the next Save still writes the same
             // keys.
