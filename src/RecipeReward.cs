@@ -19,11 +19,11 @@ public class RecipeReward
     public RecipeReward()
     {
         // Random.Range with ints excludes the maximum, so this picks 0 to Count-1.
-        int rewardObj = UnityEngine.Random.Range(0, CONSUMABLE_REWARDS.Count);
+        int rewardIndex = UnityEngine.Random.Range(0, CONSUMABLE_REWARDS.Count);
         // The +1 makes MAX inclusive: hearts range from 2 to 5.
         int heartReward = UnityEngine.Random.Range(MIN_HEART_REWARD, MAX_HEART_REWARD + 1);
 
-        m_RewardObject = CONSUMABLE_REWARDS[rewardObj];
+        m_RewardObject = CONSUMABLE_REWARDS[rewardIndex];
         m_RewardHeartsAmount = heartReward;
     }
 
