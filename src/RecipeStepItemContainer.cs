@@ -77,23 +77,23 @@ public class RecipeStepItemContainer : MonoBehaviour
 			Vector3 itemSize = loadedIcon.BoxCollider.bounds.size;
 			Vector3 containerBoxColliderSize = m_BoxCollider.bounds.size;
 
-			// Despite the names, these are the centre of the container collider on each axis, and
+			// These are the centre of the container collider on each axis, and
 			// the icon is placed there.
-			float boundsMinX = (m_BoxCollider.bounds.min.x + m_BoxCollider.bounds.max.x) * 0.5f;
-			float boundsMinY = (m_BoxCollider.bounds.min.y + m_BoxCollider.bounds.max.y) * 0.5f;
-			float boundsMinZ = (m_BoxCollider.bounds.min.z + m_BoxCollider.bounds.max.z) * 0.5f;
+			float boundsCenterX = (m_BoxCollider.bounds.min.x + m_BoxCollider.bounds.max.x) * 0.5f;
+			float boundsCenterY = (m_BoxCollider.bounds.min.y + m_BoxCollider.bounds.max.y) * 0.5f;
+			float boundsCenterZ = (m_BoxCollider.bounds.min.z + m_BoxCollider.bounds.max.z) * 0.5f;
 
 			float itemLongestAxis = Mathf.Max( itemSize.x, itemSize.y, itemSize.z );
 			float boundsLongestAxis = Mathf.Max( containerBoxColliderSize.x, containerBoxColliderSize.y, containerBoxColliderSize.z );
 			// The scale is uniform, set by the longest axes. For example, a container 8 units at
-			// its longest and an icon 2 units gives s = 4. An icon collider with zero size on
+			// its longest and an icon 2 units gives scale = 4. An icon collider with zero size on
 			// every axis would divide by zero.
-			float s = boundsLongestAxis / itemLongestAxis;
+			float scale = boundsLongestAxis / itemLongestAxis;
 
-			loadedIcon.gameObject.transform.localScale = new Vector3( s, s, s );
+			loadedIcon.gameObject.transform.localScale = new Vector3( scale, scale, scale );
 			// The icon is pulled 40 units toward negative Z from the container centre, so it sits
 			// in front of the container's own visuals.
-			loadedIcon.gameObject.transform.position = new Vector3( boundsMinX, boundsMinY, boundsMinZ - VISUAL_Z_OFFSET );
+			loadedIcon.gameObject.transform.position = new Vector3( boundsCenterX, boundsCenterY, boundsCenterZ - VISUAL_Z_OFFSET );
 		}
 		else
 		{
