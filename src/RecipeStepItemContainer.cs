@@ -42,7 +42,7 @@ public class RecipeStepItemContainer : MonoBehaviour
 		{
 			// The loaded prefab asset is cloned, so the changes below affect the new instance and
 			// leave the asset untouched.
-			loadedIcon = Instantiate( loadedIcon ) as ItemDataHolder;
+			loadedIcon = Instantiate( loadedIcon );
 
 			//Set overlay icons to hide
 			loadedIcon.GiftVisual.MeshRenderer.enabled = false;
