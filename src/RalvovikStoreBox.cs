@@ -157,8 +157,7 @@ public class RalvovikStoreBox : MonoBehaviour
         {
             if (m_PrimaryHairColors.Count > 0)
             {
-                var rand = m_PrimaryHairColors[UnityEngine.Random.Range(0, m_PrimaryHairColors.Count)];
-                return rand;
+                return m_PrimaryHairColors[UnityEngine.Random.Range(0, m_PrimaryHairColors.Count)];
             }
 
             return null;
@@ -168,8 +167,7 @@ public class RalvovikStoreBox : MonoBehaviour
         {
             if (m_SecondaryHairColor.Count > 0)
             {
-                var rand = m_SecondaryHairColor[UnityEngine.Random.Range(0, m_SecondaryHairColor.Count)];
-                return rand;
+                return m_SecondaryHairColor[UnityEngine.Random.Range(0, m_SecondaryHairColor.Count)];
             }
 
             return null;
