@@ -51,8 +51,7 @@ public class RecordPlayerStackableComponent : MovableContainerStackableComponent
             {
                 int newSize = GetNewStackableStackSize(stackableComponent);
 
-                int combinedSize = newSize;
-                if (combinedSize > m_AllowedStackSize)
+                if (newSize > m_AllowedStackSize)
                 {
                     return false;
                 }
