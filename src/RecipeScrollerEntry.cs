@@ -377,8 +377,7 @@ public class RecipeScrollerEntry : ScrollerEntry
 	{
 		float newYOffset = 0f;
 
-		string path = RECIPE_STEP_PREFAB_PATH;
-		RecipeStep recipeStepPrefab = Resources.Load<RecipeStep>(path);
+		RecipeStep recipeStepPrefab = Resources.Load<RecipeStep>(RECIPE_STEP_PREFAB_PATH);
 		RecipeStep recipeStep = Instantiate(recipeStepPrefab);
 
 		recipeStep.LoadRecipeStep(recipe, recipeStepCount, recipe.FinalProduct.ItemName);
