@@ -106,7 +106,7 @@ public class RadioTapComponent : BaseTapComponent
 		{
 			KillTween();
 			m_Sequence = DOTween.Sequence();
-			m_Sequence.Append(m_ToMove.DOScale(Vector3.one, 0.5f));
+			m_Sequence.Append(m_ToMove.DOScale(Vector3.one, ANIM_TIME));
 			m_Sequence.SetEase(Ease.Linear);
 			m_Sequence.OnComplete(KillTween);
 			if (interactiveComponent != null)
@@ -120,7 +120,7 @@ public class RadioTapComponent : BaseTapComponent
 			m_Sequence = DOTween.Sequence();
 			// Turning on squashes to the wide shape first, then hands over to the endless bounce
 			// loop.
-			m_Sequence.Append(m_ToMove.DOScale(new Vector3(m_StretchMax, m_StretchMin, 1f), 0.5f));
+			m_Sequence.Append(m_ToMove.DOScale(new Vector3(m_StretchMax, m_StretchMin, 1f), ANIM_TIME));
 			m_Sequence.SetEase(Ease.Linear);
 			m_Sequence.OnComplete(StartSequenceLoop);
 			if (interactiveComponent != null)
@@ -136,8 +136,8 @@ public class RadioTapComponent : BaseTapComponent
 		KillTween();
 		m_Sequence = DOTween.Sequence();
 		// Alternates tall and wide shapes, 0.5 seconds each, repeating forever until it is killed.
-		m_Sequence.Append(m_ToMove.DOScale(new Vector3(m_StretchMin, m_StretchMax, 1f), 0.5f));
-		m_Sequence.Append(m_ToMove.DOScale(new Vector3(m_StretchMax, m_StretchMin, 1f), 0.5f));
+		m_Sequence.Append(m_ToMove.DOScale(new Vector3(m_StretchMin, m_StretchMax, 1f), ANIM_TIME));
+		m_Sequence.Append(m_ToMove.DOScale(new Vector3(m_StretchMax, m_StretchMin, 1f), ANIM_TIME));
 		m_Sequence.SetEase(Ease.Linear);
 		m_Sequence.SetLoops(-1);
 	}
