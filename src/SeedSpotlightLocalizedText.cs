@@ -9,11 +9,11 @@ public class SeedSpotlightLocalizedText : LocalizedText
 		string text = LocalizationManager.Instance.GetLocalizedString(m_LocalizedKey);
 		// Only the first space is replaced with a line break, and the text is upper-cased only
 		// when it has a space. For example "Seed Spotlight" becomes "SEED\nSPOTLIGHT".
-		int num = text.IndexOf(' ');
-		if (num > -1)
+		int spaceIndex = text.IndexOf(' ');
+		if (spaceIndex > -1)
 		{
-			text = text.Insert(num, "\n");
-			text = text.Remove(num + 1, 1);
+			text = text.Insert(spaceIndex, "\n");
+			text = text.Remove(spaceIndex + 1, 1);
 			text = text.ToUpper();
 		}
 		// An empty result, or a result equal to the key, means the translation is missing, so the
