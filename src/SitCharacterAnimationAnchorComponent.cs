@@ -82,11 +82,11 @@ public class SitCharacterAnimationAnchorComponent : CharacterAnimationAnchorComp
 			CharacterComponent characterComponent = this.m_Character.GetInteractiveComponent<CharacterComponent>();
 			if (characterComponent != null)
 			{
-				Room containingPosition = GameServices.Instance.HouseService.GetRoomContainingPosition(this.transform.position);
-				if (containingPosition != null)
+				Room currentRoom = GameServices.Instance.HouseService.GetRoomContainingPosition(this.transform.position);
+				if (currentRoom != null)
 				{
 					// Room is recorded at sit time so a later move can be compared with it.
-					this.m_LastKnownRoomName = containingPosition.RoomData.RoomId;
+					this.m_LastKnownRoomName = currentRoom.RoomData.RoomId;
 				}
 				
 				this.m_CharacterComponent = characterComponent;
@@ -104,24 +104,24 @@ public class SitCharacterAnimationAnchorComponent : CharacterAnimationAnchorComp
 	{
 		if (this.m_CharacterComponent != null)
 		{
-			Room containingPosition = GameServices.Instance.HouseService.GetRoomContainingPosition(this.transform.position);
-			Room roomById = GameServices.Instance.HouseService.GetRoomById(this.m_LastKnownRoomName);
-			Room roomById2 = GameServices.Instance.HouseService.GetRoomById("RoomBathroom");
-			if (containingPosition != null && (roomById != null || this.m_LastKnownRoomName == string.Empty))
+			Room currentRoom = GameServices.Instance.HouseService.GetRoomContainingPosition(this.transform.position);
+			Room lastKnownRoom = GameServices.Instance.HouseService.GetRoomById(this.m_LastKnownRoomName);
+			Room bathroom = GameServices.Instance.HouseService.GetRoomById("RoomBathroom");
+			if (currentRoom != null && (lastKnownRoom != null || this.m_LastKnownRoomName == string.Empty))
 			{
 				string lastKnownRoomName = this.m_LastKnownRoomName;
 				// Updated before the checks so the next move compares with this room.
-				this.m_LastKnownRoomName = containingPosition.RoomData.RoomId;
+				this.m_LastKnownRoomName = currentRoom.RoomData.RoomId;
 				// A move into or out of a gender restricted room counts as a restricted move.
-				bool flag = containingPosition.IsGenderRestricted || (roomById != null && roomById.IsGenderRestricted);
-				if (lastKnownRoomName == string.Empty || flag)
+				bool isRestrictedMove = currentRoom.IsGenderRestricted || (lastKnownRoom != null && lastKnownRoom.IsGenderRestricted);
+				if (lastKnownRoomName == string.Empty || isRestrictedMove)
 				{
-					roomById2.UpdateObjectsInRoomList(this.m_CharacterComponent.InteractiveObject, false);
+					bathroom.UpdateObjectsInRoomList(this.m_CharacterComponent.InteractiveObject, false);
 				}
 				
 				// Restriction handling runs when the room's current restriction equals the sitting
 				// character's gender.
-				if (containingPosition.CurrentlyRestrictedGender == GameConstants.CHARACTER_TO_GENDER[this.m_CharacterComponent.CharacterName])
+				if (currentRoom.CurrentlyRestrictedGender == GameConstants.CHARACTER_TO_GENDER[this.m_CharacterComponent.CharacterName])
 				{
 					this.m_CharacterComponent.HandleRoomRestriction(this.transform.position);
 				}
