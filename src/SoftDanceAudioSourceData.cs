@@ -78,7 +78,7 @@ public class SoftDanceAudioSourceData
 	/// </summary>
 	private bool IsPositionWithinMusicRange (Vector3 position)
 	{
-		Vector2 vector = new Vector2(position.x - this.m_AudioSourcePosition.x, position.z - this.m_AudioSourcePosition.z);
-		return Mathf.Abs(vector.x) <= this.m_MusicRadius.x && Mathf.Abs(vector.y) <= this.m_MusicRadius.y;
+		Vector2 offset = new Vector2(position.x - this.m_AudioSourcePosition.x, position.z - this.m_AudioSourcePosition.z);
+		return Mathf.Abs(offset.x) <= this.m_MusicRadius.x && Mathf.Abs(offset.y) <= this.m_MusicRadius.y;
 	}
 }
