@@ -112,9 +112,9 @@ public class ShowcaseLowEndFtuxController : MonoBehaviour
         m_SpawnedBarbie.transform.localPosition = Vector3.zero;
         m_SpawnedBarbie.transform.localEulerAngles = Vector3.zero;
 
-        CharacterComponent interactiveComponent = m_SpawnedBarbie.GetInteractiveComponent<CharacterComponent>();
-        interactiveComponent.SetLighting(LightEncoderHelper.EncodeLightDirection(m_CharacterMainLight), LightEncoderHelper.EncodeLightColor(m_CharacterMainLight));
-        interactiveComponent.CharacterCustomizations.UpdateShadowStatus(UnityEngine.Rendering.ShadowCastingMode.Off);
+        CharacterComponent characterComponent = m_SpawnedBarbie.GetInteractiveComponent<CharacterComponent>();
+        characterComponent.SetLighting(LightEncoderHelper.EncodeLightDirection(m_CharacterMainLight), LightEncoderHelper.EncodeLightColor(m_CharacterMainLight));
+        characterComponent.CharacterCustomizations.UpdateShadowStatus(UnityEngine.Rendering.ShadowCastingMode.Off);
 
         TryPlayMainMenuMusic(true);
 
