@@ -301,7 +301,7 @@ public class SeedSpotlightPopup : MonoBehaviour
             // position.
             if (instantiatedObject != null)
             {
-                var instantiatedStaticObject = (GameObject)Instantiate(instantiatedObject);
+                var instantiatedStaticObject = Instantiate(instantiatedObject);
                 instantiatedStaticObject.transform.parent = m_SeedRecipeVisuals[i].VisualContainer.transform;
 
                 instantiatedStaticObject.transform.ResetLocalValues();
