@@ -358,35 +358,35 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		Sequence sequence = DOTween.Sequence();
 		// DOLocalMove is given world positions, so the item only reaches the anchors when its
 		// parent has no offset.
-		sequence.Append(interactiveObject.transform.DOLocalMove(m_AttachAnimationBeginAnchor.position, 0.5f));
-		sequence.Append(interactiveObject.transform.DOLocalMove(m_FirstItemAnchor.position, 0.5f));
-		sequence.Join(interactiveObject.transform.DOScale(Vector3.zero, 0.2f));
+		sequence.Append(interactiveObject.transform.DOLocalMove(m_AttachAnimationBeginAnchor.position, ITEM_TO_SOCK_ATTACH_ANCHOR_TRANSITION_TIME));
+		sequence.Append(interactiveObject.transform.DOLocalMove(m_FirstItemAnchor.position, ITEM_TO_SOCK_HIDDEN_TRANSITION_TIME));
+		sequence.Join(interactiveObject.transform.DOScale(Vector3.zero, ITEM_TO_SOCK_HIDDEN_SCALE_TIME));
 		bool isMovingAnchor = false;
 		// When the sock is stacked on another holiday sock, it does not bounce upward, which keeps
 		// it seated on its stack.
 		if (m_StackableComponent == null || m_StackableComponent.ParentStackableComponent == null || !m_StackableComponent.ParentStackableComponent.AttributeInclusionList.Contains(GameEnums.eAttributes.HOLIDAY_SOCK))
 		{
-			sequence.Join(m_AttachAnimationAnchor.DOLocalMoveY(m_AttachAnimationAnchorOriginalPosition.y + 1f, 0.5f));
+			sequence.Join(m_AttachAnimationAnchor.DOLocalMoveY(m_AttachAnimationAnchorOriginalPosition.y + SOCK_ATTACH_ANIMATION_Y_OFFSET, SOCK_ATTACH_ANIMATION_Y_OFFSET_TRANSITION_TIME));
 			isMovingAnchor = true;
 		}
-		sequence.Join(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchor.localScale.y * 1.25f, 0.5f).SetEase(Ease.OutBack));
-		sequence.Join(m_AttachAnimationAnchor.DOScaleX(m_AttachAnimationAnchor.localScale.x * 0.8f, 0.5f).SetEase(Ease.OutBack));
+		sequence.Join(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchor.localScale.y * SOCK_ATTACH_ANIMATION_Y_SCALE, SOCK_ATTACH_ANIMATION_Y_SCALE_TRANSITION_TIME).SetEase(Ease.OutBack));
+		sequence.Join(m_AttachAnimationAnchor.DOScaleX(m_AttachAnimationAnchor.localScale.x * SOCK_ATTACH_ANIMATION_X_SCALE, SOCK_ATTACH_ANIMATION_X_SCALE_TRANSITION_TIME).SetEase(Ease.OutBack));
 		// The shape swap lands 0.75 s in, in the middle of the stretch, so the fill change is
 		// hidden by the motion.
-		sequence.InsertCallback(0.75f, delegate
+		sequence.InsertCallback(SOCK_ATTACH_VISUAL_CHANGE_TIME, delegate
 		{
 			UpdateSockVisualState();
 		});
 		if (isMovingAnchor)
 		{
-			sequence.Append(((Component)m_AttachAnimationAnchor).transform.DOLocalMoveY(m_AttachAnimationAnchorOriginalPosition.y, 0.2f));
+			sequence.Append(((Component)m_AttachAnimationAnchor).transform.DOLocalMoveY(m_AttachAnimationAnchorOriginalPosition.y, SOCK_MOVE_TO_ORIGINAL_POS_TRANSITION_TIME));
 		}
-		sequence.Join(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchorOriginalScale.y * 0.8f, 0.25f).SetEase(Ease.OutBack).OnStart(delegate
+		sequence.Join(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchorOriginalScale.y * SOCK_ATTACH_SQUASH_ANIMATION_Y_SCALE, SOCK_ATTACH_SQUASH_ANIMATION_Y_SCALE_TRANSITION_TIME).SetEase(Ease.OutBack).OnStart(delegate
 		{
 			PlaySFX("BDH_Xmas_StockingStuff");
 		}));
-		sequence.Append(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchorOriginalScale.y, 0.2f).SetEase(Ease.OutBack));
-		sequence.Append(m_AttachAnimationAnchor.DOScaleX(m_AttachAnimationAnchorOriginalScale.x, 0.2f).SetEase(Ease.OutBack));
+		sequence.Append(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchorOriginalScale.y, SOCK_TO_ORIGINAL_SCALE_TRANSITION_TIME).SetEase(Ease.OutBack));
+		sequence.Append(m_AttachAnimationAnchor.DOScaleX(m_AttachAnimationAnchorOriginalScale.x, SOCK_TO_ORIGINAL_SCALE_TRANSITION_TIME).SetEase(Ease.OutBack));
 		sequence.OnComplete(delegate
 		{
 			OnAttachSequenceComplete(interactiveObject);
@@ -498,10 +498,10 @@ public class SockDistributorComponent : GlobalDistributorComponent
 			return;
 		}
 		SetInteractionEnabled(false);
-		sequenceToUse.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleY(m_SockShapedVisualBehaviourComponentOriginalScale.y * 1.25f, 0.25f).SetEase(Ease.OutExpo));
-		sequenceToUse.Join(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleX(m_SockShapedVisualBehaviourComponentOriginalScale.x * 0.75f, 0.25f).SetEase(Ease.OutExpo));
-		sequenceToUse.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScale(m_SockShapedVisualBehaviourComponentOriginalScale, 0.25f));
-		sequenceToUse.InsertCallback(1f, PlaySpawnParticle);
+		sequenceToUse.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleY(m_SockShapedVisualBehaviourComponentOriginalScale.y * SOCK_SPAWN_Y_STRETCH_SCALE, SOCK_SPAWN_Y_STRETCH_SCALE_TRANSITION_TIME).SetEase(Ease.OutExpo));
+		sequenceToUse.Join(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleX(m_SockShapedVisualBehaviourComponentOriginalScale.x * SOCK_SPAWN_X_STRETCH_SCALE, SOCK_SPAWN_X_STRETCH_SCALE_TRANSITION_TIME).SetEase(Ease.OutExpo));
+		sequenceToUse.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScale(m_SockShapedVisualBehaviourComponentOriginalScale, SOCK_SPAWN_ORIGINAL_SCALE_TRANSITION_TIME));
+		sequenceToUse.InsertCallback(SOCK_SPAWNED_OBJECT_PARTICLE_DELAYED_TIME, PlaySpawnParticle);
 		List<InteractiveObject> m_ObjectsToSpawn = new List<InteractiveObject>();
 		// Walks backward, so RemoveAt(index) does not shift entries that are still to be visited.
 		// Each item uses the finish anchor at its own index, so each anchor list needs at least
@@ -527,10 +527,10 @@ public class SockDistributorComponent : GlobalDistributorComponent
 			// The anchor set is chosen by surface type: wall-mounted socks use the wall anchors
 			// and every other sock uses the floor anchors.
 			GetSpawnFinishAnchors();
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveY(m_SpawnFinishAnchor[index].position.y, 0.25f));
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveX(m_SpawnFinishAnchor[index].position.x, 0.2f));
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveZ(m_SpawnFinishAnchor[index].position.z, 0.2f));
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOScale(Vector3.one, 0.5f));
+			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveY(m_SpawnFinishAnchor[index].position.y, SOCK_SPAWNED_OBJECT_Y_TRANSITION_TIME));
+			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveX(m_SpawnFinishAnchor[index].position.x, SOCK_SPAWNED_OBJECT_X_TRANSITION_TIME));
+			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveZ(m_SpawnFinishAnchor[index].position.z, SOCK_SPAWNED_OBJECT_Z_TRANSITION_TIME));
+			sequenceToUse.Join(((Component)spawnedObject).transform.DOScale(Vector3.one, SOCK_SPAWNED_OBJECT_SCALE_TRANSITION_TIME));
 			m_ObjectsToSpawn.Add(spawnedObject);
 			m_AttachedObjectPaths.RemoveAt(index);
 			// This guard handles name lists shorter than the path list; a mismatch can still pair
@@ -575,9 +575,9 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		Sequence sequence = DOTween.Sequence();
 		// The squash is relative to the current scale, while the settle is to the original, so a
 		// scale that is still off is corrected here.
-		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleY(((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale.y * 0.75f, 0.5f).SetEase(Ease.InOutExpo));
-		sequence.Join(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleX(((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale.x * 1.2f, 0.5f).SetEase(Ease.InOutExpo));
-		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScale(m_SockShapedVisualBehaviourComponentOriginalScale, 0.2f).SetEase(Ease.InOutExpo).OnStart(delegate
+		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleY(((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale.y * SOCK_SPAWN_SQUASH_Y_SCALE, SOCK_SPAWN_SQUASH_Y_SCALE_TRANSITION_TIME).SetEase(Ease.InOutExpo));
+		sequence.Join(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleX(((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale.x * SOCK_SPAWN_SQUASH_X_SCALE, SOCK_SPAWN_SQUASH_X_SCALE_TRANSITION_TIME).SetEase(Ease.InOutExpo));
+		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScale(m_SockShapedVisualBehaviourComponentOriginalScale, SOCK_SPAWN_SCALE_RESET_TRANSITION_TIME).SetEase(Ease.InOutExpo).OnStart(delegate
 		{
 			PlaySFX("BDH_Xmas_StockingUnWrap");
 		}));
