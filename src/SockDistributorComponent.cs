@@ -14,8 +14,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 	private const string ATTACHED_ITEMS_PATH = "AttachedItemsPath";
 
 	/// <summary>
-	/// Capacity limit; the acceptance checks below compare against the literal 5, so they must
-	/// change together with this value.
+	/// Capacity limit; the acceptance checks below compare against it.
 	/// </summary>
 	private const int ATTACHED_ITEMS_MAX_AMOUNT = 5;
 
@@ -133,9 +132,9 @@ public class SockDistributorComponent : GlobalDistributorComponent
 
 	/// <summary>
 	/// Frames to wait after an ejection before the ejected names are forgotten; it is reset to the
-	/// same literal 5 in Update.
+	/// same value in Update.
 	/// </summary>
-	private int m_CurrentFrameDelay = 5;
+	private int m_CurrentFrameDelay = FRAME_WAIT_TIME;
 
 	private List<Transform> m_SpawnFinishAnchor = new List<Transform>();
 
@@ -177,7 +176,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		}
 		m_EjectedObjects.Clear();
 		m_EjectionSequenceFinished = false;
-		m_CurrentFrameDelay = 5;
+		m_CurrentFrameDelay = FRAME_WAIT_TIME;
 	}
 
 	protected override void OnDestroy()
@@ -241,14 +240,14 @@ public class SockDistributorComponent : GlobalDistributorComponent
 	{
 		// Rejects items that are part of a stack, items dropped while full, and items dropped
 		// while an animation is running.
-		return !IsStackedObject(otherTransformationComponent.InteractiveObject) && m_AttachedObjectPaths.Count < 5 && m_IsInteractionPossible && base.IsTransformationPossible(otherTransformationComponent, actionType, isReflectedCheck);
+		return !IsStackedObject(otherTransformationComponent.InteractiveObject) && m_AttachedObjectPaths.Count < ATTACHED_ITEMS_MAX_AMOUNT && m_IsInteractionPossible && base.IsTransformationPossible(otherTransformationComponent, actionType, isReflectedCheck);
 	}
 
 	public override bool IsInteractiveObjectAcceptable(InteractiveObject interactiveObject, bool ignoreReceivingItemStatus = false)
 	{
 		// Also rejects a stack that holds this sock, and any item ejected within the last few
 		// frames.
-		return !IsStackedObject(interactiveObject) && !IsInParentStack(interactiveObject) && m_AttachedObjectPaths.Count < 5 && m_IsInteractionPossible && !m_EjectedObjects.Contains(interactiveObject.CachedFormattedName) && base.IsInteractiveObjectAcceptable(interactiveObject, ignoreReceivingItemStatus);
+		return !IsStackedObject(interactiveObject) && !IsInParentStack(interactiveObject) && m_AttachedObjectPaths.Count < ATTACHED_ITEMS_MAX_AMOUNT && m_IsInteractionPossible && !m_EjectedObjects.Contains(interactiveObject.CachedFormattedName) && base.IsInteractiveObjectAcceptable(interactiveObject, ignoreReceivingItemStatus);
 	}
 
 	public override void ProcessGlobalTransformation(InteractiveObject targetObject, GameEnums.eActionType actionType, Transform outputAnchor = null)
@@ -417,11 +416,11 @@ public class SockDistributorComponent : GlobalDistributorComponent
 			{
 				SockShapedVisualBehaviourComponent.SetVisualShape(GameEnums.eVisualComponentShape.CONTAINER_EMPTY, true, true);
 			}
-			else if (m_AttachedObjectPaths.Count < 3)
+			else if (m_AttachedObjectPaths.Count < ATTACHED_ITEMS_FILL_STATE_AMOUNT)
 			{
 				SockShapedVisualBehaviourComponent.SetVisualShape(GameEnums.eVisualComponentShape.CONTAINER_FILL_STATE, true, true);
 			}
-			else if (m_AttachedObjectPaths.Count == 5)
+			else if (m_AttachedObjectPaths.Count == ATTACHED_ITEMS_MAX_AMOUNT)
 			{
 				SockShapedVisualBehaviourComponent.SetVisualShape(GameEnums.eVisualComponentShape.CONTAINER_FULL_STATE, true, true);
 			}
