@@ -321,14 +321,14 @@ public class ScaleScrollBehaviour : OneSlideScrollBehaviour
 				// Ratio is 1 at the center and 0 at the clip distance; for example, halfway with
 				// factor 0.5 gives scale 0.75. Past the clip point the ratio goes negative, so the
 				// result depends on how GetInterpolationRatio treats it.
-				atTargetScale = InterpolationAnimation.GetInterpolationRatio(0, 1, 1f - Mathf.Abs(directionFromCenterToContainer.y / directionFromBeginToEnd.y), InterpolationAnimation.EaseInOutType.Linear);
+				atTargetScale = InterpolationAnimation.GetInterpolationRatio(INTERPOLATION_START_VALUE, INTERPOLATION_END_VALUE, 1f - Mathf.Abs(directionFromCenterToContainer.y / directionFromBeginToEnd.y), InterpolationAnimation.EaseInOutType.Linear);
 			}
 			else
 			{
-				atTargetScale = InterpolationAnimation.GetInterpolationRatio(0, 1, 1f - Mathf.Abs(directionFromCenterToContainer.x / directionFromBeginToEnd.x), InterpolationAnimation.EaseInOutType.Linear);
+				atTargetScale = InterpolationAnimation.GetInterpolationRatio(INTERPOLATION_START_VALUE, INTERPOLATION_END_VALUE, 1f - Mathf.Abs(directionFromCenterToContainer.x / directionFromBeginToEnd.x), InterpolationAnimation.EaseInOutType.Linear);
 			}
 
-			currentContainerScale = Mathf.Lerp(m_DownScaleFactor, 1, atTargetScale);
+			currentContainerScale = Mathf.Lerp(m_DownScaleFactor, DEFAULT_SCALE_FACTOR, atTargetScale);
 			// Z scale stays 1 so only the visible plane shrinks.
 			m_ScrollItemController.ItemContainers[i].transform.localScale = new Vector3(currentContainerScale, currentContainerScale, 1);
 		}
