@@ -35,7 +35,7 @@ public class ShowerPlacementActivity : MonoBehaviour
   }
 
   /// <summary>
-  /// Not read in the shown code.
+  /// Not read.
   /// </summary>
   private const float SHOWER_OPEN_CHARACTER_COLOR_LERP_DURATION = 1.0f;
   private const float SHOWER_CLOSED_CHARACTER_COLOR_LERP_DURATION = 1.5f;

@@ -9,7 +9,7 @@ public class SwingCharacterAnimationAnchorComponent : CharacterAnimationAnchorCo
 {
     #region CONSTANTS
     /// <summary>
-    /// Tween durations below are literal values; this constant is not read by the shown code.
+    /// Tween durations below are literal values; this constant is not read.
     /// </summary>
     protected const float SWING_DURATION = 1.0f;
     /// <summary>
