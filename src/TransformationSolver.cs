@@ -126,7 +126,7 @@ public class TransformationSolver : BaseInteractionSolver {
         }
         
         if (!solverInput.m_HasOtherSolverAlreadyPerformedAction) {
-            TransformationComponent nearbyInteractiveTransformationComponent = (TransformationComponent)selectedNearbyInteractionData.m_InteractiveObject.GetInteractiveComponent<TransformationComponent>();
+            TransformationComponent nearbyInteractiveTransformationComponent = selectedNearbyInteractionData.m_InteractiveObject.GetInteractiveComponent<TransformationComponent>();
             
             if (!solverInput.m_HasOtherSolverAlreadyPerformedAction) {
                 // dropped on transformation for dragged object..
@@ -138,7 +138,7 @@ public class TransformationSolver : BaseInteractionSolver {
                 }
             }
             
-            CookingTransformationComponent nearbyInteractiveCookingTransformationComponent = (CookingTransformationComponent)selectedNearbyInteractionData.m_InteractiveObject.GetInteractiveComponent<CookingTransformationComponent>();
+            CookingTransformationComponent nearbyInteractiveCookingTransformationComponent = selectedNearbyInteractionData.m_InteractiveObject.GetInteractiveComponent<CookingTransformationComponent>();
             // Cooking receivers get a second regular attempt that skips the spawn and
             // simulated-data restrictions above.
             if ((!solved) && (nearbyInteractiveCookingTransformationComponent != null)) {
@@ -152,7 +152,7 @@ public class TransformationSolver : BaseInteractionSolver {
             }
             
             // then check for placed on nearby object
-            GlobalDistributorComponent nearbyInteractiveGlobalDistributorComponent = (GlobalDistributorComponent)selectedNearbyInteractionData.m_InteractiveObject.GetInteractiveComponent<GlobalDistributorComponent>();
+            GlobalDistributorComponent nearbyInteractiveGlobalDistributorComponent = selectedNearbyInteractionData.m_InteractiveObject.GetInteractiveComponent<GlobalDistributorComponent>();
             if ((!solved) && (nearbyInteractiveGlobalDistributorComponent != null)) {
                 solved = ProcessGlobalDistributorTransformation(targetInteractiveObject, selectedNearbyInteractionData, GameEnums.eActionType.DROPPED_ON, allNearbyInteractionDatas);
             }
@@ -257,7 +257,7 @@ public class TransformationSolver : BaseInteractionSolver {
     protected virtual bool ProcessTransformation(InteractiveObject interactiveObject, InteractionData nearbyObjectData, GameEnums.eActionType actionType, List<InteractionData> nearbyObjectDatas) {
         
         TransformationComponent targetTransformationComponent = interactiveObject.GetInteractiveComponent<TransformationComponent>();
-        TransformationComponent nearbyTransformationComponent = (TransformationComponent) nearbyObjectData.m_InteractiveObject.GetInteractiveComponent<TransformationComponent>();
+        TransformationComponent nearbyTransformationComponent = nearbyObjectData.m_InteractiveObject.GetInteractiveComponent<TransformationComponent>();
         
         // first check for removal from processed list
         m_ProcessedTransformationComponents.RemoveAll((component => (component == null || !m_DraggedInObjects.Contains(component.InteractiveObject) ) ) );
@@ -282,7 +282,7 @@ public class TransformationSolver : BaseInteractionSolver {
     /// once-per-contact rule.
     /// </summary>
     protected virtual bool ProcessGlobalTransformation(InteractiveObject interactiveObject, InteractionData nearbyObjectData, GameEnums.eActionType actionType, List<InteractionData> nearbyObjectDatas) {
-        GlobalTransformationComponent interactiveGlobalTransformationComponent = (GlobalTransformationComponent) interactiveObject.GetInteractiveComponent<GlobalTransformationComponent>();
+        GlobalTransformationComponent interactiveGlobalTransformationComponent = interactiveObject.GetInteractiveComponent<GlobalTransformationComponent>();
         
         // first check for removal from processed list
         m_ProcessedTransformationComponents.RemoveAll((component => (component == null || !m_DraggedInObjects.Contains(component.InteractiveObject) ) ) );
@@ -304,7 +304,7 @@ public class TransformationSolver : BaseInteractionSolver {
     /// once-per-contact rule.
     /// </summary>
     protected virtual bool ProcessGlobalDistributorTransformation(InteractiveObject interactiveObject, InteractionData nearbyObjectData, GameEnums.eActionType actionType, List<InteractionData> nearbyObjectDatas) {
-        GlobalDistributorComponent nearbyInteractiveGlobalDistributorComponent = (GlobalDistributorComponent) nearbyObjectData.m_InteractiveObject.GetInteractiveComponent<GlobalDistributorComponent>();
+        GlobalDistributorComponent nearbyInteractiveGlobalDistributorComponent = nearbyObjectData.m_InteractiveObject.GetInteractiveComponent<GlobalDistributorComponent>();
         
         // first check for removal from processed list
         m_ProcessedTransformationComponents.RemoveAll((component => (component == null || !m_DraggedInObjects.Contains(component.InteractiveObject) ) ) );
@@ -329,7 +329,7 @@ public class TransformationSolver : BaseInteractionSolver {
     private TransformationComponent GetTransformationComponentFromObject(InteractiveObject targetObject) {
         TransformationComponent targetTransformationComponent = null;
         if (targetObject != null) {
-            targetTransformationComponent = (TransformationComponent)targetObject.GetInteractiveComponent<TransformationComponent>();
+            targetTransformationComponent = targetObject.GetInteractiveComponent<TransformationComponent>();
         }
         
         return targetTransformationComponent;
