@@ -35,12 +35,12 @@ public class TeapotTransformationAnimationComponent : BaseTransformationAnimatio
 		base.Play(currentData, playingTransformComponent);
 
 		// Reset particle system
-		ParticleSystem.MainModule particleers_main = m_SpoutSteamParticleSystem.main;
-		particleers_main.startSpeedMultiplier = PARTICLE_SPEED_MIN;
-		particleers_main.startSizeMultiplier = PARTICLE_STARTSIZE_MULT_MIN;
-		ParticleSystem.MinMaxGradient particleers_main_startColor = particleers_main.startColor;
-		particleers_main_startColor.color = PARTICLE_COLOR_MIN;
-		particleers_main.startColor = particleers_main_startColor;
+		ParticleSystem.MainModule mainModule = m_SpoutSteamParticleSystem.main;
+		mainModule.startSpeedMultiplier = PARTICLE_SPEED_MIN;
+		mainModule.startSizeMultiplier = PARTICLE_STARTSIZE_MULT_MIN;
+		ParticleSystem.MinMaxGradient startColor = mainModule.startColor;
+		startColor.color = PARTICLE_COLOR_MIN;
+		mainModule.startColor = startColor;
 
 		m_SpoutSteamParticleSystem.Play();
 
@@ -78,29 +78,29 @@ public class TeapotTransformationAnimationComponent : BaseTransformationAnimatio
 
 	#region Protected - Methods
 
-	protected void SetParticleSpeed(float x)
+	protected void SetParticleSpeed(float speed)
 	{
-		ParticleSystem.MainModule particleers_main = m_SpoutSteamParticleSystem.main;
-		ParticleSystem.MinMaxCurve particleers_main_startSpeed = particleers_main.startSpeed;
-		particleers_main_startSpeed.constant = x;
-		particleers_main.startSpeed = particleers_main_startSpeed;
+		ParticleSystem.MainModule mainModule = m_SpoutSteamParticleSystem.main;
+		ParticleSystem.MinMaxCurve startSpeed = mainModule.startSpeed;
+		startSpeed.constant = speed;
+		mainModule.startSpeed = startSpeed;
 	}
 
-	protected void SetParticleSize(float x)
+	protected void SetParticleSize(float size)
 	{
-		ParticleSystem.MainModule particle_main = m_SpoutSteamParticleSystem.main;
-		ParticleSystem.MinMaxCurve particle_main_startSize = particle_main.startSize;
+		ParticleSystem.MainModule mainModule = m_SpoutSteamParticleSystem.main;
+		ParticleSystem.MinMaxCurve startSize = mainModule.startSize;
 		// Only the lower bound of the size range is set.
-		particle_main_startSize.constantMin = x;
-		particle_main.startSize = particle_main_startSize;
+		startSize.constantMin = size;
+		mainModule.startSize = startSize;
 	}
 
 	protected void SetParticleColor(Color color)
 	{
-		ParticleSystem.MainModule particleers_main = m_SpoutSteamParticleSystem.main;
-		ParticleSystem.MinMaxGradient particleers_main_startColor = particleers_main.startColor;
-		particleers_main_startColor.color = color;
-		particleers_main.startColor = particleers_main_startColor;
+		ParticleSystem.MainModule mainModule = m_SpoutSteamParticleSystem.main;
+		ParticleSystem.MinMaxGradient startColor = mainModule.startColor;
+		startColor.color = color;
+		mainModule.startColor = startColor;
 	}
 
 	protected void KillTween()
