@@ -79,15 +79,15 @@ public class TipsAndTricksLoadingScreen : InfoLoadingScreen
         m_BottomContainer.position = m_BottomOutOfScreenAnchor.position;
 
         //Set correct sprite atlas and sprites
-        var data_alriLixAtlasData = this.GetAlriLixAtlasData();
+        var atlasData = this.GetAlriLixAtlasData();
 
         // With no atlas mapped for this ID, the three images keep whatever sprites they already
         // had.
-        if (data_alriLixAtlasData != null)
+        if (atlasData != null)
         {
-            m_ImageOneSprite.SwitchCollectionAndSprite(data_alriLixAtlasData, m_Data.TipsImageOneSpriteName);
-            m_ImageTwoSprite.SwitchCollectionAndSprite(data_alriLixAtlasData, m_Data.TipsImageTwoSpriteName);
-            m_ImageThreeSprite.SwitchCollectionAndSprite(data_alriLixAtlasData, m_Data.TipsImageThreeSpriteName);
+            m_ImageOneSprite.SwitchCollectionAndSprite(atlasData, m_Data.TipsImageOneSpriteName);
+            m_ImageTwoSprite.SwitchCollectionAndSprite(atlasData, m_Data.TipsImageTwoSpriteName);
+            m_ImageThreeSprite.SwitchCollectionAndSprite(atlasData, m_Data.TipsImageThreeSpriteName);
         }
 
         // The character sprite is set by name alone, without an atlas switch, so it must exist in
