@@ -56,16 +56,16 @@ public class VirtualMirrorRotationSlider : SubjectObserver
 	private void OnScreenDragged(Vector2 deltaPosition)
 	{
 		// Dragging to the right lowers the value, because the horizontal delta is subtracted.
-		float num = m_CharacterRotationSlider.CurrentValue - deltaPosition.x;
-		if (num > m_CharacterRotationSlider.m_MinValue)
+		float newRotation = m_CharacterRotationSlider.CurrentValue - deltaPosition.x;
+		if (newRotation > m_CharacterRotationSlider.m_MinValue)
 		{
-			num -= m_CharacterRotationSlider.m_MinValue;
+			newRotation -= m_CharacterRotationSlider.m_MinValue;
 		}
-		else if (num < m_CharacterRotationSlider.m_MaxValue)
+		else if (newRotation < m_CharacterRotationSlider.m_MaxValue)
 		{
-			num = m_CharacterRotationSlider.m_MinValue + num;
+			newRotation = m_CharacterRotationSlider.m_MinValue + newRotation;
 		}
-		m_CharacterRotationSlider.CurrentValue = num;
+		m_CharacterRotationSlider.CurrentValue = newRotation;
 	}
 
 	public override void OnNotify(ISubject subject, object args)
