@@ -74,9 +74,7 @@ public class WardrobeDistributorComponent : DistributorComponent
             m_PoleTweener.Kill(false);
         }
 
-        // Uses a literal 0.5 rather than POLE_MOVEMENT_DURATION, so changing the constant does not
-        // change the open speed.
-        m_PoleTweener = m_PoleAnchor.DOLocalMove(m_PoleOpenedAnchor.localPosition, 0.5f).SetEase(Ease.InOutQuad);
+        m_PoleTweener = m_PoleAnchor.DOLocalMove(m_PoleOpenedAnchor.localPosition, POLE_MOVEMENT_DURATION).SetEase(Ease.InOutQuad);
 
         if (!AudioManager.IsInstanceNull)
         {
