@@ -77,7 +77,7 @@ namespace Landano.Advertisements
         {
         }
 
-        protected virtual void StartCacheStatusCheck(IOrderedEnumerable<AdConfig.AdEntry> adEntry, Action<bool> callback)
+        protected virtual void StartCacheStatusCheck(IOrderedEnumerable<AdConfig.AdEntry> sortedAds, Action<bool> callback)
         {
         }
 

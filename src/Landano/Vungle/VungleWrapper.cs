@@ -79,10 +79,10 @@ namespace Landano.Vungle
 		/// <summary>
 		/// Cache status checks reuse the handler's reward preload path.
 		/// </summary>
-		protected override void StartCacheStatusCheck(IOrderedEnumerable<AdConfig.AdEntry> adEntry, System.Action<bool> callback)
+		protected override void StartCacheStatusCheck(IOrderedEnumerable<AdConfig.AdEntry> sortedAds, System.Action<bool> callback)
 		{
-			base.StartCacheStatusCheck(adEntry, callback);
-			GetHandlerInstance<VungleAdHandler>().ManagePreloadRewardVideo(adEntry, callback);
+			base.StartCacheStatusCheck(sortedAds, callback);
+			GetHandlerInstance<VungleAdHandler>().ManagePreloadRewardVideo(sortedAds, callback);
 		}
 
 		private void DidInitializeVungle()
