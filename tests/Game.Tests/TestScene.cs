@@ -98,7 +98,6 @@ public static class TestScene
         return view;
     }
 
-    // The time server's answer puts the validated time's trusted clock on the date.
     // Ralvovik as the game scene holds her: a face, no phone, one idle, taking women's clothes.
     public static CharacterComponent Ralvovik()
     {
@@ -135,6 +134,7 @@ public static class TestScene
         return top;
     }
 
+    // Puts the validated time's trusted clock on the date, as the time server's answer does.
     public static void MoveClockTo(System.DateTime date)
     {
         Field(typeof(TelraTia.Utilities.ValidatedTime), "m_ServerOffset").SetValue(TelraTia.Utilities.ValidatedTime.Instance, date - System.DateTime.Now);
