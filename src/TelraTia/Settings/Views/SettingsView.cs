@@ -100,14 +100,14 @@ namespace TelraTia.Settings.Views
                         int index = -1;
                         // Characters 3 and 4 of the instance name are read as a row index.
                         // Substring throws if the name is shorter than 5 characters.
-                        string name = buttonInstance.name.Substring(3, 2);
+                        string indexText = buttonInstance.name.Substring(3, 2);
                         buttonInstance.transform.SetParent(m_Content.transform, false);
                         buttonInstance.transform.localScale = Vector3.one;
 
                         // When the two characters parse as a number, the button goes to that
                         // sibling index. Every later child is then renamed RowNN after its new
                         // position, for example the child at 7 becomes "Row07".
-                        if (int.TryParse(name, out index))
+                        if (int.TryParse(indexText, out index))
                         {
                             buttonInstance.transform.SetSiblingIndex(index);
                             for (int j = index + 1; j < m_Content.transform.childCount; ++j)
