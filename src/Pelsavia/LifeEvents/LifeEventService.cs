@@ -145,8 +145,8 @@ namespace Pelsavia.LifeEvents
         {
             LoadConfiguration();
 
-            // Registers ParseLifeEvents on Updated, so later configuration updates rebuild the
-            // list without touching the active event until Refresh runs.
+            // LoadConfiguration has registered ParseLifeEvents on Updated, so later configuration
+            // updates rebuild the list without touching the active event until Refresh runs.
             ParseLifeEvents(m_Configration);
 
             Refresh();
