@@ -61,19 +61,19 @@ public class CharacterTrayUISolvable : BaseUISolvable
 
 	public override bool IsWithinBounds(Collider componentUICollider, Collider objectCollider)
 	{
-		Camera gUICamera = CameraManager.Instance.GUICamera;
-		Camera camera = CameraManager.Instance["GameSceneCamera"];
-		Vector3 objectColliderScreenCenter = camera.WorldToScreenPoint(objectCollider.bounds.center);
-		objectColliderScreenCenter = new Vector3(objectColliderScreenCenter.x, objectColliderScreenCenter.y, 0f);
-		Vector3 objectColliderScreenMax = camera.WorldToScreenPoint(new Vector3(objectCollider.bounds.max.x, objectCollider.bounds.max.y, objectCollider.bounds.max.z));
-		Vector3 objectColliderScreenExtents = objectColliderScreenMax - objectColliderScreenCenter;
-		Vector3 uiColliderScreenCenter = gUICamera.WorldToScreenPoint(componentUICollider.bounds.center);
-		uiColliderScreenCenter = new Vector3(uiColliderScreenCenter.x, uiColliderScreenCenter.y, 0f);
-		Vector3 uiColliderScreenExtents = gUICamera.WorldToScreenPoint(componentUICollider.bounds.max) - uiColliderScreenCenter;
-		Bounds uiColliderScreenBounds = new Bounds(uiColliderScreenCenter, uiColliderScreenExtents * 2f);
-		Bounds objectColliderScreenBounds = new Bounds(objectColliderScreenCenter, objectColliderScreenExtents * 2f);
+		Camera guiCamera = CameraManager.Instance.GUICamera;
+		Camera gameSceneCamera = CameraManager.Instance["GameSceneCamera"];
+		Vector3 objectScreenCenter = gameSceneCamera.WorldToScreenPoint(objectCollider.bounds.center);
+		objectScreenCenter = new Vector3(objectScreenCenter.x, objectScreenCenter.y, 0f);
+		Vector3 objectScreenMax = gameSceneCamera.WorldToScreenPoint(new Vector3(objectCollider.bounds.max.x, objectCollider.bounds.max.y, objectCollider.bounds.max.z));
+		Vector3 objectScreenHalfSize = objectScreenMax - objectScreenCenter;
+		Vector3 uiScreenCenter = guiCamera.WorldToScreenPoint(componentUICollider.bounds.center);
+		uiScreenCenter = new Vector3(uiScreenCenter.x, uiScreenCenter.y, 0f);
+		Vector3 uiScreenHalfSize = guiCamera.WorldToScreenPoint(componentUICollider.bounds.max) - uiScreenCenter;
+		Bounds uiScreenBounds = new Bounds(uiScreenCenter, uiScreenHalfSize * 2f);
+		Bounds objectScreenBounds = new Bounds(objectScreenCenter, objectScreenHalfSize * 2f);
 		// On top of the base overlap test, the last touch point must be inside the tray box.
-		return uiColliderScreenBounds.Intersects(objectColliderScreenBounds) && uiColliderScreenBounds.Contains(m_TouchPosition);
+		return uiScreenBounds.Intersects(objectScreenBounds) && uiScreenBounds.Contains(m_TouchPosition);
 	}
 
 	public override void OnObjectDragOver(InteractiveObject interactiveObject, BaseUISolvableComponent uiSolvableComponent)
