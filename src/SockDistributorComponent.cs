@@ -378,7 +378,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		});
 		if (isMovingAnchor)
 		{
-			sequence.Append(((Component)m_AttachAnimationAnchor).transform.DOLocalMoveY(m_AttachAnimationAnchorOriginalPosition.y, SOCK_MOVE_TO_ORIGINAL_POS_TRANSITION_TIME));
+			sequence.Append(m_AttachAnimationAnchor.transform.DOLocalMoveY(m_AttachAnimationAnchorOriginalPosition.y, SOCK_MOVE_TO_ORIGINAL_POS_TRANSITION_TIME));
 		}
 		sequence.Join(m_AttachAnimationAnchor.DOScaleY(m_AttachAnimationAnchorOriginalScale.y * SOCK_ATTACH_SQUASH_ANIMATION_Y_SCALE, SOCK_ATTACH_SQUASH_ANIMATION_Y_SCALE_TRANSITION_TIME).SetEase(Ease.OutBack).OnStart(delegate
 		{
@@ -467,10 +467,10 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		}
 		if (doReset)
 		{
-			((Component)m_AttachAnimationAnchor).transform.localPosition = m_AttachAnimationAnchorOriginalPosition;
-			((Component)m_AttachAnimationAnchor).transform.localScale = m_AttachAnimationAnchorOriginalScale;
-			((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localPosition = m_SockShapedVisualBehaviourComponentOriginalPosition;
-			((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale = m_SockShapedVisualBehaviourComponentOriginalScale;
+			m_AttachAnimationAnchor.transform.localPosition = m_AttachAnimationAnchorOriginalPosition;
+			m_AttachAnimationAnchor.transform.localScale = m_AttachAnimationAnchorOriginalScale;
+			SockShapedVisualBehaviourComponent.VisualContainer.transform.localPosition = m_SockShapedVisualBehaviourComponentOriginalPosition;
+			SockShapedVisualBehaviourComponent.VisualContainer.transform.localScale = m_SockShapedVisualBehaviourComponentOriginalScale;
 			SetInteractionEnabled(true);
 		}
 	}
@@ -522,14 +522,14 @@ public class SockDistributorComponent : GlobalDistributorComponent
 				continue;
 			}
 			spawnedObject.Initialize();
-			((Component)spawnedObject).transform.localScale = Vector3.zero;
+			spawnedObject.transform.localScale = Vector3.zero;
 			// The anchor set is chosen by surface type: wall-mounted socks use the wall anchors
 			// and every other sock uses the floor anchors.
 			GetSpawnFinishAnchors();
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveY(m_SpawnFinishAnchor[index].position.y, SOCK_SPAWNED_OBJECT_Y_TRANSITION_TIME));
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveX(m_SpawnFinishAnchor[index].position.x, SOCK_SPAWNED_OBJECT_X_TRANSITION_TIME));
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOLocalMoveZ(m_SpawnFinishAnchor[index].position.z, SOCK_SPAWNED_OBJECT_Z_TRANSITION_TIME));
-			sequenceToUse.Join(((Component)spawnedObject).transform.DOScale(Vector3.one, SOCK_SPAWNED_OBJECT_SCALE_TRANSITION_TIME));
+			sequenceToUse.Join(spawnedObject.transform.DOLocalMoveY(m_SpawnFinishAnchor[index].position.y, SOCK_SPAWNED_OBJECT_Y_TRANSITION_TIME));
+			sequenceToUse.Join(spawnedObject.transform.DOLocalMoveX(m_SpawnFinishAnchor[index].position.x, SOCK_SPAWNED_OBJECT_X_TRANSITION_TIME));
+			sequenceToUse.Join(spawnedObject.transform.DOLocalMoveZ(m_SpawnFinishAnchor[index].position.z, SOCK_SPAWNED_OBJECT_Z_TRANSITION_TIME));
+			sequenceToUse.Join(spawnedObject.transform.DOScale(Vector3.one, SOCK_SPAWNED_OBJECT_SCALE_TRANSITION_TIME));
 			m_ObjectsToSpawn.Add(spawnedObject);
 			m_AttachedObjectPaths.RemoveAt(index);
 			// This guard handles name lists shorter than the path list; a mismatch can still pair
@@ -574,8 +574,8 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		Sequence sequence = DOTween.Sequence();
 		// The squash is relative to the current scale, while the settle is to the original, so a
 		// scale that is still off is corrected here.
-		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleY(((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale.y * SOCK_SPAWN_SQUASH_Y_SCALE, SOCK_SPAWN_SQUASH_Y_SCALE_TRANSITION_TIME).SetEase(Ease.InOutExpo));
-		sequence.Join(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleX(((Component)SockShapedVisualBehaviourComponent.VisualContainer).transform.localScale.x * SOCK_SPAWN_SQUASH_X_SCALE, SOCK_SPAWN_SQUASH_X_SCALE_TRANSITION_TIME).SetEase(Ease.InOutExpo));
+		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleY(SockShapedVisualBehaviourComponent.VisualContainer.transform.localScale.y * SOCK_SPAWN_SQUASH_Y_SCALE, SOCK_SPAWN_SQUASH_Y_SCALE_TRANSITION_TIME).SetEase(Ease.InOutExpo));
+		sequence.Join(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScaleX(SockShapedVisualBehaviourComponent.VisualContainer.transform.localScale.x * SOCK_SPAWN_SQUASH_X_SCALE, SOCK_SPAWN_SQUASH_X_SCALE_TRANSITION_TIME).SetEase(Ease.InOutExpo));
 		sequence.Append(SockShapedVisualBehaviourComponent.VisualContainer.transform.DOScale(m_SockShapedVisualBehaviourComponentOriginalScale, SOCK_SPAWN_SCALE_RESET_TRANSITION_TIME).SetEase(Ease.InOutExpo).OnStart(delegate
 		{
 			PlaySFX("BDH_Xmas_StockingUnWrap");
