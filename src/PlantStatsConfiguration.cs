@@ -123,7 +123,7 @@ public class PlantStatsConfiguration : SwrveDynamicConfiguration
         public int TreeYields;
 
         /// <summary>
-        /// Never filled by the shown code, so GetFastGrowingCropPlantTypes returns an empty list
+        /// Never filled, so GetFastGrowingCropPlantTypes returns an empty list
         /// unless something adds to the returned list.
         /// </summary>
         private List<GameEnums.ePlantType> m_FastGrowingCropPlantTypes = new List<GameEnums.ePlantType>();

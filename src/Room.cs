@@ -134,8 +134,8 @@ public partial class Room : MonoBehaviour
     protected bool m_RoomBoundObjectsInitialized = false;
 
     /// <summary>
-    /// Cleared on every themed/non-themed load and read by LoadRoomItem; nothing shown here adds to
-    /// it, so LoadRoomItem does nothing unless another part of the class fills it.
+    /// Cleared on every themed/non-themed load and read by LoadRoomItem; nothing adds to it, so
+    /// LoadRoomItem does nothing.
     /// </summary>
     private Dictionary<string, RoomItemLoader> m_HiddenObjectToLoadAfterFTUX = new Dictionary<string, RoomItemLoader>();
     protected CleanUpRestockingData m_CleanUpRestockingData = null;

@@ -107,7 +107,7 @@ public class TransformationComponent : BaseInteractiveComponent
         }
 
         // The start time is set once here; PlayDropppedOnTransformationHintAsReceiver can later
-        // overwrite it with KNIFE_CUT_TIME, and nothing shown here restores it.
+        // overwrite it with KNIFE_CUT_TIME, and nothing restores it.
         m_AutoProcessTransformationWaitTimer.StartTime = m_HintDelayTime;
         m_AutoProcessTransformationWaitTimer.m_OnDone += OnAutoProcessTransformationWaitTimerEnded;
     }
