@@ -341,7 +341,7 @@ public class BaseRalvovikStoreView : StoreView
 
 		// Start music
 		AudioManager.Instance.SetMusicAsLooping (true);
-		AudioManager.Instance.PlayMusic ("BDH_Music_InGame", false, 0.8f);
+		AudioManager.Instance.PlayMusic ("BDH_Music_InGame", false, GameConstants.AudioVolumes.STORE_MUSIC_VOLUME);
 
 		// This runs last so that subclasses see every field set above, CustomFromViewKey included.
 		ViewLoadedBehaviour(parameters);

@@ -98,7 +98,7 @@ public class BaseVirtualView : View
 		Init( character );
 		VOController.StopAllVoiceOvers();
 		AudioManager.Instance.SetMusicAsLooping( true );
-		AudioManager.Instance.PlayMusic( "BDH_Music_Mirror", 0.5f );
+		AudioManager.Instance.PlayMusic( "BDH_Music_Mirror", GameConstants.AudioVolumes.VIRTUAL_MIRROR_MUSIC_VOLUME );
 
 		CameraManager.Instance.SetGUICameraAudioListenerStatus( true );
 		if( !Store.IsInstanceNull )
@@ -134,7 +134,7 @@ public class BaseVirtualView : View
 		// current track alone.
 		if( FromViewKey == "GAME_SCENE" )
 		{
-			AudioManager.Instance.PlayMusic( "BDH_Music_Mirror", 0.5f );
+			AudioManager.Instance.PlayMusic( "BDH_Music_Mirror", GameConstants.AudioVolumes.VIRTUAL_MIRROR_MUSIC_VOLUME );
 		}
 
 		CameraManager.Instance.SetGUICameraAudioListenerStatus( true );

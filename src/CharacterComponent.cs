@@ -909,7 +909,7 @@ public class CharacterComponent : BaseInteractiveComponent
 
 		PropagateDragBeginToObjectInHands();
 
-		m_CharacterCustomizations.SetMaterialsRenderQueueValue(3001);
+		m_CharacterCustomizations.SetMaterialsRenderQueueValue(GameConstants.RENDER_QUEUES.CHARACTER_RENDERER_DURING_HIGHLIGHT);
 	}
 
 	public override void OnDragMoved()
@@ -955,7 +955,7 @@ public class CharacterComponent : BaseInteractiveComponent
 
 		PropagateDragEndToObjectInHands();
 
-		m_CharacterCustomizations.SetMaterialsRenderQueueValue(2000);
+		m_CharacterCustomizations.SetMaterialsRenderQueueValue(GameConstants.RENDER_QUEUES.DEFAULT);
 	}
 
 	public override void MovedToStackableAnchor(StackableComponent stackableComponent)

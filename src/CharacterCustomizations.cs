@@ -2234,7 +2234,7 @@ public class CharacterCustomizations : MonoBehaviour
                             {
                                 if (cSharedMaterialForRenderer.shader.name == "Barbie/InGame/ArrayLightTransparent")
                                 {
-                                    int specificNewRenderQueueValue = (newRenderQueueValue == 3001 ? 3002 : 3000);
+                                    int specificNewRenderQueueValue = (newRenderQueueValue == GameConstants.RENDER_QUEUES.CHARACTER_RENDERER_DURING_HIGHLIGHT ? GameConstants.RENDER_QUEUES.TRANSPARENT_CLOTHING_ADD_ON_HIGHLIGHT : GameConstants.RENDER_QUEUES.TRANSPARENT_CLOTHING_ADD_ON_DEFAULT);
                                     cSharedMaterialForRenderer.renderQueue = specificNewRenderQueueValue;
                                 }
                                 else

@@ -785,7 +785,7 @@ public class CookingAnchorGroupStackableComponent : AnchorGroupStackableComponen
 					{
 						// A queue just below Unity's default geometry queue of 2000, so the icon
 						// draws before opaque geometry.
-						material.renderQueue = 1999;
+						material.renderQueue = GameConstants.RENDER_QUEUES.ITEM_IN_COOKING_INTERFACE;
 					}
 				}
 				

@@ -245,10 +245,10 @@ public class LoadingScreenService : MonoBehaviour
     // The icon material is copied only if its render queue is not yet 3001, and the copy is shared
     // by the icon and every dot. This keeps the shared project asset from being changed and gives
     // all the dots one draw order.
-    if (sharedMaterial.renderQueue != 3001)
+    if (sharedMaterial.renderQueue != GameConstants.RENDER_QUEUES.UI_LOADING_BARBIE_ON_WALLPAPER)
     {
       var material = new Material(sharedMaterial);
-      material.renderQueue = 3001;
+      material.renderQueue = GameConstants.RENDER_QUEUES.UI_LOADING_BARBIE_ON_WALLPAPER;
       m_LoadingIcon.MeshRenderer.sharedMaterial = material;
       for (var i = 0; i < m_LoadingIconDots.Count; i++)
         m_LoadingIconDots[i].MeshRenderer.sharedMaterial = material;

@@ -166,7 +166,7 @@ public class ShowcaseLowEndFtuxController : MonoBehaviour
     {
         string musicToPlay = GetMainMenuMusic();
         AudioManager.Instance.SetMusicAsLooping(true);
-        AudioManager.Instance.PlayMusic(musicToPlay, crossfade, 0.35f);
+        AudioManager.Instance.PlayMusic(musicToPlay, crossfade, GameConstants.AudioVolumes.MAIN_MENU_MUSIC_VOLUME);
     }
 
     /// <summary>
