@@ -47,7 +47,7 @@ public static class BDHSaveManagerHelper
         string generatedId = baseString+idCount;
         bool uniqueString = false;
         int failsafeCount =0;
-        while (uniqueString == false && failsafeCount < 999)
+        while (uniqueString == false && failsafeCount < GameConstants.Common.WHILE_LOOP_CALCULATION_ITERATION_LIMIT)
         {
             failsafeCount++;
             if (hashTable.ContainsKey(generatedId) == false)

@@ -660,7 +660,7 @@ public class InteractionManagerService : MonoBehaviour
                     // The loop is limited to 10 tries. If a cast returns no blocker, the remaining
                     // tries do nothing and the loop ends with no output. With no blocker at all
                     // from the horizontal cast, no vertical cast is made.
-                    while (!verticalOutputProduced && retryCount < 10)
+                    while (!verticalOutputProduced && retryCount < GameConstants.Common.WHILE_LOOP_VERTICAL_CAST_ITERATION_LIMIT)
                     {
                         retryCount++;
 
@@ -761,7 +761,7 @@ public class InteractionManagerService : MonoBehaviour
 
                     //Loop and determine a stack position for the current object
                     bool solversVerticalOutputPerformed = false;
-                    while (!solversVerticalOutputPerformed && retryCount < 100)
+                    while (!solversVerticalOutputPerformed && retryCount < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT)
                     {
                         retryCount++;
 

@@ -32,7 +32,7 @@ public static class InteractiveObjectHelper
 
         int safetyIterationCount = 0;
 
-        while (getAllChildInteractiveObjectProcessList.Count > 0 && safetyIterationCount < 100)
+        while (getAllChildInteractiveObjectProcessList.Count > 0 && safetyIterationCount < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT)
         {
             safetyIterationCount++;
 

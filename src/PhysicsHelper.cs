@@ -27,7 +27,7 @@ public static class PhysicsHelper
         // Each pass swaps at most one adjacent pair and then starts over, so the 999 cap bounds
         // the number of swaps rather than full passes, and a long unsorted list can run out before
         // it is sorted.
-        while (!bSortComplete && loopCountForDebug < 999)
+        while (!bSortComplete && loopCountForDebug < GameConstants.Common.WHILE_LOOP_CALCULATION_ITERATION_LIMIT)
         {
             loopCountForDebug++;
             for (int i = 0; i < effectiveLength - 1; i++)
@@ -84,7 +84,7 @@ public static class PhysicsHelper
 
         // Like the raycast sort, each pass makes at most one swap, so 999 passes means at most 999
         // swaps.
-        while (!bSortComplete && loopCountForDebug < 999)
+        while (!bSortComplete && loopCountForDebug < GameConstants.Common.WHILE_LOOP_CALCULATION_ITERATION_LIMIT)
         {
             loopCountForDebug++;
             for (int i = 0; i < effectiveLength - 1; i++)

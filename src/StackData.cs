@@ -47,7 +47,7 @@ public class StackData {
 
         // Capped at 100 iterations so a cyclic or very deep child graph cannot hang the frame;
         // stacks larger than that are cut short.
-        while (m_OpenListForAlgorithm.Count > 0 && counter < 100) { 
+        while (m_OpenListForAlgorithm.Count > 0 && counter < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT) { 
             ++counter;
             
             // Remove first element...
@@ -88,7 +88,7 @@ public class StackData {
         // loop forever.
         if (m_BaseStackableComponent != null && m_BaseStackableComponent.ParentStackableComponent != null) {
             int counter = 0;
-            while (counter < 100 && m_BaseStackableComponent.ParentStackableComponent != null) {
+            while (counter < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT && m_BaseStackableComponent.ParentStackableComponent != null) {
                 m_BaseStackableComponent = m_BaseStackableComponent.ParentStackableComponent;
                 counter ++;
             }

@@ -677,7 +677,7 @@ public class StackableComponent : BaseInteractiveComponent
                 bool isBaseFound = false;
                 StackableComponent stackable = this;
 
-                while (!isBaseFound && paranoiaCounter < 100 && stackable.ParentStackableComponent != null)
+                while (!isBaseFound && paranoiaCounter < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT && stackable.ParentStackableComponent != null)
                 {
                     paranoiaCounter++;
                     stackable = stackable.ParentStackableComponent;
@@ -704,7 +704,7 @@ public class StackableComponent : BaseInteractiveComponent
 
         // Climbs parents until it reaches the root, or, in draggable-only mode, stops at the first
         // parent that is not draggable. The climb is capped at 100 steps.
-        while (stackable.ParentStackableComponent != null && (!draggableStackOnly || stackable.ParentStackableComponent.InteractiveObject.IsDraggable) && paranoiaCounter < 100)
+        while (stackable.ParentStackableComponent != null && (!draggableStackOnly || stackable.ParentStackableComponent.InteractiveObject.IsDraggable) && paranoiaCounter < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT)
         {
             paranoiaCounter++;
             stackable = stackable.ParentStackableComponent;
@@ -731,7 +731,7 @@ public class StackableComponent : BaseInteractiveComponent
 
         // The walk is capped at 100 visits, so a cycle in the parent links cannot hang it. A stack
         // larger than that is cut short.
-        while (m_TempSearchList.Count > 0 && paranoiaCounter < 100)
+        while (m_TempSearchList.Count > 0 && paranoiaCounter < GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT)
         {
             paranoiaCounter++;
 
@@ -1138,7 +1138,7 @@ public class StackableComponent : BaseInteractiveComponent
         int paranoiaCount = 0;
         // Walks from this object up to the root, adding each level's initial visual height. This
         // assumes every VisualBehaviourComponent here has InitialBoundsData.
-        while (stackable != null && paranoiaCount <= 100)
+        while (stackable != null && paranoiaCount <= GameConstants.Common.WHILE_LOOP_ITERATION_LIMIT)
         {
             paranoiaCount++;
             VisualBehaviourComponent visual = stackable.InteractiveObject.GetInteractiveComponent<VisualBehaviourComponent>();
