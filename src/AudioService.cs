@@ -47,7 +47,7 @@ public class AudioService : MonoBehaviour
     private DG.Tweening.Tweener m_MusicVolumeAdjustmentTweener;
 
     private float m_LastProcessUpdateTime;
-    private float m_TargetMusicVolume = 0.85f;
+    private float m_TargetMusicVolume = GameConstants.AudioVolumes.IN_GAME_BACKGROUND_MUSIC_VOLUME_MAX;
 
     private Timer m_AudioListenerDelaySetTimer = new Timer(0, false);
     private float m_NextAudioListenerVolume = 0;
@@ -125,7 +125,7 @@ public class AudioService : MonoBehaviour
 
     public void Init()
     {
-        m_TargetMusicVolume = 0.85f;        
+        m_TargetMusicVolume = GameConstants.AudioVolumes.IN_GAME_BACKGROUND_MUSIC_VOLUME_MAX;        
         SetMusicVolume(m_TargetMusicVolume);
 
         // The delayed listener volume is applied only once this callback is attached here.
@@ -437,13 +437,11 @@ public class AudioService : MonoBehaviour
 
         if (isSoundSourceNearBy || IsBackgroundMusicSuppressed)
         {
-            // The ducked level is 0.1, the same value as
-            // POST_SCENE_CHANGE_UNMUTE_AUDIO_LISTENER_DELAY_TIME.
-            nextVolume = POST_SCENE_CHANGE_UNMUTE_AUDIO_LISTENER_DELAY_TIME;
+            nextVolume = GameConstants.AudioVolumes.IN_GAME_BACKGROUND_MUSIC_VOLUME_MIN;
         }
         else
         {
-            nextVolume = 0.85f;
+            nextVolume = GameConstants.AudioVolumes.IN_GAME_BACKGROUND_MUSIC_VOLUME_MAX;
         }
 
         // A tween starts only when the target changes, so the regular checks don't restart a fade
