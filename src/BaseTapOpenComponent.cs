@@ -275,11 +275,11 @@ public class BaseTapOpenComponent : BaseTapComponent
             string openSFXUuid;
             if (openState == eOpenComponentState.CLOSED || openState == eOpenComponentState.CLOSING)
             {
-                openSFXUuid = GameConstants.InteractiveObjectSFXs.INTERACTIVE_OBJ_TO_SFX[this.InteractiveObject.CachedFormattedName][1];
+                openSFXUuid = GameConstants.InteractiveObjectSFXs.INTERACTIVE_OBJ_TO_SFX[this.InteractiveObject.CachedFormattedName][GameConstants.Common.CLOSE_SFX];
             }
             else
             {
-                openSFXUuid = GameConstants.InteractiveObjectSFXs.INTERACTIVE_OBJ_TO_SFX[this.InteractiveObject.CachedFormattedName][0];
+                openSFXUuid = GameConstants.InteractiveObjectSFXs.INTERACTIVE_OBJ_TO_SFX[this.InteractiveObject.CachedFormattedName][GameConstants.Common.OPEN_SFX];
             }
 
             AudioManager.Instance.Play3DSFXUnderTransform(

@@ -281,7 +281,7 @@ public class Tray : EliteUIPanel
         if (GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX.ContainsKey(contextualTray)
             && GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX[contextualTray].Count > 0)
         {
-            AudioManager.Instance.PlaySFX(GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX[contextualTray][0], false, 0, 1);
+            AudioManager.Instance.PlaySFX(GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX[contextualTray][GameConstants.Common.OPEN_SFX], false, 0, 1);
         }
         else
         {

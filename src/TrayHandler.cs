@@ -742,7 +742,7 @@ public class TrayHandler : SubjectObserver
                 // entries fall back to the generic close sound.
                 if (GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX.ContainsKey(contextualTray) && GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX[contextualTray].Count > 1)
                 {
-                    AudioManager.Instance.PlaySFX(GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX[contextualTray][1]);
+                    AudioManager.Instance.PlaySFX(GameConstants.ContextualTrayRelated.TRAY_CATEGORY_TO_OPEN_CLOSE_SFX[contextualTray][GameConstants.Common.CLOSE_SFX]);
                 }
                 else
                 {
