@@ -213,7 +213,7 @@ public class GameSceneView : View
 						GameServices.Instance.UIService.ToggleHeartPanel(true, false);
 				}
 
-				ApplicationServices.Instance.AudioService.SetAudioListenerStatus(true, 0.1f, false);
+				ApplicationServices.Instance.AudioService.SetAudioListenerStatus(true, AudioService.POST_SCENE_CHANGE_UNMUTE_AUDIO_LISTENER_DELAY_TIME, false);
 		}
 
 		override public void LoseFocus(Dictionary<string, object> parameters)
