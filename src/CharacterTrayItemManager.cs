@@ -765,7 +765,7 @@ public class CharacterTrayItemManager : ItemManager
 	protected override void OnItemTouchTap (ItemContainer itemContainer)
 	{
 		// Need to make sure not to spawn character in previous situation
-		if (!FlowController.IsGameSceneBusy())
+		if (!FlowController.IsGameSceneIdle())
 			return;
 
 		SingletonComponent<TouchManager>.Instance.CancelAllTouches();

@@ -128,9 +128,8 @@ public class ControlConsoleTapComponent : BaseTapComponent {
     }
 
     private void OpenDialogPrompt() {
-        // IsGameSceneBusy returns true when the scene is idle, so this returns early while the
-        // scene is loading, in payoff or busy.
-        if(!FlowController.IsGameSceneBusy()) {
+        // Returns early while the scene is loading, in payoff or busy.
+        if(!FlowController.IsGameSceneIdle()) {
             return;
         }
 

@@ -320,10 +320,10 @@ public class FlowController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite the name, true means the scene is idle and ready: no loading screen, no payoff, the
+	/// True when the scene is idle and ready: no loading screen, no payoff, the
 	/// game scene on top and the flow not busy.
 	/// </summary>
-	public static bool IsGameSceneBusy() {
+	public static bool IsGameSceneIdle() {
 		if(ApplicationServices.IsInstanceNull ||
 			ApplicationServices.Instance.LoadingScreenService == null ||
 			ApplicationServices.Instance.LoadingScreenService.IsShowing ||

@@ -396,7 +396,7 @@ public class HeartMeter : MonoBehaviour
 
     protected void OnGiftButtonTapped()
     {
-        if (GameServices.IsInstanceNull || GameServices.Instance.UIService.IsShowingUpsellPopup || !FlowController.IsGameSceneBusy())
+        if (GameServices.IsInstanceNull || GameServices.Instance.UIService.IsShowingUpsellPopup || !FlowController.IsGameSceneIdle())
         {
             return;
         }

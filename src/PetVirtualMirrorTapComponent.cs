@@ -47,7 +47,7 @@ public class PetVirtualMirrorTapComponent : BaseTapComponent
 	{
 		// A tap does nothing without game services, while an upsell popup is already showing, or
 		// when FlowController reports the game scene is not busy.
-		if (GameServices.IsInstanceNull || GameServices.Instance.UIService.IsShowingUpsellPopup || !FlowController.IsGameSceneBusy())
+		if (GameServices.IsInstanceNull || GameServices.Instance.UIService.IsShowingUpsellPopup || !FlowController.IsGameSceneIdle())
 		{
 			return;
 		}

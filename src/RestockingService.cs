@@ -198,8 +198,8 @@ public class RestockingService : MonoBehaviour
     /// </summary>
     public void TriggerHouseCleanUp()
     {
-        // Does nothing unless IsGameSceneBusy reports true.
-        if (!FlowController.IsGameSceneBusy())
+        // Does nothing unless IsGameSceneIdle reports true.
+        if (!FlowController.IsGameSceneIdle())
         {
             return;
         }
@@ -236,8 +236,8 @@ public class RestockingService : MonoBehaviour
     /// </summary>
     public void TriggerHouseRestocking()
     {
-        // Same gate as cleanup: no popup unless IsGameSceneBusy reports true.
-        if (!FlowController.IsGameSceneBusy())
+        // Same gate as cleanup: no popup unless IsGameSceneIdle reports true.
+        if (!FlowController.IsGameSceneIdle())
         {
             return;
         }
