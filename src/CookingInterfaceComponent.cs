@@ -308,7 +308,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     {
         // When the UI is enabled, a tool that carries the TOOL_NO_HEAT attribute is never counted
         // as being on heat. This keeps the cook and mix buttons exclusive of each other.
-        if (COOKING_UI_ENABLED && ToolRequireHeat())
+        if (COOKING_UI_ENABLED && ToolNeedsNoHeat())
         {
             return false;
         }
@@ -423,7 +423,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
         if (!m_CookingProcessStarted)
         {
             // Cooking goes ahead either on a heat source, or for a tool carrying TOOL_NO_HEAT.
-            if (OnHeatSourceCheck() || ToolRequireHeat())
+            if (OnHeatSourceCheck() || ToolNeedsNoHeat())
             {
                 if (m_CookingToolAnchorGroupStackableComponent.ChildStackableComponents.Count > 0)
                 {
@@ -821,13 +821,12 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     }
 
     /// <summary>
-    /// Check if the tool require heat
+    /// Check if the tool needs no heat
     /// </summary>
     /// <returns></returns>
-    private bool ToolRequireHeat()
+    private bool ToolNeedsNoHeat()
     {
-        // True when the tool carries the TOOL_NO_HEAT attribute. The name says the opposite of
-        // what it returns.
+        // True when the tool carries the TOOL_NO_HEAT attribute.
         return InteractiveObjectHelper.HasAttribute(m_ReferenceCookingTool, GameEnums.eAttributes.TOOL_NO_HEAT);
     }
 
@@ -938,7 +937,7 @@ public class CookingInterfaceComponent : BaseInteractiveComponent
     {
         // The mix button is for tools that carry TOOL_NO_HEAT; the cook button is for tools on
         // heat. An empty overlay shows neither.
-        if (ToolRequireHeat() && m_CookingInterfaceAnchorGroupStackableComponent.ChildStackableComponents.Count > 0)
+        if (ToolNeedsNoHeat() && m_CookingInterfaceAnchorGroupStackableComponent.ChildStackableComponents.Count > 0)
         {
             m_ProcessCookingButton.gameObject.SetActive(false);
             m_ProcessMixingButton.gameObject.SetActive(true);
