@@ -468,20 +468,20 @@ public class ShowcaseHouse : MonoBehaviour
             {
                 var vectorRendererPair = vectorRenderPairList[j];
 
-                // Despite the name, this keeps the smallest dot product, starting from 1, which is
+                // Keeps the smallest dot product, starting from 1, which is
                 // the maximum. It picks the vector facing most opposite the camera forward. With
                 // no vectors, it stays at 1 and the pair stays fully opaque.
-                float largestDot = 1.0f;
+                float smallestDot = 1.0f;
 
                 // Get the vector that is facing towards the camera the most.
                 foreach (var vector in vectorRendererPair.m_DirectionalVectors)
                 {
                     var dot = Vector3.Dot(m_CameraVector.forward, vector.forward);
-                    largestDot = dot < largestDot ? dot : largestDot;
+                    smallestDot = dot < smallestDot ? dot : smallestDot;
                 }
 
-                // Get the transparency value for the room from the found largest dot.
-                float transparency = GetTransparency(largestDot, m_VanishTresholdStart, m_VanishTresholdEnd);
+                // Get the transparency value for the room from the found smallest dot.
+                float transparency = GetTransparency(smallestDot, m_VanishTresholdStart, m_VanishTresholdEnd);
 
                 // Update the transparency.
                 vectorRendererPair.UpdateTransparency(transparency);
