@@ -122,7 +122,7 @@ public class Benchmark : View
         // This loop blocks the main thread for the whole tick budget.
         while (System.DateTime.Now.Ticks - startTicks < SECOND)
         {
-            GameObject goInstantiated = GameObject.Instantiate(m_PrefabToInstantiate) as GameObject;
+            GameObject goInstantiated = GameObject.Instantiate(m_PrefabToInstantiate);
 
             goInstantiated.transform.parent = m_Parent;
 

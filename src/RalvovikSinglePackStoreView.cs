@@ -82,7 +82,7 @@ public class RalvovikSinglePackStoreView : BaseRalvovikStoreView
             }
             else
             {
-                m_StoreSpecialPayoffController = (StoreSpecialPayoffController)GameObject.Instantiate(Resources.Load<StoreSpecialPayoffController>(STORE_SPECIAL_PAYOFF_CONTROLLER_PREFAB_PATH));
+                m_StoreSpecialPayoffController = GameObject.Instantiate(Resources.Load<StoreSpecialPayoffController>(STORE_SPECIAL_PAYOFF_CONTROLLER_PREFAB_PATH));
                 // Parented to the current view so it is drawn and destroyed with it.
                 m_StoreSpecialPayoffController.transform.parent = FlowManager.Instance.CurrentView.transform;
                 m_StoreSpecialPayoffController.transform.ResetLocalValues();
