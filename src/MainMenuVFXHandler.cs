@@ -204,8 +204,7 @@ public class MainMenuVFXHandler : MonoBehaviour
     /// <param name="light">Light.</param>
     protected Vector4 GetLightDirection(Light light)
     {
-        Vector4 encodedDirection = LightEncoderHelper.EncodeLightDirection(light);
-        return encodedDirection;
+        return LightEncoderHelper.EncodeLightDirection(light);
     }
 
     /// <summary>
@@ -215,8 +214,7 @@ public class MainMenuVFXHandler : MonoBehaviour
     /// <param name="light">Light.</param>
     protected Vector4 GetLightColor(Light light)
     {
-        Vector4 encodedColor = LightEncoderHelper.EncodeLightColor(light);
-        return encodedColor;
+        return LightEncoderHelper.EncodeLightColor(light);
     }
 
     [ContextMenu("Generate Material List")]
