@@ -54,7 +54,7 @@ public class GarbageTrayUISolvable : BaseUISolvable
 				{
 					for (int i = 0; i < holderComponent.InteractiveObjectsHeld.Count; i++)
 					{
-						if (!(holderComponent.InteractiveObjectsHeld[i] != null))
+						if (holderComponent.InteractiveObjectsHeld[i] == null)
 						{
 							continue;
 						}

@@ -144,7 +144,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 		{
 			// Falls back to a lookup on every access, because the cached field is never assigned
 			// in this class.
-			return (!(m_ShapedVisualBehaviourComponent != null)) ? InteractiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>() : m_ShapedVisualBehaviourComponent;
+			return (m_ShapedVisualBehaviourComponent == null) ? InteractiveObject.GetInteractiveComponent<ShapedVisualBehaviourComponent>() : m_ShapedVisualBehaviourComponent;
 		}
 	}
 
@@ -152,7 +152,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 	{
 		get
 		{
-			return (!(m_TapComponent != null)) ? InteractiveObject.GetInteractiveComponent<BaseTapComponent>() : m_TapComponent;
+			return (m_TapComponent == null) ? InteractiveObject.GetInteractiveComponent<BaseTapComponent>() : m_TapComponent;
 		}
 	}
 
@@ -328,7 +328,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 	{
 		// Does nothing unless both lists hold items and the winnable service exists; on success
 		// both lists are emptied.
-		if (ApplicationServices.IsInstanceNull || !(ApplicationServices.Instance.WinnableObjectManagerService != null) || m_AttachedObjectFormattedNames == null || m_AttachedObjectFormattedNames.Count <= 0 || m_AttachedObjectPaths == null || m_AttachedObjectPaths.Count <= 0)
+		if (ApplicationServices.IsInstanceNull || ApplicationServices.Instance.WinnableObjectManagerService == null || m_AttachedObjectFormattedNames == null || m_AttachedObjectFormattedNames.Count <= 0 || m_AttachedObjectPaths == null || m_AttachedObjectPaths.Count <= 0)
 		{
 			return;
 		}
@@ -346,7 +346,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 
 	private void OnObjectAttached(InteractiveObject interactiveObject)
 	{
-		if (!(interactiveObject != null))
+		if (interactiveObject == null)
 		{
 			return;
 		}
@@ -512,12 +512,12 @@ public class SockDistributorComponent : GlobalDistributorComponent
 				continue;
 			}
 			InteractiveObject prefab = Resources.Load<InteractiveObject>(m_AttachedObjectPaths[index]);
-			if (!(prefab != null))
+			if (prefab == null)
 			{
 				continue;
 			}
 			InteractiveObject spawnedObject = Object.Instantiate(prefab, m_FirstItemAnchor.position, Quaternion.identity);
-			if (!(spawnedObject != null))
+			if (spawnedObject == null)
 			{
 				continue;
 			}
