@@ -512,7 +512,7 @@ public class KitchenSinkComponent : TransformationComponent
             StackableComponent myStackable = InteractiveObject.GetInteractiveComponent<StackableComponent>();
             StackableComponent dirtyStackable = interactiveObject.GetInteractiveComponent<StackableComponent>();
 
-            if (myStackable != null && (bool) dirtyStackable)
+            if (myStackable != null && dirtyStackable != null)
             {
                 if (dirtyStackable.ParentStackableComponent != null)
                 {

@@ -410,7 +410,7 @@ public class SockDistributorComponent : GlobalDistributorComponent
 	{
 		// Counts 3 and 4 match no branch, so the previous shape stays; for example, the third item
 		// keeps the fill state.
-		if ((bool)SockShapedVisualBehaviourComponent && m_AttachedObjectPaths != null)
+		if (SockShapedVisualBehaviourComponent != null && m_AttachedObjectPaths != null)
 		{
 			if (m_AttachedObjectPaths.Count == 0)
 			{
