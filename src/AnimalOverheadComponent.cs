@@ -137,11 +137,11 @@ public class AnimalOverheadComponent : TransformationComponent
 
 	public override void ProcessTransformation(TransformationComponent otherTransformationComponent, GameEnums.eActionType actionType, Transform outputAnchor)
 	{
-		// Stays true until OnJumpSequenceDone fires, even when no transformation data matches.
-		m_IsCurrentlyTransforming = true;
 		TransformationData transformationData = GetTransformationData(otherTransformationComponent, actionType);
 		if (transformationData != null)
 		{
+			// Stays true until OnJumpSequenceDone fires.
+			m_IsCurrentlyTransforming = true;
 			m_IsStoppingHint = false;
 			m_IsOverHead = true;
 			m_AnimalCharacterComponent.ProcessOverheadInteraction(otherTransformationComponent.InteractiveObject, actionType);
