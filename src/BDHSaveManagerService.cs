@@ -141,16 +141,16 @@ public class BDHSaveManagerService : MonoBehaviour {
 
 	#region Shared Keys Data
 	public void SaveSharedKeyData(Hashtable saveData, string key) {
-		Hashtable containerHashtable = new Hashtable();
-		containerHashtable.Add(key, saveData);
+		Hashtable containerHashtable = LoadFile(SHARED_KEY_SAVE_FILE_NAME);
+		containerHashtable[key] = saveData;
 
 		SaveFile(SHARED_KEY_SAVE_FILE_NAME, containerHashtable);
 	}
 
 	public Hashtable LoadSharedKeyData(string key) {
 		Hashtable containerHashtable = LoadFile(SHARED_KEY_SAVE_FILE_NAME);
-		// The container file holds a single key. SaveSharedKeyData replaces the whole file, so
-		// saving one key drops all the others.
+		// The container file holds every shared key. SaveSharedKeyData replaces only the entry of
+		// its own key.
 		if (containerHashtable.ContainsKey(key)) {
 			return (Hashtable)containerHashtable[key];
 		}

@@ -65,4 +65,17 @@ public class FloorSaveTests : EngineTest
             events.Init();
         }
     }
+
+    [Fact]
+    public void SavingASharedKeyKeepsTheDataOfTheOtherKeys()
+    {
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 3);
+        BDHSaveManagerService save = ApplicationServices.Instance.SaveManagerService;
+        save.SaveSharedKeyData(new Hashtable { { "Colour", "Pink" } }, "Curtains");
+        save.SaveSharedKeyData(new Hashtable { { "Colour", "Blue" } }, "Sofa");
+
+        Assert.Equal("Pink", save.LoadSharedKeyData("Curtains")["Colour"]);
+        Assert.Equal("Blue", save.LoadSharedKeyData("Sofa")["Colour"]);
+    }
 }
