@@ -11,7 +11,7 @@ public abstract class BaseLifeEventManager : MonoBehaviour
 
     #region Update
 
-    public void SubscribeUpdateCallback(Action update)
+    public void SubscribeUpdateCallback(ref Action update)
     {
         update += OnUpdate;
     }

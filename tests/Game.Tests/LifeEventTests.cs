@@ -68,6 +68,16 @@ public class LifeEventTests : EngineTest
         Assert.Null(service.GetActiveLifeEventManager());
     }
 
+    [Fact]
+    public void AManagersUpdateHookSubscribesToTheCallersDelegate()
+    {
+        ProbeManager easter = new GameObject("Easter").AddComponent<ProbeManager>();
+        Action update = null;
+        easter.SubscribeUpdateCallback(ref update);
+        update();
+        Assert.Equal(1, easter.Updates);
+    }
+
     private class FlowRecorder : IObserver
     {
         public List<object> Actions = new List<object>();
