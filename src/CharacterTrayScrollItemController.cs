@@ -41,8 +41,8 @@ public class CharacterTrayScrollItemController : DraggableScrollItemController
         while (indexesToRemove.Count > 0)
         {
 
-            var index = indexesToRemove[0];
-            indexesToRemove.RemoveAt(0);
+            var index = indexesToRemove[indexesToRemove.Count - 1];
+            indexesToRemove.RemoveAt(indexesToRemove.Count - 1);
 
             // Stops at Length - 1, so each later entry moves down one slot and the last entry keeps
             // its old value.

@@ -85,22 +85,26 @@ public class TrayTests : EngineTest
         Assert.False(ken.InteractiveObject.HasStartedDestruction);
     }
 
-    [Fact]
-    public void RefreshingTheCharacterTrayShiftsEveryLaterSlotOverARemovedOne()
+    // Slot i holds reference i at offset i to the right; the inactive slots are dropped.
+    [Theory]
+    [InlineData(new[] { 1 }, new[] { 0, 2, 3, 4 })]
+    [InlineData(new[] { 1, 3 }, new[] { 0, 2, 4 })]
+    public void RefreshingTheCharacterTrayShiftsEveryLaterSlotOverEachRemovedOne(int[] removed, int[] kept)
     {
         CharacterTrayScrollItemController tray = new GameObject("CharacterTray").AddComponent<CharacterTrayScrollItemController>();
         SetDeclared(tray, "m_ItemContainersParent", tray.gameObject);
         EngineLoop.Step(0f);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 5; i++)
             tray.ItemContainers.Add(new GameObject("Container" + i));
-        tray.ItemContainers[1].SetActive(false);
-        SetDeclared(tray, "m_ScrollItemReferenceIndex", new[] { 0, 1, 2, 3 });
-        SetDeclared(tray, "m_ScrollItemContainersOffset", new[] { Vector3.zero, Vector3.right, Vector3.up, Vector3.forward });
+        foreach (int i in removed)
+            tray.ItemContainers[i].SetActive(false);
+        SetDeclared(tray, "m_ScrollItemReferenceIndex", new[] { 0, 1, 2, 3, 4 });
+        SetDeclared(tray, "m_ScrollItemContainersOffset", new[] { 0, 1, 2, 3, 4 }.Select(i => Vector3.right * i).ToArray());
 
         tray.RefreshTray();
 
-        Assert.Equal(new[] { 0, 2, 3 }, tray.ScrollItemReferenceIndex[..3]);
-        Assert.Equal(new[] { Vector3.zero, Vector3.up, Vector3.forward }, tray.ScrollItemContainersOffset[..3]);
+        Assert.Equal(kept, tray.ScrollItemReferenceIndex[..kept.Length]);
+        Assert.Equal(kept.Select(i => Vector3.right * i), tray.ScrollItemContainersOffset[..kept.Length]);
     }
 
     [Fact]
