@@ -576,8 +576,8 @@ public class HouseLightingService : MonoBehaviour
 		Vector3 houseBottomLeftLimit = GetHouseBottomLeftLimit();
 
 		//Calculate the position in the array of room units
-		int unitX = Mathf.CeilToInt( (position.x + ROOM_UNIT_SIZE*0.5f - houseBottomLeftLimit.x)/ ROOM_UNIT_SIZE);
-		int unitY = Mathf.CeilToInt( (position.y + ROOM_UNIT_SIZE*0.5f - houseBottomLeftLimit.y) / ROOM_UNIT_SIZE);
+		int unitX = Mathf.FloorToInt( (position.x + ROOM_UNIT_SIZE - houseBottomLeftLimit.x)/ ROOM_UNIT_SIZE);
+		int unitY = Mathf.FloorToInt( (position.y + ROOM_UNIT_SIZE - houseBottomLeftLimit.y) / ROOM_UNIT_SIZE);
 
 		
 		unitIndex = (int)((unitY - 1) * m_HouseSize.x) + unitX - 1;

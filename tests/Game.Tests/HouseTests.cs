@@ -179,4 +179,30 @@ public class HouseTests : EngineTest
         EngineLoop.Run(1f / 30f, 3);
         Assert.False(lamp.IsLightOn);
     }
+
+    [Fact]
+    public void TheLightingGridFindsTheRoomOfAPositionInTheRightHalfOfACell()
+    {
+        GameServices services = GameScene();
+        SaveManager.Instance.Save(GameConstants.ANDROID_BENCHMARK_KEY, 2000f);
+        ApplicationServices.Instance.BDHTierSystem.Initialize();
+        SaveManager.Instance.Remove(GameConstants.ANDROID_BENCHMARK_KEY);
+        // Two rooms of one 4-unit cell each, side by side from x 0 to 8.
+        for (int x = 0; x < 8; x += 4)
+        {
+            Room room = new GameObject("Room" + x).AddComponent<Room>();
+            Set(room, "m_RoomData", new RoomData());
+            foreach (var (field, position) in new[] { ("m_LeftLimit", new Vector3(x, 0f)), ("m_RightLimit", new Vector3(x + 4, 0f)), ("m_BottomLimit", new Vector3(x, 0f)), ("m_TopLimit", new Vector3(x, 4f)) })
+            {
+                Transform limit = new GameObject(field).transform;
+                limit.position = position;
+                Set(room, field, limit);
+            }
+            services.HouseService.Rooms.Add(room);
+        }
+        services.HouseLightingService.Init();
+
+        Assert.Equal(0, services.HouseLightingService.GetRoomIndexFromPosition(new Vector3(3f, 1f, 0f)));
+        Assert.Equal(1, services.HouseLightingService.GetRoomIndexFromPosition(new Vector3(7f, 1f, 0f)));
+    }
 }
