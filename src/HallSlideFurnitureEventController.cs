@@ -559,6 +559,8 @@ public class HallSlideFurnitureEventController : BaseFurnitureEventController
                 m_LeftStairList[i].GetInteractiveComponent<SurfaceComponent>().IsReceivingItems = true;
                 m_RightStairList[i].GetInteractiveComponent<SurfaceComponent>().IsReceivingItems = true;
             }
+
+            TryEnableFloorSurfacesForObjects();
         }
 
         m_ObjectsOnSurfacesCount--;
@@ -823,8 +825,11 @@ public class HallSlideFurnitureEventController : BaseFurnitureEventController
     {
         m_HallSlideAnimator.enabled = true;
 
-        // When the character limit is already reached, the anchors are not reopened. The surfaces
-        // also stay closed in that case.
+        // The floor's small-item exclusion that the wobble added is lifted either way.
+        TryEnableFloorSurfacesForObjects();
+
+        // When the character limit is already reached, the anchors are not reopened. The stair
+        // surfaces also stay closed in that case.
         if(m_CharactersOnAnchorsCount < MAX_CHARACTERS_IN_SLIDE)
         {
             for(int i = 0; i < m_LeftStairList.Count; i++)

@@ -126,6 +126,33 @@ public class MusicTests : EngineTest
     }
 
     [Fact]
+    public void TheHallSlideFloorTakesSmallItemsAgainAfterAStairWobbleAndWhenAnObjectLeavesTheFullBallpit()
+    {
+        LaunchScene();
+        HallSlideFurnitureEventController slide = new GameObject("HallSlide").AddComponent<HallSlideFurnitureEventController>();
+        InteractiveObject floor = new GameObject("Floor").AddComponent<InteractiveObject>();
+        floor.Attributes.Add(GameEnums.eAttributes.FLOOR);
+        SurfaceComponent surface = floor.gameObject.AddComponent<SurfaceComponent>();
+        SetDeclared(surface, "m_InteractiveObject", floor);
+        SetDeclared(slide, "m_LeftStairList", new List<InteractiveObject>());
+        SetDeclared(slide, "m_StairTransformList", new List<Transform> { new GameObject("Stair").transform });
+        SetDeclared(slide, "m_HallSlideAnimator", slide.gameObject.AddComponent<Animator>());
+        SetDeclared(slide, "m_RequestedComponentDictionary", new Dictionary<BaseFurnitureEventController.eRequestedComponentType, List<BaseInteractiveComponent>>
+            { { BaseFurnitureEventController.eRequestedComponentType.FLOOR_SURFACE_COMPONENT, new List<BaseInteractiveComponent> { surface } } });
+
+        // Tapping the open slide while the ballpit is in use wobbles the stairs; once done, the floor takes small items again.
+        Call(slide, "StartStairWobble");
+        EngineLoop.Run(0.1f, 10);
+        Assert.Empty(surface.AttributeExclusionList);
+
+        // Seven objects fill the slide; the last one leaving the ballpit opens the floor to small items again.
+        for (int i = 0; i < HallSlideFurnitureEventController.MAX_OBJECTS_IN_SLIDE; i++)
+            Call(slide, "OnObjectAddedToSurface", surface, new GameObject("Ball").AddComponent<InteractiveObject>());
+        Call(slide, "OnObjectDetachedFromBallpit", null, null);
+        Assert.Empty(surface.AttributeExclusionList);
+    }
+
+    [Fact]
     public void AMusicianWhoIsHandedASecondInstrumentEndsTheBandEventWhenHeLeavesTheStage()
     {
         Services();
