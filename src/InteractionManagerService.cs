@@ -118,6 +118,15 @@ public class InteractionManagerService : MonoBehaviour
         {
             m_HasInitialized = true;
 
+            // CleanUp releases the touched maps and the pending-clear list, so an Init after it
+            // makes them again.
+            if (m_DraggableObjectsTouched == null)
+            {
+                m_DraggableObjectsTouched = new Dictionary<InteractiveObject, TouchEvent>();
+                m_TempDraggableObjectTouchedDictionary = new Dictionary<InteractiveObject, TouchEvent>();
+                m_BuffersToBeClearedThisFrame = new List<GameEnums.eInteractionBufferType>();
+            }
+
             m_SolversHandler.Initialize();
             m_BuffersHandler.Initialize();
         }
@@ -125,7 +134,7 @@ public class InteractionManagerService : MonoBehaviour
 
     /// <summary>
     /// After CleanUp both touched-object dictionaries and the pending-clear list are null.
-    /// LateUpdate stops at the flag, but calling Init again does not recreate them.
+    /// LateUpdate stops at the flag, and calling Init again recreates them.
     /// </summary>
     public void CleanUp()
     {

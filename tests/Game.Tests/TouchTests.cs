@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -114,6 +115,24 @@ public class TouchTests : EngineTest
         EngineLoop.Step(1f / 30f);
 
         Assert.False(lamp.IsDragged);
+    }
+
+    [Fact]
+    public void TheInteractionManagerInitialisedAgainAfterACleanUpRunsItsFrames()
+    {
+        InteractionManagerService interactions = GameScene().InteractionManagerService;
+        interactions.Init();
+        EngineLoop.Step(1f / 30f);
+        interactions.CleanUp();
+        interactions.Init();
+        List<string> exceptions = new List<string>();
+        Application.LogCallback onLog = (message, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        Application.logMessageReceived += onLog;
+
+        EngineLoop.Step(1f / 30f);
+        Application.logMessageReceived -= onLog;
+
+        Assert.Empty(exceptions);
     }
 
     // A button's scale effect aimed at its icon scales the icon from the icon's own scale: (2, 2, 1) pressed gives (1.8, 1.8, 1).
