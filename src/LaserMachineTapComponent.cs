@@ -249,11 +249,11 @@ public class LaserMachineTapComponent : BaseTapComponent
 				{
 					m_FullZRotation *= -1f;
 					m_RotationTweener = m_LineRenderersParent.DOLocalRotate(m_FullZRotation / 6f, m_CurrentSequenceData.m_Duration / 6f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear);
+					// Flips the sign once more after the last step, so the next oscillation starts the
+					// other way.
+					m_FullZRotation *= -1f;
 				});
 		});
-		// Runs right after the first tween is created, before its callbacks, which keeps the sign
-		// alternating across the chained steps.
-		m_FullZRotation *= -1f;
 	}
 
 	protected void StopRotationSequence()

@@ -50,4 +50,21 @@ public class DanceMusicTests : EngineTest
         EngineLoop.Run(0.1f, 5);
         Assert.Equal(0f, focalPoint.position.y, 3);
     }
+
+    [Fact]
+    public void AnOscillatingLaserShowSwingsItsBeamsBackAfterTheirFirstTurn()
+    {
+        LaserMachineTapComponent lasers = new GameObject("LaserMachine").AddComponent<LaserMachineTapComponent>();
+        SetDeclared(lasers, "m_FocalPointAnchor", new GameObject("FocalPoint").transform);
+        SetDeclared(lasers, "m_LineRenderersParent", lasers.transform);
+        ((List<LaserMachineTapComponent.LaserSequenceData>)GetDeclared(lasers, "m_LaserSequences")).Add(new LaserMachineTapComponent.LaserSequenceData
+            { m_Rotate = false, m_RotationSequence = LaserMachineTapComponent.eRotationSequence.Oscillate, m_Duration = 6f });
+        lasers.Initialize(lasers.gameObject.AddComponent<InteractiveObject>());
+
+        // 60 degrees one way over the first second and 240 back over the next four end at 180; half a second into
+        // the last 60 degrees one way it stands near 210.
+        lasers.OnTapped();
+        EngineLoop.Run(0.05f, 110);
+        Assert.InRange(lasers.transform.localEulerAngles.z, 200f, 220f);
+    }
 }
