@@ -17,13 +17,12 @@ public class MaskTransformationAnimationComponent : BaseTransformationAnimationC
         base.Play(currentData, playingTransformComponent);
 
         MaskCharacterCustomizationComponent cc = playingTransformComponent.InteractiveObject.GetInteractiveComponent<MaskCharacterCustomizationComponent>();
-        // Completion is reported only when the mask is actually worn by a character. Otherwise
-        // Play returns without calling CompleteSequence.
+        // The mask is taken off only when a character wears it; completion is reported either way.
         if ((cc != null) && (cc.AttachedCharacterComponent != null))
         {
             cc.AttachedCharacterComponent.TryRemoveCustomization(playingTransformComponent.InteractiveObject, true);
-            CompleteSequence();
         }
+        CompleteSequence();
     }
     #endregion
 }

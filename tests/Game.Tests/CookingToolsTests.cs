@@ -83,6 +83,22 @@ public class CookingToolsTests : EngineTest
     }
 
     [Fact]
+    public void AMaskNoOneWearsReportsTheEndOfItsAnimation()
+    {
+        LaunchScene();
+        InteractiveObject mask = Item("Mask", new eAttributes[0], typeof(TransformationComponent));
+        mask.Initialize();
+        TransformationComponent maskTransformation = mask.GetInteractiveComponent<TransformationComponent>();
+        MaskTransformationAnimationComponent animation = mask.gameObject.AddComponent<MaskTransformationAnimationComponent>();
+        bool completed = false;
+        animation.m_OnPlayComplete = (data, reflected) => completed = true;
+
+        animation.Play(new TransformationAnimationData(maskTransformation, maskTransformation, eActionType.DROPPED_ON, Dropped(animation)), maskTransformation);
+
+        Assert.True(completed);
+    }
+
+    [Fact]
     public void CandlesKeepTheCakesFruitADragCancelsTheFirstCookbookEntryAndViewedRecipesAreNoLongerNew()
     {
         GameServices services = Services();
