@@ -125,11 +125,10 @@ public class PlantAnimationController : MonoBehaviour
                     {
                         animList[j].Animate();
                     }
-                    // Set inside the node loop, so a target stage with no nodes leaves
-                    // CurrentState unchanged. The next call then measures the step from the old
-                    // stage.
-                    m_CurrentState = state;
                 }
+                // Set after the node loop, so a target stage with no nodes still becomes
+                // CurrentState and the next call measures the step from it.
+                m_CurrentState = state;
                 animList.Clear();
 
                 UpdateVisualBehavior(ORDERED_CROPS_STATE[i]);

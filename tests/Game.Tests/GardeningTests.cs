@@ -201,4 +201,27 @@ public class GardeningTests : EngineTest
 
         Assert.True(((GameObject)GetDeclared(vase, "m_VaseFoliageOnStack")).activeSelf);
     }
+
+    // A growth stage that animates the given nodes and shows one mesh of its own.
+    private static PlantAnimationController.PlantAnimationDictionary Stage(GameEnums.eCropsState state, params PlantAnimationNode[] nodes)
+    {
+        return new PlantAnimationController.PlantAnimationDictionary { StateID = state, AnimationNodes = new List<PlantAnimationNode>(nodes),
+            MeshesToShow = new List<MeshRenderer> { new GameObject(state + "Mesh").AddComponent<MeshRenderer>() }, MeshesToHide = new List<MeshRenderer>(),
+            MeshFiltersToShow = new List<MeshFilter>(), MeshFiltersToHide = new List<MeshFilter>() };
+    }
+
+    [Fact]
+    public void AGrowthStageThatOnlySwapsMeshesBecomesThePlantsCurrentStage()
+    {
+        PlantAnimationController plant = new GameObject("Plant").AddComponent<PlantAnimationController>();
+        SetDeclared(plant, "m_VisualBehaviorComponent", plant.gameObject.AddComponent<VisualBehaviourComponent>());
+        PlantAnimationNode seedlingNode = new GameObject("SeedlingNode").AddComponent<PlantAnimationNode>();
+        SetDeclared(seedlingNode, "m_AnimationDatas", new List<PlantAnimationNode.AnimationData>());
+        SetDeclared(plant, "m_AnimationDictionary", new List<PlantAnimationController.PlantAnimationDictionary>
+            { Stage(GameEnums.eCropsState.SEEDLING, seedlingNode), Stage(GameEnums.eCropsState.TREE_SPROUT) });
+
+        plant.AnimateState(GameEnums.eCropsState.SEEDLING);
+        plant.AnimateState(GameEnums.eCropsState.TREE_SPROUT);
+        Assert.Equal(GameEnums.eCropsState.TREE_SPROUT, plant.CurrentState);
+    }
 }
