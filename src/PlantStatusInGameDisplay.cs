@@ -108,6 +108,10 @@ public class PlantStatusInGameDisplay : MonoBehaviour {
     public void Reset() {
         ResetCurrentDisplayElement();
 
+        if (m_ProgressBarDisplay != null) {
+            m_ProgressBarDisplay.Hide(true);
+        }
+
         m_OnPlantStatusDisplayElementButtonFired = null;
     }
 

@@ -224,4 +224,24 @@ public class GardeningTests : EngineTest
         plant.AnimateState(GameEnums.eCropsState.TREE_SPROUT);
         Assert.Equal(GameEnums.eCropsState.TREE_SPROUT, plant.CurrentState);
     }
+
+    [Fact]
+    public void AStatusDisplayReturnedToThePoolWhileItsProgressBarShowsHidesTheBar()
+    {
+        LaunchScene();
+        PlantStatusInGameDisplay display = new GameObject("StatusDisplay").AddComponent<PlantStatusInGameDisplay>();
+        PlantStatusDisplayElement bar = new GameObject("ProgressBar").AddComponent<PlantStatusDisplayElement>();
+        SetDeclared(bar, "m_DisplayType", GameEnums.ePlantStatusInGameDisplayType.PROGRESS_BAR);
+        foreach (string field in new[] { "m_AnimationTransform", "m_ShowTransformAnchor", "m_HideTransformAnchor" })
+            SetDeclared(bar, field, new GameObject(field).transform);
+        SetDeclared(display, "m_PlantStatusDisplayElements", new List<PlantStatusDisplayElement> { bar });
+        display.Initialize();
+        PlantStatusDisplayManager pool = new GameObject("PlantStatusDisplayManager").AddComponent<PlantStatusDisplayManager>();
+        SetDeclared(pool, "m_AnchorTransform", pool.transform);
+
+        display.Show(GameEnums.ePlantStatusInGameDisplayType.PROGRESS_BAR);
+        Assert.True(bar.IsShowing);
+        pool.ReturnDisplay(display);
+        Assert.False(bar.IsShowing);
+    }
 }
