@@ -166,11 +166,8 @@ public class TVFurnitureEventController : BaseFurnitureEventController
 
     private void OnTVStatusChanged(bool isOn)
     {
-        // Couches turn towards the TV when it switches on; turning it off never turns them back.
-        if (isOn)
-        {
-            TurnCouches(isOn);
-        }
+        // Couches turn towards the TV when it switches on and away again when it switches off.
+        TurnCouches(isOn);
     }
 
     private void TurnCouches(bool towardsTV)

@@ -205,4 +205,32 @@ public class HouseTests : EngineTest
         Assert.Equal(0, services.HouseLightingService.GetRoomIndexFromPosition(new Vector3(3f, 1f, 0f)));
         Assert.Equal(1, services.HouseLightingService.GetRoomIndexFromPosition(new Vector3(7f, 1f, 0f)));
     }
+
+    [Fact]
+    public void ACouchTurnedToTheTVWhenItIsSwitchedOnTurnsBackWhenItIsSwitchedOff()
+    {
+        LaunchScene();
+        GameObject livingRoom = new GameObject("LivingRoom");
+        livingRoom.SetActive(false);
+        CouchController couch = livingRoom.AddComponent<CouchController>();
+        InteractiveObject seat = livingRoom.AddComponent<InteractiveObject>();
+        Fill(seat);
+        Set(couch, "m_InteractiveObject", seat);
+        TVController tv = livingRoom.AddComponent<TVController>();
+        Set(tv, "m_AnimationAnchor", new GameObject("Screen").transform);
+        TVFurnitureEventController furniture = livingRoom.AddComponent<TVFurnitureEventController>();
+        Set(furniture, "m_TVController", tv);
+        Set(furniture, "m_CouchControllers", new List<CouchController> { couch });
+        livingRoom.SetActive(true);
+
+        // The TV starts on: a tap switches it off, one after the switch wait on again, and one more off.
+        tv.OnTVTapped();
+        EngineLoop.Run(0.1f, 25);
+        tv.OnTVTapped();
+        Assert.True(couch.IsFacingTV);
+        EngineLoop.Run(0.1f, 25);
+        tv.OnTVTapped();
+        Assert.False(tv.IsOn);
+        Assert.False(furniture.IsAnyCouchFacingTV(false));
+    }
 }
