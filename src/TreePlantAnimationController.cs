@@ -33,6 +33,7 @@ public class TreePlantAnimationController : PlantAnimationController
             // giving a list this caller may empty.
             _nodesToAnimate.Clear();
             UpdateVisualBehavior( state );
+            m_CurrentState = state;
         }
         else
         {

@@ -223,6 +223,15 @@ public class GardeningTests : EngineTest
         plant.AnimateState(GameEnums.eCropsState.SEEDLING);
         plant.AnimateState(GameEnums.eCropsState.TREE_SPROUT);
         Assert.Equal(GameEnums.eCropsState.TREE_SPROUT, plant.CurrentState);
+
+        // A tree's leaves coming back after the ripe stage take the tree's own path, which records the stage too.
+        TreePlantAnimationController tree = new GameObject("Tree").AddComponent<TreePlantAnimationController>();
+        SetDeclared(tree, "m_VisualBehaviorComponent", tree.gameObject.AddComponent<VisualBehaviourComponent>());
+        SetDeclared(tree, "m_AnimationDictionary", new List<PlantAnimationController.PlantAnimationDictionary>
+            { Stage(GameEnums.eCropsState.RIPE), Stage(GameEnums.eCropsState.TREE_MATURE_LEAVES) });
+        tree.AnimateState(GameEnums.eCropsState.RIPE);
+        tree.AnimateState(GameEnums.eCropsState.TREE_MATURE_LEAVES);
+        Assert.Equal(GameEnums.eCropsState.TREE_MATURE_LEAVES, tree.CurrentState);
     }
 
     [Fact]
