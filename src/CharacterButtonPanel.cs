@@ -151,12 +151,12 @@ public class CharacterButtonPanel : EliteUIPanel
             return;
         }
         
-        var characterName = characterComponent.CharacterName;
+        var characterName = characterComponent != null ? characterComponent.CharacterName : GameEnums.eCharacters.NONE;
         // Cleared first so a character with no entry in SPRITE_ID_MAP skips the fade sequence
         // below.
         m_SpriteId = string.Empty;
         
-        if (m_PortraitSprite != null)
+        if (m_PortraitSprite != null && characterComponent != null)
         {
             if (NearbyWishHint.SPRITE_ID_MAP.ContainsKey(characterName))
             {

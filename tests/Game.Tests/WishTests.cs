@@ -148,4 +148,15 @@ public class WishTests
         Assert.False(bubble.IsBubbleVisible);
         ApplicationServices.Instance.SaveManagerService.SaveWishesData(new Hashtable());
     }
+
+    [Fact]
+    public void AWishHintWithNoCharacterInTheHouseStillTurnsTheCharacterButton()
+    {
+        CharacterButtonPanel panel = GameScene().UIService.TrayHandler.CharacterButtonPanel;
+
+        panel.ShowWishHint(null, new ActivityWish("POOL_SLIDE"));
+        EngineLoop.Run(0.1f, 10);
+
+        Assert.Equal(180f, ((UIButton)Get(panel, "m_CharactersButton")).transform.localEulerAngles.y, 1);
+    }
 }
