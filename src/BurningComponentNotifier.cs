@@ -5,9 +5,9 @@ using UnityEngine;
 public class BurningComponentNotifier : BaseBDHComponentNotifier
 {
 	/// <summary>
-	/// The owner passed up to the base is null, so this notifier has no owner component.
+	/// The burning component is passed up to the base as the owner of its notifications.
 	/// </summary>
-	public BurningComponentNotifier(BurningComponent owner, Action<BaseComponentNotifier, Dictionary<string, object>> onNotify = null) : base(null, onNotify)
+	public BurningComponentNotifier(BurningComponent owner, Action<BaseComponentNotifier, Dictionary<string, object>> onNotify = null) : base(owner, onNotify)
 	{
 	}
 

@@ -231,6 +231,19 @@ public class CookingToolsTests : EngineTest
         Assert.Equal(pooled, pool.Count);
     }
 
+    [Fact]
+    public void ABurningItemsNotificationCarriesItsBurningComponent()
+    {
+        BurningComponent burning = new GameObject("Pan").AddComponent<BurningComponent>();
+        BDHComponentNotifierFactory factory = new BDHComponentNotifierFactory();
+        BaseInteractiveComponent owner = null;
+        factory.SetNotifyCallback((notifier, parameters) => owner = notifier.Owner);
+
+        factory.CreateNotifier(burning).Notify(new KeyValuePair<string, object>("CharacterReactionData", null));
+
+        Assert.Same(burning, owner);
+    }
+
     private static List<Transform> Anchors(StackableComponent stackable, params string[] names)
     {
         List<Transform> anchors = new List<string>(names).ConvertAll(name => new GameObject(name).transform);
