@@ -379,6 +379,14 @@ public class CakeTransformationComponent : TransformationComponent
 		{
 			otherTransformationComponent.TriggerTransformationAnimation(this, actionType, outputAnchor);
 			StackableComponent stackableComponent = m_InteractiveObject.GetInteractiveComponent<StackableComponent>();
+			// Read while the pieces are still stacked. Also refills m_ChildStackablesCalculation,
+			// which the two HasToppingType calls below rely on.
+			GameEnums.eToppingsType majorityToppingType = GetMajorityToppingTypeInStackChildren();
+
+
+			bool hasWhippedCream = HasToppingType(GameEnums.eToppingsType.WHIPPED_CREAM);
+			bool hasCandle = HasToppingType(GameEnums.eToppingsType.CANDLE);
+
 			// Unstacking inside a forward loop over the same list may skip children if
 			// UnStackChild removes from it.
 			for (int i = 0; i < stackableComponent.ChildStackableComponents.Count; i++)
@@ -393,14 +401,6 @@ public class CakeTransformationComponent : TransformationComponent
 			resultObject.SendCustomParameters(m_InteractiveObject.GetCustomParametersToPass());
 			PlayGenericTransformationEffect(null);
 			TransformationHelper.TryToPlaceCreatedObject(m_InteractiveObject, resultObject);
-
-			// Also refills m_ChildStackablesCalculation, which the two HasToppingType calls below
-			// rely on.
-			GameEnums.eToppingsType majorityToppingType = GetMajorityToppingTypeInStackChildren();
-
-
-			bool hasWhippedCream = HasToppingType(GameEnums.eToppingsType.WHIPPED_CREAM);
-			bool hasCandle = HasToppingType(GameEnums.eToppingsType.CANDLE);
 
 			SliceGroupComponent sliceGroupComponent = resultObject.GetInteractiveComponent<SliceGroupComponent>();
 			sliceGroupComponent.InteractiveObject.SendCustomParameters(m_InteractiveObject.GetCustomParametersToPass());

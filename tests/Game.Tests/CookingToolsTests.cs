@@ -232,6 +232,50 @@ public class CookingToolsTests : EngineTest
     }
 
     [Fact]
+    public void ACutCakesSlicesKeepTheFruitCreamAndCandlesOfTheLayersStackedOnItsPlainBottom()
+    {
+        GameScene().GameVFXService.Init();
+        List<InteractiveObject> layers = new List<InteractiveObject>();
+        foreach (string name in new[] { "CakeBottom", "CakeMiddle", "CakeTop" })
+        {
+            InteractiveObject layer = Item(name, new eAttributes[0], typeof(StackableComponent), typeof(CakeVisualBehaviourComponent), typeof(CakeTransformationComponent));
+            Set(layer.GetInteractiveComponent<CakeTransformationComponent>(), "m_CakeType", eCakeType.CHOCOLATE);
+            if (layers.Count > 0)
+                layer.GetInteractiveComponent<CakeVisualBehaviourComponent>().Load(new Hashtable { { "SavedToppingType", "STRAWBERRIES" }, { "HasWhippedCream", true }, { "HasCandles", true } });
+            Anchors(layer.GetInteractiveComponent<StackableComponent>(), "LayerAnchor");
+            Set(layer, "m_RegisterObject", false);
+            layer.Initialize();
+            if (layers.Count > 0)
+                layers[layers.Count - 1].GetInteractiveComponent<StackableComponent>().StackChild(layer.GetInteractiveComponent<StackableComponent>(), true);
+            layers.Add(layer);
+        }
+        InteractiveObject knife = Item("Knife", new[] { eAttributes.CUTTING }, typeof(TransformationComponent));
+        Set(knife, "m_RegisterObject", false);
+        knife.Initialize();
+        InteractiveObject slicePiece = Item("CakeSlice", new eAttributes[0], typeof(CakeVisualBehaviourComponent));
+        Set(slicePiece, "m_RegisterObject", false);
+        slicePiece.Initialize();
+        CakeVisualBehaviourComponent slice = slicePiece.GetInteractiveComponent<CakeVisualBehaviourComponent>();
+        // The slice group loader holds its slices as the group's prefab does.
+        TransformationComponent.m_OnResultInstantiated = group =>
+        {
+            SliceGroupComponent slices = group.gameObject.AddComponent<SliceGroupComponent>();
+            SetDeclared(slices, "m_InteractiveObject", group);
+            slices.InteractiveObjects.Add(slicePiece);
+            group.InteractiveComponents.Add(slices);
+        };
+        CakeTransformationComponent cake = layers[0].GetInteractiveComponent<CakeTransformationComponent>();
+        SetDeclared(cake, "m_HintDone", true);
+
+        try { cake.ProcessTransformation(knife.GetInteractiveComponent<TransformationComponent>(), eActionType.DRAG_OVER); }
+        finally { TransformationComponent.m_OnResultInstantiated = null; }
+
+        Assert.Equal(eToppingsType.STRAWBERRIES, slice.CurrentToppingType);
+        Assert.True(slice.HasWhippedCream);
+        Assert.True(slice.HasCandles);
+    }
+
+    [Fact]
     public void ABurningItemsNotificationCarriesItsBurningComponent()
     {
         BurningComponent burning = new GameObject("Pan").AddComponent<BurningComponent>();
