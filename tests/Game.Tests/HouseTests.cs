@@ -67,13 +67,20 @@ public class HouseTests : EngineTest
         return (BaseTapLightingComponent)lamp.InteractiveComponents[0];
     }
 
-    [Fact]
-    public void RoomLightingIsOnForHighTierDevicesAndAClonedLampLoadsBackTheStateItWasSavedIn()
+    // The game scene on a device whose saved benchmark score puts it in the high tier.
+    private GameServices HighTierGameScene()
     {
         GameServices services = GameScene();
         SaveManager.Instance.Save(GameConstants.ANDROID_BENCHMARK_KEY, 2000f);
         ApplicationServices.Instance.BDHTierSystem.Initialize();
         SaveManager.Instance.Remove(GameConstants.ANDROID_BENCHMARK_KEY);
+        return services;
+    }
+
+    [Fact]
+    public void RoomLightingIsOnForHighTierDevicesAndAClonedLampLoadsBackTheStateItWasSavedIn()
+    {
+        GameServices services = HighTierGameScene();
         services.HouseLightingService.Init();
         Material material = new Material(Shader.Find("Standard"));
         services.HouseLightingService.ApplyTrayLightToMaterial(material);
@@ -183,10 +190,7 @@ public class HouseTests : EngineTest
     [Fact]
     public void TheLightingGridFindsTheRoomOfAPositionInTheRightHalfOfACell()
     {
-        GameServices services = GameScene();
-        SaveManager.Instance.Save(GameConstants.ANDROID_BENCHMARK_KEY, 2000f);
-        ApplicationServices.Instance.BDHTierSystem.Initialize();
-        SaveManager.Instance.Remove(GameConstants.ANDROID_BENCHMARK_KEY);
+        GameServices services = HighTierGameScene();
         // Two rooms of one 4-unit cell each, side by side from x 0 to 8.
         for (int x = 0; x < 8; x += 4)
         {

@@ -88,11 +88,9 @@ public class MusicTests : EngineTest
         Assert.False(drum.IsPlaying);
     }
 
-    [Fact]
-    public void TheHallSlideFloorClosesToSmallItemsWhenFullThePoolSlideTiltsFromItsStartWaypointAndTheDJTablePicksAnyFreeColour()
+    // A hall slide with no stairs whose one floor surface is the slide's floor.
+    private static SurfaceComponent HallSlideFloor(HallSlideFurnitureEventController slide)
     {
-        // Seven balls on the hall slide's floor fill the slide: the floor then takes no small item.
-        HallSlideFurnitureEventController slide = new GameObject("HallSlide").AddComponent<HallSlideFurnitureEventController>();
         InteractiveObject floor = new GameObject("Floor").AddComponent<InteractiveObject>();
         floor.Attributes.Add(GameEnums.eAttributes.FLOOR);
         SurfaceComponent surface = floor.gameObject.AddComponent<SurfaceComponent>();
@@ -100,6 +98,15 @@ public class MusicTests : EngineTest
         SetDeclared(slide, "m_LeftStairList", new List<InteractiveObject>());
         SetDeclared(slide, "m_RequestedComponentDictionary", new Dictionary<BaseFurnitureEventController.eRequestedComponentType, List<BaseInteractiveComponent>>
             { { BaseFurnitureEventController.eRequestedComponentType.FLOOR_SURFACE_COMPONENT, new List<BaseInteractiveComponent> { surface } } });
+        return surface;
+    }
+
+    [Fact]
+    public void TheHallSlideFloorClosesToSmallItemsWhenFullThePoolSlideTiltsFromItsStartWaypointAndTheDJTablePicksAnyFreeColour()
+    {
+        // Seven balls on the hall slide's floor fill the slide: the floor then takes no small item.
+        HallSlideFurnitureEventController slide = new GameObject("HallSlide").AddComponent<HallSlideFurnitureEventController>();
+        SurfaceComponent surface = HallSlideFloor(slide);
         for (int i = 0; i < HallSlideFurnitureEventController.MAX_OBJECTS_IN_SLIDE; i++)
             Call(slide, "OnObjectAddedToSurface", surface, new GameObject("Ball").AddComponent<InteractiveObject>());
         Assert.Contains(GameEnums.eAttributes.SMALL, surface.AttributeExclusionList);
@@ -130,15 +137,9 @@ public class MusicTests : EngineTest
     {
         LaunchScene();
         HallSlideFurnitureEventController slide = new GameObject("HallSlide").AddComponent<HallSlideFurnitureEventController>();
-        InteractiveObject floor = new GameObject("Floor").AddComponent<InteractiveObject>();
-        floor.Attributes.Add(GameEnums.eAttributes.FLOOR);
-        SurfaceComponent surface = floor.gameObject.AddComponent<SurfaceComponent>();
-        SetDeclared(surface, "m_InteractiveObject", floor);
-        SetDeclared(slide, "m_LeftStairList", new List<InteractiveObject>());
+        SurfaceComponent surface = HallSlideFloor(slide);
         SetDeclared(slide, "m_StairTransformList", new List<Transform> { new GameObject("Stair").transform });
         SetDeclared(slide, "m_HallSlideAnimator", slide.gameObject.AddComponent<Animator>());
-        SetDeclared(slide, "m_RequestedComponentDictionary", new Dictionary<BaseFurnitureEventController.eRequestedComponentType, List<BaseInteractiveComponent>>
-            { { BaseFurnitureEventController.eRequestedComponentType.FLOOR_SURFACE_COMPONENT, new List<BaseInteractiveComponent> { surface } } });
 
         // Tapping the open slide while the ballpit is in use wobbles the stairs; once done, the floor takes small items again.
         Call(slide, "StartStairWobble");
