@@ -825,6 +825,7 @@ public class DailyGiftCalendar : MonoBehaviour
     /// </summary>
     protected void HideSlots()
     {
+        m_SlotCount = 0;
         for (int i = 0; i < m_Slots.Count; i++)
         {
             m_Slots[i].Hide(false, true);
@@ -842,7 +843,7 @@ public class DailyGiftCalendar : MonoBehaviour
     protected void OnSlotShown(int slotIndex)
     {
         // The same counter is shared with OnSlotHidden, where it is compared with the total again.
-        // It is not reset between show and hide.
+        // HideSlots resets it between show and hide.
         m_SlotCount++;
 
         if (!m_IsFillingNewCalendar)
@@ -1220,8 +1221,6 @@ public class DailyGiftCalendar : MonoBehaviour
     {
         m_SlotCount++;
 
-        // The counter was not reset after showing. It keeps counting from the show count, so this
-        // check only matches in specific counts.
         if (m_SlotCount == m_TotalSlotToShowCount && m_OnCalendarContentHidden != null)
         {
             m_OnCalendarContentHidden.Invoke();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using TelraTia.Utilities;
 using UnityEngine;
 using Xunit;
@@ -48,6 +49,34 @@ public class DailyGiftTests : EngineTest
 
         Assert.Equal(TimeSpan.Zero, DailyGiftManager.GetTimeLeftToNextGift());
         SaveManager.Instance.Remove(DailyGiftManager.SaveManagerKeys.LAST_GIFT_WON_TIME);
+    }
+
+    [Fact]
+    public void HidingTheShownSlotsTellsTheCalendarItsContentIsHidden()
+    {
+        LaunchScene();
+        DailyGiftManager.InitSaveManager();
+        DailyGiftCalendarSaveManager save = DailyGiftManager.DailyGiftCalendarSaveManager;
+        save.ResetCalendarSlotsSavedInfo();
+        save.IsCurrentCalendarStarted = true;
+        DailyGiftCalendar calendar = new GameObject("Calendar").AddComponent<DailyGiftCalendar>();
+        Fill(calendar);
+        List<DailyGiftCalendarSlot> slots = (List<DailyGiftCalendarSlot>)Get(calendar, "m_Slots");
+        for (int i = 0; i < save.DailyGiftCalendarSlotSaveManagers.Count; i++)
+        {
+            slots.Add(new GameObject("Slot" + i).AddComponent<DailyGiftCalendarSlot>());
+            Fill(slots[i]);
+        }
+        calendar.Init(null);
+        bool hidden = false;
+        calendar.m_OnCalendarContentHidden = () => hidden = true;
+
+        slots.ForEach(slot => slot.Show(true));
+        typeof(DailyGiftCalendar).GetMethod("HideSlots", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null);
+        EngineLoop.Run(0.1f, 10);
+
+        Assert.True(hidden);
+        save.ResetCalendarSlotsSavedInfo();
     }
 
     [Fact]
