@@ -82,9 +82,8 @@ public class ScrollerEntry : MonoBehaviour
 
 	public float Width
 	{
-		// Left minus right, so the result is negative whenever the left anchor sits left of the
-		// right one.
-		get { return m_ScrollerEntryLimitsData.LeftAnchor.position.x - m_ScrollerEntryLimitsData.RightAnchor.position.x; }
+		// World-space width, right anchor minus left anchor.
+		get { return m_ScrollerEntryLimitsData.RightAnchor.position.x - m_ScrollerEntryLimitsData.LeftAnchor.position.x; }
 	}
 
 	public float HeightExtent

@@ -145,6 +145,18 @@ public class CookingToolsTests : EngineTest
     }
 
     [Fact]
+    public void AScrollerEntryWhoseLeftAnchorIsLeftOfItsRightOneHasAPositiveWidth()
+    {
+        ScrollerEntry entry = new GameObject("Entry").AddComponent<RecipeScrollerEntry>();
+        Program.Fill(entry, entry.transform, 0);
+        entry.EntryLimitsData.LeftAnchor.localPosition = Vector3.left;
+        entry.EntryLimitsData.RightAnchor.localPosition = Vector3.right;
+
+        Assert.Equal(2f, entry.Width);
+        Assert.Equal(1f, entry.WidthExtent);
+    }
+
+    [Fact]
     public void ASaucepanOnTheStoveGetsItsOverlayAndCooksSpaghettiFromNoodlesAndATomato()
     {
         GameScene();
