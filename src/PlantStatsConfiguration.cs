@@ -15,8 +15,8 @@ public class PlantStatsConfiguration : SwrveDynamicConfiguration
     private const string FILE_NAME = "PlantsStats";
     /// <summary>
     /// Used whenever validation fails, including when no file was ever loaded and m_Data is still
-    /// null. Only the five durations and three yields are stored by the constructor, so the water
-    /// and fast-growing arguments here have no effect on the result.
+    /// null. The constructor keeps no water settings or fast-growing durations, so those arguments
+    /// here have no effect on the result.
     /// </summary>
     private static readonly PlantStatsConfigData FALLBACK_PLANT_STATS_CONFIG_DATA = new PlantStatsConfigData(
                                                                                         cropsBirthToRipeDuration: new TimeSpan(0, 1, 0), 
@@ -123,8 +123,7 @@ public class PlantStatsConfiguration : SwrveDynamicConfiguration
         public int TreeYields;
 
         /// <summary>
-        /// Never filled, so GetFastGrowingCropPlantTypes returns an empty list
-        /// unless something adds to the returned list.
+        /// Filled by the constructor with the named crop types; unknown names are skipped.
         /// </summary>
         private List<GameEnums.ePlantType> m_FastGrowingCropPlantTypes = new List<GameEnums.ePlantType>();
 
@@ -144,6 +143,17 @@ public class PlantStatsConfiguration : SwrveDynamicConfiguration
             CropsYields = cropsYields;
             FlowersYields = flowersYields;
             TreeYields = treeYields;
+            if (fastGrowingCropsTypes != null)
+            {
+                foreach (string cropsType in fastGrowingCropsTypes)
+                {
+                    GameEnums.ePlantType plantType;
+                    if (Enum.TryParse(cropsType, out plantType))
+                    {
+                        m_FastGrowingCropPlantTypes.Add(plantType);
+                    }
+                }
+            }
         }
 
         /// <summary>

@@ -64,6 +64,14 @@ public class GardeningTests : EngineTest
     }
 
     [Fact]
+    public void APlantStatsFileNamingFastGrowingCropsListsThemAsFastGrowing()
+    {
+        PlantStatsConfiguration.PlantStatsConfigData stats = TelraTia.JsonUtilities.JsonConvert.Deserialize<PlantStatsConfiguration.PlantStatsConfigData>(
+            "{\"CropsBirthToRipeDuration\": \"00:01:00\", \"FastGrowingCropsTypes\": [\"TOMATO\", \"GREEN_PEPPER\"]}");
+        Assert.Equal(new[] { GameEnums.ePlantType.TOMATO, GameEnums.ePlantType.GREEN_PEPPER }, stats.GetFastGrowingCropPlantTypes());
+    }
+
+    [Fact]
     public void ShearsHarvestATreeEachTimeItRipensWithItsBarStartingEmptyAndClearARottenPlotForItsNextReport()
     {
         GameScene();
