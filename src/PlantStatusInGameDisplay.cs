@@ -89,7 +89,7 @@ public class PlantStatusInGameDisplay : MonoBehaviour {
     /// </summary>
     public void Initialize() {
         // Grab current device status flag
-        m_CurrentFeatureStatus = ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
+        m_CurrentFeatureStatus = ApplicationServices.IsInstanceNull ? BDHTierSystemService.eFeatureStatus.UNDEFINED : ApplicationServices.Instance.BDHTierSystem.GetFeatureStatus(BDHTierSystemService.eFeatureID.PERFORMANCE_HEAVY_GAMEPLAY_ELEMENTS);
 
         for (int i = 0; i < m_PlantStatusDisplayElements.Count; ++i) {
             PlantStatusDisplayElement plantStatusDisplayElement = m_PlantStatusDisplayElements[i];

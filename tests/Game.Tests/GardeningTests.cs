@@ -124,6 +124,15 @@ public class GardeningTests : EngineTest
     }
 
     [Fact]
+    public void TheStatusDisplayPoolIsBuiltWithItsFallbackCountWithoutApplicationServices()
+    {
+        PlantStatusDisplayManager pool = new GameObject("PlantStatusDisplayManager").AddComponent<PlantStatusDisplayManager>();
+        SetDeclared(pool, "m_AnchorTransform", pool.transform);
+        pool.Initialize();
+        Assert.Equal(5, Get<List<PlantStatusInGameDisplay>>(pool, "m_StatusDisplayPool").Count);
+    }
+
+    [Fact]
     public void AWetPotKeepsItsWetSoilWhenAnotherPotIsThrownAway()
     {
         GameScene();
