@@ -335,7 +335,7 @@ public class SeedSpotlightService : MonoBehaviour
 
     private bool IsSeedSpotlightActive(SeedSpotlight seedSpotlight)
     {
-        if (seedSpotlight != null && seedSpotlight.Data.IsActive)
+        if (seedSpotlight != null && seedSpotlight.Data.IsActive && GetSeedTypeToSeedData(seedSpotlight.Data.PlantType) != null)
         {
             // Both bounds are exclusive; IgnoreTime makes an active-flagged event count at any
             // time.

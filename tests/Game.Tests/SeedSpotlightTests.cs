@@ -31,4 +31,18 @@ public class SeedSpotlightTests : EngineTest
         Assert.Null(spotlight.ActiveSpotlightSeed);
         TestScene.MoveClockTo(System.DateTime.Now);
     }
+
+    [Fact]
+    public void ASpotlightForAPlantMissingFromTheSeedDataIsNotTakenAsActive()
+    {
+        TestScene.MoveClockTo(new System.DateTime(2026, 12, 20));
+        Program.BuildLaunchScene();
+        EngineLoop.Run(1f / 30f, 5);
+        SeedSpotlightService spotlight = ApplicationServices.Instance.SeedSpotlightService;
+
+        spotlight.ActiveSpotlightSeed.Data.PlantType = "Coconut";
+        Assert.True(spotlight.Refresh());
+        Assert.Null(spotlight.ActiveSpotlightSeed);
+        TestScene.MoveClockTo(System.DateTime.Now);
+    }
 }
