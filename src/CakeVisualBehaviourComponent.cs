@@ -104,9 +104,9 @@ public class CakeVisualBehaviourComponent : VisualBehaviourComponent
 		visualBehaviourData.Add(SAVE_TOPPING_TYPE_KEY, m_CurrentToppingType.ToString());
 		visualBehaviourData.Add(SAVE_WHIPPED_CREAM_KEY, m_HasWhippedCream);
 		visualBehaviourData.Add(SAVE_CANDLES_KEY, m_HasCandles);
-		// Stored as the enum value, while Load reads it back through an int parse of its string
+		// Stored as the int value, while Load reads it back through an int parse of its string
 		// form, so the two must stay compatible.
-		visualBehaviourData.Add(COLOR_SAVE_KEY, m_WhippedCreamCachedColor);
+		visualBehaviourData.Add(COLOR_SAVE_KEY, (int)m_WhippedCreamCachedColor);
 		return visualBehaviourData;
 
 	}

@@ -76,7 +76,7 @@ public class WhippedCreamColorComponent : BaseInteractiveComponent
         {
             table = new System.Collections.Hashtable();
         }
-        table.Add(COLOR_SAVE_KEY, m_WhippedCreamColor);
+        table.Add(COLOR_SAVE_KEY, (int)m_WhippedCreamColor);
         return table;
     }
 

@@ -288,6 +288,22 @@ public class CookingToolsTests : EngineTest
     }
 
     [Fact]
+    public void CreamOnACakeOrAMuffinKeepsItsColourWhenItsSaveIsLoaded()
+    {
+        GameScene().GameVFXService.Init();
+        foreach (Type type in new[] { typeof(CakeVisualBehaviourComponent), typeof(WhippedCreamColorComponent) })
+        {
+            BaseInteractiveComponent cream = Item("Cream", new eAttributes[0], type).InteractiveComponents[0];
+            cream.LoadCustomParameters(new Dictionary<string, object> { { "WhippedCreamColorPass", eWhippedCreamColors.PINK } });
+            BaseInteractiveComponent loaded = Item("Cream", new eAttributes[0], type).InteractiveComponents[0];
+
+            loaded.Load(cream.Save());
+
+            Assert.Equal(cream.Save()["WhippedCreamColorKey"], loaded.Save()["WhippedCreamColorKey"]);
+        }
+    }
+
+    [Fact]
     public void ABurningItemsNotificationCarriesItsBurningComponent()
     {
         BurningComponent burning = new GameObject("Pan").AddComponent<BurningComponent>();
