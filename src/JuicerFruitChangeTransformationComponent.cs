@@ -90,9 +90,13 @@ public class JuicerFruitChangeTransformationComponent : FruitChangeTransformatio
 			string savedString = content[JUICER_TYPE_SAVE_KEY].ToString();
 			// Enum.Parse throws on a name that is no longer in eAttributes.
 			m_CurrentFruitType = (GameEnums.eAttributes)System.Enum.Parse (typeof(GameEnums.eAttributes), savedString);
-			// With no data for the saved type the lookup returns null and the colour update will
-			// fail; unlike a drop, parts are not checked here.
-			SetJuicerFruitColor(m_FruitChangeDataHelper.GetJuicerFruitChangeData(m_CurrentFruitType));
+			// With no data for the saved type (NONE before any drop) the juicer keeps its colours;
+			// unlike a drop, parts are not checked here.
+			JuicerFruitChangeData savedJuicerFruitChangeData = m_FruitChangeDataHelper.GetJuicerFruitChangeData(m_CurrentFruitType);
+			if (savedJuicerFruitChangeData != null)
+			{
+				SetJuicerFruitColor(savedJuicerFruitChangeData);
+			}
 		}
 	}
 

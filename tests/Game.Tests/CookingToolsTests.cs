@@ -224,6 +224,17 @@ public class CookingToolsTests : EngineTest
     }
 
     [Fact]
+    public void AJuicerNoFruitWasDroppedOnLoadsBackFromItsSave()
+    {
+        InteractiveObject juicer = Item("Juicer", new eAttributes[0], typeof(JuicerFruitChangeTransformationComponent));
+        JuicerFruitChangeTransformationComponent fruit = juicer.GetInteractiveComponent<JuicerFruitChangeTransformationComponent>();
+
+        fruit.Load(fruit.Save());
+
+        Assert.Equal("NONE", fruit.Save()["CurrentTransformableFruitType"]);
+    }
+
+    [Fact]
     public void AGlassDestroyedWhileOutlinedGivesItsOutlineBackToThePool()
     {
         HighlightProviderService highlights = GameScene().HighlightProviderService;
