@@ -34,6 +34,8 @@ public class VisualBehaviourData
     public bool m_IsStackable = false;
 
     protected List<Material> m_MaterialCopies;
+    // The renderer and material slot each copy was made for, in the order of m_MaterialCopies.
+    protected List<KeyValuePair<Renderer, int>> m_MaterialCopySlots;
 
     #endregion
 
@@ -47,6 +49,7 @@ public class VisualBehaviourData
     public void Initialize()
     {
         m_MaterialCopies = new List<Material>(m_Renderers.Count);
+        m_MaterialCopySlots = new List<KeyValuePair<Renderer, int>>();
         // A single on-character renderer keeps every material slot, so all of its shared materials
         // are copied, not just the first.
         if (m_Renderers.Count == 1 && m_VisualComponentShape == GameEnums.eVisualComponentShape.ON_CHARACTER)
@@ -60,6 +63,7 @@ public class VisualBehaviourData
                     {
                         Material instancedMat = new Material(materials[j]);
                         m_MaterialCopies.Add(instancedMat);
+                        m_MaterialCopySlots.Add(new KeyValuePair<Renderer, int>(m_Renderers[i], j));
                     }
                 }
 
@@ -81,6 +85,7 @@ public class VisualBehaviourData
                     Material instanceMat = new Material(m_Renderers[i].sharedMaterial);
                     m_Renderers[i].sharedMaterial = instanceMat;
                     m_MaterialCopies.Add(instanceMat);
+                    m_MaterialCopySlots.Add(new KeyValuePair<Renderer, int>(m_Renderers[i], 0));
                 }
             }
         }
@@ -127,6 +132,7 @@ public class VisualBehaviourData
         if (m_MaterialCopies == null || m_MaterialCopies.Count == 0)
         {
             m_MaterialCopies = new List<Material>(m_Renderers.Count);
+            m_MaterialCopySlots = new List<KeyValuePair<Renderer, int>>();
             for (int i = 0; i < m_Renderers.Count; i++)
             {
                 for (int j = 0; j < m_Renderers[i].sharedMaterials.Length; j++)
@@ -141,6 +147,7 @@ public class VisualBehaviourData
                         m_Renderers[i].sharedMaterials = rendererMaterials;
 
                         m_MaterialCopies.Add(copyMaterial);
+                        m_MaterialCopySlots.Add(new KeyValuePair<Renderer, int>(m_Renderers[i], j));
                     }
                 }
             }
@@ -168,6 +175,7 @@ public class VisualBehaviourData
         if (m_MaterialCopies == null || m_MaterialCopies.Count == 0)
         {
             m_MaterialCopies = new List<Material>(m_Renderers.Count);
+            m_MaterialCopySlots = new List<KeyValuePair<Renderer, int>>();
             for (int i = 0; i < m_Renderers.Count; i++)
             {
                 for (int j = 0; j < m_Renderers[i].sharedMaterials.Length; j++)
@@ -181,6 +189,7 @@ public class VisualBehaviourData
                         m_Renderers[i].sharedMaterials = rendererMaterials;
 
                         m_MaterialCopies.Add(copyMaterial);
+                        m_MaterialCopySlots.Add(new KeyValuePair<Renderer, int>(m_Renderers[i], j));
                     }
                 }
             }
@@ -191,11 +200,13 @@ public class VisualBehaviourData
             //sometimes something resets this, causing the null ref when setting our texture
             for (int i = 0; i < m_MaterialCopies.Count; i++)
             {
-                // Copies are matched to renderers by index, so this assumes one copy per renderer,
-                // as the non-character Initialize path builds them.
-                if (m_Renderers.Count > i && m_Renderers[i] != null)
+                // Each copy goes back into the renderer slot it was made for.
+                Renderer copyRenderer = m_MaterialCopySlots[i].Key;
+                if (copyRenderer != null && copyRenderer.sharedMaterials.Length > m_MaterialCopySlots[i].Value)
                 {
-                    m_Renderers[i].sharedMaterial = m_MaterialCopies[i];
+                    Material[] rendererMaterials = copyRenderer.sharedMaterials;
+                    rendererMaterials[m_MaterialCopySlots[i].Value] = m_MaterialCopies[i];
+                    copyRenderer.sharedMaterials = rendererMaterials;
                 }
             }
         }

@@ -114,6 +114,29 @@ public class DressUpMirrorTests : EngineTest
     }
 
     [Fact]
+    public void ATextureGivenToInitialisedVisualsKeepsEachRenderersOwnMaterialInEverySlot()
+    {
+        MeshRenderer bare = new GameObject("Bare").AddComponent<MeshRenderer>();
+        MeshRenderer top = new GameObject("Top").AddComponent<MeshRenderer>();
+        MeshRenderer hair = new GameObject("Hair").AddComponent<MeshRenderer>();
+        top.sharedMaterial = new Material(Shader.Find("Standard")) { mainTexture = null };
+        hair.sharedMaterials = new[] { top.sharedMaterial, new Material(Shader.Find("Standard")) { mainTexture = null } };
+        VisualBehaviourData clothes = new VisualBehaviourData { m_Renderers = { bare, top } };
+        VisualBehaviourData onCharacter = new VisualBehaviourData { m_Renderers = { hair }, m_VisualComponentShape = GameEnums.eVisualComponentShape.ON_CHARACTER };
+        Texture ramp = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+        foreach (VisualBehaviourData visual in new[] { clothes, onCharacter })
+        {
+            visual.Initialize();
+            visual.SetTexture(ramp);
+        }
+
+        Assert.Null(bare.sharedMaterial);
+        Assert.Same(ramp, top.sharedMaterial.mainTexture);
+        Assert.Equal(2, hair.sharedMaterials.Length);
+        Assert.Same(ramp, hair.sharedMaterials[1].mainTexture);
+    }
+
+    [Fact]
     public void ASkinTextureGivenToATopBeforeItsVisualIsInitialisedShowsOnItsRenderer()
     {
         MeshRenderer top = new GameObject("Top").AddComponent<MeshRenderer>();
