@@ -26,7 +26,7 @@ public class BaseTopicDisplayHandler : MonoBehaviour
         {GameEnums.eConversationTopicType.BOUQUET, "Convo_Icons_Bouquet"},
         {GameEnums.eConversationTopicType.CAMPER, "Convo_Icons_Camper"},
         {GameEnums.eConversationTopicType.CUPCAKE, "Convo_Icons_Cupcake"},
-        {GameEnums.eConversationTopicType.CUSHION, "Convo_Icons_Cupcake"},
+        {GameEnums.eConversationTopicType.CUSHION, "Convo_Icons_Cushion"},
         {GameEnums.eConversationTopicType.DIAMOND, "Convo_Icons_Diamond"},
         {GameEnums.eConversationTopicType.DISKJOCKEY, "Convo_Icons_Diskjockey"},
         {GameEnums.eConversationTopicType.DONUT, "Convo_Icons_Donut"},

@@ -79,6 +79,25 @@ public class CharactersServiceTests : EngineTest
     }
 
     [Fact]
+    public void TheCushionTopicShowsTheCushionIcon()
+    {
+        LaunchScene();
+        BaseTopicDisplayHandler bubble = new GameObject("Bubble").AddComponent<BaseTopicDisplayHandler>();
+        GameObject iconObject = new GameObject("Icon");
+        iconObject.AddComponent<MeshRenderer>();
+        AlriLix icon = iconObject.AddComponent<AlriLix>();
+        AlriLixAtlasData icons = ScriptableObject.CreateInstance<AlriLixAtlasData>();
+        icons.m_SpriteNames.AddRange(new[] { "Convo_Icons_Ambulance", "Convo_Icons_Cupcake", "Convo_Icons_Cushion" });
+        icon.SwitchCollection(icons);
+        SetDeclared(bubble, "m_TopicIcon", icon);
+        SetDeclared(bubble, "m_ContainerTransform", bubble.transform);
+
+        bubble.Show(GameEnums.eConversationTopicType.CUSHION);
+
+        Assert.Equal("Convo_Icons_Cushion", icon.CurrentSprite);
+    }
+
+    [Fact]
     public void ACharacterSavedDuringAYogaActivityKeepsTheTopSheWoreBeforeInHerSave()
     {
         // Ralvovik putting on a top before a yoga spot gives her its outfit.
