@@ -108,16 +108,15 @@ public class CharacterWaveHelloEventInteraction : BaseEventInteraction
     {
         base.ProcessEventStarted();
         // Checked again because the character can leave idle or get a heads-up display between
-        // initialization and start; if it has, no wave plays and no timer starts.
+        // initialization and start; if it has, no wave plays, but the timer still ends the event.
         if (ComponentValidityCheck() && IsCharacterAvailableToManipulate(m_WavingCharacterComponent))
         {
             m_WavingCharacterComponent.RotateBodyTowards(m_ReceivingWaveCharacterComponent.HeadBoneTransform.position);
             m_WavingCharacterComponent.LookAtTransform(m_ReceivingWaveCharacterComponent.HeadBoneTransform, Vector3.zero, false, false, -1f);
             m_WavingCharacterComponent.CharacterAnimationController.PlayTrigger(GameEnums.eCharacterAnimationTriggers.WAVE_ALT, true);
-            // Only this restart schedules OnWaitTimerEnded; if the checks above fail, the event
-            // waits for another stop trigger.
-            m_WaitTimer.Restart();
         }
+        // Only this restart schedules OnWaitTimerEnded.
+        m_WaitTimer.Restart();
     }
     
     public override void UpdateEvent()

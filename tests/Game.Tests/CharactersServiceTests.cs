@@ -79,6 +79,25 @@ public class CharactersServiceTests : EngineTest
     }
 
     [Fact]
+    public void AWaverWhoLeftIdleBeforeTheWaveStartsIsFreedOnceTheWaveTimeIsOver()
+    {
+        LaunchScene();
+        CharacterComponent waver = Ralvovik();
+        CharacterWaveHelloEventInteraction wave = new CharacterWaveHelloEventInteraction();
+        SetDeclared(wave, "m_IsInitialized", true);
+        SetDeclared(wave, "m_WavingCharacterComponent", waver);
+        SetDeclared(wave, "m_ReceivingWaveCharacterComponent", new GameObject("Ken").AddComponent<CharacterComponent>());
+        ((Timer)GetDeclared(wave, "m_WaitTimer")).m_OnDone = (Timer.OnDone)System.Delegate.CreateDelegate(typeof(Timer.OnDone), wave, "OnWaitTimerEnded");
+        waver.IsInConversation = true;
+
+        // Ralvovik plays no idle when the wave starts, so she does not wave, but the event still ends in time.
+        wave.StartEvent();
+        for (int i = 0; i < 25; i++) { EngineLoop.Step(0.1f); wave.UpdateEvent(); }
+        Assert.Equal(BaseEventInteraction.eStatus.STOPPED, wave.Status);
+        Assert.False(waver.IsInConversation);
+    }
+
+    [Fact]
     public void TheCushionTopicShowsTheCushionIcon()
     {
         LaunchScene();
