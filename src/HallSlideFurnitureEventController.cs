@@ -770,10 +770,10 @@ public class HallSlideFurnitureEventController : BaseFurnitureEventController
 
         m_HallSlideAnimator.Play(m_HallSlideDefaultAnimationName);
         m_HallSlideIsOn = false;
-        // Closing the slide resets all the counters, since the stairs start over empty of tracked
-        // items.
+        // Closing the slide resets all the counters; only characters still seated on the stairs
+        // stay counted.
         m_ObjectsOnSurfacesCount = 0;
-        m_CharactersOnAnchorsCount = 0;
+        m_CharactersOnAnchorsCount = m_StairAnchors.FindAll((CharacterAnimationAnchorComponent a) => (a.Character != null)).Count;
         m_CharacterOnAnchorsAtSlideStart = 0;
 
         m_TapOpenActivityButtonComponent.SetOpenState(false, false);

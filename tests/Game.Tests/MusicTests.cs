@@ -153,6 +153,56 @@ public class MusicTests : EngineTest
         Assert.Empty(surface.AttributeExclusionList);
     }
 
+    // A hall slide with no stairs that a tap opens or closes, with its floor.
+    private static HallSlideFurnitureEventController TappableHallSlide(out SurfaceComponent floor)
+    {
+        LaunchScene();
+        HallSlideFurnitureEventController slide = new GameObject("HallSlide").AddComponent<HallSlideFurnitureEventController>();
+        floor = HallSlideFloor(slide);
+        SetDeclared(slide, "m_RightStairList", new List<InteractiveObject>());
+        SetDeclared(slide, "m_BallpitAnchors", new List<CharacterAnimationAnchorComponent>());
+        SetDeclared(slide, "m_StairAnchors", new List<CharacterAnimationAnchorComponent>());
+        SetDeclared(slide, "m_StairsAnchorsToHideArrows", new List<SitCharacterAnimationAnchorComponent>());
+        SetDeclared(slide, "m_BallpitSurface", new GameObject("Ballpit").AddComponent<SurfaceComponent>());
+        SetDeclared(slide, "m_BaseEventInteractionList", new List<BaseEventInteraction>());
+        TapOpenActivityButtonComponent button = new GameObject("Button").AddComponent<TapOpenActivityButtonComponent>();
+        Fill(button);
+        SetDeclared(slide, "m_TapOpenActivityButtonComponent", button);
+        Animator animator = slide.gameObject.AddComponent<Animator>();
+        animator.Play("Done", 0, 1f);
+        SetDeclared(slide, "m_HallSlideAnimator", animator);
+        return slide;
+    }
+
+    private static InteractiveObject HallSlideCharacter()
+    {
+        InteractiveObject body = new GameObject("Character").AddComponent<InteractiveObject>();
+        body.InteractiveComponents.Add(body.gameObject.AddComponent<CharacterComponent>());
+        return body;
+    }
+
+    [Fact]
+    public void ACharacterLeftOnAStairWhenTheOpenSlideIsTappedClosedStillCountsTowardsTheCharacterLimit()
+    {
+        HallSlideFurnitureEventController slide = TappableHallSlide(out SurfaceComponent floor);
+
+        // Ken sits on a stair of the open slide, which is tapped closed; then he leaves the stair.
+        InteractiveObject ken = HallSlideCharacter();
+        CharacterAnimationAnchorComponent stair = new GameObject("Stair").AddComponent<CharacterAnimationAnchorComponent>();
+        SetDeclared(stair, "m_Character", ken);
+        ((List<CharacterAnimationAnchorComponent>)GetDeclared(slide, "m_StairAnchors")).Add(stair);
+        SetDeclared(slide, "m_HallSlideIsOn", true);
+        Call(slide, "OnCharacterAddedToAnchor", stair, ken);
+        Call(slide, "OnObjectTapped", null, null);
+        SetDeclared(stair, "m_Character", null);
+        Call(slide, "OnCharacterRemovedFromAnchor", stair, ken);
+
+        // Three characters on the floor fill the slide: the floor takes no fourth.
+        for (int i = 0; i < HallSlideFurnitureEventController.MAX_CHARACTERS_IN_SLIDE; i++)
+            Call(slide, "OnObjectAddedToSurface", floor, HallSlideCharacter());
+        Assert.Contains(GameEnums.eAttributes.CHARACTER, floor.AttributeExclusionList);
+    }
+
     [Fact]
     public void AMusicianWhoIsHandedASecondInstrumentEndsTheBandEventWhenHeLeavesTheStage()
     {
