@@ -209,7 +209,12 @@ public class HallSlideFurnitureEventController : BaseFurnitureEventController
     {
         if(InteractiveObjectHelper.IsAttributeContainedInList(surfaceComponent.InteractiveObject.Attributes, GameEnums.eAttributes.FLOOR))
         {
-            OnObjectRemovedFromFloorSurface(surfaceComponent, interactiveObject);
+            // While the slide is open, what leaves the floor slides into the ballpit and is
+            // counted off when it leaves the ballpit.
+            if(!m_HallSlideIsOn)
+            {
+                OnObjectRemovedFromFloorSurface(surfaceComponent, interactiveObject);
+            }
             return;
         }
 

@@ -204,6 +204,26 @@ public class MusicTests : EngineTest
     }
 
     [Fact]
+    public void ACharacterWhoSlidFromTheFloorIntoTheBallpitIsCountedOffOnlyOnceTheOpenSlideKeepsItsCharacterLimit()
+    {
+        HallSlideFurnitureEventController slide = TappableHallSlide(out SurfaceComponent floor);
+
+        // Ken stands on the floor when the slide is tapped open; he slides into the ballpit and is taken out of it.
+        InteractiveObject ken = HallSlideCharacter();
+        Call(slide, "OnObjectAddedToSurface", floor, ken);
+        Call(slide, "OnObjectTapped", null, null);
+        Call(slide, "OnObjectRemovedFromSurface", floor, ken);
+        Call(slide, "OnCharacterAddedToBallpit", (object)null);
+        Call(slide, "OnCharacterRemovedFromBallpit", (object)null);
+
+        // Three characters on the stairs of the open slide fill it: the floor then bars characters.
+        CharacterAnimationAnchorComponent stair = new GameObject("Stair").AddComponent<CharacterAnimationAnchorComponent>();
+        for (int i = 0; i < HallSlideFurnitureEventController.MAX_CHARACTERS_IN_SLIDE; i++)
+            Call(slide, "OnCharacterAddedToAnchor", stair, HallSlideCharacter());
+        Assert.Contains(GameEnums.eAttributes.CHARACTER, floor.AttributeExclusionList);
+    }
+
+    [Fact]
     public void AMusicianWhoIsHandedASecondInstrumentEndsTheBandEventWhenHeLeavesTheStage()
     {
         Services();
