@@ -51,6 +51,20 @@ public class DailyGiftTests : EngineTest
         SaveManager.Instance.Remove(DailyGiftManager.SaveManagerKeys.LAST_GIFT_WON_TIME);
     }
 
+    // A calendar with a slot for each saved slot, as the scene holds it.
+    private static DailyGiftCalendar CalendarWithSlots(DailyGiftCalendarSaveManager save, out List<DailyGiftCalendarSlot> slots)
+    {
+        DailyGiftCalendar calendar = new GameObject("Calendar").AddComponent<DailyGiftCalendar>();
+        Fill(calendar);
+        slots = (List<DailyGiftCalendarSlot>)Get(calendar, "m_Slots");
+        for (int i = 0; i < save.DailyGiftCalendarSlotSaveManagers.Count; i++)
+        {
+            slots.Add(new GameObject("Slot" + i).AddComponent<DailyGiftCalendarSlot>());
+            Fill(slots[i]);
+        }
+        return calendar;
+    }
+
     [Fact]
     public void HidingTheShownSlotsTellsTheCalendarItsContentIsHidden()
     {
@@ -59,14 +73,7 @@ public class DailyGiftTests : EngineTest
         DailyGiftCalendarSaveManager save = DailyGiftManager.DailyGiftCalendarSaveManager;
         save.ResetCalendarSlotsSavedInfo();
         save.IsCurrentCalendarStarted = true;
-        DailyGiftCalendar calendar = new GameObject("Calendar").AddComponent<DailyGiftCalendar>();
-        Fill(calendar);
-        List<DailyGiftCalendarSlot> slots = (List<DailyGiftCalendarSlot>)Get(calendar, "m_Slots");
-        for (int i = 0; i < save.DailyGiftCalendarSlotSaveManagers.Count; i++)
-        {
-            slots.Add(new GameObject("Slot" + i).AddComponent<DailyGiftCalendarSlot>());
-            Fill(slots[i]);
-        }
+        DailyGiftCalendar calendar = CalendarWithSlots(save, out List<DailyGiftCalendarSlot> slots);
         calendar.Init(null);
         bool hidden = false;
         calendar.m_OnCalendarContentHidden = () => hidden = true;
@@ -90,14 +97,7 @@ public class DailyGiftTests : EngineTest
         save.IsCurrentCalendarStarted = true;
         save.GetDailyGiftCalendarSlotSaveManager(0).CalendarSlotWinnableObjects = new DailyGiftProgressionHelper.CalendarSlotWinnableObjects();
         // The main menu's panel and its calendar of slots, as the scene holds them.
-        DailyGiftCalendar calendar = new GameObject("Calendar").AddComponent<DailyGiftCalendar>();
-        Fill(calendar);
-        List<DailyGiftCalendarSlot> slots = (List<DailyGiftCalendarSlot>)Get(calendar, "m_Slots");
-        for (int i = 0; i < save.DailyGiftCalendarSlotSaveManagers.Count; i++)
-        {
-            slots.Add(new GameObject("Slot" + i).AddComponent<DailyGiftCalendarSlot>());
-            Fill(slots[i]);
-        }
+        DailyGiftCalendar calendar = CalendarWithSlots(save, out List<DailyGiftCalendarSlot> slots);
         DailyGiftPanel panel = new GameObject("DailyGiftPanel").AddComponent<DailyGiftPanel>();
         Set(panel, "m_DailyGiftCalendar", calendar);
         Fill(panel);
