@@ -5,13 +5,19 @@ using Xunit;
 [Collection("Engine")]
 public class SeedSpotlightTests : EngineTest
 {
-    [Fact]
-    public void TheShippedSpotlightFreesItsVipSeedInsideItsWindowAndTheDailyGiftCalendarFillsFromTheSeedPools()
+    // The launch scene's spotlight service on a day inside the shipped spotlight's window.
+    private static SeedSpotlightService LaunchSceneOnTheShippedSpotlight()
     {
         TestScene.MoveClockTo(new System.DateTime(2026, 12, 20));
         Program.BuildLaunchScene();
         EngineLoop.Run(1f / 30f, 5);
-        SeedSpotlightService spotlight = ApplicationServices.Instance.SeedSpotlightService;
+        return ApplicationServices.Instance.SeedSpotlightService;
+    }
+
+    [Fact]
+    public void TheShippedSpotlightFreesItsVipSeedInsideItsWindowAndTheDailyGiftCalendarFillsFromTheSeedPools()
+    {
+        SeedSpotlightService spotlight = LaunchSceneOnTheShippedSpotlight();
 
         Assert.Equal("LemonTree", spotlight.ActiveSpotlightSeed.Data.PlantType);
         Assert.True(spotlight.ActiveSeedData.IsVIPOnly);
@@ -35,10 +41,7 @@ public class SeedSpotlightTests : EngineTest
     [Fact]
     public void ASpotlightForAPlantMissingFromTheSeedDataIsNotTakenAsActive()
     {
-        TestScene.MoveClockTo(new System.DateTime(2026, 12, 20));
-        Program.BuildLaunchScene();
-        EngineLoop.Run(1f / 30f, 5);
-        SeedSpotlightService spotlight = ApplicationServices.Instance.SeedSpotlightService;
+        SeedSpotlightService spotlight = LaunchSceneOnTheShippedSpotlight();
 
         spotlight.ActiveSpotlightSeed.Data.PlantType = "Coconut";
         Assert.True(spotlight.Refresh());
